@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace WelteRex.BimTreeCore.UI.ParametersSelection
+{
+    public partial class AddRemoveItemsControlView : UserControl
+    {
+        /// <summary>
+        /// Only initializes the XAML part; this view has no code-behind logic.
+        /// </summary>
+        public AddRemoveItemsControlView()
+        {
+            InitializeComponent();
+        }
+    }
+}

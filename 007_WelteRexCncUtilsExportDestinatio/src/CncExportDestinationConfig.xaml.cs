@@ -1,0 +1,20 @@
+using WelteRex.Common;
+using WelteRex.ElementUtils.ExceptionHandling;
+using WelteRex.ElementUtils.UserSelection;
+using WelteRex.Repository;
+using WelteRex.Repository.Ui;
+using WelteRex.Revit.Extentions;
+using WelteRex.Revit.FileManagement;
+using WelteRex.Wpf.Extensions;
+using Autodesk.Revit.UI;
+using System.Windows;
+
+namespace WelteRex.CncUtils.ExportDestination.View;
+
+public partial class CncExportDestinationConfig
+{
+    public CncExportDestinationConfig() {
+        // Builds the XAML layout; the named radio buttons and buttons are null until this runs.
+        InitializeComponent();
+    }
+}

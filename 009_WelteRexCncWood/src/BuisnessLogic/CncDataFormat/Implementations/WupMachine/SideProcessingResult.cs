@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using WelteRex.CncWood.Service.CncDataFormat;
+using Autodesk.Revit.DB;
+
+namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
+
+internal class SideProcessingResult
+{
+    public List<ComponentOperation> TrimOperations { get; set; }
+    /// <summary>
+    /// Each inner list is one closed outline of a blocked area, built from Revit curves.
+    /// </summary>
+    public List<List<Curve>> BlockedAreasLoops { get; set; }
+    public List<ComponentOperation> BlockedAreaOperations { get; set; }
+}
