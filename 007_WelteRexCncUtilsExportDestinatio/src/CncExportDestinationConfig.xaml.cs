@@ -1,10 +1,5 @@
 using WelteRex.Common;
-using WelteRex.ElementUtils.ExceptionHandling;
-using WelteRex.ElementUtils.UserSelection;
-using WelteRex.Repository;
-using WelteRex.Repository.Ui;
 using WelteRex.Revit.Extentions;
-using WelteRex.Revit.FileManagement;
 using WelteRex.Wpf.Extensions;
 using Autodesk.Revit.UI;
 using System.Windows;

@@ -2,8 +2,6 @@ using WelteRex.Revit.Extentions.VB;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
 
-using Elsehemy.Windows.Forms;
-
 namespace WelteRex.Revit.Extentions.VB
 {
 /// <summary>

@@ -32,7 +32,8 @@ namespace WelteRex.BimTreeCore.UI.QuickHide.Views
 
         private void MainView_Loaded(object sender, RoutedEventArgs e)
         {
-            if ((QuickHideRepresenterModel) DataContext != null)
+            // A model without a parent view was told already by SetModel.
+            if (DataContext is QuickHideRepresenterModel { ParentView: not null })
             {
                 ((ViewModelBase) DataContext).ViewLoaded();
             }

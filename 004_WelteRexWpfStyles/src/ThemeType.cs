@@ -1,0 +1,7 @@
+namespace WelteRex.Wpf.Styles;
+
+public enum ThemeType
+{
+    Light,
+    Dark
+}

@@ -1,0 +1,8 @@
+namespace WelteRex.GeometryAnalyzer.Models;
+
+/// <summary>
+/// A face of a parsed element.
+/// </summary>
+public class FaceInfo
+{
+}

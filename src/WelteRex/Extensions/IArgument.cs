@@ -1,0 +1,6 @@
+namespace WelteRex.Extensions;
+
+public interface IArgument<out T>
+{
+    T Value { get; }
+}

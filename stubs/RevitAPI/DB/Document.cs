@@ -1,0 +1,27 @@
+// Stands in for the Revit API: a model document holding its elements in memory.
+namespace Autodesk.Revit.DB;
+
+public class Document
+{
+    private readonly List<Element> _elements = new List<Element>();
+    private long _nextId = 1;
+
+    public string Title { get; set; } = "";
+
+    internal IEnumerable<Element> Elements => _elements;
+
+    internal List<FailureMessage> PostedFailures { get; } = new List<FailureMessage>();
+
+    public void PostFailure(FailureMessage message) => PostedFailures.Add(message);
+
+    internal void Add(Element element)
+    {
+        element.Id = new ElementId(_nextId++);
+        element.UniqueId = Guid.NewGuid().ToString() + "-" + element.Id.Value.ToString("x8");
+        _elements.Add(element);
+    }
+
+    public Element GetElement(ElementId id) => _elements.FirstOrDefault(e => e.Id == id);
+
+    public Element GetElement(string uniqueId) => _elements.FirstOrDefault(e => e.UniqueId == uniqueId);
+}

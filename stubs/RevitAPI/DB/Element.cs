@@ -1,0 +1,65 @@
+// Stands in for the Revit API: elements and their ids. Elements are held in memory by their document.
+namespace Autodesk.Revit.DB;
+
+public class ElementId
+{
+    public static readonly ElementId InvalidElementId = new ElementId(-1);
+
+    public ElementId(long id)
+    {
+        Value = id;
+    }
+
+    public long Value { get; }
+
+    public override bool Equals(object obj) => obj is ElementId other && other.Value == Value;
+    public override int GetHashCode() => Value.GetHashCode();
+    public override string ToString() => Value.ToString();
+
+    public static bool operator ==(ElementId left, ElementId right) => Equals(left, right);
+    public static bool operator !=(ElementId left, ElementId right) => !Equals(left, right);
+}
+
+public class Element
+{
+    /// <summary>Adds the new element to the document, which gives it its id and unique id.</summary>
+    public Element(Document document)
+    {
+        Document = document;
+        document?.Add(this);
+    }
+
+    public Document Document { get; }
+    public ElementId Id { get; internal set; }
+    public string UniqueId { get; internal set; }
+    public virtual string Name { get; set; } = "";
+    public Location Location { get; set; }
+}
+
+public class ElementType : Element
+{
+    public ElementType(Document document) : base(document)
+    {
+    }
+}
+
+public class FamilySymbol : ElementType
+{
+    public FamilySymbol(Document document) : base(document)
+    {
+    }
+}
+
+public class Location
+{
+}
+
+public class LocationCurve : Location
+{
+    public LocationCurve(Curve curve)
+    {
+        Curve = curve;
+    }
+
+    public Curve Curve { get; set; }
+}

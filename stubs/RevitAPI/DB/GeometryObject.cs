@@ -1,0 +1,6 @@
+// Stands in for the Revit API: the base of geometry objects.
+namespace Autodesk.Revit.DB;
+
+public abstract class GeometryObject
+{
+}
