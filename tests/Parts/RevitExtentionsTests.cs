@@ -16,7 +16,7 @@ public class RevitExtentionsTests
         new Element(doc);
         var symbol = new FamilySymbol(doc);
 
-        Assert.Equal("symbolId=2;Power=1500;Length=1.25", new RadiatorSymbolInfo(symbol, 1500, 1.25).ToString());
+        Assert.Equal("symbolId=3;Power=1500;Length=1.25", new RadiatorSymbolInfo(symbol, 1500, 1.25).ToString());
     }
 
     [Fact]

@@ -6,7 +6,20 @@ public class Document
     private readonly List<Element> _elements = new List<Element>();
     private long _nextId = 1;
 
+    public Document(ApplicationServices.Application application = null)
+    {
+        Application = application ?? new ApplicationServices.Application();
+        ProjectInformation = new ProjectInfo(this);
+    }
+
+    public ApplicationServices.Application Application { get; }
+
     public string Title { get; set; } = "";
+
+    /// <summary>The model file's full path; empty for a document never saved.</summary>
+    public string PathName { get; set; } = "";
+
+    public ProjectInfo ProjectInformation { get; }
 
     internal IEnumerable<Element> Elements => _elements;
 

@@ -34,6 +34,20 @@ public class Element
     public string UniqueId { get; internal set; }
     public virtual string Name { get; set; } = "";
     public Location Location { get; set; }
+    public List<Parameter> Parameters { get; } = new List<Parameter>();
+
+    private ElementId _typeId = ElementId.InvalidElementId;
+
+    public ElementId GetTypeId() => _typeId;
+
+    public void ChangeTypeId(ElementId typeId) => _typeId = typeId;
+
+    public Parameter LookupParameter(string name) => Parameters.FirstOrDefault(p => p.Definition.Name == name);
+
+    public Parameter get_Parameter(BuiltInParameter parameterId) =>
+        Parameter.BuiltInNames.TryGetValue(parameterId, out var name) ? LookupParameter(name) : null;
+
+    public Parameter get_Parameter(Guid guid) => Parameters.FirstOrDefault(p => p.GUID == guid);
 }
 
 public class ElementType : Element
@@ -46,6 +60,13 @@ public class ElementType : Element
 public class FamilySymbol : ElementType
 {
     public FamilySymbol(Document document) : base(document)
+    {
+    }
+}
+
+public class ProjectInfo : Element
+{
+    public ProjectInfo(Document document) : base(document)
     {
     }
 }
