@@ -48,6 +48,21 @@ public class Element
         Parameter.BuiltInNames.TryGetValue(parameterId, out var name) ? LookupParameter(name) : null;
 
     public Parameter get_Parameter(Guid guid) => Parameters.FirstOrDefault(p => p.GUID == guid);
+
+    /// <summary>The element's solids, in model coordinates.</summary>
+    internal List<GeometryObject> Geometry { get; } = new List<GeometryObject>();
+
+    public GeometryElement get_Geometry(Options options) => Geometry.Count == 0 ? null : new GeometryElement(Geometry);
+
+    public BoundingBoxXYZ get_BoundingBox(View view)
+    {
+        var boxes = Geometry.OfType<Solid>().Select(s => s.GetBoundingBox()).ToList();
+        return boxes.Count == 0 ? null : new BoundingBoxXYZ
+        {
+            Min = new XYZ(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), boxes.Min(b => b.Min.Z)),
+            Max = new XYZ(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z))
+        };
+    }
 }
 
 public class ElementType : Element
@@ -60,6 +75,20 @@ public class ElementType : Element
 public class FamilySymbol : ElementType
 {
     public FamilySymbol(Document document) : base(document)
+    {
+    }
+}
+
+public class View : Element
+{
+    public View(Document document) : base(document)
+    {
+    }
+}
+
+public class Material : Element
+{
+    public Material(Document document) : base(document)
     {
     }
 }

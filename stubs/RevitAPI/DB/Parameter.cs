@@ -17,7 +17,8 @@ public enum BuiltInParameter
     INVALID,
     ALL_MODEL_MARK,
     STRUCTURAL_MATERIAL_PARAM,
-    DPART_EXCLUDED
+    DPART_EXCLUDED,
+    DPART_LAYER_INDEX
 }
 
 public class Definition
@@ -37,7 +38,8 @@ public class Parameter
     {
         [BuiltInParameter.ALL_MODEL_MARK] = "Mark",
         [BuiltInParameter.STRUCTURAL_MATERIAL_PARAM] = "Structural Material",
-        [BuiltInParameter.DPART_EXCLUDED] = "Excluded"
+        [BuiltInParameter.DPART_EXCLUDED] = "Excluded",
+        [BuiltInParameter.DPART_LAYER_INDEX] = "Layer Index"
     };
 
     private object _value;

@@ -1,3 +1,6 @@
+using Autodesk.Revit.DB;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
 namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 
 /// <summary>
@@ -5,4 +8,8 @@ namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 /// </summary>
 public interface IParsedElement
 {
+    Element E { get; }
+
+    /// <summary>The planes bounding the element along its frame's axes.</summary>
+    BoundingPlanes BP { get; }
 }

@@ -1,33 +1,19 @@
 using Autodesk.Revit.DB;
-using Ac.Hedron.Common.Revit;
-using Ac.Hedron.Common.Revit.ExportFramingAdvisor.PartProvider;
-using Ac.Hedron.Geometry;
-using Ac.Hedron.MaterialManagement;
-using Ac.Hedron.Revit.Family.ExtrusionCuts;
-using Ac.Hedron.WPF.Preloader;
-using WelteRex.Common.CollectionExtensions;
 using WelteRex.Geometry;
-using WelteRex.Geometry.Models;
 using WelteRex.GeometryAnalyzer.Analyzers;
-using WelteRex.GeometryAnalyzer.BimInfoExtractors.ElementExtractors;
-using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.Revit.Extentions;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
-using WelteRex.Revit.FramingExtensions4D.Framing.PartProvider;
 using WelteRex.Revit.UnitUtilities;
 using WelteRex.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static EasyFrameEzf.EasyFrameEzf;
+using EasyFrameEzf.EasyFrameEzf;
 
 using ACCncUtil = WelteRex.CncWood.Utils;
 using WelteRex.CncWood.ExporterConfiguration;
-using WelteRex.CncWood.UI.Wpf.DebugWindow.Oth;
-using WelteRex.Revit.InsertExtensions.Common.ExtensionMethods;
 using WelteRex.ElementUtils.StorageClasses;
-using WelteRex.Revit.InsertExtensions.Common;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.ElementUtils;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
@@ -53,7 +39,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame
             try
             {
                 IParsedHost frame = item.Frame;
-                ElementCoordinateStructureSide thickness = item.Layer;
                 IParsedBeamWithCuts analyzedBeam = item.Beam;
 
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-using WelteRex.BimCore.Models.Element;
 using WelteRex.BimCore.Models.Parameters;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
 using WelteRex.CncWood.Service.CncDataFormat;
@@ -26,6 +25,7 @@ using WelteRex.Utilities;
 using Autodesk.Revit.DB;
 
 using EasyFrameEzf.EasyFrameEzf;
+using Part = EasyFrameEzf.EasyFrameEzf.Part;
 
 using Ac.Mui;
 

@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
+using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
+using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.Utils;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
+namespace WelteRex.CncWood.Service.Frame.LayeredFrame
+{
+    /// <summary>
+    /// Parses a wall into its frame. The frame is seen from the wall's exterior, so the layers of
+    /// its compound structure run from the front plane backwards. The family instances hosted by
+    /// the wall belong to the layer their middle lies in: framing members become the layer's
+    /// parsed beams and the others its structural connections; the wall's parts belong to the
+    /// layer their "Layer Index" names.
+    /// </summary>
+    public class LayeredFrameParser
+    {
+        private const double Tolerance = 1e-9;
+
+        private readonly BeamParser _beamParser;
+
+        public LayeredFrameParser(BeamParser beamParser)
+        {
+            _beamParser = beamParser;
+        }
+
+        public List<IParsedHost> Parse(IEnumerable<ICncFrame> frames)
+        {
+            return frames.Select(Parse).Where(h => h != null).ToList();
+        }
+
+        /// <summary>
+        /// Null for a host that is not a wall with a compound structure.
+        /// </summary>
+        public IParsedHost Parse(ICncFrame frame)
+        {
+            if (frame.GetHostElement() is not Wall wall || wall.WallType?.GetCompoundStructure() is not CompoundStructure structure)
+            {
+                return null;
+            }
+
+            var doc = wall.Document;
+            var fv = new FrameVectors(XYZ.BasisZ.CrossProduct(wall.Orientation), XYZ.BasisZ);
+            var bp = BoundingPlanesUtils.CreateBoundingPlanes(wall, fv, false);
+            if (bp == null)
+            {
+                return null;
+            }
+
+            var instances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(fi => fi.Host?.Id == wall.Id)
+                .ToList();
+            var parts = PartUtils.GetAssociatedParts(doc, wall.Id, false, true).Select(doc.GetElement).ToList();
+
+            var parsedLayers = new List<IParsedLayer>();
+            var layers = structure.GetLayers();
+            var front = 0.0;
+            for (var i = 0; i < layers.Count; i++)
+            {
+                var back = front + layers[i].Width;
+                var inLayer = instances.Where(fi => IsBetween(DepthOf(fi, bp), front, back)).ToList();
+                var layerParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_LAYER_INDEX)?.AsInteger() == i).ToList();
+                parsedLayers.Add(ParseLayer(i, layers[i], inLayer, layerParts, fv));
+                front = back;
+            }
+
+            return new ParsedHost(frame, fv, bp, parsedLayers);
+        }
+
+        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv)
+        {
+            var info = new CompoundStructureLayerInfo(index, layer);
+            info.LayerStrucutralConnectionElements.AddRange(instances.Where(fi => fi.StructuralType == StructuralType.NonStructural));
+            var infos = new List<CompoundStructureLayerInfo> { info };
+
+            var beams = instances.Where(fi => fi.StructuralType != StructuralType.NonStructural)
+                .Select(fi => _beamParser.Parse(fi, fv))
+                .Where(b => b != null)
+                .ToList();
+            var builtParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_EXCLUDED)?.AsInteger() != 1).ToList();
+            var isVirtual = beams.Count == 0 && builtParts.Count == 0;
+
+            if (layer.Width < Tolerance || layer.Function == MaterialFunctionAssignment.Membrane)
+            {
+                return new ParsedLayer(infos, isVirtual, true);
+            }
+
+            if (beams.Count > 0)
+            {
+                var framing = new ParsedFaramingLayer(infos, beams);
+                return parts.Count > 0 ? new ParsedLayerCombined(infos, framing) : framing;
+            }
+
+            if (parts.Count > 0)
+            {
+                return layer.Function == MaterialFunctionAssignment.Structure
+                    ? new ParsedLayerCLT(infos, isVirtual)
+                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv)).Where(s => s != null).ToList(), isVirtual);
+            }
+
+            return new ParsedLayer(infos, isVirtual, false);
+        }
+
+        private static IParsedSheat Sheet(Element part, FrameVectors fv)
+        {
+            var bp = BoundingPlanesUtils.CreateBoundingPlanes(part, fv, false);
+            return bp == null ? null : new ParsedSheat(part, bp);
+        }
+
+        /// <summary>How far behind the host's front plane the middle of the element lies.</summary>
+        private static double DepthOf(Element element, BoundingPlanes hostPlanes)
+        {
+            var box = element.GetBoundingBox();
+            return box == null ? double.NaN : ((box.Min + box.Max) / 2).DistanceTo(hostPlanes.Front, true, 1);
+        }
+
+        private static bool IsBetween(double depth, double front, double back)
+        {
+            return depth >= front - Tolerance && depth < back - Tolerance;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+
+namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
+{
+    public interface IParsedFramingLayer : IParsedLayer
+    {
+        List<IParsedBeamWithCuts> ParsedBeams { get; }
+    }
+
+    /// <summary>
+    /// A layer of framing members.
+    /// </summary>
+    public class ParsedFaramingLayer : ParsedLayer, IParsedFramingLayer
+    {
+        public ParsedFaramingLayer(List<CompoundStructureLayerInfo> layers, List<IParsedBeamWithCuts> parsedBeams)
+            : base(layers, false, false)
+        {
+            ParsedBeams = parsedBeams;
+        }
+
+        public List<IParsedBeamWithCuts> ParsedBeams { get; }
+    }
+
+    /// <summary>
+    /// A layer of framing members together with parts, such as framing in a sheathed layer.
+    /// </summary>
+    public class ParsedLayerCombined : ParsedLayer
+    {
+        public ParsedLayerCombined(List<CompoundStructureLayerInfo> layers, IParsedFramingLayer framings)
+            : base(layers, false, false)
+        {
+            Framings = framings;
+        }
+
+        public IParsedFramingLayer Framings { get; }
+    }
+}

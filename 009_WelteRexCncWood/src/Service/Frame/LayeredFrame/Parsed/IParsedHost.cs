@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
+namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
+{
+    /// <summary>
+    /// A frame parsed from its host: the host's axes and bounding planes, and one parsed layer per
+    /// layer of its compound structure, exterior first.
+    /// </summary>
+    public interface IParsedHost
+    {
+        ICncFrame Frame { get; }
+
+        IEnumerable<IParsedLayer> ParsedLayers { get; }
+
+        FrameVectors FrameVectors { get; }
+
+        BoundingPlanes BP { get; }
+    }
+
+    public class ParsedHost : IParsedHost
+    {
+        public ParsedHost(ICncFrame frame, FrameVectors frameVectors, BoundingPlanes bp, List<IParsedLayer> parsedLayers)
+        {
+            Frame = frame;
+            FrameVectors = frameVectors;
+            BP = bp;
+            ParsedLayers = parsedLayers;
+        }
+
+        public ICncFrame Frame { get; }
+        public IEnumerable<IParsedLayer> ParsedLayers { get; }
+        public FrameVectors FrameVectors { get; }
+        public BoundingPlanes BP { get; }
+    }
+}

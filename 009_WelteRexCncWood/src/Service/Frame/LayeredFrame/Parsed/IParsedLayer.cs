@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+using WelteRex.CompoundStructureExtensions.Classes;
+
+namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
+{
+    /// <summary>
+    /// A parsed layer of a frame, made of one or more layers of the host's compound structure.
+    /// </summary>
+    public interface IParsedLayer
+    {
+        /// <summary>The layer holds nothing the frame builds: no framing members and no parts, or only excluded ones.</summary>
+        bool IsVirtual { get; }
+
+        /// <summary>The compound structure says the layer has no body: a membrane or a layer without width.</summary>
+        bool IsVirtualByCompoundLayerStructureInfo { get; }
+
+        List<CompoundStructureLayerInfo> GetLayers();
+
+        CompoundStructureLayerInfo FirstLayer();
+    }
+
+    /// <summary>
+    /// A layer that is neither framing nor sheathing: it can still hold structural connections.
+    /// </summary>
+    public class ParsedLayer : IParsedLayer
+    {
+        private readonly List<CompoundStructureLayerInfo> _layers;
+
+        public ParsedLayer(List<CompoundStructureLayerInfo> layers, bool isVirtual, bool isVirtualByCompoundLayerStructureInfo)
+        {
+            _layers = layers;
+            IsVirtual = isVirtual;
+            IsVirtualByCompoundLayerStructureInfo = isVirtualByCompoundLayerStructureInfo;
+        }
+
+        public bool IsVirtual { get; }
+        public bool IsVirtualByCompoundLayerStructureInfo { get; }
+
+        public List<CompoundStructureLayerInfo> GetLayers()
+        {
+            return _layers.ToList();
+        }
+
+        public CompoundStructureLayerInfo FirstLayer()
+        {
+            return _layers.FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
+namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
+{
+    /// <summary>
+    /// A sheet of a sheathing layer: one part of the host.
+    /// </summary>
+    public interface IParsedSheat
+    {
+        Element E { get; }
+
+        BoundingPlanes BP { get; }
+    }
+
+    public class ParsedSheat : IParsedSheat
+    {
+        public ParsedSheat(Element e, BoundingPlanes bp)
+        {
+            E = e;
+            BP = bp;
+        }
+
+        public Element E { get; }
+        public BoundingPlanes BP { get; }
+    }
+
+    /// <summary>
+    /// A sheathing layer, made of the host's parts in it.
+    /// </summary>
+    public class ParsedLayerPaneling : ParsedLayer
+    {
+        public ParsedLayerPaneling(List<CompoundStructureLayerInfo> layers, List<IParsedSheat> sheets, bool isVirtual)
+            : base(layers, isVirtual, false)
+        {
+            Sheets = sheets;
+        }
+
+        public List<IParsedSheat> Sheets { get; }
+    }
+
+    /// <summary>
+    /// A structural layer of solid timber panels (cross-laminated timber) made of the host's parts in it.
+    /// </summary>
+    public class ParsedLayerCLT : ParsedLayer
+    {
+        public ParsedLayerCLT(List<CompoundStructureLayerInfo> layers, bool isVirtual)
+            : base(layers, isVirtual, false)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WelteRex.GeometryAnalyzer.Enums;
+
+public enum CutType
+{
+    CleanCut,
+    Tenon
+}

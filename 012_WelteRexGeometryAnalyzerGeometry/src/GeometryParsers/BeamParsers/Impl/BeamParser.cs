@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.GeometryAnalyzer.Utils;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
+namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
+
+/// <summary>
+/// Parses a framing member's solids: its faces, bounding planes and length, with the cuts the
+/// precollector finds on it.
+/// </summary>
+public class BeamParser
+{
+    private readonly ICutsPrecollector _cutsPrecollector;
+
+    public BeamParser(ICutsPrecollector cutsPrecollector)
+    {
+        _cutsPrecollector = cutsPrecollector;
+    }
+
+    /// <summary>
+    /// Null for an element without solids.
+    /// </summary>
+    public IParsedBeamWithCuts Parse(Element element, FrameVectors fv)
+    {
+        var solids = element.get_Geometry(new Options())?.OfType<Solid>().ToList();
+        var bp = BoundingPlanesUtils.CreateBoundingPlanes(element, fv, false);
+        if (solids == null || solids.Count == 0 || bp == null)
+        {
+            return null;
+        }
+
+        var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
+        var points = solids.SelectMany(s => s.GetPoints()).ToList();
+        var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction ?? LongestAxis(points, fv);
+        var length = points.Max(p => p.DotProduct(axis)) - points.Min(p => p.DotProduct(axis));
+
+        var beam = new ParsedBeam(element, bp, faces, length);
+        // A list of its own, as a precollector may hand every element the same one.
+        return new ParsedBeamWithCuts(beam, (_cutsPrecollector.CollectPossibleCuts(beam, faces) ?? new List<CutInfo>()).ToList());
+    }
+
+    private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)
+    {
+        return new[] { fv.LeftToRight, fv.BottomToTop, fv.Normal }
+            .OrderByDescending(a => points.Max(p => p.DotProduct(a)) - points.Min(p => p.DotProduct(a)))
+            .First();
+    }
+
+    private class ParsedBeam(Element e, BoundingPlanes bp, List<FaceInfo> faces, double length) : IParsedBeam
+    {
+        public Element E { get; } = e;
+        public BoundingPlanes BP { get; } = bp;
+        public List<FaceInfo> Faces { get; } = faces;
+        public double L_by_Solids { get; } = length;
+    }
+
+    private class ParsedBeamWithCuts(IParsedBeam parsedBeam, List<CutInfo> cuts) : IParsedBeamWithCuts
+    {
+        public IParsedBeam ParsedBeam { get; } = parsedBeam;
+        public List<CutInfo> Cuts { get; } = cuts;
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using WelteRex.GeometryAnalyzer.Models;
+
+namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+
+/// <summary>
+/// A framing member whose geometry has been parsed.
+/// </summary>
+public interface IParsedBeam : IParsedElement
+{
+    List<FaceInfo> Faces { get; }
+
+    /// <summary>The member's length as its solids measure it along its location line.</summary>
+    double L_by_Solids { get; }
+}

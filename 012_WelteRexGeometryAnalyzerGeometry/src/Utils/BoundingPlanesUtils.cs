@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
+namespace WelteRex.GeometryAnalyzer.Utils;
+
+public static class BoundingPlanesUtils
+{
+    /// <summary>
+    /// The planes bounding the element's solids (or, with useBoundingBox, its bounding box) along
+    /// the frame's axes; null when the element has neither.
+    /// </summary>
+    public static BoundingPlanes CreateBoundingPlanes(Element element, FrameVectors fv, bool useBoundingBox, Transform transform = null)
+    {
+        var points = useBoundingBox
+            ? element.GetBoundingBox()?.GetBoundingBoxAsSolid()?.GetPoints()
+            : element.get_Geometry(new Options())?.OfType<Solid>().SelectMany(s => s.GetPoints());
+        var list = points?.ToList();
+        return list == null || list.Count == 0 ? null : CreateBoundingPlanes(list, fv, transform);
+    }
+
+    public static BoundingPlanes CreateBoundingPlanes(List<XYZ> points, FrameVectors fv, Transform transform = null)
+    {
+        var frame = points
+            .Select(p => transform?.OfPoint(p) ?? p)
+            .Select(p => new XYZ(p.DotProduct(fv.LeftToRight), p.DotProduct(fv.BottomToTop), p.DotProduct(fv.Normal)))
+            .ToList();
+        return new BoundingPlanes(fv,
+            new XYZ(frame.Min(p => p.X), frame.Min(p => p.Y), frame.Min(p => p.Z)),
+            new XYZ(frame.Max(p => p.X), frame.Max(p => p.Y), frame.Max(p => p.Z)));
+    }
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using WelteRex.Geometry.Extensions;
+
+namespace WelteRex.GeometryAnalyzer.ValueObjects;
+
+/// <summary>
+/// The six planes of a box aligned with a frame's axes, their normals pointing out of the box: Left
+/// and Right across LeftToRight, Bottom and Top across BottomToTop, Back and Front across the normal.
+/// </summary>
+public class BoundingPlanes
+{
+    private readonly FrameVectors _fv;
+    private readonly XYZ _min;
+    private readonly XYZ _max;
+
+    /// <summary>
+    /// The box from min to max, both given as (along LeftToRight, along BottomToTop, along Normal).
+    /// </summary>
+    public BoundingPlanes(FrameVectors fv, XYZ min, XYZ max)
+    {
+        _fv = fv;
+        _min = min;
+        _max = max;
+        Left = Plane.CreateByNormalAndOrigin(fv.LeftToRight.Negate(), ToModel(min));
+        Right = Plane.CreateByNormalAndOrigin(fv.LeftToRight, ToModel(max));
+        Bottom = Plane.CreateByNormalAndOrigin(fv.BottomToTop.Negate(), ToModel(min));
+        Top = Plane.CreateByNormalAndOrigin(fv.BottomToTop, ToModel(max));
+        Back = Plane.CreateByNormalAndOrigin(fv.Normal.Negate(), ToModel(min));
+        Front = Plane.CreateByNormalAndOrigin(fv.Normal, ToModel(max));
+    }
+
+    public Plane Left { get; }
+    public Plane Right { get; }
+    public Plane Top { get; }
+    public Plane Bottom { get; }
+    public Plane Front { get; }
+    public Plane Back { get; }
+
+    /// <summary>
+    /// The longest of the curves lying on the bottom plane, else on the left, top or right one:
+    /// a curve of the outer contour to start tracing it from. Null when none lies on these planes.
+    /// </summary>
+    public Curve FindOuterCurveByPriority(List<Curve> curves)
+    {
+        foreach (var plane in new[] { Bottom, Left, Top, Right })
+        {
+            var onPlane = curves.Where(c => Lies(c.GetEndPoint(0), plane) && Lies(c.GetEndPoint(1), plane)).ToList();
+            if (onPlane.Count > 0)
+            {
+                return onPlane.OrderByDescending(c => c.Length).First();
+            }
+        }
+
+        return null;
+    }
+
+    public Solid GetSolid()
+    {
+        var corners = new[]
+        {
+            new XYZ(_min.X, _min.Y, _min.Z), new XYZ(_max.X, _min.Y, _min.Z),
+            new XYZ(_max.X, _max.Y, _min.Z), new XYZ(_min.X, _max.Y, _min.Z)
+        }.Select(ToModel).ToList();
+        var loop = CurveLoop.Create(corners.Select((p, i) => (Curve) Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
+        return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, _fv.Normal, _max.Z - _min.Z);
+    }
+
+    private XYZ ToModel(XYZ frame)
+    {
+        return _fv.LeftToRight * frame.X + _fv.BottomToTop * frame.Y + _fv.Normal * frame.Z;
+    }
+
+    private static bool Lies(XYZ point, Plane plane)
+    {
+        return point.DistanceTo(plane, false, 1) < 1e-6;
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace WelteRex.Geometry.Extensions
+{
+    public static class FaceExtensions
+    {
+        public static XYZ GetNormal(this PlanarFace face)
+        {
+            return face.FaceNormal;
+        }
+
+        public static Plane GetPlane(this Face face)
+        {
+            var planarFace = (PlanarFace) face;
+            return Plane.CreateByNormalAndOrigin(planarFace.FaceNormal, planarFace.Origin);
+        }
+
+        /// <summary>
+        /// The curves of every edge of the face; null for no face.
+        /// </summary>
+        public static IEnumerable<Curve> GetEdgesAsCurves(this Face face)
+        {
+            return face?.EdgeLoops.SelectMany(loop => loop).Select(edge => edge.AsCurve());
+        }
+
+        /// <summary>
+        /// The face's outer boundaries, without its holes.
+        /// </summary>
+        public static IEnumerable<CurveLoop> GetOutsideLoops(this Face face)
+        {
+            return face is PlanarFace planarFace
+                ? face.GetEdgesAsCurveLoops().Where(loop => loop.IsCounterclockwise(planarFace.FaceNormal))
+                : Enumerable.Empty<CurveLoop>();
+        }
+    }
+}

@@ -1,0 +1,210 @@
+// Stands in for the Revit API: solids made of planar faces bounded by edge loops. Outer loops run
+// counterclockwise about their face's normal, inner loops (holes) clockwise; normals point out of
+// the solid. The stand-in builds solids only by extrusion.
+using System.Collections;
+
+namespace Autodesk.Revit.DB;
+
+public class Edge : GeometryObject
+{
+    private readonly Curve _curve;
+
+    internal Edge(Curve curve)
+    {
+        _curve = curve;
+    }
+
+    public Curve AsCurve() => _curve;
+}
+
+public class EdgeArray : IEnumerable<Edge>
+{
+    private readonly List<Edge> _edges;
+
+    internal EdgeArray(IEnumerable<Edge> edges)
+    {
+        _edges = edges.ToList();
+    }
+
+    public int Size => _edges.Count;
+
+    public IEnumerator<Edge> GetEnumerator() => _edges.GetEnumerator();
+
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public class EdgeArrayArray : IEnumerable<EdgeArray>
+{
+    private readonly List<EdgeArray> _loops;
+
+    internal EdgeArrayArray(IEnumerable<EdgeArray> loops)
+    {
+        _loops = loops.ToList();
+    }
+
+    public int Size => _loops.Count;
+
+    public IEnumerator<EdgeArray> GetEnumerator() => _loops.GetEnumerator();
+
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public abstract class Face : GeometryObject
+{
+    public EdgeArrayArray EdgeLoops { get; protected set; }
+
+    public IList<CurveLoop> GetEdgesAsCurveLoops() =>
+        EdgeLoops.Select(loop => CurveLoop.Create(loop.Select(e => e.AsCurve()).ToList())).ToList();
+}
+
+public class PlanarFace : Face
+{
+    internal PlanarFace(XYZ normal, IList<CurveLoop> loops)
+    {
+        FaceNormal = normal.Normalize();
+        Origin = loops[0].First().GetEndPoint(0);
+        EdgeLoops = new EdgeArrayArray(loops.Select(l => new EdgeArray(l.Select(c => new Edge(c)))));
+    }
+
+    public XYZ FaceNormal { get; }
+    public XYZ Origin { get; }
+}
+
+public class FaceArray : IEnumerable<Face>
+{
+    private readonly List<Face> _faces;
+
+    internal FaceArray(IEnumerable<Face> faces)
+    {
+        _faces = faces.ToList();
+    }
+
+    public int Size => _faces.Count;
+
+    public IEnumerator<Face> GetEnumerator() => _faces.GetEnumerator();
+
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public class Solid : GeometryObject
+{
+    internal Solid(IEnumerable<Face> faces, double volume)
+    {
+        Faces = new FaceArray(faces);
+        Volume = volume;
+    }
+
+    public FaceArray Faces { get; }
+    public double Volume { get; }
+
+    public BoundingBoxXYZ GetBoundingBox()
+    {
+        var points = Faces.SelectMany(f => f.EdgeLoops).SelectMany(l => l).Select(e => e.AsCurve().GetEndPoint(0)).ToList();
+        return new BoundingBoxXYZ
+        {
+            Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+            Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z))
+        };
+    }
+}
+
+public class CurveLoop : IEnumerable<Curve>
+{
+    private readonly List<Curve> _curves;
+
+    private CurveLoop(List<Curve> curves)
+    {
+        _curves = curves;
+    }
+
+    public static CurveLoop Create(IList<Curve> curves) => new CurveLoop(curves.ToList());
+
+    /// <summary>Whether the loop turns counterclockwise seen from the tip of the normal.</summary>
+    public bool IsCounterclockwise(XYZ normal) => GetAreaNormal().DotProduct(normal) > 0;
+
+    internal XYZ GetAreaNormal()
+    {
+        var sum = XYZ.Zero;
+        var origin = _curves[0].GetEndPoint(0);
+        foreach (var curve in _curves)
+        {
+            sum += (curve.GetEndPoint(0) - origin).CrossProduct(curve.GetEndPoint(1) - origin);
+        }
+
+        return sum / 2;
+    }
+
+    internal CurveLoop Reversed()
+    {
+        var curves = _curves.Select(c => (Curve) Line.CreateBound(c.GetEndPoint(1), c.GetEndPoint(0))).ToList();
+        curves.Reverse();
+        return new CurveLoop(curves);
+    }
+
+    public IEnumerator<Curve> GetEnumerator() => _curves.GetEnumerator();
+
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public static class GeometryCreationUtilities
+{
+    /// <summary>
+    /// Extrudes planar loops of lines (the first the outer boundary, the others holes) along the
+    /// direction by the distance.
+    /// </summary>
+    public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
+    {
+        var direction = extrusionDir.Normalize();
+        var offset = Transform.CreateTranslation(direction * extrusionDist);
+        var loops = profileLoops
+            .Select((loop, i) => loop.IsCounterclockwise(direction) == (i == 0) ? loop : loop.Reversed())
+            .ToList();
+
+        var faces = new List<Face>
+        {
+            new PlanarFace(direction.Negate(), loops.Select(l => l.Reversed()).ToList()),
+            new PlanarFace(direction, loops.Select(l => Transformed(l, offset)).ToList())
+        };
+        foreach (var curve in loops.SelectMany(l => l))
+        {
+            XYZ p0 = curve.GetEndPoint(0), p1 = curve.GetEndPoint(1);
+            XYZ q0 = offset.OfPoint(p0), q1 = offset.OfPoint(p1);
+            var side = CurveLoop.Create(new List<Curve>
+            {
+                Line.CreateBound(p0, p1), Line.CreateBound(p1, q1), Line.CreateBound(q1, q0), Line.CreateBound(q0, p0)
+            });
+            faces.Add(new PlanarFace((p1 - p0).CrossProduct(direction), new List<CurveLoop> { side }));
+        }
+
+        var area = loops.Sum(l => l.GetAreaNormal().DotProduct(direction));
+        return new Solid(faces, area * extrusionDist);
+    }
+
+    private static CurveLoop Transformed(CurveLoop loop, Transform transform) =>
+        CurveLoop.Create(loop.Select(c => c.CreateTransformed(transform)).ToList());
+}
+
+public class BoundingBoxXYZ
+{
+    public XYZ Min { get; set; }
+    public XYZ Max { get; set; }
+    public Transform Transform { get; set; } = Transform.Identity;
+}
+
+public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
+{
+    private readonly List<GeometryObject> _objects;
+
+    internal GeometryElement(IEnumerable<GeometryObject> objects)
+    {
+        _objects = objects.ToList();
+    }
+
+    public IEnumerator<GeometryObject> GetEnumerator() => _objects.GetEnumerator();
+
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public class Options
+{
+}
