@@ -18,6 +18,12 @@ public class FilteredElementCollector : IEnumerable<Element>
         return this;
     }
 
+    public FilteredElementCollector WhereElementIsNotElementType()
+    {
+        _elements = _elements.Where(e => !(e is ElementType));
+        return this;
+    }
+
     public IList<Element> ToElements() => _elements.ToList();
 
     public IEnumerator<Element> GetEnumerator() => _elements.ToList().GetEnumerator();
