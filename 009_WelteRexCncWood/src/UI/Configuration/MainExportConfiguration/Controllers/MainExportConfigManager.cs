@@ -1,8 +1,6 @@
 using WelteRex.CncUtils.BuisnessLogic.Providers;
 using WelteRex.CncUtils.Model.FileNamimg;
 using WelteRex.CncUtils.Model.FileNamimg.Providers;
-using WelteRex.CncUtils.UI.FileNamming.Factories;
-using WelteRex.CncWood.BuisnessLogic.Providers;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.ExporterConfiguration.AdvancedSettingsSelection;
 using WelteRex.CncWood.ExporterConfiguration.ElementMarking;
@@ -20,7 +18,6 @@ using System.Runtime.Versioning;
 using WelteRex.ElementExtentions;
 using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using WelteRex.Repository.Common;
-using WelteRex.Repository.Configuration;
 using WelteRex.Revit.Extentions.Utilities;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
@@ -29,6 +26,7 @@ using WelteRex.Utilities.FileUtils;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -337,9 +335,7 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                         selected.ConfigurationName = name;
                         selected.Persist();
                         DefaultConfigName = name;
-                        // The form is not rebound after a rename. Only the list and the selection
-                        // are refreshed.
-                        Reload(false);
+                        Reload();
                     }
                 }
             }

@@ -1,0 +1,31 @@
+using Autodesk.Revit.DB;
+using Newtonsoft.Json;
+using WelteRex.BimCore.Models.Parameters;
+using WelteRex.CommonControls.UI.ItemsSelection;
+
+namespace WelteRex.CncWood.ExporterConfiguration
+{
+    /// <summary>
+    /// How the frames reach the assembly station: each in its own file or all merged into one, and
+    /// the parameter whose values split them into bundles.
+    /// </summary>
+    public class AssemblyStationConfig
+    {
+        [JsonIgnore]
+        public Document Doc { get; set; }
+
+        /// <summary>Merges the exported frames into one file.</summary>
+        public bool JointToOneFile { get; set; }
+
+        public string SplitBundlesByParameterGuid { get; set; } = FileNamingConfigByParams.NoParameterGuid;
+
+        [JsonIgnore]
+        public SelectionViewModel<ParameterDescriptor> SplitBundlesByParameterVM { get; set; }
+
+        public void FillAvailableFramesParameters(Document doc)
+        {
+            SplitBundlesByParameterVM = ParameterDescriptor.CreateSelection(ParameterDescriptor.Collect(doc),
+                                                                            [FileNamingConfigByParams.ChosenUid(SplitBundlesByParameterGuid)]);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections;
+
+namespace WelteRex.Utilities;
+
+public static class CollectionUtils
+{
+    public static bool IsNullOrEmptyIList(this IList list)
+    {
+        return list == null || list.Count == 0;
+    }
+}
