@@ -13,6 +13,7 @@ public class WelteRexApplication : IExternalApplication
 
     public Result OnStartup(UIControlledApplication application)
     {
+        ElementExtentions.Core.SawType = AddInSettings.Load().SawType;
         application.RegisterDockablePane(QuickHidePaneId, "Quick Hide", new QuickHidePaneProvider());
         return Result.Succeeded;
     }

@@ -1,0 +1,30 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers;
+using WelteRex.CommonControls.UI.TreeConfiguration;
+using WelteRex.ElementExtentions;
+
+namespace WelteRex.CncWood.Commands
+{
+    /// <summary>
+    /// Opens the export configurations of the machine exported for; OK saves the chosen one and
+    /// makes it the one the export uses.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class ExportConfigurationCommand : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            var window = new TreeConfigMainWindow { Title = "Export Configuration" };
+            var manager = new MainExportConfigManager(window, new DocumentContainer(commandData.Application.ActiveUIDocument.Document));
+            if (window.ShowDialog() != true)
+            {
+                return Result.Cancelled;
+            }
+
+            manager.SaveAndSetDefaultConfig();
+            return Result.Succeeded;
+        }
+    }
+}
