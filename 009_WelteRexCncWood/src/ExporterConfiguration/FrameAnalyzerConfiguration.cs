@@ -1,8 +1,18 @@
+using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+
 namespace WelteRex.CncWood.ExporterConfiguration;
 
 /// <summary>
-/// What a frame is analysed and exported with.
+/// What a frame is analysed and exported with: the export configuration and its marking rules.
 /// </summary>
 public class FrameAnalyzerConfiguration
 {
+    public FrameAnalyzerConfiguration(ExportConfiguration exportConfig)
+    {
+        ExportConfig = exportConfig;
+    }
+
+    public ExportConfiguration ExportConfig { get; }
+
+    public MarkingConfigVM MarkingConfig => ExportConfig.MarkingConfig;
 }

@@ -12,12 +12,12 @@ namespace WelteRex.Geometry.Extensions
         public static double DistanceTo(this XYZ point, Plane plane, bool signed, int behindSign, int frontSign = -1)
         {
             var distance = (point - plane.Origin).DotProduct(plane.Normal);
-            if (!signed)
+            if (Math.Abs(distance) < 1e-9)
             {
-                return Math.Abs(distance);
+                return 0;
             }
 
-            return Math.Abs(distance) * (distance < 0 ? behindSign : frontSign);
+            return signed ? Math.Abs(distance) * (distance < 0 ? behindSign : frontSign) : Math.Abs(distance);
         }
 
         public static bool AreEqual(this XYZ point, XYZ other)

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.Structure;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.CompoundStructureExtensions.Classes;
 using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.FrameElement.T4;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Utils;
@@ -70,7 +71,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 front = back;
             }
 
-            return new ParsedHost(frame, fv, bp, parsedLayers);
+            return new LayeredHostM(frame, fv, bp, parsedLayers);
         }
 
         private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv)

@@ -17,20 +17,4 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
 
         BoundingPlanes BP { get; }
     }
-
-    public class ParsedHost : IParsedHost
-    {
-        public ParsedHost(ICncFrame frame, FrameVectors frameVectors, BoundingPlanes bp, List<IParsedLayer> parsedLayers)
-        {
-            Frame = frame;
-            FrameVectors = frameVectors;
-            BP = bp;
-            ParsedLayers = parsedLayers;
-        }
-
-        public ICncFrame Frame { get; }
-        public IEnumerable<IParsedLayer> ParsedLayers { get; }
-        public FrameVectors FrameVectors { get; }
-        public BoundingPlanes BP { get; }
-    }
 }
