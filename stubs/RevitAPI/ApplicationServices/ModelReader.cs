@@ -30,6 +30,11 @@ internal static class ModelReader
             PathName = Path.GetFullPath(filePath),
             Title = (string) model["title"] ?? Path.GetFileNameWithoutExtension(filePath)
         };
+        using (var md5 = System.Security.Cryptography.MD5.Create())
+        {
+            document.EpisodeId = new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Path.GetFileName(filePath))));
+        }
+
         var byKey = new Dictionary<string, Element>();
         Element Find(JToken key) => key == null ? null : byKey[(string) key];
 

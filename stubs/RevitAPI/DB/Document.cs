@@ -21,6 +21,9 @@ public class Document
 
     public ProjectInfo ProjectInformation { get; }
 
+    /// <summary>Starts the unique ids of the document's elements; a model file always gives the same one.</summary>
+    internal Guid EpisodeId { get; set; } = Guid.NewGuid();
+
     internal IEnumerable<Element> Elements => _elements;
 
     internal List<FailureMessage> PostedFailures { get; } = new List<FailureMessage>();
@@ -30,7 +33,6 @@ public class Document
     internal void Add(Element element)
     {
         element.Id = new ElementId(_nextId++);
-        element.UniqueId = Guid.NewGuid().ToString() + "-" + element.Id.Value.ToString("x8");
         _elements.Add(element);
     }
 

@@ -31,7 +31,7 @@ public class Element
 
     public Document Document { get; }
     public ElementId Id { get; internal set; }
-    public string UniqueId { get; internal set; }
+    public string UniqueId => $"{Document.EpisodeId}-{Id.Value:x8}";
     public virtual string Name { get; set; } = "";
     public Location Location { get; set; }
     public List<Parameter> Parameters { get; } = new List<Parameter>();

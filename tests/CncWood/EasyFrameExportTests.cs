@@ -1,0 +1,154 @@
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using EasyFrameEzf.EasyFrameEzf;
+using WelteRex.CncWood.Commands;
+using WelteRex.CncWood.ExporterConfiguration;
+using WelteRex.ElementExtentions;
+using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
+using Xunit;
+using Ezx = WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrameEzx.EasyFrameEzx;
+
+namespace WelteRex.Tests.CncWood;
+
+/// <summary>
+/// The CNC export command on models of the Revit stand-in, with the user's application data in a
+/// temporary folder; the files are written beside the model.
+/// </summary>
+public class EasyFrameExportTests : IDisposable
+{
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
+    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+    private readonly CncType _previousSaw = Core.SawType;
+
+    public EasyFrameExportTests()
+    {
+        Directory.CreateDirectory(_folder);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
+        Core.SawType = _previousSaw;
+        Directory.Delete(_folder, true);
+    }
+
+    private Result Export(string model, CncType saw, params string[] marks)
+    {
+        var path = Path.Combine(_folder, model);
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", model), path);
+        var application = new Autodesk.Revit.ApplicationServices.Application();
+        var uiDocument = new UIDocument(application.OpenDocumentFile(path));
+        uiDocument.Selection.SetElementIds(new FilteredElementCollector(uiDocument.Document)
+            .Where(e => marks.Contains(e.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString()))
+            .Select(e => e.Id).ToList());
+
+        Core.SawType = saw;
+        var message = "";
+        return new CncExportCommand().Execute(
+            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref message, new ElementSet());
+    }
+
+    private static void SaveDefault(Action<ExportConfiguration> change)
+    {
+        var config = new ExportConfiguration { ConfigurationName = "Test" };
+        change(config);
+        config.Persist();
+        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
+        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+        repository.DefaultConfigInfo.Persist();
+    }
+
+    private List<string> Written(string extension) =>
+        Directory.GetFiles(_folder, "*" + extension).Select(Path.GetFileName).OrderBy(n => n).ToList();
+
+    private T Read<T>(string file)
+    {
+        using var stream = File.OpenRead(Path.Combine(_folder, file));
+        return (T) new XmlSerializer(typeof(T)).Deserialize(stream);
+    }
+
+    private static List<(double, double)> Points(List<PlotPoint> points) => points.Select(p => (p.X, p.Y)).ToList();
+
+    [Fact]
+    public void EasyFrameWritesAFilePerFrameWithItsMembersAndConnections()
+    {
+        Assert.Equal(Result.Succeeded, Export("two-walls.json", CncType.Easyframe));
+
+        Assert.Equal(new[] { "W1.ezf", "W2.ezf" }, Written(".ezf"));
+        var job = Read<Batch>("W1.ezf").Jobs.Single();
+        Assert.Equal("W1", job.JobName);
+        var parts = job.Bundles.Single().BuildingComponents.Single().Parts;
+        Assert.Equal(new[] { "W1BP", "W1TP", "W1S1", "W1S2", "W1S3", "W1S4", "W1B1", null }, parts.Select(p => p.PartId));
+
+        var stud = parts[3];
+        Assert.Equal(("SPF No.2", "Stud", 6, true), (stud.Material, stud.PartTypeName, stud.FamilyTypeId, stud.CutMe));
+        Assert.Equal((1.5, 3.5, 93.0), (stud.Thickness, stud.Width, stud.ComponentLength));
+        Assert.Equal(new[] { (48.75, 1.5), (47.25, 1.5), (47.25, 94.5), (48.75, 94.5) }, Points(stud.ElevationPoints));
+        Assert.Equal(new[] { (47.25, -0.5), (48.75, -0.5), (48.75, -4.0), (47.25, -4.0) }, Points(stud.PlanviewPoints));
+        Assert.Equal(new[] { (56.5, 1.5), (54.0, 1.5), (87.5, 94.5), (90.0, 94.5) }, Points(parts[6].ElevationPoints));
+
+        var holdDown = parts[7];
+        Assert.Equal(("Hold Down", false), (holdDown.PartTypeName, holdDown.CutMe));
+        Assert.Equal(new[] { (4.5, 1.5), (1.5, 1.5), (1.5, 11.5), (4.5, 11.5) }, Points(holdDown.ElevationPoints));
+    }
+
+    [Fact]
+    public void WoodStudioWritesEzxPartsWithConnectionDiametersAndPlanViewFromZero()
+    {
+        Assert.Equal(Result.Succeeded, Export("two-walls.json", CncType.WoodStudio, "W1"));
+
+        Assert.Equal(new[] { "W1.ezx" }, Written(".ezx"));
+        var parts = Read<Ezx.EasyFrameData>("W1.ezx").ArrayOfEzxPart;
+        Assert.Equal(8, parts.Count);
+        Assert.All(parts, p => Assert.Equal(("W1", "W1"), (p.JobName, p.PackageName)));
+        Assert.Equal(0, parts.Take(7).SelectMany(p => p.PlanviewPoints).Min(p => p.Y));
+        Assert.Equal(new[] { 3.5, 3.5, 0, 0 }, parts[0].PlanviewPoints.Select(p => p.Y));
+
+        var holdDown = parts[7].Optionals;
+        Assert.Equal((true, 0.75), (holdDown.DoNotCut, holdDown.Diameter));
+        Assert.False(parts[0].Optionals.ShouldSerializeDiameter());
+    }
+
+    [Fact]
+    public void OnlyFramingLayersAndTheirConnectionsAreExported()
+    {
+        Assert.Equal(Result.Succeeded, Export("layers.json", CncType.Easyframe));
+
+        var parts = Read<Batch>("W.ezf").Jobs.Single().Bundles.Single().BuildingComponents.Single().Parts;
+        Assert.Equal(new[] { "PLATE", "C-FRAMING" }, parts.Select(p => p.PartId ?? p.PartTypeName));
+    }
+
+    [Fact]
+    public void AFrameWithoutPartsWritesNothing()
+    {
+        Assert.Equal(Result.Failed, Export("stations.json", CncType.Easyframe, "W4"));
+
+        Assert.Empty(Written(".ezf"));
+    }
+
+    [Fact]
+    public void FramesAreJoinedInOneFileOrSplitByAHostParameter()
+    {
+        SaveDefault(c => c.AssemblyStationConfig.JointToOneFile = true);
+        Assert.Equal(Result.Succeeded, Export("stations.json", CncType.Easyframe, "W1", "W2", "W3", "W4"));
+
+        Assert.Equal(new[] { "W1_W2_W3_W4.ezf" }, Written(".ezf"));
+        var job = Read<Batch>("W1_W2_W3_W4.ezf").Jobs.Single();
+        Assert.Equal("W1_W2_W3_W4", job.JobName);
+        Assert.Equal(new[] { "W1", "W2", "W3" }, job.Bundles.Select(b => b.BundleName));
+
+        File.Delete(Path.Combine(_folder, "W1_W2_W3_W4.ezf"));
+        File.Delete(Path.Combine(_folder, "stations.json"));
+        SaveDefault(c =>
+        {
+            c.AssemblyStationConfig.JointToOneFile = true;
+            c.FileNamingConfigByParams.SplitByParameterGuid = "Assembly Station";
+        });
+        Assert.Equal(Result.Succeeded, Export("stations.json", CncType.Easyframe, "W1", "W2", "W3", "W4"));
+
+        Assert.Equal(new[] { "W1_W3.ezf", "W2.ezf" }, Written(".ezf"));
+        Assert.Equal(new[] { "W1", "W3" }, Read<Batch>("W1_W3.ezf").Jobs.Single().Bundles.Select(b => b.BundleName));
+    }
+}
