@@ -1,11 +1,9 @@
-// Stands in for the Revit API: bounded curves and lines.
+// Stands in for the Revit API: curves; the stand-in has bounded lines only.
 namespace Autodesk.Revit.DB;
 
 public abstract class Curve : GeometryObject
 {
     protected XYZ[] EndPoints { get; set; }
-
-    public bool IsBound => EndPoints != null;
 
     public XYZ GetEndPoint(int index) => EndPoints[index];
 
@@ -16,19 +14,16 @@ public abstract class Curve : GeometryObject
 
 public class Line : Curve
 {
-    private Line(XYZ origin, XYZ direction, XYZ[] endPoints)
+    private Line(XYZ direction, XYZ[] endPoints)
     {
-        Origin = origin;
         Direction = direction;
         EndPoints = endPoints;
     }
 
-    public XYZ Origin { get; }
-
     /// <summary>Unit vector from the first end point to the second.</summary>
     public XYZ Direction { get; }
 
-    public override double Length => IsBound ? EndPoints[0].DistanceTo(EndPoints[1]) : double.PositiveInfinity;
+    public override double Length => EndPoints[0].DistanceTo(EndPoints[1]);
 
     public static Line CreateBound(XYZ endpoint1, XYZ endpoint2)
     {
@@ -37,12 +32,9 @@ public class Line : Curve
             throw new ArgumentException("Curve length is too small.");
         }
 
-        return new Line(endpoint1, (endpoint2 - endpoint1).Normalize(), [endpoint1, endpoint2]);
+        return new Line((endpoint2 - endpoint1).Normalize(), [endpoint1, endpoint2]);
     }
 
-    public static Line CreateUnbound(XYZ origin, XYZ direction) => new Line(origin, direction.Normalize(), null);
-
-    public override Curve CreateTransformed(Transform transform) => IsBound
-        ? CreateBound(transform.OfPoint(EndPoints[0]), transform.OfPoint(EndPoints[1]))
-        : CreateUnbound(transform.OfPoint(Origin), transform.OfVector(Direction));
+    public override Curve CreateTransformed(Transform transform) =>
+        CreateBound(transform.OfPoint(EndPoints[0]), transform.OfPoint(EndPoints[1]));
 }

@@ -37,6 +37,4 @@ public class Document
     }
 
     public Element GetElement(ElementId id) => _elements.FirstOrDefault(e => e.Id == id);
-
-    public Element GetElement(string uniqueId) => _elements.FirstOrDefault(e => e.UniqueId == uniqueId);
 }

@@ -24,7 +24,6 @@ public class CompoundStructureLayer
     public double Width { get; }
     public MaterialFunctionAssignment Function { get; }
     public ElementId MaterialId { get; }
-    public int LayerId { get; internal set; }
 }
 
 public class CompoundStructure
@@ -38,10 +37,6 @@ public class CompoundStructure
     private CompoundStructure(IList<CompoundStructureLayer> layers)
     {
         _layers = layers.ToList();
-        for (var i = 0; i < _layers.Count; i++)
-        {
-            _layers[i].LayerId = i;
-        }
     }
 
     public IList<CompoundStructureLayer> GetLayers() => _layers.ToList();

@@ -42,7 +42,7 @@ public class Parameter
         [BuiltInParameter.DPART_LAYER_INDEX] = "Layer Index"
     };
 
-    private object _value;
+    private readonly object _value;
 
     /// <summary>
     /// A parameter of the element named; its storage follows the value: text, a number, a whole
@@ -68,7 +68,6 @@ public class Parameter
     public Element Element { get; }
     public Definition Definition { get; }
     public StorageType StorageType { get; }
-    public bool HasValue => _value != null;
     public bool IsShared => GUID != Guid.Empty;
     public Guid GUID { get; }
 
@@ -88,21 +87,5 @@ public class Parameter
             default:
                 return _value == null ? null : Convert.ToString(_value, CultureInfo.InvariantCulture);
         }
-    }
-
-    public bool Set(string value) => SetValue(value, StorageType.String);
-    public bool Set(double value) => SetValue(value, StorageType.Double);
-    public bool Set(int value) => SetValue(value, StorageType.Integer);
-    public bool Set(ElementId value) => SetValue(value, StorageType.ElementId);
-
-    private bool SetValue(object value, StorageType storageType)
-    {
-        if (storageType != StorageType)
-        {
-            return false;
-        }
-
-        _value = value;
-        return true;
     }
 }

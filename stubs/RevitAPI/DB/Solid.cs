@@ -26,8 +26,6 @@ public class EdgeArray : IEnumerable<Edge>
         _edges = edges.ToList();
     }
 
-    public int Size => _edges.Count;
-
     public IEnumerator<Edge> GetEnumerator() => _edges.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -41,8 +39,6 @@ public class EdgeArrayArray : IEnumerable<EdgeArray>
     {
         _loops = loops.ToList();
     }
-
-    public int Size => _loops.Count;
 
     public IEnumerator<EdgeArray> GetEnumerator() => _loops.GetEnumerator();
 
@@ -79,8 +75,6 @@ public class FaceArray : IEnumerable<Face>
         _faces = faces.ToList();
     }
 
-    public int Size => _faces.Count;
-
     public IEnumerator<Face> GetEnumerator() => _faces.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -88,14 +82,12 @@ public class FaceArray : IEnumerable<Face>
 
 public class Solid : GeometryObject
 {
-    internal Solid(IEnumerable<Face> faces, double volume)
+    internal Solid(IEnumerable<Face> faces)
     {
         Faces = new FaceArray(faces);
-        Volume = volume;
     }
 
     public FaceArray Faces { get; }
-    public double Volume { get; }
 
     public BoundingBoxXYZ GetBoundingBox()
     {
@@ -176,8 +168,7 @@ public static class GeometryCreationUtilities
             faces.Add(new PlanarFace((p1 - p0).CrossProduct(direction), new List<CurveLoop> { side }));
         }
 
-        var area = loops.Sum(l => l.GetAreaNormal().DotProduct(direction));
-        return new Solid(faces, area * extrusionDist);
+        return new Solid(faces);
     }
 
     private static CurveLoop Transformed(CurveLoop loop, Transform transform) =>
