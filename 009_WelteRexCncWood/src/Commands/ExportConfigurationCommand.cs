@@ -1,6 +1,10 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using WelteRex.CncWood.ExporterConfiguration.AdvancedSettingsSelection;
+using WelteRex.CncWood.ExporterConfiguration.ExportSaveLocations;
+using WelteRex.CncWood.ExporterConfiguration.OrderFramesBy;
+using WelteRex.CncWood.ExporterConfiguration.ProjectInfo;
 using WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers;
 using WelteRex.CommonControls.UI.TreeConfiguration;
 using WelteRex.ElementExtentions;
@@ -17,6 +21,11 @@ namespace WelteRex.CncWood.Commands
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             var window = new TreeConfigMainWindow { Title = "Export Configuration" };
+            // The settings views show the chosen configuration: the window's view model is theirs.
+            window.panelSettings.Children.Add(new ProjectInformationView());
+            window.panelSettings.Children.Add(new ExportPersistanceSelection());
+            window.panelSettings.Children.Add(new OrderFramesByView());
+            window.panelSettings.Children.Add(new AdvancedConfigSelectionView());
             var manager = new MainExportConfigManager(window, new DocumentContainer(commandData.Application.ActiveUIDocument.Document));
             if (window.ShowDialog() != true)
             {

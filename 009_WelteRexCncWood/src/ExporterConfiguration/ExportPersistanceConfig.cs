@@ -7,6 +7,13 @@ namespace WelteRex.CncWood.ExporterConfiguration
     {
         public bool UseProjectFileDirectory { get; set; } = true;
 
+        [Newtonsoft.Json.JsonIgnore]
+        public bool UseCustomDirectory
+        {
+            get => !UseProjectFileDirectory;
+            set => UseProjectFileDirectory = !value;
+        }
+
         public string CustomDirectory { get; set; } = "";
     }
 }
