@@ -24,7 +24,7 @@ namespace WelteRex.CncWood.ExporterConfiguration
 
         public void FillAvailableFramesParameters(Document doc)
         {
-            SplitBundlesByParameterVM = ParameterDescriptor.CreateSelection(ParameterDescriptor.Collect(doc),
+            SplitBundlesByParameterVM = ParameterDescriptor.CreateSelection(ParameterDescriptor.Collect(doc, typeof(HostObject)),
                                                                             [FileNamingConfigByParams.ChosenUid(SplitBundlesByParameterGuid)]);
         }
     }

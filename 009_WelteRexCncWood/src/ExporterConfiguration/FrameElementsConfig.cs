@@ -21,7 +21,7 @@ namespace WelteRex.CncWood.ExporterConfiguration
 
         public void FillAvailableParametersForElementsFileSeparation(Document doc)
         {
-            AvailableParameters = ParameterDescriptor.Collect(doc);
+            AvailableParameters = ParameterDescriptor.Collect(doc, typeof(FamilyInstance));
         }
     }
 }

@@ -18,10 +18,14 @@ public class ParameterDescriptor
 
     public string Name { get; }
 
-    /// <summary>The distinct parameters of the document's elements (not of their types), by name.</summary>
-    public static List<ParameterDescriptor> Collect(Document doc)
+    /// <summary>
+    /// The distinct parameters of the document's elements of the class (all elements when none is
+    /// given; not their types), by name.
+    /// </summary>
+    public static List<ParameterDescriptor> Collect(Document doc, Type ofClass = null)
     {
-        return Collect(new FilteredElementCollector(doc).WhereElementIsNotElementType());
+        var elements = new FilteredElementCollector(doc).WhereElementIsNotElementType();
+        return Collect(ofClass == null ? elements : elements.OfClass(ofClass));
     }
 
     /// <summary>The distinct parameters of the elements, by name.</summary>

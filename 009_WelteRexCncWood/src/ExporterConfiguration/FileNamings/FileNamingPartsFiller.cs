@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using WelteRex.BimCore.Models.Parameters;
 using WelteRex.ElementExtentions;
 
@@ -13,7 +14,7 @@ public class FileNamingPartsFiller
 
     public FileNamingPartsFiller(DocumentContainer docH)
     {
-        _parameters = ParameterDescriptor.Collect(docH.Doc);
+        _parameters = ParameterDescriptor.Collect(docH.Doc, typeof(HostObject));
     }
 
     public void Fill(FileNamingConfigByParams config)

@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using WelteRex.BimCore.Models.Parameters;
 using WelteRex.ElementExtentions;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
@@ -21,6 +22,6 @@ public class OrderByParameterInfosProvider
 
     public List<ParameterDescriptor> Provide()
     {
-        return ParameterDescriptor.Collect(_docH.Doc);
+        return ParameterDescriptor.Collect(_docH.Doc, Category == MarkingUiCategory.Frame ? typeof(HostObject) : typeof(FamilyInstance));
     }
 }

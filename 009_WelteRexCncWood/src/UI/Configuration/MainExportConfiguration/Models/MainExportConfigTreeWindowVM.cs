@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using WelteRex.BimCore.Models.Parameters;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.ExporterConfiguration.FileNamings;
@@ -14,7 +15,7 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Models
         {
             SAS = config;
             var byParams = config.FileNamingConfigByParams;
-            byParams.SplitByParameterVM = ParameterDescriptor.CreateSelection(ParameterDescriptor.Collect(config.DocH.Doc),
+            byParams.SplitByParameterVM = ParameterDescriptor.CreateSelection(ParameterDescriptor.Collect(config.DocH.Doc, typeof(HostObject)),
                                                                               [FileNamingConfigByParams.ChosenUid(byParams.SplitByParameterGuid)]);
             fileNamingPartsFiller?.Fill(byParams);
         }
