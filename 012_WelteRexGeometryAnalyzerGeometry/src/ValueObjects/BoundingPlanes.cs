@@ -11,18 +11,19 @@ namespace WelteRex.GeometryAnalyzer.ValueObjects;
 /// </summary>
 public class BoundingPlanes
 {
-    private readonly FrameVectors _fv;
-    private readonly XYZ _min;
-    private readonly XYZ _max;
+    private readonly BoundingBoxXYZ _box;
 
     /// <summary>
     /// The box from min to max, both given as (along LeftToRight, along BottomToTop, along Normal).
     /// </summary>
     public BoundingPlanes(FrameVectors fv, XYZ min, XYZ max)
     {
-        _fv = fv;
-        _min = min;
-        _max = max;
+        _box = new BoundingBoxXYZ
+        {
+            Min = min,
+            Max = max,
+            Transform = new Transform { BasisX = fv.LeftToRight, BasisY = fv.BottomToTop, BasisZ = fv.Normal }
+        };
         Left = Plane.CreateByNormalAndOrigin(fv.LeftToRight.Negate(), ToModel(min));
         Right = Plane.CreateByNormalAndOrigin(fv.LeftToRight, ToModel(max));
         Bottom = Plane.CreateByNormalAndOrigin(fv.BottomToTop.Negate(), ToModel(min));
@@ -58,18 +59,12 @@ public class BoundingPlanes
 
     public Solid GetSolid()
     {
-        var corners = new[]
-        {
-            new XYZ(_min.X, _min.Y, _min.Z), new XYZ(_max.X, _min.Y, _min.Z),
-            new XYZ(_max.X, _max.Y, _min.Z), new XYZ(_min.X, _max.Y, _min.Z)
-        }.Select(ToModel).ToList();
-        var loop = CurveLoop.Create(corners.Select((p, i) => (Curve) Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
-        return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, _fv.Normal, _max.Z - _min.Z);
+        return _box.GetBoundingBoxAsSolid();
     }
 
     private XYZ ToModel(XYZ frame)
     {
-        return _fv.LeftToRight * frame.X + _fv.BottomToTop * frame.Y + _fv.Normal * frame.Z;
+        return _box.Transform.OfPoint(frame);
     }
 
     private static bool Lies(XYZ point, Plane plane)

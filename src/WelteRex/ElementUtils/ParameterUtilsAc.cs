@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using WelteRex.BimCore.Models.Parameters;
 
 namespace WelteRex.ElementUtils;
 
@@ -14,7 +15,7 @@ public static class ParameterUtilsAc
 
     public static Parameter GetInstanceOrTypeParameter(Element element, string name)
     {
-        return element?.LookupParameter(name) ?? GetTypeParameter(element, name);
+        return new ParameterInfo(name).GetParameter(element, false, true);
     }
 
     public static Parameter GetInstanceOrTypeParameter(Element element, BuiltInParameter parameterId)
@@ -38,7 +39,11 @@ public static class ParameterUtilsAc
     /// <summary>Text as it is, other values as Revit displays them; null when missing.</summary>
     public static string GetParameterValueString(Element element, string name)
     {
-        var parameter = GetInstanceOrTypeParameter(element, name);
+        return GetParameterValueString(GetInstanceOrTypeParameter(element, name));
+    }
+
+    public static string GetParameterValueString(Parameter parameter)
+    {
         return parameter?.StorageType == StorageType.String ? parameter.AsString() : parameter?.AsValueString();
     }
 

@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using WelteRex.BimCore.Models.Parameters;
 using WelteRex.CncUtils.Model.FileNamimg.Providers;
 using WelteRex.CommonControls.UI.ItemsSelection;
+using WelteRex.ElementUtils;
 
 namespace WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 
@@ -28,8 +29,7 @@ public class NamingRuleByParameter : INameProvider<Element>
     /// </summary>
     public string GetName(Element item)
     {
-        var values = NamingParts.Select(part => new ParameterInfo(part).GetParameter(item, false, true))
-                                .Select(p => p == null ? null : p.StorageType == StorageType.String ? p.AsString() : p.AsValueString());
+        var values = NamingParts.Select(part => ParameterUtilsAc.GetParameterValueString(new ParameterInfo(part).GetParameter(item, false, true)));
         return string.Join(Separator, values.Where(v => !string.IsNullOrEmpty(v)));
     }
 
