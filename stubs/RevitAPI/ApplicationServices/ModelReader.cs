@@ -10,6 +10,8 @@
 //       "host": "key", "structuralType": "Column",   family instances
 //       "host": "key", "layer": 0,                   parts: the host and its layer index
 //       "extrusion": { "profile": [[x,y,z],…], "holes": [[[x,y,z],…]], "direction": [x,y,z], "distance": d },
+//                                          a loop's corners in order; { "arc": [x,y,z] } between two
+//                                          corners makes the edge between them an arc through that point
 //       "parameters": { "Mark": "S1", "b": 0.125, "Excluded": false, "Structural Material": { "ref": "key" } }
 //   } ] }
 //
@@ -125,9 +127,30 @@ internal static class ModelReader
 
     private static Solid Extrude(JObject extrusion)
     {
-        var loops = new List<CurveLoop> { Loop(extrusion["profile"].Select(Point).ToList()) };
-        loops.AddRange((extrusion["holes"] as JArray ?? new JArray()).Select(h => Loop(h.Select(Point).ToList())));
+        var loops = new List<CurveLoop> { Loop(extrusion["profile"]) };
+        loops.AddRange((extrusion["holes"] as JArray ?? new JArray()).Select(Loop));
         return GeometryCreationUtilities.CreateExtrusionGeometry(loops, Point(extrusion["direction"]), (double) extrusion["distance"]);
+    }
+
+    private static CurveLoop Loop(JToken loop)
+    {
+        var items = loop.ToList();
+        var corners = items.Where(i => i is JArray).Select(Point).ToList();
+        var curves = new List<Curve>();
+        for (int i = 0, corner = 0; i < items.Count; i++)
+        {
+            if (items[i] is not JArray)
+            {
+                continue;
+            }
+
+            XYZ start = corners[corner], end = corners[++corner % corners.Count];
+            curves.Add(items[(i + 1) % items.Count] is JObject arc
+                ? Arc.Create(start, end, Point(arc["arc"]))
+                : Line.CreateBound(start, end));
+        }
+
+        return CurveLoop.Create(curves);
     }
 
     private static CurveLoop Loop(IList<XYZ> points) =>

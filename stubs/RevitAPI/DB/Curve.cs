@@ -1,4 +1,4 @@
-// Stands in for the Revit API: curves; the stand-in has bounded lines only.
+// Stands in for the Revit API: curves; the stand-in has bounded lines and bounded arcs.
 namespace Autodesk.Revit.DB;
 
 public abstract class Curve : GeometryObject
@@ -10,6 +10,8 @@ public abstract class Curve : GeometryObject
     public abstract double Length { get; }
 
     public abstract Curve CreateTransformed(Transform transform);
+
+    public abstract Curve CreateReversed();
 }
 
 public class Line : Curve
@@ -37,4 +39,76 @@ public class Line : Curve
 
     public override Curve CreateTransformed(Transform transform) =>
         CreateBound(transform.OfPoint(EndPoints[0]), transform.OfPoint(EndPoints[1]));
+
+    public override Curve CreateReversed() => CreateBound(EndPoints[1], EndPoints[0]);
+}
+
+/// <summary>
+/// A bounded circular arc, less than a full circle, from its first end point to its second about
+/// its normal (counterclockwise seen from the tip of the normal).
+/// </summary>
+public class Arc : Curve
+{
+    private readonly XYZ _pointOnArc;
+
+    private Arc(XYZ end0, XYZ end1, XYZ pointOnArc, XYZ center, XYZ normal)
+    {
+        EndPoints = [end0, end1];
+        _pointOnArc = pointOnArc;
+        Center = center;
+        Normal = normal;
+        Radius = center.DistanceTo(end0);
+        XDirection = (end0 - center).Normalize();
+        YDirection = normal.CrossProduct(XDirection);
+    }
+
+    public XYZ Center { get; }
+    public double Radius { get; }
+    public XYZ Normal { get; }
+    public XYZ XDirection { get; }
+    public XYZ YDirection { get; }
+
+    /// <summary>The angle the arc sweeps, 0 to 2 pi.</summary>
+    public double SweepAngle
+    {
+        get
+        {
+            var end = EndPoints[1] - Center;
+            var angle = Math.Atan2(end.DotProduct(YDirection), end.DotProduct(XDirection));
+            return angle <= 0 ? angle + 2 * Math.PI : angle;
+        }
+    }
+
+    public override double Length => Radius * SweepAngle;
+
+    /// <summary>The arc through three points: its two ends and one between them.</summary>
+    public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
+    {
+        XYZ a = end0 - pointOnArc, b = end1 - pointOnArc;
+        var axb = a.CrossProduct(b);
+        if (axb.GetLength() < 1e-9)
+        {
+            throw new ArgumentException("The points lie on a line.");
+        }
+
+        // The circumcentre of the three points.
+        var center = pointOnArc + (b * a.DotProduct(a) - a * b.DotProduct(b)).CrossProduct(axb) / (2 * axb.DotProduct(axb));
+        var normal = (pointOnArc - end0).CrossProduct(end1 - pointOnArc).Normalize();
+        return new Arc(end0, end1, pointOnArc, center, normal);
+    }
+
+    public override Curve CreateTransformed(Transform transform) =>
+        Create(transform.OfPoint(EndPoints[0]), transform.OfPoint(EndPoints[1]), transform.OfPoint(_pointOnArc));
+
+    public override Curve CreateReversed() => Create(EndPoints[1], EndPoints[0], _pointOnArc);
+
+    /// <summary>The point halfway along the arc.</summary>
+    internal XYZ MiddlePoint
+    {
+        get
+        {
+            var half = SweepAngle / 2;
+            return Center + (XDirection * Math.Cos(half) + YDirection * Math.Sin(half)) * Radius;
+        }
+    }
 }

@@ -1,6 +1,7 @@
-// Stands in for the Revit API: solids made of planar faces bounded by edge loops. Outer loops run
-// counterclockwise about their face's normal, inner loops (holes) clockwise; normals point out of
-// the solid. The stand-in builds solids only by extrusion.
+// Stands in for the Revit API: solids made of planar and cylindrical faces bounded by edge loops.
+// Outer loops run counterclockwise about their face's normal, inner loops (holes) clockwise; normals
+// point out of the solid. The stand-in builds solids only by extrusion; an arc of the profile
+// sweeps a cylindrical face.
 using System.Collections;
 
 namespace Autodesk.Revit.DB;
@@ -66,6 +67,32 @@ public class PlanarFace : Face
     public XYZ Origin { get; }
 }
 
+/// <summary>
+/// Part of a cylinder's surface about its axis through its origin.
+/// </summary>
+public class CylindricalFace : Face
+{
+    private readonly double _radius;
+
+    internal CylindricalFace(XYZ origin, XYZ axis, double radius, IList<CurveLoop> loops)
+    {
+        Origin = origin;
+        Axis = axis.Normalize();
+        _radius = radius;
+        EdgeLoops = new EdgeArrayArray(loops.Select(l => new EdgeArray(l.Select(c => new Edge(c)))));
+    }
+
+    public XYZ Origin { get; }
+    public XYZ Axis { get; }
+
+    /// <summary>Two radius vectors, 0 and 1, at right angles to the axis and to each other.</summary>
+    public XYZ get_Radius(int index)
+    {
+        var first = (Math.Abs(Axis.X) < 0.9 ? XYZ.BasisX : XYZ.BasisY).CrossProduct(Axis).Normalize();
+        return (index == 0 ? first : Axis.CrossProduct(first)) * _radius;
+    }
+}
+
 public class FaceArray : IEnumerable<Face>
 {
     private readonly List<Face> _faces;
@@ -120,7 +147,14 @@ public class CurveLoop : IEnumerable<Curve>
         var origin = _curves[0].GetEndPoint(0);
         foreach (var curve in _curves)
         {
-            sum += (curve.GetEndPoint(0) - origin).CrossProduct(curve.GetEndPoint(1) - origin);
+            // An arc counts by its chords through its middle point.
+            var points = curve is Arc arc
+                ? new[] { curve.GetEndPoint(0), arc.MiddlePoint, curve.GetEndPoint(1) }
+                : new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) };
+            for (var i = 0; i + 1 < points.Length; i++)
+            {
+                sum += (points[i] - origin).CrossProduct(points[i + 1] - origin);
+            }
         }
 
         return sum / 2;
@@ -128,7 +162,7 @@ public class CurveLoop : IEnumerable<Curve>
 
     internal CurveLoop Reversed()
     {
-        var curves = _curves.Select(c => (Curve) Line.CreateBound(c.GetEndPoint(1), c.GetEndPoint(0))).ToList();
+        var curves = _curves.Select(c => c.CreateReversed()).ToList();
         curves.Reverse();
         return new CurveLoop(curves);
     }
@@ -141,8 +175,8 @@ public class CurveLoop : IEnumerable<Curve>
 public static class GeometryCreationUtilities
 {
     /// <summary>
-    /// Extrudes planar loops of lines (the first the outer boundary, the others holes) along the
-    /// direction by the distance.
+    /// Extrudes planar loops of lines and arcs (the first the outer boundary, the others holes)
+    /// along the direction by the distance.
     /// </summary>
     public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
     {
@@ -161,11 +195,16 @@ public static class GeometryCreationUtilities
         {
             XYZ p0 = curve.GetEndPoint(0), p1 = curve.GetEndPoint(1);
             XYZ q0 = offset.OfPoint(p0), q1 = offset.OfPoint(p1);
-            var side = CurveLoop.Create(new List<Curve>
+            var side = new List<CurveLoop>
             {
-                Line.CreateBound(p0, p1), Line.CreateBound(p1, q1), Line.CreateBound(q1, q0), Line.CreateBound(q0, p0)
-            });
-            faces.Add(new PlanarFace((p1 - p0).CrossProduct(direction), new List<CurveLoop> { side }));
+                CurveLoop.Create(new List<Curve>
+                {
+                    curve, Line.CreateBound(p1, q1), curve.CreateTransformed(offset).CreateReversed(), Line.CreateBound(q0, p0)
+                })
+            };
+            faces.Add(curve is Arc arc
+                ? new CylindricalFace(arc.Center, direction, arc.Radius, side)
+                : new PlanarFace((p1 - p0).CrossProduct(direction), side));
         }
 
         return new Solid(faces);
