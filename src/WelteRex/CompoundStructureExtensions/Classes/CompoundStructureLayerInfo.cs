@@ -20,4 +20,10 @@ public class CompoundStructureLayerInfo
     public CompoundStructureLayer Layer { get; }
 
     public List<Element> LayerStrucutralConnectionElements { get; } = new List<Element>();
+
+    /// <summary>The layer's exterior face, its normal the host's exterior: the plane the layer's curves are read on.</summary>
+    public Plane CurvesParsingPlane { get; set; }
+
+    /// <summary>For a sheathing layer, its place among the sheathing layers on its side of the core, 1 next to the core.</summary>
+    public int SheathinIndexFromCore { get; set; }
 }

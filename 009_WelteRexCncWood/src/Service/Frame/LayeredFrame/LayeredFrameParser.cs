@@ -67,16 +67,29 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 var back = front + layers[i].Width;
                 var inLayer = instances.Where(fi => IsBetween(DepthOf(fi, bp), front, back)).ToList();
                 var layerParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_LAYER_INDEX)?.AsInteger() == i).ToList();
-                parsedLayers.Add(ParseLayer(i, layers[i], inLayer, layerParts, fv));
+                var plane = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
+                parsedLayers.Add(ParseLayer(i, layers[i], inLayer, layerParts, fv, plane));
                 front = back;
+            }
+
+            var core = layers.ToList().FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
+            core = core < 0 ? layers.Count : core;
+            for (var i = 0; i < parsedLayers.Count; i++)
+            {
+                if (parsedLayers[i] is ParsedLayerPaneling)
+                {
+                    parsedLayers[i].FirstLayer().SheathinIndexFromCore = parsedLayers
+                        .Where((l, j) => l is ParsedLayerPaneling && (i < core ? j >= i && j < core : j > core && j <= i))
+                        .Count();
+                }
             }
 
             return new LayeredHostM(frame, fv, bp, parsedLayers);
         }
 
-        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv)
+        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv, Plane plane)
         {
-            var info = new CompoundStructureLayerInfo(index, layer);
+            var info = new CompoundStructureLayerInfo(index, layer) { CurvesParsingPlane = plane };
             info.LayerStrucutralConnectionElements.AddRange(instances.Where(fi => fi.StructuralType == StructuralType.NonStructural));
             var infos = new List<CompoundStructureLayerInfo> { info };
 
@@ -102,7 +115,10 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             {
                 return layer.Function == MaterialFunctionAssignment.Structure
                     ? new ParsedLayerCLT(infos, isVirtual)
-                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv)).Where(s => s != null).ToList(), isVirtual);
+                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv)).Where(s => s != null).ToList(), isVirtual)
+                    {
+                        LayerMainContour = LayerContourBuilder.Build(builtParts, fv, plane, parts[0].Document)
+                    };
             }
 
             return new ParsedLayer(infos, isVirtual, false);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.Geometry.DataClasses;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
@@ -39,6 +40,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public List<IParsedSheat> Sheets { get; }
+
+        /// <summary>The outline its sheets make together; null when it has none.</summary>
+        public LayerMainContour LayerMainContour { get; set; }
     }
 
     /// <summary>
