@@ -15,13 +15,13 @@ public static class CutParsingHelperUtils
     /// </summary>
     public static void RemoveCleanCutsWhitchInterferenceWithTenons(IParsedBeamWithCuts beam, ref bool hasTenons, ref bool removed)
     {
-        var tenons = beam.Cuts.Where(c => c.Type == CutType.Tenon).ToList();
+        var tenons = beam.Cuts.OfType<CutInfo>().Where(c => c.Type == CutType.Tenon).ToList();
         hasTenons = tenons.Count > 0;
-        var interfering = beam.Cuts
+        var interfering = beam.Cuts.OfType<CutInfo>()
             .Where(c => c.Type == CutType.CleanCut && tenons.Any(t => t.Faces.Any(tf => c.Faces.Any(cf => SharePlane(tf, cf)))))
             .ToList();
         removed = interfering.Count > 0;
-        beam.Cuts.RemoveAll(interfering.Contains);
+        beam.Cuts.RemoveAll(c => c is CutInfo info && interfering.Contains(info));
     }
 
     private static bool SharePlane(FaceInfo first, FaceInfo second)

@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
@@ -41,7 +42,7 @@ public class BeamParser
 
         var beam = new ParsedBeam(element, bp, faces, length);
         // A list of its own, as a precollector may hand every element the same one.
-        return new ParsedBeamWithCuts(beam, (_cutsPrecollector.CollectPossibleCuts(beam, faces) ?? new List<CutInfo>()).ToList());
+        return new ParsedBeamWithCuts(beam, (_cutsPrecollector.CollectPossibleCuts(beam, faces) ?? new List<CutInfo>()).ToList<ICut>());
     }
 
     private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)
@@ -59,9 +60,9 @@ public class BeamParser
         public double L_by_Solids { get; } = length;
     }
 
-    private class ParsedBeamWithCuts(IParsedBeam parsedBeam, List<CutInfo> cuts) : IParsedBeamWithCuts
+    private class ParsedBeamWithCuts(IParsedBeam parsedBeam, List<ICut> cuts) : IParsedBeamWithCuts
     {
         public IParsedBeam ParsedBeam { get; } = parsedBeam;
-        public List<CutInfo> Cuts { get; } = cuts;
+        public List<ICut> Cuts { get; set; } = cuts;
     }
 }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 
 namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 
@@ -7,5 +7,5 @@ public interface IParsedBeamWithCuts
 {
     IParsedBeam ParsedBeam { get; }
 
-    List<CutInfo> Cuts { get; }
+    List<ICut> Cuts { get; set; }
 }
