@@ -2,12 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.Enums;
 
 namespace WelteRex.GeometryAnalyzer.ValueObjects;
 
 /// <summary>
 /// The six planes of a box aligned with a frame's axes, their normals pointing out of the box: Left
 /// and Right across LeftToRight, Bottom and Top across BottomToTop, Back and Front across the normal.
+/// A member's box takes its own axes (see BeamParser): Left is its start end, Right its far end.
+/// A cut's position names the plane it lies on: END1 Left, END2 Right, Top Top, Bottom Bottom,
+/// Right Front and Left Back.
 /// </summary>
 public class BoundingPlanes
 {
@@ -38,6 +42,120 @@ public class BoundingPlanes
     public Plane Bottom { get; }
     public Plane Front { get; }
     public Plane Back { get; }
+
+    /// <summary>The side laid against the machine's fence.</summary>
+    public Plane FenceSide => Bottom;
+
+    public Plane FenceSideOp => Top;
+
+    /// <summary>The face laid on the machine's table.</summary>
+    public Plane TableSide => Back;
+
+    public XYZ BLP { get; set; }
+    public XYZ TLP { get; set; }
+    public XYZ TRP { get; set; }
+    public XYZ BRP { get; set; }
+
+    private IEnumerable<(Plane Plane, CutPosition Position)> Positioned()
+    {
+        yield return (Top, CutPosition.Top);
+        yield return (Bottom, CutPosition.Bottom);
+        yield return (Front, CutPosition.Right);
+        yield return (Back, CutPosition.Left);
+        yield return (Left, CutPosition.END1);
+        yield return (Right, CutPosition.END2);
+    }
+
+    /// <summary>The plane facing the given way, with its position; null (position kept) when none does.</summary>
+    public Plane FindPlaneByNormal(XYZ normal, ref CutPosition position)
+    {
+        foreach (var (plane, planePosition) in Positioned())
+        {
+            if (plane.Normal.AreEqual(normal.Normalize()))
+            {
+                position = planePosition;
+                return plane;
+            }
+        }
+
+        return null;
+    }
+
+    /// <summary>The plane facing the given way or, with anySide, the opposite way.</summary>
+    public Plane FindPlaneByNormal(XYZ normal, bool anySide)
+    {
+        var position = CutPosition.NONE;
+        return FindPlaneByNormal(normal, ref position) ?? (anySide ? FindPlaneByNormal(normal.Negate(), ref position) : null);
+    }
+
+    public Plane FindPlaneByNormal(XYZ normal)
+    {
+        return FindPlaneByNormal(normal, false);
+    }
+
+    public CutPosition FindPositionByNormal(XYZ normal)
+    {
+        var position = CutPosition.NONE;
+        FindPlaneByNormal(normal, ref position);
+        return position;
+    }
+
+    public Plane GetBoundingPlaneByPosition(CutPosition position)
+    {
+        return Positioned().Where(p => p.Position == position).Select(p => p.Plane).FirstOrDefault();
+    }
+
+    public Plane FindPlaneBySmallestAngleToDir(XYZ direction)
+    {
+        return Positioned().Select(p => p.Plane).OrderBy(p => p.Normal.AngleTo(direction)).First();
+    }
+
+    /// <summary>
+    /// The two sides along the member next to the face at the position, the lower first: Bottom
+    /// and Top for Front and Back, Back and Front for Bottom and Top; both null for the ends.
+    /// </summary>
+    public void GetCrossMessPlanes(CutPosition position, ref Plane first, ref Plane second)
+    {
+        switch (position)
+        {
+            case CutPosition.Left:
+            case CutPosition.Right:
+                first = Bottom;
+                second = Top;
+                break;
+            case CutPosition.Top:
+            case CutPosition.Bottom:
+                first = Back;
+                second = Front;
+                break;
+            default:
+                first = null;
+                second = null;
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Where the box's Left and Right planes meet its Bottom and Top ones on the plane: bottom
+    /// left, top left, top right, bottom right.
+    /// </summary>
+    public List<XYZ> GetCornerPointsOfPlanesIntersectingPlane(Plane plane)
+    {
+        return new List<XYZ>
+        {
+            Corner(Left, Bottom, plane),
+            Corner(Left, Top, plane),
+            Corner(Right, Top, plane),
+            Corner(Right, Bottom, plane)
+        };
+    }
+
+    private static XYZ Corner(Plane first, Plane second, Plane third)
+    {
+        XYZ n1 = first.Normal, n2 = second.Normal, n3 = third.Normal;
+        double d1 = n1.DotProduct(first.Origin), d2 = n2.DotProduct(second.Origin), d3 = n3.DotProduct(third.Origin);
+        return (n2.CrossProduct(n3) * d1 + n3.CrossProduct(n1) * d2 + n1.CrossProduct(n2) * d3) / n1.DotProduct(n2.CrossProduct(n3));
+    }
 
     /// <summary>
     /// The longest of the curves lying on the bottom plane, else on the left, top or right one:

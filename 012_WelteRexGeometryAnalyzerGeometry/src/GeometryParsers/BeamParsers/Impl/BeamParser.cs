@@ -29,16 +29,19 @@ public class BeamParser
     public IParsedBeamWithCuts Parse(Element element, FrameVectors fv)
     {
         var solids = element.get_Geometry(new Options())?.OfType<Solid>().ToList();
-        var bp = BoundingPlanesUtils.CreateBoundingPlanes(element, fv, false);
-        if (solids == null || solids.Count == 0 || bp == null)
+        var points = solids?.SelectMany(s => s.GetPoints()).ToList();
+        if (points == null || points.Count == 0)
         {
             return null;
         }
 
         var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
-        var points = solids.SelectMany(s => s.GetPoints()).ToList();
         var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction ?? LongestAxis(points, fv);
         var length = points.Max(p => p.DotProduct(axis)) - points.Min(p => p.DotProduct(axis));
+        // The member's own box: Left at its start end, Right at its far end, Bottom and Top its
+        // sides in the frame's plane, Back and Front its faces across it.
+        var across = fv.Normal.CrossProduct(axis);
+        var bp = BoundingPlanesUtils.CreateBoundingPlanes(points, across.GetLength() < 1e-9 ? fv : new FrameVectors(axis, across));
 
         var beam = new ParsedBeam(element, bp, faces, length);
         // A list of its own, as a precollector may hand every element the same one.
