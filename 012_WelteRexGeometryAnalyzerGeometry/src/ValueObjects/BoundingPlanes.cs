@@ -36,10 +36,10 @@ public class BoundingPlanes
         Front = Plane.CreateByNormalAndOrigin(fv.Normal, ToModel(max));
     }
 
-    public Plane Left { get; }
-    public Plane Right { get; }
-    public Plane Top { get; }
-    public Plane Bottom { get; }
+    public Plane Left { get; set; }
+    public Plane Right { get; set; }
+    public Plane Top { get; set; }
+    public Plane Bottom { get; set; }
     public Plane Front { get; }
     public Plane Back { get; }
 
@@ -183,6 +183,16 @@ public class BoundingPlanes
     private XYZ ToModel(XYZ frame)
     {
         return _box.Transform.OfPoint(frame);
+    }
+
+    /// <summary>The box spans some width and height; a box round a point or a line does not.</summary>
+    public bool NotEmpty =>
+        (Right.Origin - Left.Origin).DotProduct(Right.Normal) > 1e-6 && (Top.Origin - Bottom.Origin).DotProduct(Top.Normal) > 1e-6;
+
+    /// <summary>Whether the curve lies on the left, right, bottom or top plane.</summary>
+    public bool LiesOnAnySidePlane(Curve curve)
+    {
+        return new[] { Left, Right, Bottom, Top }.Any(p => Lies(curve.GetEndPoint(0), p) && Lies(curve.GetEndPoint(1), p));
     }
 
     private static bool Lies(XYZ point, Plane plane)

@@ -12,6 +12,14 @@ public abstract class Curve : GeometryObject
     public abstract Curve CreateTransformed(Transform transform);
 
     public abstract Curve CreateReversed();
+
+    /// <summary>
+    /// The curve moved sideways by the distance, towards the tangent × the reference vector (to
+    /// the right of its way, seen from the tip of the vector).
+    /// </summary>
+    public abstract Curve CreateOffset(double offsetDist, XYZ referenceVector);
+
+    public Curve Clone() => CreateTransformed(Transform.Identity);
 }
 
 public class Line : Curve
@@ -41,6 +49,9 @@ public class Line : Curve
         CreateBound(transform.OfPoint(EndPoints[0]), transform.OfPoint(EndPoints[1]));
 
     public override Curve CreateReversed() => CreateBound(EndPoints[1], EndPoints[0]);
+
+    public override Curve CreateOffset(double offsetDist, XYZ referenceVector) =>
+        CreateTransformed(Transform.CreateTranslation(Direction.CrossProduct(referenceVector).Normalize() * offsetDist));
 }
 
 /// <summary>
@@ -101,6 +112,12 @@ public class Arc : Curve
         Create(transform.OfPoint(EndPoints[0]), transform.OfPoint(EndPoints[1]), transform.OfPoint(_pointOnArc));
 
     public override Curve CreateReversed() => Create(EndPoints[1], EndPoints[0], _pointOnArc);
+
+    public override Curve CreateOffset(double offsetDist, XYZ referenceVector)
+    {
+        XYZ Moved(XYZ p) => p + Normal.CrossProduct(p - Center).CrossProduct(referenceVector).Normalize() * offsetDist;
+        return Create(Moved(EndPoints[0]), Moved(EndPoints[1]), Moved(_pointOnArc));
+    }
 
     /// <summary>The point halfway along the arc.</summary>
     internal XYZ MiddlePoint

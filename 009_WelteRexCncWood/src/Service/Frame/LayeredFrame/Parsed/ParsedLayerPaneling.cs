@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.CompoundStructureExtensions.Classes;
 using WelteRex.Geometry.DataClasses;
@@ -14,6 +15,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         Element E { get; }
 
         BoundingPlanes BP { get; }
+
+        /// <summary>The sheet's length from left to right.</summary>
+        double L_by_Solids_PV { get; }
     }
 
     public class ParsedSheat : IParsedSheat
@@ -26,6 +30,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
 
         public Element E { get; }
         public BoundingPlanes BP { get; }
+        public double L_by_Solids_PV => (BP.Right.Origin - BP.Left.Origin).DotProduct(BP.Right.Normal);
     }
 
     /// <summary>
@@ -40,6 +45,11 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public List<IParsedSheat> Sheets { get; }
+
+        public List<Part> LayerParts()
+        {
+            return Sheets.Select(s => s.E).OfType<Part>().ToList();
+        }
 
         /// <summary>The outline its sheets make together; null when it has none.</summary>
         public LayerMainContour LayerMainContour { get; set; }
