@@ -40,7 +40,7 @@ namespace WelteRex.CncWood.Commands
             var frameConfig = new FrameAnalyzerConfiguration(exportConfig);
 
             var frames = GetHosts(uiDocument).Select(host => new CncFrame(host, frameConfig));
-            var parsedFrames = new LayeredFrameParser(new BeamParser(new CutsPrecollectorEmpty())).Parse(frames);
+            var parsedFrames = new LayeredFrameParser(new BeamParser(new CutsPrecollector())).Parse(frames);
             if (!format.FormatDataForPersistance(parsedFrames) || !format.PersistData())
             {
                 message = "No frame with parts to export.";

@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
@@ -41,8 +42,13 @@ public class BeamParser
         var length = points.Max(p => p.DotProduct(axis)) - points.Min(p => p.DotProduct(axis));
 
         var beam = new ParsedBeam(element, bp, faces, length);
-        // A list of its own, as a precollector may hand every element the same one.
-        return new ParsedBeamWithCuts(beam, (_cutsPrecollector.CollectPossibleCuts(beam, faces) ?? new List<CutInfo>()).ToList<ICut>());
+        // Round holes are lined by cylindrical faces, given with their axis.
+        var allFaces = faces.Concat(solids.SelectMany(s => s.GetFaces()).OfType<CylindricalFace>().Select(f => new FaceInfo(f, f.Axis))).ToList();
+        // A list of its own, as a precollector may hand every element the same one; the cuts
+        // measured against the planes bounding the member along its axis.
+        var collected = _cutsPrecollector.CollectPossibleCuts(beam, allFaces) ?? new List<CutInfo>();
+        var planesAlongAxis = BoundingPlanesUtils.CreateBoundingPlanesAlongAxis(element, bp);
+        return new ParsedBeamWithCuts(beam, collected.Select(c => CutsParser.Parse(c, planesAlongAxis)).ToList());
     }
 
     private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.Enums;
+using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+
+namespace WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing;
+
+/// <summary>
+/// Turns the cuts a precollector found on a member into the cuts machines read, measured against
+/// the planes bounding the member along its axis (Left its start end, Right its far end, Bottom
+/// and Top beside it in the frame's plane, Back and Front across the frame's normal). The member's
+/// sides: Top faces the frame's normal, Bottom away from it; seen along the axis with Top up, Right
+/// and Left are the sides to either hand. A cut's side planes are the member's sides to the right
+/// and left of the axis seen from the face it is cut from. Kinds without a class of their own stay
+/// as collected.
+/// </summary>
+public static class CutsParser
+{
+    private const double Tolerance = 1e-6;
+
+    public static ICut Parse(CutInfo cut, BoundingPlanes planes)
+    {
+        switch (cut.Type)
+        {
+            case CutType.MachineOperation:
+            case CutType.StudCutPlaneType:
+                return EndCut(cut, planes);
+            case CutType.HoleCut:
+                return Drill(cut, planes);
+            case CutType.RectangularOpening:
+                return Opening(cut, planes);
+            case CutType.SeatCut:
+                return Seat(cut, planes);
+            default:
+                return cut;
+        }
+    }
+
+    /// <summary>
+    /// Angle and Bevel are the angles, seen from inside the member, between its axis and the cut
+    /// face's trace on a plane across the frame's normal and on one along it.
+    /// </summary>
+    private static MachineOperation EndCut(CutInfo cut, BoundingPlanes planes)
+    {
+        var face = cut.MainFace;
+        var plane = Plane.CreateByNormalAndOrigin(face.N, Points(face).First());
+        var isStart = face.N.DotProduct(planes.Right.Normal) < 0;
+        var along = Math.Abs(face.N.DotProduct(planes.Right.Normal));
+        var sign = isStart ? 1 : -1;
+        var centre = Centre(planes);
+        var axisPoint = centre + planes.Right.Normal * (face.N.DotProduct(plane.Origin - centre) / face.N.DotProduct(planes.Right.Normal));
+        return new MachineOperation
+        {
+            Type = cut.Type,
+            Position = isStart ? CutPosition.END1 : CutPosition.END2,
+            Angle = Math.Atan2(along, sign * face.N.DotProduct(planes.Top.Normal)),
+            Bevel = Math.Atan2(along, sign * face.N.DotProduct(planes.Front.Normal)),
+            MainFacePlane = plane,
+            CutFaces = { face },
+            InsertionPoint = axisPoint,
+            DistanceFromStart1 = axisPoint.DistanceTo(planes.Left, false, 1),
+            DistanceFromEnd1 = axisPoint.DistanceTo(planes.Right, false, 1),
+            CutDepth = Extent(Points(face), planes.Top.Normal),
+            CutWidth = Extent(Points(face), planes.Front.Normal),
+            CutWidthByOppositeSide = Extent(Points(face), planes.Front.Normal)
+        };
+    }
+
+    private static DrillCut Drill(CutInfo cut, BoundingPlanes planes)
+    {
+        var main = cut.MainFace;
+        var arc = InnerLoop(main, cut).OfType<Arc>().First();
+        var positionPlane = Plane.CreateByNormalAndOrigin(main.N, arc.Center);
+        var (right, left) = SidePlanes(planes, main.N);
+        return new DrillCut
+        {
+            Position = PositionOf(planes, main.N),
+            CutData = cut,
+            CutPositionPlane = positionPlane,
+            crossMeasPlane1 = right,
+            InsertionPoint = arc.Center,
+            Diameter = 2 * arc.Radius,
+            Radius = arc.Radius,
+            Depth = cut.Faces.Where(f => f.F is CylindricalFace).SelectMany(Points).Max(p => p.DistanceTo(positionPlane, false, 1)),
+            DistanceFromStart1 = arc.Center.DistanceTo(planes.Left, false, 1),
+            CrossMeas1 = arc.Center.DistanceTo(right, false, 1),
+            CrossMeas2 = arc.Center.DistanceTo(left, false, 1)
+        };
+    }
+
+    private static RectHoleCut Opening(CutInfo cut, BoundingPlanes planes)
+    {
+        var main = cut.MainFace;
+        var loop = InnerLoop(main, cut);
+        var corners = loop.Select(c => c.GetEndPoint(0)).ToList();
+        var positionPlane = Plane.CreateByNormalAndOrigin(main.N, corners[0]);
+        var (right, left) = SidePlanes(planes, main.N);
+        return new RectHoleCut
+        {
+            Position = PositionOf(planes, main.N),
+            OpeningLoopOnPositionPlane = loop,
+            LeftSidePlane = left,
+            RightSidePlane = right,
+            CutPositionPlane = positionPlane,
+            InsertionPoint = corners.Aggregate(XYZ.Zero, (sum, p) => sum + p) / corners.Count,
+            DistanceFromStart1 = corners.Min(p => p.DistanceTo(planes.Left, false, 1)),
+            CutDepth = cut.Faces.Except(new[] { main }).SelectMany(Points).Max(p => p.DistanceTo(positionPlane, false, 1)),
+            CutWidth = Extent(corners, right.Normal),
+            CutLenght = Extent(corners, planes.Right.Normal)
+        };
+    }
+
+    private static SeatCut Seat(CutInfo cut, BoundingPlanes planes)
+    {
+        var centre = cut.MainFace;
+        var positionPlane = SidesOf(planes).First(s => s.Normal.AreEqual(centre.N));
+        var (right, left) = SidePlanes(planes, centre.N);
+        var edges = centre.F.GetEdgesAsCurves().ToList();
+        var across = edges.Where(e => Math.Abs((e.GetEndPoint(1) - e.GetEndPoint(0)).Normalize().DotProduct(planes.Right.Normal)) < Tolerance)
+            .OrderBy(e => e.GetEndPoint(0).DistanceTo(planes.Left, false, 1)).ToList();
+        var along = edges.Except(across).OrderBy(e => e.GetEndPoint(0).DistanceTo(left, false, 1)).ToList();
+        var points = Points(centre).ToList();
+        return new SeatCut
+        {
+            Position = PositionOf(planes, centre.N),
+            CenterFace = centre,
+            LeftSidePlane = left,
+            RightSidePlane = right,
+            CutPositionPlane = positionPlane,
+            DistanceFromStart1 = points.Min(p => p.DistanceTo(planes.Left, false, 1)),
+            CutWidth = Extent(points, right.Normal),
+            CutDepth = points[0].DistanceTo(positionPlane, false, 1),
+            CutLenght = Extent(points, planes.Right.Normal),
+            Angle = Math.Asin(Math.Min(1, Math.Abs(cut.Faces.First(f => f != centre).N.DotProduct(planes.Right.Normal)))),
+            BottomSideCenterFaceCurve = across.FirstOrDefault(),
+            TopSideCenterFaceCurve = across.LastOrDefault(),
+            LeftSideCenterFaceCurve = along.FirstOrDefault(),
+            RightSideCenterFaceCurve = along.LastOrDefault()
+        };
+    }
+
+    /// <summary>The face's inner loop that the cut's other faces line.</summary>
+    private static List<Curve> InnerLoop(FaceInfo face, CutInfo cut)
+    {
+        var lining = cut.Faces.Where(f => f != face).SelectMany(f => f.F.GetEdgesAsCurves()).ToList();
+        return face.F.GetEdgesAsCurveLoops()
+            .FirstOrDefault(l => !l.IsCounterclockwise(face.N) && l.Any(c => lining.Any(o => IsSameCurve(c, o))))
+            ?.ToList() ?? new List<Curve>();
+    }
+
+    /// <summary>Top faces the frame's normal (Front), Bottom away; Left is Top, Right is Bottom of the planes.</summary>
+    private static CutPosition PositionOf(BoundingPlanes planes, XYZ normal)
+    {
+        if (normal.AreEqual(planes.Front.Normal))
+        {
+            return CutPosition.Top;
+        }
+
+        if (normal.AreEqual(planes.Back.Normal))
+        {
+            return CutPosition.Bottom;
+        }
+
+        if (normal.AreEqual(planes.Top.Normal))
+        {
+            return CutPosition.Left;
+        }
+
+        return normal.AreEqual(planes.Bottom.Normal) ? CutPosition.Right : CutPosition.NONE;
+    }
+
+    /// <summary>The member's sides to the right and left of the axis seen from a face with the normal.</summary>
+    private static (Plane Right, Plane Left) SidePlanes(BoundingPlanes planes, XYZ normal)
+    {
+        var right = planes.Right.Normal.CrossProduct(normal);
+        var sides = SidesOf(planes);
+        return (sides.First(s => s.Normal.AreEqual(right)), sides.First(s => s.Normal.AreEqual(right.Negate())));
+    }
+
+    private static Plane[] SidesOf(BoundingPlanes planes) => new[] { planes.Bottom, planes.Top, planes.Back, planes.Front };
+
+    /// <summary>The middle of the box the planes bound.</summary>
+    private static XYZ Centre(BoundingPlanes planes)
+    {
+        var centre = planes.Left.Origin;
+        foreach (var (low, high) in new[] { (planes.Left, planes.Right), (planes.Bottom, planes.Top), (planes.Back, planes.Front) })
+        {
+            var middle = (low.Origin.DotProduct(high.Normal) + high.Origin.DotProduct(high.Normal)) / 2;
+            centre += high.Normal * (middle - centre.DotProduct(high.Normal));
+        }
+
+        return centre;
+    }
+
+    private static double Extent(IEnumerable<XYZ> points, XYZ direction)
+    {
+        var along = points.Select(p => p.DotProduct(direction)).ToList();
+        return along.Max() - along.Min();
+    }
+
+    internal static IEnumerable<XYZ> Points(FaceInfo face) => face.F.GetEdgesAsCurves().Select(c => c.GetEndPoint(0));
+
+    /// <summary>Whether the curves are of one kind between the same end points, either way round.</summary>
+    internal static bool IsSameCurve(Curve first, Curve second)
+    {
+        return first.GetType() == second.GetType()
+               && (first.GetEndPoint(0).AreEqual(second.GetEndPoint(0)) && first.GetEndPoint(1).AreEqual(second.GetEndPoint(1))
+                   || first.GetEndPoint(0).AreEqual(second.GetEndPoint(1)) && first.GetEndPoint(1).AreEqual(second.GetEndPoint(0)));
+    }
+}
