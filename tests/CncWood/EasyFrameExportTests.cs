@@ -85,13 +85,13 @@ public class EasyFrameExportTests : IDisposable
         var stud = parts[3];
         Assert.Equal(("SPF No.2", "Stud", 6, true), (stud.Material, stud.PartTypeName, stud.FamilyTypeId, stud.CutMe));
         Assert.Equal((1.5, 3.5, 93.0), (stud.Thickness, stud.Width, stud.ComponentLength));
-        Assert.Equal(new[] { (48.75, 1.5), (47.25, 1.5), (47.25, 94.5), (48.75, 94.5) }, Points(stud.ElevationPoints));
-        Assert.Equal(new[] { (47.25, -0.5), (48.75, -0.5), (48.75, -4.0), (47.25, -4.0) }, Points(stud.PlanviewPoints));
-        Assert.Equal(new[] { (56.5, 1.5), (54.0, 1.5), (87.5, 94.5), (90.0, 94.5) }, Points(parts[6].ElevationPoints));
+        Assert.Equal(new[] { (96.75, 1.5), (95.25, 1.5), (95.25, 94.5), (96.75, 94.5) }, Points(stud.ElevationPoints));
+        Assert.Equal(new[] { (96.75, -4.0), (95.25, -4.0), (95.25, -0.5), (96.75, -0.5) }, Points(stud.PlanviewPoints));
+        Assert.Equal(new[] { (90.0, 1.5), (87.5, 1.5), (54.0, 94.5), (56.5, 94.5) }, Points(parts[6].ElevationPoints));
 
         var holdDown = parts[7];
         Assert.Equal(("Hold Down", false), (holdDown.PartTypeName, holdDown.CutMe));
-        Assert.Equal(new[] { (4.5, 1.5), (1.5, 1.5), (1.5, 11.5), (4.5, 11.5) }, Points(holdDown.ElevationPoints));
+        Assert.Equal(new[] { (142.5, 1.5), (139.5, 1.5), (139.5, 11.5), (142.5, 11.5) }, Points(holdDown.ElevationPoints));
     }
 
     [Fact]
@@ -104,7 +104,7 @@ public class EasyFrameExportTests : IDisposable
         Assert.Equal(8, parts.Count);
         Assert.All(parts, p => Assert.Equal(("W1", "W1"), (p.JobName, p.PackageName)));
         Assert.Equal(0, parts.Take(7).SelectMany(p => p.PlanviewPoints).Min(p => p.Y));
-        Assert.Equal(new[] { 3.5, 3.5, 0, 0 }, parts[0].PlanviewPoints.Select(p => p.Y));
+        Assert.Equal(new[] { 0, 0, 3.5, 3.5 }, parts[0].PlanviewPoints.Select(p => p.Y));
 
         var holdDown = parts[7].Optionals;
         Assert.Equal((true, 0.75), (holdDown.DoNotCut, holdDown.Diameter));

@@ -6,7 +6,7 @@
 //       "name": "…", "type": "key",        the element type (for instances and walls)
 //       "layers": [ { "width": 0.04, "function": "Finish1", "material": "key" } ],   wall types, exterior first
 //       "line": [[x,y,z],[x,y,z]],         location line (walls: along the middle of the base)
-//       "height": 8, "flipped": false,     walls
+//       "height": 8, "flipped": false,     walls (exterior to the left of the line, +Y for one along +X, unless flipped)
 //       "host": "key", "structuralType": "Column",   family instances
 //       "host": "key", "layer": 0,                   parts: the host and its layer index
 //       "extrusion": { "profile": [[x,y,z],…], "holes": [[[x,y,z],…]], "direction": [x,y,z], "distance": d },

@@ -86,14 +86,14 @@ public class Wall : HostObject
 
     public bool Flipped { get; set; }
 
-    /// <summary>Towards the exterior face: to the right of the location line, unless flipped.</summary>
+    /// <summary>Towards the exterior face: to the left of the location line (+Y for a wall drawn along +X), unless flipped.</summary>
     public XYZ Orientation
     {
         get
         {
             var line = (Line) ((LocationCurve) Location).Curve;
-            var right = line.Direction.CrossProduct(XYZ.BasisZ).Normalize();
-            return Flipped ? right.Negate() : right;
+            var left = XYZ.BasisZ.CrossProduct(line.Direction).Normalize();
+            return Flipped ? left.Negate() : left;
         }
     }
 }
