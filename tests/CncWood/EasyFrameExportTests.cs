@@ -20,6 +20,7 @@ public class EasyFrameExportTests : IDisposable
     private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
     private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
     private readonly CncType _previousSaw = Core.SawType;
+    private string _message = "";
 
     public EasyFrameExportTests()
     {
@@ -45,9 +46,8 @@ public class EasyFrameExportTests : IDisposable
             .Select(e => e.Id).ToList());
 
         Core.SawType = saw;
-        var message = "";
         return new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref message, new ElementSet());
+            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref _message, new ElementSet());
     }
 
     private static void SaveDefault(Action<ExportConfiguration> change)
@@ -126,6 +126,28 @@ public class EasyFrameExportTests : IDisposable
         Assert.Equal(Result.Failed, Export("stations.json", CncType.Easyframe, "W4"));
 
         Assert.Empty(Written(".ezf"));
+    }
+
+    [Fact]
+    public void ACustomFolderIsExportedIntoAndAnEmptyOneIsReportedMissing()
+    {
+        var custom = Path.Combine(_folder, "cnc");
+        Directory.CreateDirectory(custom);
+        SaveDefault(c =>
+        {
+            c.ExportPersistanceConfig.UseProjectFileDirectory = false;
+            c.ExportPersistanceConfig.CustomDirectory = custom;
+        });
+        Assert.Equal(Result.Succeeded, Export("two-walls.json", CncType.Easyframe, "W1"));
+
+        Assert.Equal(new[] { "W1.ezf" }, Directory.GetFiles(custom).Select(Path.GetFileName));
+        Assert.Empty(Written(".ezf"));
+
+        File.Delete(Path.Combine(_folder, "two-walls.json"));
+        SaveDefault(c => c.ExportPersistanceConfig.UseProjectFileDirectory = false);
+        Assert.Equal(Result.Failed, Export("two-walls.json", CncType.Easyframe, "W1"));
+
+        Assert.StartsWith("The export folder is missing", _message);
     }
 
     [Fact]

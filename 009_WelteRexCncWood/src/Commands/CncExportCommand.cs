@@ -43,7 +43,9 @@ namespace WelteRex.CncWood.Commands
             var parsedFrames = new LayeredFrameParser(new BeamParser(new CutsPrecollectorEmpty())).Parse(frames);
             if (!format.FormatDataForPersistance(parsedFrames) || !format.PersistData())
             {
-                message = "No frame with parts to export.";
+                message = string.IsNullOrWhiteSpace(new FolderCreator(docH, exportConfig).Create())
+                    ? "The export folder is missing: save the project, or choose a custom directory in the export configuration."
+                    : "No frame with parts to export.";
                 return Result.Failed;
             }
 
