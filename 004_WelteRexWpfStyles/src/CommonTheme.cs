@@ -3,6 +3,5 @@ namespace WelteRex.Wpf.Styles;
 /// <summary>
 /// The resources every theme shares.
 /// </summary>
-public class CommonTheme : IThemeResources
-{
+public class CommonTheme : IThemeResources {
 }

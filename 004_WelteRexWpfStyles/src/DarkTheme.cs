@@ -3,6 +3,5 @@ namespace WelteRex.Wpf.Styles;
 /// <summary>
 /// The dark theme's resources.
 /// </summary>
-public class DarkTheme : IThemeResources
-{
+public class DarkTheme : IThemeResources {
 }

@@ -3,6 +3,5 @@ namespace WelteRex.Wpf.Styles;
 /// <summary>
 /// The light theme's resources.
 /// </summary>
-public class LightTheme : IThemeResources
-{
+public class LightTheme : IThemeResources {
 }

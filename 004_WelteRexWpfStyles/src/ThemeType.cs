@@ -1,7 +1,6 @@
 namespace WelteRex.Wpf.Styles;
 
-public enum ThemeType
-{
-    Light,
-    Dark
+public enum ThemeType {
+	Light,
+	Dark
 }

@@ -5,6 +5,5 @@ namespace WelteRex.Wpf.Styles.CustomTemplates.IconButtons;
 /// <summary>
 /// The styles' button with an icon as its content.
 /// </summary>
-public class IconButton : Button
-{
+public class IconButton : Button {
 }
