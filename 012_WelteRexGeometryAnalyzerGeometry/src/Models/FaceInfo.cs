@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using WelteRex.Geometry.Extensions;
 
 namespace WelteRex.GeometryAnalyzer.Models;
 
@@ -16,4 +17,10 @@ public class FaceInfo
     public Face F { get; }
 
     public XYZ N { get; }
+
+    /// <summary>The distinct corners of the faces, as the member's cuts left them.</summary>
+    public static IEnumerable<XYZ> CollectAllCutFacesPoints(List<FaceInfo> faces)
+    {
+        return faces.SelectMany(f => f.F.GetEdgesAsCurves()).Select(c => c.GetEndPoint(0)).GetDistinctPoints();
+    }
 }

@@ -25,6 +25,16 @@ namespace WelteRex.Geometry.Extensions
             return point.IsAlmostEqualTo(other, VectorUtils.Tolerance);
         }
 
+        /// <summary>
+        /// The corner of the points towards both directions: the one lying farthest along their
+        /// sum; the first of equals.
+        /// </summary>
+        public static XYZ FindPoint(this List<XYZ> points, XYZ direction1, XYZ direction2)
+        {
+            var direction = direction1 + direction2;
+            return points.Aggregate((best, p) => p.DotProduct(direction) > best.DotProduct(direction) + VectorUtils.Tolerance ? p : best);
+        }
+
         public static XYZ ProjectOnto(this XYZ point, Plane plane)
         {
             return point - plane.Normal * (point - plane.Origin).DotProduct(plane.Normal);

@@ -7,12 +7,12 @@ namespace WelteRex.ElementUtils;
 /// </summary>
 public static class BeamUtils
 {
-    public static double GetB(Element beam)
+    public static double GetB(this Element beam)
     {
         return beam.GetParameterValueInstaceOrTypeDoubleNotNulable("b");
     }
 
-    public static double GetBeamD(Element beam)
+    public static double GetBeamD(this Element beam)
     {
         return beam.GetParameterValueInstaceOrTypeDoubleNotNulable("d");
     }

@@ -52,6 +52,12 @@ public static class ParameterUtilsAc
         return parameter?.StorageType == StorageType.Double ? parameter.AsDouble() : 0;
     }
 
+    /// <summary>A yes/no value; false when the parameter is missing.</summary>
+    public static bool GetParameterValueAsBooleanNotNullable(Element element, BuiltInParameter parameterId)
+    {
+        return GetInstanceOrTypeParameter(element, parameterId)?.AsInteger() == 1;
+    }
+
     /// <summary>The number; 0 when the parameter is missing.</summary>
     public static double GetParameterValueInstaceOrTypeDoubleNotNulable(this Element element, string name)
     {

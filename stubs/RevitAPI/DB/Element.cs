@@ -49,6 +49,12 @@ public class Element
 
     public Parameter get_Parameter(Guid guid) => Parameters.FirstOrDefault(p => p.GUID == guid);
 
+    /// <summary>The materials the element's and its type's parameters name, in their order.</summary>
+    public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) =>
+        Parameters.Concat(Document.GetElement(_typeId)?.Parameters ?? new List<Parameter>())
+            .Where(p => p.StorageType == StorageType.ElementId && Document.GetElement(p.AsElementId()) is Material)
+            .Select(p => p.AsElementId()).Distinct().ToList();
+
     /// <summary>The element's solids, in model coordinates.</summary>
     internal List<GeometryObject> Geometry { get; } = new List<GeometryObject>();
 

@@ -10,6 +10,7 @@ using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
+using WelteRex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 {
@@ -47,7 +48,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             }
 
             var doc = wall.Document;
-            var fv = new FrameVectors(XYZ.BasisZ.CrossProduct(wall.Orientation), XYZ.BasisZ);
+            var fv = new FramingHost(wall).Fv;
             var bp = BoundingPlanesUtils.CreateBoundingPlanes(wall, fv, false);
             if (bp == null)
             {
