@@ -201,10 +201,10 @@ public class BeamAsIn4HornetSawBoardProvider : IBeamAsPartProvider<In4HornetSawF
         var typeId = 0;
         try
         {
-            // Substring checks run first: any name containing "king" maps to 10 and any containing
-            // "block" to 19, before the exact matches below.
-            if (memberTypeName.ToLower().Contains("king")) return 10;
+            // Substring checks run first: any name containing "block" maps to 19 and any other
+            // containing "king" to 10 ("blocking" contains "king"), before the exact matches below.
             if (memberTypeName.ToLower().Contains("block") || memberTypeName.ToLower().Contains("blocking")) return 19;
+            if (memberTypeName.ToLower().Contains("king")) return 10;
 
             // Exact matching ignores spaces, hyphens and case, so "Top Plate" and "top-plate" both
             // map to 3.
