@@ -6,7 +6,6 @@ using System.Linq;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.iN4HornetSaw.DTO;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
 using WelteRex.CncWood.Utils;
-using WelteRex.Common.Extensions.Double;
 using WelteRex.ElementExtentions;
 using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using WelteRex.ElementUtils;
@@ -15,8 +14,6 @@ using WelteRex.ElementUtils.StorageClasses;
 using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using WelteRex.GeometryAnalyzer.GeometryParsers.Utils;
-using WelteRex.GeometryAnalyzer.GeometryParsers.Utils.Extensions;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.Revit.Extentions;
 using WelteRex.Revit.UnitUtilities;
@@ -204,10 +201,10 @@ public class BeamAsIn4HornetSawBoardProvider : IBeamAsPartProvider<In4HornetSawF
         var typeId = 0;
         try
         {
-            // Substring checks run first: any name containing "king" maps to 10 and any containing
-            // "block" to 19, before the exact matches below.
-            if (memberTypeName.ToLower().Contains("king")) return 10;
+            // Substring checks run first: any name containing "block" maps to 19 and any other
+            // containing "king" to 10 ("blocking" contains "king"), before the exact matches below.
             if (memberTypeName.ToLower().Contains("block") || memberTypeName.ToLower().Contains("blocking")) return 19;
+            if (memberTypeName.ToLower().Contains("king")) return 10;
 
             // Exact matching ignores spaces, hyphens and case, so "Top Plate" and "top-plate" both
             // map to 3.
