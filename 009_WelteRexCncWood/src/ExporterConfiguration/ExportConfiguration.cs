@@ -5,6 +5,7 @@ using WelteRex.CncWood.ExporterConfiguration.AdvancedSettingsSelection;
 using WelteRex.CncWood.ExporterConfiguration.ElementMarking;
 using WelteRex.CncWood.ExporterConfiguration.FileNamings;
 using WelteRex.CncWood.ExporterConfiguration.OrderFramesBy;
+using WelteRex.CncWood.ViewModels.Configurations.CncConfiguration;
 using WelteRex.CommonControls.HelperClasses;
 using WelteRex.CommonControls.UI.ItemsSelection;
 using WelteRex.CommonControls.UI.TreeConfiguration.Configuration;
@@ -52,6 +53,12 @@ namespace WelteRex.CncWood.ExporterConfiguration
 
         /// <summary>The version of the machine's file format to write; null for the writer's own.</summary>
         public string ExportedCncFileVersion { get; set; }
+
+        /// <summary>How the sheathing outside the frame is nailed, on machines that nail it.</summary>
+        public CncNailingConfiguration ExteriorSheathingNailing { get; set; } = new CncNailingConfiguration();
+
+        /// <summary>How the sheathing inside the frame is nailed, on machines that nail it.</summary>
+        public CncNailingConfiguration InteriorSheathingNailing { get; set; } = new CncNailingConfiguration();
 
         [JsonIgnore]
         public bool FileNamingVmVisible { get; set; }

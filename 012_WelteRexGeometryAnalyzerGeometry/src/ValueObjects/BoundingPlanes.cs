@@ -39,6 +39,14 @@ public class BoundingPlanes
     public Plane Front { get; }
     public Plane Back { get; }
 
+    /// <summary>The box's centre line along its length (left to right).</summary>
+    public Curve CenterL => Line.CreateBound(ToModel(new XYZ(_box.Min.X, Middle.Y, Middle.Z)), ToModel(new XYZ(_box.Max.X, Middle.Y, Middle.Z)));
+
+    /// <summary>The box's centre line across its width (bottom to top).</summary>
+    public Curve CenterW => Line.CreateBound(ToModel(new XYZ(Middle.X, _box.Min.Y, Middle.Z)), ToModel(new XYZ(Middle.X, _box.Max.Y, Middle.Z)));
+
+    private XYZ Middle => (_box.Min + _box.Max) / 2;
+
     /// <summary>
     /// The longest of the curves lying on the bottom plane, else on the left, top or right one:
     /// a curve of the outer contour to start tracing it from. Null when none lies on these planes.

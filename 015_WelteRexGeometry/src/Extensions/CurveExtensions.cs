@@ -12,6 +12,14 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>
+        /// The unit vector from the curve's start to its end.
+        /// </summary>
+        public static XYZ Direction(this Curve curve)
+        {
+            return (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
+        }
+
+        /// <summary>
         /// The line projected onto the plane; null when it projects to a point.
         /// </summary>
         public static Curve Project(this Plane plane, Curve curve)

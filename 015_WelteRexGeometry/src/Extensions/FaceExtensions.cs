@@ -26,6 +26,18 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>
+        /// Whether the curve lies on the face: its ends and middle within the tolerance of the
+        /// face's plane and inside its loops (edges included).
+        /// </summary>
+        public static bool IsOnFace(this PlanarFace face, Curve curve, double tolerance)
+        {
+            var loops = face.GetEdgesAsCurveLoops();
+            XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
+            return new[] { start, (start + end) / 2, end }.All(p =>
+                p.DistanceTo(face.GetPlane(), false, 1) <= tolerance && PolygonUtils.IsInside(loops, face.FaceNormal, p, tolerance));
+        }
+
+        /// <summary>
         /// The face's outer boundaries, without its holes.
         /// </summary>
         public static IEnumerable<CurveLoop> GetOutsideLoops(this Face face)

@@ -30,6 +30,30 @@ namespace WelteRex.Geometry.Extensions
             return result;
         }
 
+        /// <summary>
+        /// The pieces of the line inside (or outside) the solid; with boundaryIsInside false, the
+        /// pieces lying on the solid's faces are dropped from the inside ones.
+        /// </summary>
+        public static IEnumerable<Curve> TrimCurveBySolid(this Solid solid, Curve curve, SolidCurveIntersectionMode mode, bool boundaryIsInside)
+        {
+            var intersection = solid.IntersectWithCurve(curve, new SolidCurveIntersectionOptions { ResultType = mode });
+            var segments = Enumerable.Range(0, intersection.SegmentCount).Select(intersection.GetCurveSegment);
+            if (boundaryIsInside || mode != SolidCurveIntersectionMode.CurveSegmentsInside)
+            {
+                return segments.ToList();
+            }
+
+            return segments.Where(s => !solid.GetFaces().OfType<PlanarFace>().Any(f => f.IsOnFace(s, VectorUtils.Tolerance))).ToList();
+        }
+
+        /// <summary>
+        /// The pieces of the curve inside the solid or on its faces.
+        /// </summary>
+        public static List<Curve> ClipBySolid(this Solid solid, Curve curve)
+        {
+            return solid.TrimCurveBySolid(curve, SolidCurveIntersectionMode.CurveSegmentsInside, true).ToList();
+        }
+
         public static BoundingBoxXYZ GetBoundingBox(this Element element)
         {
             return element.get_BoundingBox(null);

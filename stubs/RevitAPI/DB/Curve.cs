@@ -9,6 +9,8 @@ public abstract class Curve : GeometryObject
 
     public abstract double Length { get; }
 
+    public double ApproximateLength => Length;
+
     public abstract Curve CreateTransformed(Transform transform);
 }
 

@@ -64,6 +64,43 @@ public class PlanarFace : Face
 
     public XYZ FaceNormal { get; }
     public XYZ Origin { get; }
+
+    /// <summary>
+    /// Whether the point, taken as lying in the face's plane, is within its loops (even-odd across
+    /// outer loop and holes); a point on an edge counts as within when onEdge is set.
+    /// </summary>
+    internal bool Covers(XYZ point, bool onEdge)
+    {
+        var u = (Math.Abs(FaceNormal.X) < 0.9 ? XYZ.BasisX : XYZ.BasisY).CrossProduct(FaceNormal).Normalize();
+        var v = FaceNormal.CrossProduct(u);
+        var within = false;
+        foreach (var curve in EdgeLoops.SelectMany(l => l).Select(e => e.AsCurve()))
+        {
+            XYZ a = curve.GetEndPoint(0) - point, b = curve.GetEndPoint(1) - point;
+            double ax = a.DotProduct(u), ay = a.DotProduct(v), bx = b.DotProduct(u), by = b.DotProduct(v);
+            var edge = new XYZ(bx - ax, by - ay, 0);
+            var along = edge.GetLength() < 1e-12 ? 0 : Math.Max(0, Math.Min(1, -(ax * edge.X + ay * edge.Y) / edge.DotProduct(edge)));
+            if (new XYZ(ax + edge.X * along, ay + edge.Y * along, 0).GetLength() < 1e-6)
+            {
+                return onEdge;
+            }
+
+            if ((ay > 0) != (by > 0) && ax + (bx - ax) * (0 - ay) / (by - ay) > 0)
+            {
+                within = !within;
+            }
+        }
+
+        return within;
+    }
+}
+
+/// <summary>A round face; the stand-in's solids have none, so it only names the kind.</summary>
+public class CylindricalFace : Face
+{
+    private CylindricalFace()
+    {
+    }
 }
 
 public class FaceArray : IEnumerable<Face>
@@ -80,7 +117,7 @@ public class FaceArray : IEnumerable<Face>
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }
 
-public class Solid : GeometryObject
+public partial class Solid : GeometryObject
 {
     internal Solid(IEnumerable<Face> faces)
     {
