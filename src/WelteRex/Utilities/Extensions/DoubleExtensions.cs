@@ -1,17 +1,17 @@
 namespace WelteRex.Utilities.Extensions;
 
+/// <summary>
+/// The comparisons of DoubleUtilities that are called on a value.
+/// </summary>
 public static class DoubleExtensions
 {
-    private const double Tolerance = 1e-9;
-
     public static bool IsNotZero(this double value)
     {
-        return Math.Abs(value) > Tolerance;
+        return !DoubleUtilities.IsDoublesEqual(value, 0);
     }
 
-    /// <summary>Less than the other value by more than the tolerance.</summary>
     public static bool IsLessAndNotEqual(this double value, double other)
     {
-        return value < other - Tolerance;
+        return DoubleUtilities.IsLessAndNotEqual(value, other);
     }
 }

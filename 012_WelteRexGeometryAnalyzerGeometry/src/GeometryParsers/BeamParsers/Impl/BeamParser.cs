@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
@@ -28,20 +29,23 @@ public class BeamParser
     public IParsedBeamWithCuts Parse(Element element, FrameVectors fv)
     {
         var solids = element.get_Geometry(new Options())?.OfType<Solid>().ToList();
-        var bp = BoundingPlanesUtils.CreateBoundingPlanes(element, fv, false);
-        if (solids == null || solids.Count == 0 || bp == null)
+        var points = solids?.SelectMany(s => s.GetPoints()).ToList();
+        if (points == null || points.Count == 0)
         {
             return null;
         }
 
         var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
-        var points = solids.SelectMany(s => s.GetPoints()).ToList();
         var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction ?? LongestAxis(points, fv);
         var length = points.Max(p => p.DotProduct(axis)) - points.Min(p => p.DotProduct(axis));
+        // The member's own box: Left at its start end, Right at its far end, Bottom and Top its
+        // sides in the frame's plane, Back and Front its faces across it.
+        var across = fv.Normal.CrossProduct(axis);
+        var bp = BoundingPlanesUtils.CreateBoundingPlanes(points, across.GetLength() < 1e-9 ? fv : new FrameVectors(axis, across));
 
         var beam = new ParsedBeam(element, bp, faces, length);
         // A list of its own, as a precollector may hand every element the same one.
-        return new ParsedBeamWithCuts(beam, (_cutsPrecollector.CollectPossibleCuts(beam, faces) ?? new List<CutInfo>()).ToList());
+        return new ParsedBeamWithCuts(beam, (_cutsPrecollector.CollectPossibleCuts(beam, faces) ?? new List<CutInfo>()).ToList<ICut>());
     }
 
     private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)
@@ -59,9 +63,9 @@ public class BeamParser
         public double L_by_Solids { get; } = length;
     }
 
-    private class ParsedBeamWithCuts(IParsedBeam parsedBeam, List<CutInfo> cuts) : IParsedBeamWithCuts
+    private class ParsedBeamWithCuts(IParsedBeam parsedBeam, List<ICut> cuts) : IParsedBeamWithCuts
     {
         public IParsedBeam ParsedBeam { get; } = parsedBeam;
-        public List<CutInfo> Cuts { get; } = cuts;
+        public List<ICut> Cuts { get; set; } = cuts;
     }
 }
