@@ -47,14 +47,6 @@ namespace WelteRex.Geometry.Extensions
             return curve is Arc arc && !arc.IsArcClocwise(normal) ? curve.CreateReversed() : curve;
         }
 
-        public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
-        {
-            XYZ start = curve.GetEndPoint(0).ProjectOnto(plane), end = curve.GetEndPoint(1).ProjectOnto(plane);
-            return curve is Arc
-                ? Arc.Create(start, end, PointAt(curve, 0.5).ProjectOnto(plane))
-                : Line.CreateBound(start, end);
-        }
-
         /// <summary>Whether the curve lies along the other one, within the tolerance.</summary>
         public static bool IsOnCurve(this Curve curve, Curve other, double tolerance)
         {
@@ -137,7 +129,7 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>The point the fraction of the way along the curve.</summary>
-        private static XYZ PointAt(Curve curve, double fraction)
+        internal static XYZ PointAt(Curve curve, double fraction)
         {
             return curve is Arc arc
                 ? arc.Center + Transform.CreateRotation(arc.Normal, Sweep(arc) * fraction).OfVector(curve.GetEndPoint(0) - arc.Center)

@@ -29,7 +29,7 @@ public static class DoubleUtilities
         return first > second && !first.IsDoublesEqual(second);
     }
 
-    public static bool IsLessAndNotEqual(this double first, double second)
+    public static bool IsLessAndNotEqual(double first, double second)
     {
         return first < second && !first.IsDoublesEqual(second);
     }

@@ -1,19 +1,27 @@
 namespace WelteRex.Utilities.Extensions;
 
+/// <summary>
+/// The comparisons of DoubleUtilities that are called on a value.
+/// </summary>
 public static class DoubleExtensions
 {
     public static bool IsZero(this double value)
     {
-        return value.IsDoublesEqual(0);
+        return DoubleUtilities.IsDoublesEqual(value, 0);
     }
 
     public static bool IsNotZero(this double value)
     {
-        return !value.IsZero();
+        return !DoubleUtilities.IsDoublesEqual(value, 0);
     }
 
     public static bool AreNotEqual(this double first, double second)
     {
-        return !first.IsDoublesEqual(second);
+        return !DoubleUtilities.IsDoublesEqual(first, second);
+    }
+
+    public static bool IsLessAndNotEqual(this double value, double other)
+    {
+        return DoubleUtilities.IsLessAndNotEqual(value, other);
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.CompoundStructureExtensions.Classes;
 using WelteRex.Geometry.DataClasses;
@@ -45,11 +44,6 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public List<IParsedSheat> Sheets { get; }
-
-        public List<Part> LayerParts()
-        {
-            return Sheets.Select(s => s.E).OfType<Part>().ToList();
-        }
 
         /// <summary>The outline its sheets make together; null when it has none.</summary>
         public LayerMainContour LayerMainContour { get; set; }
