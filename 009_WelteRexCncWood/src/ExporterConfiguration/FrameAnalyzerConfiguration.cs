@@ -1,3 +1,4 @@
+using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 
 namespace WelteRex.CncWood.ExporterConfiguration;
@@ -15,4 +16,13 @@ public class FrameAnalyzerConfiguration
     public ExportConfiguration ExportConfig { get; }
 
     public MarkingConfigVM MarkingConfig => ExportConfig.MarkingConfig;
+
+    /// <summary>
+    /// The configuration a sheathing layer is exported with: its frame's, as nothing sets one for
+    /// a layer alone.
+    /// </summary>
+    public FrameAnalyzerConfiguration GetConfigForLayer(ParsedLayerPaneling layer)
+    {
+        return this;
+    }
 }

@@ -59,6 +59,20 @@ namespace WelteRex.Geometry.Extensions
             return curve.IsOnCurve(other, VectorUtils.Tolerance) || other.IsOnCurve(curve, VectorUtils.Tolerance);
         }
 
+        /// <summary>The same curve, either way round, within the tolerance.</summary>
+        public static bool AreEqual(this Curve curve, Curve other, double tolerance)
+        {
+            return curve.GetType() == other.GetType() && curve.IsOnCurve(other, tolerance) && other.IsOnCurve(curve, tolerance);
+        }
+
+        /// <summary>The same curves, in any order and either way round.</summary>
+        public static bool AreEqual(this List<Curve> curves, List<Curve> other)
+        {
+            return curves.Count == other.Count
+                   && curves.All(c => other.Any(o => c.AreEqual(o, VectorUtils.Tolerance)))
+                   && other.All(o => curves.Any(c => o.AreEqual(c, VectorUtils.Tolerance)));
+        }
+
         /// <summary>The end point the curves share; null when they do not touch.</summary>
         public static XYZ GetConnectionPoint(this Curve curve, Curve other)
         {

@@ -33,4 +33,9 @@ public static class DoubleUtilities
     {
         return first < second && !first.IsDoublesEqual(second);
     }
+
+    public static bool AreNotEqual(this double first, double second)
+    {
+        return !first.IsDoublesEqual(second);
+    }
 }

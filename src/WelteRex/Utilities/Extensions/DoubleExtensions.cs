@@ -15,11 +15,6 @@ public static class DoubleExtensions
         return !DoubleUtilities.IsDoublesEqual(value, 0);
     }
 
-    public static bool AreNotEqual(this double first, double second)
-    {
-        return !DoubleUtilities.IsDoublesEqual(first, second);
-    }
-
     public static bool IsLessAndNotEqual(this double value, double other)
     {
         return DoubleUtilities.IsLessAndNotEqual(value, other);

@@ -108,7 +108,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 
             if (beams.Count > 0)
             {
-                var framing = new ParsedFaramingLayer(infos, beams);
+                var members = instances.Where(fi => fi.StructuralType != StructuralType.NonStructural).Cast<Element>().ToList();
+                var framing = new ParsedFaramingLayer(infos, beams) { ProfileContour = LayerContourBuilder.Build(members, fv, plane, members[0].Document) };
                 return parts.Count > 0 ? new ParsedLayerCombined(infos, framing) : framing;
             }
 

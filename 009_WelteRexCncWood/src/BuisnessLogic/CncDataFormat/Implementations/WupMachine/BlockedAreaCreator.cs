@@ -1,10 +1,8 @@
 using Ac;
-using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine.IHpp.ConvexPolygonConvention.PrimitiveTypes;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine.SheathingTrimming;
 using WelteRex.CncWood.ExporterConfiguration;
-using WelteRex.CncWood.ExporterConfiguration.CncConfigValue;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
-using WelteRex.CncWood.Service.Operators;
+using WelteRex.ElementExtentions;
 using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Utils;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.Geometry.DataClasses;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
@@ -7,6 +8,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
     public interface IParsedFramingLayer : IParsedLayer
     {
         List<IParsedBeamWithCuts> ParsedBeams { get; }
+
+        /// <summary>The outline its members make together, with the bays between them; null when it has none.</summary>
+        LayerMainContour ProfileContour { get; }
     }
 
     /// <summary>
@@ -21,6 +25,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public List<IParsedBeamWithCuts> ParsedBeams { get; }
+
+        public LayerMainContour ProfileContour { get; set; }
     }
 
     /// <summary>

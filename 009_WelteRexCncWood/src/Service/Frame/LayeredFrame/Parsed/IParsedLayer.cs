@@ -18,6 +18,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         List<CompoundStructureLayerInfo> GetLayers();
 
         CompoundStructureLayerInfo FirstLayer();
+
+        /// <summary>Tells this parsed layer from every other.</summary>
+        string Uid { get; }
     }
 
     /// <summary>
@@ -46,5 +49,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         {
             return _layers.FirstOrDefault();
         }
+
+        public string Uid { get; } = System.Guid.NewGuid().ToString();
     }
 }

@@ -6,7 +6,6 @@ using WelteRex.ElementUtils;
 using WelteRex.Geometry;
 using WelteRex.Geometry.DataClasses;
 using WelteRex.Geometry.Extensions;
-using WelteRex.Geometry.Interfaces;
 using WelteRex.GeometryAnalyzer.Analyzers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Utils;
@@ -424,7 +423,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     // plane facing the requested side.
                     var freeVerticalEdges = pi.ProfileModel.GetParticularPartSideInfo(position).Edges?
                         .Where(e => e.EdgeType == PartEdgeType.Free && e.EdgeCurve is Line &&
-                                    PlaneUtils.IsCurveOnPlane(layer.Sheets.FirstOrDefault(s => s.E.Id == pi.Part.Id)?.BP.GetBoundingPlaneClosestToDirection(sideNormal), e.EdgeCurve, 0.017)).ToList();
+                                    PlaneUtils.IsCurveOnPlane(layer.Sheets.FirstOrDefault(s => s.E.Id == pi.Part.Id)?.BP.FindPlaneBySmallestAngleToDir(sideNormal), e.EdgeCurve, 0.017)).ToList();
                     // An edge is kept only if it runs along the side, is classified as internal,
                     // and does not lie on any curve already included, on the layer contour or its
                     // openings, or on the main framing contour or its loops.
@@ -574,7 +573,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 {
                     for (int i = 0; i < layersTrimCurves.ContourCurves[trimmingConfigItem.Position].Count; i++)
                     {
-                        layersTrimCurves.ContourCurves[trimmingConfigItem.Position][i] = layersTrimCurves.ContourCurves[trimmingConfigItem.Position][i].ReverseCurves(makeArcCurveClockwise: true);
+                        layersTrimCurves.ContourCurves[trimmingConfigItem.Position][i] = layersTrimCurves.ContourCurves[trimmingConfigItem.Position][i].ReverseCurves(reverseOrder: true);
                     }
                 }
             }

@@ -4,9 +4,6 @@ using WelteRex.CncWood.Utils;
 using Autodesk.Revit.DB.Structure;
 using System.Linq;
 using Autodesk.Revit.DB;
-using WelteRex.BimCore.BimCoreApi.GeometryUtilities;
-using WelteRex.BimCore.GeometryUtilities;
-using WelteRex.CncWood.CNCData;
 using WelteRex.CncWood.Enums;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
@@ -28,16 +25,8 @@ using static WelteRex.Geometry.CurveUtils;
 using static WelteRex.Geometry.PointUtils;
 using static WelteRex.CncWood.Utils.ModelParsingUtils;
 using static WelteRex.CncWood.Utils.HelperUtils;
-using WelteRex.Revit.FramingExtensions4D.Classes.ElementOrientation;
-using WelteRex.CncWood.ExporterConfiguration.ComponentConfigs;
-using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed.Interface;
-using WelteRex.Revit.FramingExtensions4D.Classes.Corners;
-using WelteRex.CncWood.Service.CncDataFormat.Comparers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
-using WelteRex.GeometryAnalyzer.GeometryParsers.CurtainWallParsers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using WelteRex.GeometryAnalyzer.DataClasses;
-using WelteRex.CncWood.CustomExceptions;
 using WelteRex.CollectionExtensions;
 
 namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine.SheathingTrimming
