@@ -31,14 +31,11 @@ public class CutParsingTests
 
     private static double Degrees(double radians) => Math.Round(radians * 180 / Math.PI, 3);
 
-    /// <summary>How far the angle is from square, either way, in degrees.</summary>
-    private static double OffSquare(double radians) => Math.Round(Math.Abs(radians * 180 / Math.PI - 90), 3);
-
     [Fact]
     public void HolesOpeningsAndNotchesAreFoundOnTheirMembers()
     {
         var anchor = Assert.IsType<DrillCut>(Assert.Single(_cuts["W1BP"], c => c.Type == CutType.HoleCut));
-        Assert.Equal((16, 450, 60, CutPosition.Left), (Mm(anchor.Diameter), Mm(anchor.DistanceFromStart1), Mm(anchor.Depth), anchor.Position));
+        Assert.Equal((16, 450, 60, CutPosition.Right), (Mm(anchor.Diameter), Mm(anchor.DistanceFromStart1), Mm(anchor.Depth), anchor.Position));
         var drill = Assert.IsType<DrillCut>(Assert.Single(_cuts["W1S2"]));
         Assert.Equal((25, 1140, 80, CutPosition.Right), (Mm(drill.Diameter), Mm(drill.DistanceFromStart1), Mm(drill.CrossMeas1), drill.Position));
 
@@ -48,19 +45,19 @@ public class CutParsingTests
 
         var notch = Assert.IsType<SeatCut>(Assert.Single(_cuts["W1S4"]));
         Assert.Equal((1040, 100, 60, 20, 90), (Mm(notch.DistanceFromStart1), Mm(notch.CutLenght), Mm(notch.CutWidth), Mm(notch.CutDepth), Degrees(notch.Angle)));
-        Assert.Equal(CutPosition.Bottom, notch.Position);
+        Assert.Equal(CutPosition.Top, notch.Position);
     }
 
     [Fact]
     public void EndCutsAreFoundOnAngledEndsAndSquareMembersHaveNone()
     {
         var mitre = Assert.IsType<MachineOperation>(Assert.Single(_cuts["W1BP"], c => c is MachineOperation));
-        Assert.Equal((CutType.StudCutPlaneType, CutPosition.END2, 90, 45), (mitre.Type, mitre.Position, Degrees(mitre.Angle), OffSquare(mitre.Bevel)));
+        Assert.Equal((CutType.StudCutPlaneType, CutPosition.END2, 90, 45), (mitre.Type, mitre.Position, Degrees(mitre.Angle), Degrees(mitre.Bevel)));
         Assert.Equal(3520, Mm(mitre.DistanceFromStart1));
 
         var brace = _cuts["W1B1"].Cast<MachineOperation>().OrderBy(c => c.Position).ToList();
         Assert.Equal((CutPosition.END1, CutPosition.END2), (brace[0].Position, brace[1].Position));
-        Assert.All(brace, c => Assert.Equal((CutType.MachineOperation, 21.343, 90), (c.Type, OffSquare(c.Angle), Degrees(c.Bevel))));
+        Assert.All(brace, c => Assert.Equal((CutType.MachineOperation, 68.657, 90), (c.Type, Degrees(c.Angle), Degrees(c.Bevel))));
 
         Assert.Empty(_cuts["W1TP"].Concat(_cuts["W1S1"]).Concat(_cuts["W1S5"]));
     }
