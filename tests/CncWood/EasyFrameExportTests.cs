@@ -85,9 +85,9 @@ public class EasyFrameExportTests : IDisposable
         var stud = parts[3];
         Assert.Equal(("SPF No.2", "Stud", 6, true), (stud.Material, stud.PartTypeName, stud.FamilyTypeId, stud.CutMe));
         Assert.Equal((1.5, 3.5, 93.0), (stud.Thickness, stud.Width, stud.ComponentLength));
-        Assert.Equal(new[] { (96.75, 1.5), (95.25, 1.5), (95.25, 94.5), (96.75, 94.5) }, Points(stud.ElevationPoints));
+        Assert.Equal(new[] { (96.75, 94.5), (96.75, 1.5), (95.25, 1.5), (95.25, 94.5) }, Points(stud.ElevationPoints));
         Assert.Equal(new[] { (96.75, -4.0), (95.25, -4.0), (95.25, -0.5), (96.75, -0.5) }, Points(stud.PlanviewPoints));
-        Assert.Equal(new[] { (90.0, 1.5), (87.5, 1.5), (54.0, 94.5), (56.5, 94.5) }, Points(parts[6].ElevationPoints));
+        Assert.Equal(new[] { (56.5, 94.5), (90.0, 1.5), (87.5, 1.5), (54.0, 94.5) }, Points(parts[6].ElevationPoints));
 
         var holdDown = parts[7];
         Assert.Equal(("Hold Down", false), (holdDown.PartTypeName, holdDown.CutMe));

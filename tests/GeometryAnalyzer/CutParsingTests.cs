@@ -35,9 +35,9 @@ public class CutParsingTests
     public void HolesOpeningsAndNotchesAreFoundOnTheirMembers()
     {
         var anchor = Assert.IsType<DrillCut>(Assert.Single(_cuts["W1BP"], c => c.Type == CutType.HoleCut));
-        Assert.Equal((16, 450, 60, CutPosition.Right), (Mm(anchor.Diameter), Mm(anchor.DistanceFromStart1), Mm(anchor.Depth), anchor.Position));
+        Assert.Equal((16, 450, 60, CutPosition.Top), (Mm(anchor.Diameter), Mm(anchor.DistanceFromStart1), Mm(anchor.Depth), anchor.Position));
         var drill = Assert.IsType<DrillCut>(Assert.Single(_cuts["W1S2"]));
-        Assert.Equal((25, 1140, 80, CutPosition.Right), (Mm(drill.Diameter), Mm(drill.DistanceFromStart1), Mm(drill.CrossMeas1), drill.Position));
+        Assert.Equal((25, 1140, 80, CutPosition.Top), (Mm(drill.Diameter), Mm(drill.DistanceFromStart1), Mm(drill.CrossMeas1), drill.Position));
 
         var opening = Assert.IsType<RectHoleCut>(Assert.Single(_cuts["W1S3"]));
         Assert.Equal((840, 100, 80, 60), (Mm(opening.DistanceFromStart1), Mm(opening.CutLenght), Mm(opening.CutWidth), Mm(opening.CutDepth)));
@@ -45,7 +45,7 @@ public class CutParsingTests
 
         var notch = Assert.IsType<SeatCut>(Assert.Single(_cuts["W1S4"]));
         Assert.Equal((1040, 100, 60, 20, 90), (Mm(notch.DistanceFromStart1), Mm(notch.CutLenght), Mm(notch.CutWidth), Mm(notch.CutDepth), Degrees(notch.Angle)));
-        Assert.Equal(CutPosition.Top, notch.Position);
+        Assert.Equal(CutPosition.Right, notch.Position);
     }
 
     [Fact]

@@ -32,26 +32,4 @@ public static class BoundingPlanesUtils
             new XYZ(frame.Max(p => p.X), frame.Max(p => p.Y), frame.Max(p => p.Z)));
     }
 
-    /// <summary>
-    /// The planes bounding the element's solids along its own axis, the frame's planes given: Left
-    /// and Right across the axis at its start and end, Bottom and Top beside it in the frame's
-    /// plane, Back and Front across the frame's normal. The axis is the element's location line,
-    /// else the frame's axis along which it is longest. Null for an element without solids.
-    /// </summary>
-    public static BoundingPlanes CreateBoundingPlanesAlongAxis(Element element, BoundingPlanes framePlanes)
-    {
-        XYZ leftToRight = framePlanes.Right.Normal, bottomToTop = framePlanes.Top.Normal, normal = framePlanes.Front.Normal;
-        var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction
-                   ?? new[] { (leftToRight, framePlanes.Right, framePlanes.Left), (bottomToTop, framePlanes.Top, framePlanes.Bottom), (normal, framePlanes.Front, framePlanes.Back) }
-                       .OrderByDescending(a => a.Item2.Origin.DistanceTo(a.Item3, false, 1))
-                       .First().Item1;
-        var across = normal.CrossProduct(axis);
-        if (across.IsZeroLength())
-        {
-            // An element running along the frame's normal lies with its side across the bottom-to-top.
-            across = bottomToTop.CrossProduct(axis);
-        }
-
-        return CreateBoundingPlanes(element, new FrameVectors(axis, across), false);
-    }
 }

@@ -13,24 +13,34 @@ namespace WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing;
 
 /// <summary>
 /// Turns the cuts a precollector found on a member into the cuts machines read, measured against
-/// the planes bounding the member along its axis (Left its start end, Right its far end, Bottom
-/// and Top beside it in the frame's plane, Back and Front across the frame's normal). The member's
-/// sides: Top faces the frame's normal, Bottom away from it; seen along the axis with Top up, Right
-/// and Left are the sides to either hand. A cut's side planes are the member's sides to the right
-/// and left of the axis seen from the face it is cut from. Kinds without a class of their own stay
-/// as collected.
+/// the member's bounding planes (its own box: Left its start end, Right its far end, Bottom and
+/// Top beside it in the frame's plane, Back and Front across the frame's normal). A cut's side
+/// planes are the member's sides next to the face it is cut from (GetCrossMessPlanes), the lower
+/// one the right. Kinds without a class of their own stay as collected.
 /// </summary>
 public static class CutsParser
 {
     private const double Tolerance = 1e-6;
 
-    public static ICut Parse(CutInfo cut, BoundingPlanes planes)
+    /// <summary>
+    /// Null for a square end of a member along one of the frame's axes: it needs no cut. An
+    /// angled member keeps its square ends, as its outline is drawn from the cuts at both ends.
+    /// </summary>
+    public static ICut Parse(CutInfo cut, BoundingPlanes planes, FrameVectors fv)
     {
         switch (cut.Type)
         {
             case CutType.MachineOperation:
-            case CutType.StudCutPlaneType:
-                return EndCut(cut, planes);
+                var endCut = EndCut(cut, planes);
+                var angled = !IsAlong(planes.Right.Normal, fv.LeftToRight) && !IsAlong(planes.Right.Normal, fv.BottomToTop);
+                if (angled)
+                {
+                    return endCut;
+                }
+
+                endCut.Type = CutType.StudCutPlaneType;
+                var square = Math.Abs(endCut.Angle - Math.PI / 2) < Tolerance && Math.Abs(endCut.Bevel - Math.PI / 2) < Tolerance;
+                return square ? null : endCut;
             case CutType.HoleCut:
                 return Drill(cut, planes);
             case CutType.RectangularOpening:
@@ -57,7 +67,6 @@ public static class CutsParser
         var axisPoint = centre + planes.Right.Normal * (face.N.DotProduct(plane.Origin - centre) / face.N.DotProduct(planes.Right.Normal));
         return new MachineOperation
         {
-            Type = cut.Type,
             Position = isStart ? CutPosition.END1 : CutPosition.END2,
             Angle = Math.Atan2(along, sign * face.N.DotProduct(planes.Top.Normal)),
             Bevel = Math.Atan2(along, sign * face.N.DotProduct(planes.Front.Normal)),
@@ -77,10 +86,11 @@ public static class CutsParser
         var main = cut.MainFace;
         var arc = InnerLoop(main, cut).OfType<Arc>().First();
         var positionPlane = Plane.CreateByNormalAndOrigin(main.N, arc.Center);
-        var (right, left) = SidePlanes(planes, main.N);
+        var position = planes.FindPositionByNormal(main.N);
+        var (right, left) = SidePlanes(planes, position);
         return new DrillCut
         {
-            Position = PositionOf(planes, main.N),
+            Position = position,
             CutData = cut,
             CutPositionPlane = positionPlane,
             crossMeasPlane1 = right,
@@ -100,10 +110,11 @@ public static class CutsParser
         var loop = InnerLoop(main, cut);
         var corners = loop.Select(c => c.GetEndPoint(0)).ToList();
         var positionPlane = Plane.CreateByNormalAndOrigin(main.N, corners[0]);
-        var (right, left) = SidePlanes(planes, main.N);
+        var position = planes.FindPositionByNormal(main.N);
+        var (right, left) = SidePlanes(planes, position);
         return new RectHoleCut
         {
-            Position = PositionOf(planes, main.N),
+            Position = position,
             OpeningLoopOnPositionPlane = loop,
             LeftSidePlane = left,
             RightSidePlane = right,
@@ -119,8 +130,9 @@ public static class CutsParser
     private static SeatCut Seat(CutInfo cut, BoundingPlanes planes)
     {
         var centre = cut.MainFace;
-        var positionPlane = SidesOf(planes).First(s => s.Normal.AreEqual(centre.N));
-        var (right, left) = SidePlanes(planes, centre.N);
+        var position = planes.FindPositionByNormal(centre.N);
+        var positionPlane = planes.GetBoundingPlaneByPosition(position);
+        var (right, left) = SidePlanes(planes, position);
         var edges = centre.F.GetEdgesAsCurves().ToList();
         var across = edges.Where(e => Math.Abs((e.GetEndPoint(1) - e.GetEndPoint(0)).Normalize().DotProduct(planes.Right.Normal)) < Tolerance)
             .OrderBy(e => e.GetEndPoint(0).DistanceTo(planes.Left, false, 1)).ToList();
@@ -128,7 +140,7 @@ public static class CutsParser
         var points = Points(centre).ToList();
         return new SeatCut
         {
-            Position = PositionOf(planes, centre.N),
+            Position = position,
             CenterFace = centre,
             LeftSidePlane = left,
             RightSidePlane = right,
@@ -154,36 +166,15 @@ public static class CutsParser
             ?.ToList() ?? new List<Curve>();
     }
 
-    /// <summary>Top faces the frame's normal (Front), Bottom away; Left is Top, Right is Bottom of the planes.</summary>
-    private static CutPosition PositionOf(BoundingPlanes planes, XYZ normal)
+    /// <summary>The member's sides next to its face at the position: the lower the right one.</summary>
+    private static (Plane Right, Plane Left) SidePlanes(BoundingPlanes planes, CutPosition position)
     {
-        if (normal.AreEqual(planes.Front.Normal))
-        {
-            return CutPosition.Top;
-        }
-
-        if (normal.AreEqual(planes.Back.Normal))
-        {
-            return CutPosition.Bottom;
-        }
-
-        if (normal.AreEqual(planes.Top.Normal))
-        {
-            return CutPosition.Left;
-        }
-
-        return normal.AreEqual(planes.Bottom.Normal) ? CutPosition.Right : CutPosition.NONE;
+        Plane right = null, left = null;
+        planes.GetCrossMessPlanes(position, ref right, ref left);
+        return (right, left);
     }
 
-    /// <summary>The member's sides to the right and left of the axis seen from a face with the normal.</summary>
-    private static (Plane Right, Plane Left) SidePlanes(BoundingPlanes planes, XYZ normal)
-    {
-        var right = planes.Right.Normal.CrossProduct(normal);
-        var sides = SidesOf(planes);
-        return (sides.First(s => s.Normal.AreEqual(right)), sides.First(s => s.Normal.AreEqual(right.Negate())));
-    }
-
-    private static Plane[] SidesOf(BoundingPlanes planes) => new[] { planes.Bottom, planes.Top, planes.Back, planes.Front };
+    private static bool IsAlong(XYZ first, XYZ second) => Math.Abs(Math.Abs(first.DotProduct(second)) - 1) < Tolerance;
 
     /// <summary>The middle of the box the planes bound.</summary>
     private static XYZ Centre(BoundingPlanes planes)

@@ -47,11 +47,9 @@ public class BeamParser
         var beam = new ParsedBeam(element, bp, faces, length);
         // Round holes are lined by cylindrical faces, given with their axis.
         var allFaces = faces.Concat(solids.SelectMany(s => s.GetFaces()).OfType<CylindricalFace>().Select(f => new FaceInfo(f, f.Axis))).ToList();
-        // A list of its own, as a precollector may hand every element the same one; the cuts
-        // measured against the planes bounding the member along its axis.
+        // A list of its own, as a precollector may hand every element the same one.
         var collected = _cutsPrecollector.CollectPossibleCuts(beam, allFaces) ?? new List<CutInfo>();
-        var planesAlongAxis = BoundingPlanesUtils.CreateBoundingPlanesAlongAxis(element, bp);
-        return new ParsedBeamWithCuts(beam, collected.Select(c => CutsParser.Parse(c, planesAlongAxis)).ToList());
+        return new ParsedBeamWithCuts(beam, collected.Select(c => CutsParser.Parse(c, bp, fv)).Where(c => c != null).ToList());
     }
 
     private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)

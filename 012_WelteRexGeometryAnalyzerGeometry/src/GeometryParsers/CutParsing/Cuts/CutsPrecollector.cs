@@ -7,21 +7,19 @@ using WelteRex.GeometryAnalyzer.Enums;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Models;
 using static WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutsParser;
-using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
 
 /// <summary>
-/// Collects the cuts a member's faces form against the planes bounding it along its axis. A face
-/// lying on one of these planes is the uncut member; the others are cut faces:
+/// Collects the cuts a member's faces may form against its bounding planes (its own box: Left its
+/// start end, Right its far end). A face lying on a side of the box is the uncut member; the
+/// others are cut faces:
 /// - the faces lining an inner loop of an outer face: a round hole (HoleCut) when the loop is of
 ///   arcs, else an opening (RectangularOpening); the outer face comes first, the far one of a
-///   through hole last, and the main face is the one of the two that faces the frame's front
-///   most, then its top, then its right;
-/// - a face that reaches the start or end plane turned from it: an end cut, StudCutPlaneType on a
-///   member along a frame axis, MachineOperation on an angled member, whose ends (square ones too)
-///   are all end cuts;
+///   through hole last, and the main face is the one of the two that faces the frame's normal
+///   most, then the member's Top, then its far end;
+/// - each face at an end facing out of it, the square end too: an end cut (MachineOperation);
 /// - three faces joined, one beside the axis between two facing along it: a notch across the
 ///   member (SeatCut), its centre face first and main.
 /// Faces of other shapes form no cut.
@@ -33,12 +31,7 @@ public class CutsPrecollector : ICutsPrecollector
     public List<CutInfo> CollectPossibleCuts(IParsedElement parsedElement, List<FaceInfo> allFacesCur)
     {
         var cuts = new List<CutInfo>();
-        var planes = BoundingPlanesUtils.CreateBoundingPlanesAlongAxis(parsedElement.E, parsedElement.BP);
-        if (planes == null)
-        {
-            return cuts;
-        }
-
+        var planes = parsedElement.BP;
         var axis = planes.Right.Normal;
         var sides = new[] { planes.Left, planes.Right, planes.Bottom, planes.Top, planes.Back, planes.Front };
         var outer = allFacesCur.Where(f => f.F is PlanarFace && sides.Any(s => f.N.AreEqual(s.Normal) && Points(f).All(p => Lies(p, s)))).ToList();
@@ -53,7 +46,7 @@ public class CutsPrecollector : ICutsPrecollector
                 if (through != null)
                 {
                     through.Faces.Add(face);
-                    through.MainFace = new[] { through.MainFace, face }.OrderByDescending(f => Facing(f, parsedElement.BP)).First();
+                    through.MainFace = new[] { through.MainFace, face }.OrderByDescending(f => Facing(f, planes)).First();
                 }
                 else if (lining.Count > 0)
                 {
@@ -64,11 +57,9 @@ public class CutsPrecollector : ICutsPrecollector
         }
 
         var rest = inner.Where(f => f.F is PlanarFace && !cuts.Any(c => c.Faces.Contains(f))).ToList();
-        var angled = !IsAlong(axis, parsedElement.BP.Right.Normal) && !IsAlong(axis, parsedElement.BP.Top.Normal);
-        var ends = angled ? allFacesCur.Where(f => f.F is PlanarFace).ToList() : rest;
-        foreach (var face in ends.Where(f => IsEndFace(f, planes.Left, axis.Negate()) || IsEndFace(f, planes.Right, axis)).ToList())
+        foreach (var face in outer.Concat(rest).Where(f => IsEndFace(f, planes.Left, axis.Negate()) || IsEndFace(f, planes.Right, axis)).ToList())
         {
-            cuts.Add(new CutInfo { Type = angled ? CutType.MachineOperation : CutType.StudCutPlaneType, Faces = { face }, MainFace = face });
+            cuts.Add(new CutInfo { Type = CutType.MachineOperation, Faces = { face }, MainFace = face });
             rest.Remove(face);
         }
 
@@ -84,12 +75,12 @@ public class CutsPrecollector : ICutsPrecollector
         return cuts;
     }
 
-    /// <summary>How far the face faces the frame's front, then its top, then its right, as one number.</summary>
-    private static double Facing(FaceInfo face, BoundingPlanes framePlanes)
+    /// <summary>How far the face faces the member's Front, then its Top, then its far end, as one number.</summary>
+    private static double Facing(FaceInfo face, BoundingPlanes planes)
     {
-        return Math.Round(face.N.DotProduct(framePlanes.Front.Normal), 6) * 100
-               + Math.Round(face.N.DotProduct(framePlanes.Top.Normal), 6) * 10
-               + Math.Round(face.N.DotProduct(framePlanes.Right.Normal), 6);
+        return Math.Round(face.N.DotProduct(planes.Front.Normal), 6) * 100
+               + Math.Round(face.N.DotProduct(planes.Top.Normal), 6) * 10
+               + Math.Round(face.N.DotProduct(planes.Right.Normal), 6);
     }
 
     /// <summary>Whether the face reaches the end plane and faces out of that end.</summary>
@@ -114,6 +105,4 @@ public class CutsPrecollector : ICutsPrecollector
     }
 
     private static bool Lies(XYZ point, Plane plane) => point.DistanceTo(plane, false, 1) < Tolerance;
-
-    private static bool IsAlong(XYZ first, XYZ second) => Math.Abs(Math.Abs(first.DotProduct(second)) - 1) < Tolerance;
 }
