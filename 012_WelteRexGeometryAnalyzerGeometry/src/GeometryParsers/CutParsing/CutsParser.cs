@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Enums;
-using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
