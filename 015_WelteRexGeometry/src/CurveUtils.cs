@@ -18,5 +18,32 @@ namespace WelteRex.Geometry
             var direction = curve.Direction();
             return Line.CreateBound(curve.GetEndPoint(0) - direction * atStart, curve.GetEndPoint(1) + direction * atEnd);
         }
-    }
+
+        /// <summary>The curve's ends (its middle between them with withMiddle), from its end back with reversed.</summary>
+        public static List<XYZ> GetCurvePoints(this Curve curve, bool withMiddle, bool reversed)
+        {
+            var points = withMiddle
+                ? new List<XYZ> { curve.GetEndPoint(0), curve.MiddlePoint(), curve.GetEndPoint(1) }
+                : new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) };
+            if (reversed)
+            {
+                points.Reverse();
+            }
+
+            return points;
+        }
+
+        public static double GetArcAngle(Arc arc)
+        {
+            return arc.SweepAngle;
+        }
+
+        /// <summary>Whether the curves, their collinear neighbours joined, are four lines meeting at right angles in a closed loop.</summary>
+        public static bool IsRectangular(IEnumerable<Curve> curves)
+        {
+            var lines = curves.ToList().ConnectConnectedParallelCurves();
+            return lines.Count == 4 && lines.All(c => c is Line) && lines.IsClosedLoop(VectorUtils.Tolerance)
+                   && lines.Select((c, i) => Math.Abs(((Line)c).Direction.DotProduct(((Line)lines[(i + 1) % 4]).Direction))).All(d => d < 1e-6);
+        }
+}
 }

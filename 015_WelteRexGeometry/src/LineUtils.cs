@@ -12,5 +12,10 @@ namespace WelteRex.Geometry
             return CurveUtils.GetEndPoint(first, 0).IsAlmostEqualTo(CurveUtils.GetEndPoint(second, 0))
                    && CurveUtils.GetEndPoint(first, 1).IsAlmostEqualTo(CurveUtils.GetEndPoint(second, 1));
         }
-    }
+
+        public static Line NewLineBound(XYZ start, XYZ end)
+        {
+            return Line.CreateBound(start, end);
+        }
+}
 }

@@ -12,5 +12,10 @@ namespace WelteRex.Geometry
         {
             return plane.Project(curve);
         }
-    }
+
+        public static XYZ PointProjectionOnPlane(this Plane plane, XYZ point)
+        {
+            return point.ProjectOnto(plane);
+        }
+}
 }

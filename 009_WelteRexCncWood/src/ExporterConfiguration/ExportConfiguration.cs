@@ -12,6 +12,7 @@ using WelteRex.CommonControls.UI.TreeConfiguration.Configuration;
 using WelteRex.ElementExtentions;
 using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace WelteRex.CncWood.ExporterConfiguration
 {
@@ -50,6 +51,9 @@ namespace WelteRex.CncWood.ExporterConfiguration
         public ExportPersistanceConfig ExportPersistanceConfig { get; set; } = new ExportPersistanceConfig();
 
         public MarkingConfigVM MarkingConfig { get; set; } = new MarkingConfigVM();
+
+        /// <summary>The advanced settings of the machines that have them (the WUP machines).</summary>
+        public AdvancedConfig AdvancedConfig { get; set; } = new AdvancedConfig();
 
         /// <summary>The version of the machine's file format to write; null for the writer's own.</summary>
         public string ExportedCncFileVersion { get; set; }

@@ -1,4 +1,5 @@
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace WelteRex.CncWood.ExporterConfiguration;
 
@@ -15,4 +16,15 @@ public class FrameAnalyzerConfiguration
     public ExportConfiguration ExportConfig { get; }
 
     public MarkingConfigVM MarkingConfig => ExportConfig.MarkingConfig;
+
+    public AdvancedConfig AdvancedConfig => ExportConfig.AdvancedConfig;
+
+    public ElementFilterByParameter SidingMarkingOnNailerNailersFilter => MarkingConfig.SidingMarkingRules.SidingMarkingOnNailerConfig.NailersFilter;
+
+    public ElementFilterByParameter SidingMarkingOnNailerSidingsFilter => MarkingConfig.SidingMarkingRules.SidingMarkingOnNailerConfig.SidingsFilter;
+
+    public int GetRoundingPrecision()
+    {
+        return ExportConfig.FrameElementsConfig.RoundingPrecision;
+    }
 }

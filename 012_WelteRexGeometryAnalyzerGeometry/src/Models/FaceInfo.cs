@@ -18,6 +18,8 @@ public class FaceInfo
 
     public XYZ N { get; }
 
+    public IEnumerable<Curve> EdgesAllAsCurves => F.GetEdgesAsCurves();
+
     /// <summary>The distinct corners of the faces, as the member's cuts left them.</summary>
     public static IEnumerable<XYZ> CollectAllCutFacesPoints(List<FaceInfo> faces)
     {

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.CncWood.Utils;
 using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.GeometryAnalyzer.Utils;
@@ -32,4 +34,27 @@ public static class BoundingPlanesUtils
             new XYZ(frame.Max(p => p.X), frame.Max(p => p.Y), frame.Max(p => p.Z)));
     }
 
+    /// <summary>
+    /// The corners of the points' box along the frame's axes, on its back face, with their
+    /// coordinates in the frame whose planes are given (left null without them).
+    /// </summary>
+    public static BoundaryPointsByFrame CreateCornerPoints(List<XYZ> points, FrameVectors fv, BoundingPlanes frameBP)
+    {
+        var box = CreateBoundingPlanes(points, fv);
+        var corners = box.GetCornerPointsOfPlanesIntersectingPlane(box.Back);
+        var result = new BoundaryPointsByFrame { BLP = corners[0], TLP = corners[1], TRP = corners[2], BRP = corners[3] };
+        result.BCP = (result.BLP + result.BRP) / 2;
+        result.TCP = (result.TLP + result.TRP) / 2;
+        if (frameBP != null)
+        {
+            result.BottomLeft = result.BLP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.TopLeft = result.TLP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.TopRight = result.TRP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.BottomRight = result.BRP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.BottomCenter = result.BCP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.TopCenter = result.TCP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+        }
+
+        return result;
+    }
 }

@@ -13,7 +13,7 @@ namespace WelteRex.GeometryAnalyzer.ValueObjects;
 /// A cut's position names the plane it lies on: END1 Left, END2 Right, Top Top, Bottom Bottom,
 /// Right Front and Left Back.
 /// </summary>
-public class BoundingPlanes
+public class BoundingPlanes : BoundingPlanesBase
 {
     private readonly BoundingBoxXYZ _box;
 
@@ -36,12 +36,6 @@ public class BoundingPlanes
         Front = Plane.CreateByNormalAndOrigin(fv.Normal, ToModel(max));
     }
 
-    public Plane Left { get; }
-    public Plane Right { get; }
-    public Plane Top { get; }
-    public Plane Bottom { get; }
-    public Plane Front { get; }
-    public Plane Back { get; }
 
     /// <summary>The side laid against the machine's fence.</summary>
     public Plane FenceSide => Bottom;
@@ -197,4 +191,14 @@ public class BoundingPlanes
     {
         return point.DistanceTo(plane, false, 1) < 1e-6;
     }
+}
+
+public abstract class BoundingPlanesBase
+{
+    public Plane Left { get; protected set; }
+    public Plane Right { get; protected set; }
+    public Plane Top { get; protected set; }
+    public Plane Bottom { get; protected set; }
+    public Plane Front { get; protected set; }
+    public Plane Back { get; protected set; }
 }

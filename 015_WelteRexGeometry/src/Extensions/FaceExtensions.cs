@@ -46,5 +46,18 @@ namespace WelteRex.Geometry.Extensions
                 ? face.GetEdgesAsCurveLoops().Where(loop => loop.IsCounterclockwise(planarFace.FaceNormal))
                 : Enumerable.Empty<CurveLoop>();
         }
-    }
+
+        /// <summary>A planar face facing straight up.</summary>
+        public static bool IsTopFace(this Face face)
+        {
+            return (face as PlanarFace)?.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ) == true;
+        }
+
+        /// <summary>A planar face facing straight down.</summary>
+        public static bool IsBottomFace(this Face face)
+        {
+            return (face as PlanarFace)?.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ.Negate()) == true;
+        }
+
+}
 }

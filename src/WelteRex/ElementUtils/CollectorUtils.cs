@@ -11,4 +11,9 @@ public static class CollectorUtils
     {
         return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
     }
+
+    public static Element GetElement(Document doc, ElementId id)
+    {
+        return doc.GetElement(id);
+    }
 }

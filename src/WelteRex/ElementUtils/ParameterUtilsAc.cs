@@ -71,4 +71,10 @@ public static class ParameterUtilsAc
         found = GetInstanceOrTypeParameter(element, name);
         return GetParameterValueAsDoubleNotNullable(found);
     }
+
+    /// <summary>The element's own parameter of the name; null when it has none.</summary>
+    public static Parameter GetParameter(Element element, string name)
+    {
+        return element?.LookupParameter(name);
+    }
 }

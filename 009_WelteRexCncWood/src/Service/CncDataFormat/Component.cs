@@ -2,7 +2,6 @@ using Ac.Mui;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Utils;
 using WelteRex.Geometry.Extensions;
-using WelteRex.Geometry.Models;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Models;
@@ -616,7 +615,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
             bool result = false;
             try
             {
-                if (beamModel.BP.Left.Normal.AreEqualInAnyDirection(boundingPlanes.Top, 0.0001))
+                if (beamModel.BP.Left.Normal.AreEqualInAnyDirection(boundingPlanes.Top.Normal, 0.0001))
                 {
                     (Length, Width) = (Width, Length);
                     result = true;

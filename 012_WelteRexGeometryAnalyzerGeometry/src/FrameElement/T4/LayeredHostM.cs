@@ -22,4 +22,9 @@ public class LayeredHostM : IParsedHost
     public IEnumerable<IParsedLayer> ParsedLayers { get; }
     public FrameVectors FrameVectors { get; }
     public BoundingPlanes BP { get; }
+
+    public int GetRoundingPrecision()
+    {
+        return Frame.FrameAnalyzerConfig.GetRoundingPrecision();
+    }
 }

@@ -14,4 +14,9 @@ public static class DoubleExtensions
     {
         return DoubleUtilities.IsLessAndNotEqual(value, other);
     }
+
+    public static bool IsDoubleEqual(this double value, double other)
+    {
+        return DoubleUtilities.IsDoublesEqual(value, other);
+    }
 }

@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using WelteRex.CncWood.ExporterConfiguration;
+using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 {
@@ -18,6 +19,11 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
         public Element GetHostElement()
         {
             return _host;
+        }
+
+        public FrameVectors GetFrameVectors()
+        {
+            return _host is Wall wall ? new FrameVectors(XYZ.BasisZ.CrossProduct(wall.Orientation), XYZ.BasisZ) : null;
         }
     }
 }

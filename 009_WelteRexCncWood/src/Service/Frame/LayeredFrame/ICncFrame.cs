@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using WelteRex.CncWood.ExporterConfiguration;
+using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 {
@@ -11,5 +12,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
         FrameAnalyzerConfiguration FrameAnalyzerConfig { get; }
 
         Element GetHostElement();
+
+        /// <summary>The frame's axes as seen from its exterior; null for a host that is not a wall.</summary>
+        FrameVectors GetFrameVectors();
     }
 }

@@ -8,6 +8,7 @@ using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.FrameElement.T4;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -63,26 +64,33 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             var parsedLayers = new List<IParsedLayer>();
             var layers = structure.GetLayers();
             var front = 0.0;
+            var core = layers.ToList().FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
             for (var i = 0; i < layers.Count; i++)
             {
                 var back = front + layers[i].Width;
                 var inLayer = instances.Where(fi => IsBetween(DepthOf(fi, bp), front, back)).ToList();
                 var layerParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_LAYER_INDEX)?.AsInteger() == i).ToList();
-                parsedLayers.Add(ParseLayer(i, layers[i], inLayer, layerParts, fv));
+                var parsed = ParseLayer(i, layers[i], inLayer, layerParts, fv, bp);
+                var info = parsed.FirstLayer();
+                info.Material = doc.GetElement(layers[i].MaterialId) as Material;
+                info.IsExteriorFromCore = i < core;
+                info.IndexFromCore = layers.Where((l, j) => l.Width >= Tolerance && (i < core ? j > i && j < core : j < i && j > core)).Count();
+                info.PI = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
+                parsedLayers.Add(parsed);
                 front = back;
             }
 
             return new LayeredHostM(frame, fv, bp, parsedLayers);
         }
 
-        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv)
+        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv, BoundingPlanes hostPlanes)
         {
             var info = new CompoundStructureLayerInfo(index, layer);
             info.LayerStrucutralConnectionElements.AddRange(instances.Where(fi => fi.StructuralType == StructuralType.NonStructural));
             var infos = new List<CompoundStructureLayerInfo> { info };
 
             var beams = instances.Where(fi => fi.StructuralType != StructuralType.NonStructural)
-                .Select(fi => _beamParser.Parse(fi, fv))
+                .Select(fi => _beamParser.Parse(fi, fv, hostPlanes))
                 .Where(b => b != null)
                 .ToList();
             var builtParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_EXCLUDED)?.AsInteger() != 1).ToList();
@@ -103,16 +111,23 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             {
                 return layer.Function == MaterialFunctionAssignment.Structure
                     ? new ParsedLayerCLT(infos, isVirtual)
-                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv)).Where(s => s != null).ToList(), isVirtual);
+                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv, hostPlanes)).Where(s => s != null).ToList(), isVirtual);
             }
 
             return new ParsedLayer(infos, isVirtual, false);
         }
 
-        private static IParsedSheat Sheet(Element part, FrameVectors fv)
+        private static IParsedSheat Sheet(Element part, FrameVectors fv, BoundingPlanes hostPlanes)
         {
-            var bp = BoundingPlanesUtils.CreateBoundingPlanes(part, fv, false);
-            return bp == null ? null : new ParsedSheat(part, bp);
+            var solids = part.get_Geometry(new Options())?.OfType<Solid>().ToList();
+            var points = solids?.SelectMany(s => s.GetPoints()).ToList();
+            if (points == null || points.Count == 0)
+            {
+                return null;
+            }
+
+            var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
+            return new ParsedSheat(part, BoundingPlanesUtils.CreateBoundingPlanes(points, fv), faces, points, fv, hostPlanes);
         }
 
         /// <summary>How far behind the host's front plane the middle of the element lies.</summary>

@@ -5,6 +5,7 @@ using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
@@ -25,9 +26,10 @@ public class BeamParser
     }
 
     /// <summary>
-    /// Null for an element without solids.
+    /// Null for an element without solids. With the frame's planes, the member's corners get their
+    /// coordinates in the frame.
     /// </summary>
-    public IParsedBeamWithCuts Parse(Element element, FrameVectors fv)
+    public IParsedBeamWithCuts Parse(Element element, FrameVectors fv, BoundingPlanes frameBP = null)
     {
         var solids = element.get_Geometry(new Options())?.OfType<Solid>().ToList();
         var points = solids?.SelectMany(s => s.GetPoints()).ToList();
@@ -38,13 +40,12 @@ public class BeamParser
 
         var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
         var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction ?? LongestAxis(points, fv);
-        var length = points.Max(p => p.DotProduct(axis)) - points.Min(p => p.DotProduct(axis));
         // The member's own box: Left at its start end, Right at its far end, Bottom and Top its
         // sides in the frame's plane, Back and Front its faces across it.
         var across = fv.Normal.CrossProduct(axis);
         var bp = BoundingPlanesUtils.CreateBoundingPlanes(points, across.GetLength() < 1e-9 ? fv : new FrameVectors(axis, across));
 
-        var beam = new ParsedBeam(element, bp, faces, length);
+        var beam = new ParsedBeam(element, bp, faces, points, fv, frameBP);
         // Round holes are lined by cylindrical faces, given with their axis.
         var allFaces = faces.Concat(solids.SelectMany(s => s.GetFaces()).OfType<CylindricalFace>().Select(f => new FaceInfo(f, f.Axis))).ToList();
         // A list of its own, as a precollector may hand every element the same one.
@@ -59,12 +60,10 @@ public class BeamParser
             .First();
     }
 
-    private class ParsedBeam(Element e, BoundingPlanes bp, List<FaceInfo> faces, double length) : IParsedBeam
+    private class ParsedBeam(Element e, BoundingPlanes bp, List<FaceInfo> faces, List<XYZ> points, FrameVectors fv, BoundingPlanes frameBP)
+        : ParsedElement(e, bp, faces, points, fv, frameBP), IParsedBeam
     {
-        public Element E { get; } = e;
-        public BoundingPlanes BP { get; } = bp;
         public List<FaceInfo> Faces { get; } = faces;
-        public double L_by_Solids { get; } = length;
     }
 
     private class ParsedBeamWithCuts(IParsedBeam parsedBeam, List<ICut> cuts) : IParsedBeamWithCuts

@@ -9,7 +9,4 @@ namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 public interface IParsedBeam : IParsedElement
 {
     List<FaceInfo> Faces { get; }
-
-    /// <summary>The member's length as its solids measure it along its location line.</summary>
-    double L_by_Solids { get; }
 }

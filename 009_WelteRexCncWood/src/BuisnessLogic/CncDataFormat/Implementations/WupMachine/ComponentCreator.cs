@@ -1,9 +1,6 @@
-using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine.Interfaces;
-using WelteRex.CncWood.BuisnessLogic.Frame.LayeredFrame.ExtensionMethods;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
-using WelteRex.CncWood.Service.WindowsProcessing;
 using WelteRex.CncWood.Utils;
 using WelteRex.CollectionExtensions;
 using WelteRex.Geometry;
@@ -16,7 +13,6 @@ using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
-using WelteRex.KRema5L.Service.Machining;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -29,9 +25,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using WelteRex.GeometryAnalyzer.GeometryParsers.CornerPoints;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers.Interfaces;
 using WelteRex.ElementExtentions;
 namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
 {

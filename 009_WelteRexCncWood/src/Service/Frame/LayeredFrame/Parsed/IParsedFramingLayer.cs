@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using WelteRex.CncWood.Utils;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.ElementUtils.StorageClasses;
+using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
@@ -7,6 +11,17 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
     public interface IParsedFramingLayer : IParsedLayer
     {
         List<IParsedBeamWithCuts> ParsedBeams { get; }
+
+        /// <summary>The plane of the layer's exterior face.</summary>
+        Plane PI { get; }
+
+        /// <summary>The member's kind as the frame configuration takes it: its structural role.</summary>
+        CNCElementType GetBeamComponentTypesByFrameConfig(Element member);
+
+        /// <summary>The core's framing is the main frame, any other framing layer secondary framing.</summary>
+        ConfigurationType GetFramesConfigType();
+
+        int GetLayerIndexByTypeFromCore();
     }
 
     /// <summary>
@@ -21,6 +36,23 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public List<IParsedBeamWithCuts> ParsedBeams { get; }
+
+        public Plane PI => FirstLayer().PI;
+
+        public CNCElementType GetBeamComponentTypesByFrameConfig(Element member)
+        {
+            return HelperUtils.DefineCncElementType(member);
+        }
+
+        public ConfigurationType GetFramesConfigType()
+        {
+            return GetLayerFunction() == MaterialFunctionAssignment.Structure ? ConfigurationType.MAINFRAME : ConfigurationType.SECONDARYFRAMING;
+        }
+
+        public int GetLayerIndexByTypeFromCore()
+        {
+            return FirstLayer().IndexFromCore;
+        }
     }
 
     /// <summary>

@@ -16,5 +16,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         FrameVectors FrameVectors { get; }
 
         BoundingPlanes BP { get; }
+
+        /// <summary>The digits the frame's lengths and angles are rounded to in the machine's data.</summary>
+        int GetRoundingPrecision();
     }
 }

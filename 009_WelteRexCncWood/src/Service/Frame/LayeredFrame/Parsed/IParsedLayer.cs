@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
 {
@@ -18,6 +20,19 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         List<CompoundStructureLayerInfo> GetLayers();
 
         CompoundStructureLayerInfo FirstLayer();
+
+        /// <summary>The layer is written mirrored through its thickness.</summary>
+        bool ExportFlipped { get; }
+
+        Material GetLayerMaterial();
+
+        MaterialFunctionAssignment GetLayerFunction();
+
+        double GetThickness();
+
+        bool IsExteriorFromCore();
+
+        FrameLayerType GetLayerTypeFromConfig();
     }
 
     /// <summary>
@@ -45,6 +60,33 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         public CompoundStructureLayerInfo FirstLayer()
         {
             return _layers.FirstOrDefault();
+        }
+
+        public bool ExportFlipped { get; set; }
+
+        public Material GetLayerMaterial()
+        {
+            return FirstLayer().Material;
+        }
+
+        public MaterialFunctionAssignment GetLayerFunction()
+        {
+            return FirstLayer().Layer.Function;
+        }
+
+        public double GetThickness()
+        {
+            return _layers.Sum(l => l.Layer.Width);
+        }
+
+        public bool IsExteriorFromCore()
+        {
+            return FirstLayer().IsExteriorFromCore;
+        }
+
+        public FrameLayerType GetLayerTypeFromConfig()
+        {
+            return FirstLayer().LayerTypeFromConfig;
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
+using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
@@ -15,16 +17,12 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         BoundingPlanes BP { get; }
     }
 
-    public class ParsedSheat : IParsedSheat
+    public class ParsedSheat : ParsedElement, IParsedSheat
     {
-        public ParsedSheat(Element e, BoundingPlanes bp)
+        public ParsedSheat(Element e, BoundingPlanes bp, List<FaceInfo> faces, List<XYZ> points, FrameVectors fv, BoundingPlanes frameBP)
+            : base(e, bp, faces, points, fv, frameBP)
         {
-            E = e;
-            BP = bp;
         }
-
-        public Element E { get; }
-        public BoundingPlanes BP { get; }
     }
 
     /// <summary>

@@ -14,6 +14,12 @@ public class MarkingConfigVM
 
     public Dictionary<CNCElementType, CNCMarkingRule> ElementTypeMarkingRules { get; set; } = new Dictionary<CNCElementType, CNCMarkingRule>();
 
+    public MembersMarkingRules PlatesMarkingRules { get; set; } = new MembersMarkingRules();
+
+    public MembersMarkingRules StudsMarkingRules { get; set; } = new MembersMarkingRules();
+
+    public SidingMarkingRules SidingMarkingRules { get; set; } = new SidingMarkingRules();
+
     public CNCMarkingRule GetMarkingConfigForElementType(CNCElementType type)
     {
         return ElementTypeMarkingRules.TryGetValue(type, out var rule) ? rule : DefaultMarkingRule;

@@ -1,0 +1,71 @@
+using Autodesk.Revit.DB;
+using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
+using WelteRex.CncWood.Utils;
+using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.GeometryAnalyzer.ValueObjects;
+using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
+
+namespace WelteRex.CncWood.Service.CncDataFormat
+{
+    /// <summary>
+    /// One layer of a WUP element: its components, each with its operations, and the operations of
+    /// the layer itself. RecalculatedLayerIndex is the index its codes carry.
+    /// </summary>
+    public class HostLayer
+    {
+        public List<Component> Components { get; set; } = new();
+
+        public List<ComponentOperation> Operations { get; set; } = new();
+
+        public int RecalculatedLayerIndex { get; set; }
+
+        /// <summary>The plane of the layer's exterior face.</summary>
+        public Plane PI { get; set; }
+
+        public IParsedLayer ParsedLayer { get; set; }
+
+        public FrameLayerType LayerTypeFromConfig { get; set; }
+
+        public LayerDesignationType LayerType { get; set; }
+
+        public bool IsExteriorFromCore { get; set; }
+
+        /// <summary>The layer holds panels.</summary>
+        public bool IsPanel()
+        {
+            return Components.Any(c => c.TypeOfComponent == ComponentType.Panel || c.TypeOfComponent == ComponentType.Sheathing || c.TypeOfComponent == ComponentType.CorePanel);
+        }
+
+        /// <summary>
+        /// A layer on the plane holding one panel over the whole box of the planes: its name,
+        /// length and width in millimetres, material index and thickness in millimetres.
+        /// </summary>
+        public static HostLayer CreateLayerWithPanelComponentByBoundingPlanes(Document doc, BoundingPlanes bp, Plane pi, string name, double lengthMm, double widthMm, int materialIndex, double heightMm)
+        {
+            var layer = new HostLayer { PI = pi };
+            var corners = bp.GetCornerPointsOfPlanesIntersectingPlane(pi);
+            var points = new BoundaryPointsByFrame { BLP = corners[0], TLP = corners[1], TRP = corners[2], BRP = corners[3] };
+            points.BCP = (points.BLP + points.BRP) / 2;
+            points.TCP = (points.TLP + points.TRP) / 2;
+            points.BottomLeft = points.BLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            points.BottomCenter = points.BCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            points.BottomRight = points.BRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            points.TopRight = points.TRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            points.TopCenter = points.TCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            points.TopLeft = points.TLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            layer.Components.Add(new Component
+            {
+                Doc = doc,
+                ParentLayer = layer,
+                TypeOfComponent = ComponentType.Panel,
+                Name = name,
+                Length = lengthMm,
+                Width = widthMm,
+                Height = heightMm,
+                MaterialIndex = materialIndex,
+                CornerPoints = points
+            });
+            return layer;
+        }
+    }
+}
