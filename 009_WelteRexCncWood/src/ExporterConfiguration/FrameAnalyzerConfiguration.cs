@@ -1,5 +1,6 @@
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace WelteRex.CncWood.ExporterConfiguration;
 
@@ -16,6 +17,17 @@ public class FrameAnalyzerConfiguration
     public ExportConfiguration ExportConfig { get; }
 
     public MarkingConfigVM MarkingConfig => ExportConfig.MarkingConfig;
+
+    public AdvancedConfig AdvancedConfig => ExportConfig.AdvancedConfig;
+
+    public ElementFilterByParameter SidingMarkingOnNailerNailersFilter => MarkingConfig.SidingMarkingRules.SidingMarkingOnNailerConfig.NailersFilter;
+
+    public ElementFilterByParameter SidingMarkingOnNailerSidingsFilter => MarkingConfig.SidingMarkingRules.SidingMarkingOnNailerConfig.SidingsFilter;
+
+    public int GetRoundingPrecision()
+    {
+        return ExportConfig.FrameElementsConfig.RoundingPrecision;
+    }
 
     /// <summary>
     /// The configuration a sheathing layer is exported with: its frame's, as nothing sets one for

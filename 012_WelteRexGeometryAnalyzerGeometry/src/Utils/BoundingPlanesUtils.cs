@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.CncWood.Utils;
 using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.GeometryAnalyzer.Utils;
@@ -33,25 +35,26 @@ public static class BoundingPlanesUtils
     }
 
     /// <summary>
-    /// The planes bounding the element's solids along its own axis, the frame's planes given: Left
-    /// and Right across the axis at its start and end, Bottom and Top beside it in the frame's
-    /// plane, Back and Front across the frame's normal. The axis is the element's location line,
-    /// else the frame's axis along which it is longest. Null for an element without solids.
+    /// The corners of the points' box along the frame's axes, on its back face, with their
+    /// coordinates in the frame whose planes are given (left null without them).
     /// </summary>
-    public static BoundingPlanes CreateBoundingPlanesAlongAxis(Element element, BoundingPlanes framePlanes)
+    public static BoundaryPointsByFrame CreateCornerPoints(List<XYZ> points, FrameVectors fv, BoundingPlanes frameBP)
     {
-        XYZ leftToRight = framePlanes.Right.Normal, bottomToTop = framePlanes.Top.Normal, normal = framePlanes.Front.Normal;
-        var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction
-                   ?? new[] { (leftToRight, framePlanes.Right, framePlanes.Left), (bottomToTop, framePlanes.Top, framePlanes.Bottom), (normal, framePlanes.Front, framePlanes.Back) }
-                       .OrderByDescending(a => a.Item2.Origin.DistanceTo(a.Item3, false, 1))
-                       .First().Item1;
-        var across = normal.CrossProduct(axis);
-        if (across.IsZeroLength())
+        var box = CreateBoundingPlanes(points, fv);
+        var corners = box.GetCornerPointsOfPlanesIntersectingPlane(box.Back);
+        var result = new BoundaryPointsByFrame { BLP = corners[0], TLP = corners[1], TRP = corners[2], BRP = corners[3] };
+        result.BCP = (result.BLP + result.BRP) / 2;
+        result.TCP = (result.TLP + result.TRP) / 2;
+        if (frameBP != null)
         {
-            // An element running along the frame's normal lies with its side across the bottom-to-top.
-            across = bottomToTop.CrossProduct(axis);
+            result.BottomLeft = result.BLP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.TopLeft = result.TLP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.TopRight = result.TRP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.BottomRight = result.BRP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.BottomCenter = result.BCP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
+            result.TopCenter = result.TCP.RecalculatePointByPlanes(frameBP.Left, frameBP.Bottom, frameBP.Back);
         }
 
-        return CreateBoundingPlanes(element, new FrameVectors(axis, across), false);
+        return result;
     }
 }

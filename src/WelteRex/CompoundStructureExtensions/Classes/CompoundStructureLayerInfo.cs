@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using WelteRex.ElementExtentions;
+using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
 
 namespace WelteRex.CompoundStructureExtensions.Classes;
 
@@ -21,8 +23,28 @@ public class CompoundStructureLayerInfo
 
     public List<Element> LayerStrucutralConnectionElements { get; } = new List<Element>();
 
-    /// <summary>The layer's exterior face, its normal the host's exterior: the plane the layer's curves are read on.</summary>
-    public Plane CurvesParsingPlane { get; set; }
+    public Material Material { get; set; }
+
+    /// <summary>The layer lies on the exterior side of the structure's core.</summary>
+    public bool IsExteriorFromCore { get; set; }
+
+    /// <summary>How many layers with a body lie between the layer and the core.</summary>
+    public int IndexFromCore { get; set; }
+
+    /// <summary>The plane of the layer's exterior face, facing the exterior.</summary>
+    public Plane PI { get; set; }
+
+    public FrameLayerType LayerTypeFromConfig { get; set; } = FrameLayerType.SubLayer;
+
+    /// <summary>A pad: a member whose description names it so.</summary>
+    public bool MemberIsPad(Element member) => member.DescriptionContains("Pad");
+
+    public bool MemberIsBottomPad(Element member) => MemberIsPad(member) && member.DescriptionContains("Bottom");
+
+    public bool MemberIsTopPad(Element member) => MemberIsPad(member) && member.DescriptionContains("Top");
+
+    /// <summary>The plane the layer's curves are read on: its exterior face.</summary>
+    public Plane CurvesParsingPlane => PI;
 
     /// <summary>For a sheathing layer, its place among the sheathing layers on its side of the core, 1 next to the core.</summary>
     public int SheathinIndexFromCore { get; set; }

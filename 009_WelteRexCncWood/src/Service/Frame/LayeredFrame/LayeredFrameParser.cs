@@ -8,6 +8,7 @@ using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.FrameElement.T4;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -63,18 +64,31 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             var parsedLayers = new List<IParsedLayer>();
             var layers = structure.GetLayers();
             var front = 0.0;
+            var core = layers.ToList().FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
             for (var i = 0; i < layers.Count; i++)
             {
                 var back = front + layers[i].Width;
                 var inLayer = instances.Where(fi => IsBetween(DepthOf(fi, bp), front, back)).ToList();
                 var layerParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_LAYER_INDEX)?.AsInteger() == i).ToList();
-                var plane = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
-                parsedLayers.Add(ParseLayer(i, layers[i], inLayer, layerParts, fv, plane));
+                var parsed = ParseLayer(i, layers[i], inLayer, layerParts, fv, bp);
+                var info = parsed.FirstLayer();
+                info.Material = doc.GetElement(layers[i].MaterialId) as Material;
+                info.IsExteriorFromCore = i < core;
+                info.IndexFromCore = layers.Where((l, j) => l.Width >= Tolerance && (i < core ? j > i && j < core : j < i && j > core)).Count();
+                info.PI = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
+                if (parsed is ParsedLayerPaneling paneling)
+                {
+                    paneling.LayerMainContour = LayerContourBuilder.Build(paneling.Sheets.Select(sheet => sheet.E).ToList(), fv, info.PI, doc);
+                }
+                else if ((parsed as ParsedFaramingLayer ?? (parsed as ParsedLayerCombined)?.Framings as ParsedFaramingLayer) is ParsedFaramingLayer framing)
+                {
+                    framing.ProfileContour = LayerContourBuilder.Build(framing.ParsedBeams.Select(b => b.ParsedBeam.E).ToList(), fv, info.PI, doc);
+                }
+
+                parsedLayers.Add(parsed);
                 front = back;
             }
 
-            var core = layers.ToList().FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
-            core = core < 0 ? layers.Count : core;
             for (var i = 0; i < parsedLayers.Count; i++)
             {
                 if (parsedLayers[i] is ParsedLayerPaneling)
@@ -88,14 +102,14 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             return new LayeredHostM(frame, fv, bp, parsedLayers);
         }
 
-        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv, Plane plane)
+        private IParsedLayer ParseLayer(int index, CompoundStructureLayer layer, List<FamilyInstance> instances, List<Element> parts, FrameVectors fv, BoundingPlanes hostPlanes)
         {
-            var info = new CompoundStructureLayerInfo(index, layer) { CurvesParsingPlane = plane };
+            var info = new CompoundStructureLayerInfo(index, layer);
             info.LayerStrucutralConnectionElements.AddRange(instances.Where(fi => fi.StructuralType == StructuralType.NonStructural));
             var infos = new List<CompoundStructureLayerInfo> { info };
 
             var beams = instances.Where(fi => fi.StructuralType != StructuralType.NonStructural)
-                .Select(fi => _beamParser.Parse(fi, fv))
+                .Select(fi => _beamParser.Parse(fi, fv, hostPlanes))
                 .Where(b => b != null)
                 .ToList();
             var builtParts = parts.Where(p => p.get_Parameter(BuiltInParameter.DPART_EXCLUDED)?.AsInteger() != 1).ToList();
@@ -108,8 +122,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 
             if (beams.Count > 0)
             {
-                var members = instances.Where(fi => fi.StructuralType != StructuralType.NonStructural).Cast<Element>().ToList();
-                var framing = new ParsedFaramingLayer(infos, beams) { ProfileContour = LayerContourBuilder.Build(members, fv, plane, members[0].Document) };
+                var framing = new ParsedFaramingLayer(infos, beams);
                 return parts.Count > 0 ? new ParsedLayerCombined(infos, framing) : framing;
             }
 
@@ -117,19 +130,23 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             {
                 return layer.Function == MaterialFunctionAssignment.Structure
                     ? new ParsedLayerCLT(infos, isVirtual)
-                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv)).Where(s => s != null).ToList(), isVirtual)
-                    {
-                        LayerMainContour = LayerContourBuilder.Build(builtParts, fv, plane, parts[0].Document)
-                    };
+                    : new ParsedLayerPaneling(infos, builtParts.Select(p => Sheet(p, fv, hostPlanes)).Where(s => s != null).ToList(), isVirtual);
             }
 
             return new ParsedLayer(infos, isVirtual, false);
         }
 
-        private static IParsedSheat Sheet(Element part, FrameVectors fv)
+        private static IParsedSheat Sheet(Element part, FrameVectors fv, BoundingPlanes hostPlanes)
         {
-            var bp = BoundingPlanesUtils.CreateBoundingPlanes(part, fv, false);
-            return bp == null ? null : new ParsedSheat(part, bp);
+            var solids = part.get_Geometry(new Options())?.OfType<Solid>().ToList();
+            var points = solids?.SelectMany(s => s.GetPoints()).ToList();
+            if (points == null || points.Count == 0)
+            {
+                return null;
+            }
+
+            var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
+            return new ParsedSheat(part, BoundingPlanesUtils.CreateBoundingPlanes(points, fv), faces, points, fv, hostPlanes);
         }
 
         /// <summary>How far behind the host's front plane the middle of the element lies.</summary>
