@@ -12,7 +12,7 @@ namespace WelteRex.Geometry
         /// when one is given, and starting with the curve that begins where startCurve begins when
         /// that is given.
         /// </summary>
-        public static List<Curve> ConnectConnectedParallelCurves(List<Curve> curves, Plane onPlane, Curve startCurve, double? tolerance = null)
+        public static List<Curve> ConnectConnectedParallelCurves(List<Curve> curves, Plane onPlane = null, Curve startCurve = null, double? tolerance = null)
         {
             var chain = (onPlane == null ? curves : onPlane.Project(curves)).ConnectConnectedParallelCurves();
             var start = startCurve == null ? -1 : chain.FindIndex(c => c.GetEndPoint(0).IsTwoPointsEqualByDoubleComparison(startCurve.GetEndPoint(0), tolerance ?? VectorUtils.Tolerance));

@@ -15,8 +15,13 @@ namespace WelteRex.Geometry
         /// </summary>
         public static Curve LenthenCurve(Curve curve, double atStart, double atEnd)
         {
-            var direction = curve.Direction();
-            return Line.CreateBound(curve.GetEndPoint(0) - direction * atStart, curve.GetEndPoint(1) + direction * atEnd);
+            return curve.LengthenCurve(atStart, atEnd);
+        }
+
+        /// <summary>Whether the curves, projected onto the plane when one is given, close a loop.</summary>
+        public static bool CheckIfLoopIsClosed(List<Curve> curves, Plane onPlane, double tolerance)
+        {
+            return (onPlane == null ? curves : onPlane.Project(curves)).IsClosedLoop(tolerance);
         }
 
         /// <summary>The curve's ends (its middle between them with withMiddle), from its end back with reversed.</summary>

@@ -1,4 +1,6 @@
+using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.Geometry.Extensions;
 
 namespace WelteRex.Geometry
 {
@@ -12,6 +14,13 @@ namespace WelteRex.Geometry
         {
             var distance = (point - plane.Origin).DotProduct(plane.Normal);
             return onPlaneToo ? distance >= -tolerance : distance > tolerance;
+        }
+
+        /// <summary>Whether the curve's ends and middle lie within the tolerance of the plane; false without a plane.</summary>
+        public static bool IsCurveOnPlane(Plane plane, Curve curve, double tolerance)
+        {
+            return plane != null && new[] { curve.GetEndPoint(0), curve.MiddlePoint(), curve.GetEndPoint(1) }
+                .All(p => System.Math.Abs((p - plane.Origin).DotProduct(plane.Normal)) <= tolerance);
         }
 
         public static Plane NewPlane(XYZ normal, XYZ origin)

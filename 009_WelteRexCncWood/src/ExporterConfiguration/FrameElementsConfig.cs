@@ -21,6 +21,9 @@ namespace WelteRex.CncWood.ExporterConfiguration
 
         public AdditionalLayersType ExportAdditionalLayersAs { get; set; } = AdditionalLayersType.SL;
 
+        /// <summary>The frames are written flipped, their interior face up: cuts go into the other face.</summary>
+        public bool ExportFlipped { get; set; }
+
         /// <summary>The inner and outer sides of the layers are swapped in the WUP codes.</summary>
         public bool ExportInverted { get; set; }
 

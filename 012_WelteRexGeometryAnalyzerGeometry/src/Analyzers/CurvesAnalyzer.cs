@@ -33,52 +33,12 @@ public static class CurvesAnalyzer
 
     /// <summary>
     /// The loop's curves chained end to start, turning clockwise as the frame is seen from its
-    /// front (LeftToRight to the right, BottomToTop up), and starting at its lowest point, the
-    /// leftmost of equally low ones (with leftFirst: at the leftmost, the lowest of those). Curves
-    /// shorter than the document's short-curve tolerance, and those that do not continue the chain,
-    /// are left out.
+    /// front, from its lowest left point (or, with keepStart, from its first curve).
     /// </summary>
     public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPoint(List<Curve> curves, XYZ leftToRight, XYZ bottomToTop,
-        double tolerance, bool leftFirst, Document doc)
+        double tolerance, bool keepStart, Document doc)
     {
-        var rest = curves.Where(c => c.Length >= doc.Application.ShortCurveTolerance).ToList();
-        if (rest.Count == 0)
-        {
-            return new List<Curve>();
-        }
-
-        var chain = new List<Curve> { rest[0] };
-        rest.RemoveAt(0);
-        while (rest.Count > 0)
-        {
-            var end = chain[chain.Count - 1].GetEndPoint(1);
-            var next = rest.FirstOrDefault(c => c.GetEndPoint(0).DistanceTo(end) <= tolerance || c.GetEndPoint(1).DistanceTo(end) <= tolerance);
-            if (next == null)
-            {
-                break;
-            }
-
-            rest.Remove(next);
-            chain.Add(next.GetEndPoint(0).DistanceTo(end) <= tolerance ? next : next.CreateReversed());
-        }
-
-        var normal = leftToRight.CrossProduct(bottomToTop);
-        var points = chain.SelectMany(c => c is Arc arc
-            ? new[] { c.GetEndPoint(0), arc.Center + (arc.XDirection * Math.Cos(arc.SweepAngle / 2) + arc.YDirection * Math.Sin(arc.SweepAngle / 2)) * arc.Radius }
-            : new[] { c.GetEndPoint(0) }).ToList();
-        var turn = points.Select((p, i) => (p - points[0]).CrossProduct(points[(i + 1) % points.Count] - points[0]).DotProduct(normal)).Sum();
-        if (turn > 0)
-        {
-            chain = chain.Select(c => c.CreateReversed()).Reverse().ToList();
-        }
-
-        double U(Curve c) => Math.Round(c.GetEndPoint(0).DotProduct(leftToRight) / tolerance);
-        double V(Curve c) => Math.Round(c.GetEndPoint(0).DotProduct(bottomToTop) / tolerance);
-        var first = leftFirst
-            ? chain.OrderBy(U).ThenBy(V).First()
-            : chain.OrderBy(V).ThenBy(U).First();
-        var start = chain.IndexOf(first);
-        return chain.Skip(start).Concat(chain.Take(start)).ToList();
+        return curves.MakeCurvesGoClockwiseByLowestLeftPoint(leftToRight, bottomToTop, tolerance, keepStart, doc);
     }
 
     private static List<Curve> Walk(Curve start, List<Curve> curves, XYZ normal, bool ignoreOpposite, double mergeDistance, bool turnRight)

@@ -20,7 +20,7 @@ namespace WelteRex.Geometry.Extensions
         /// The curve split at the point, when it lies on it within the tolerance and not at an end;
         /// else the curve alone. With keepDirection false the second part comes first.
         /// </summary>
-        public static List<Curve> SplitCurve(this Curve curve, XYZ point, double tolerance, bool keepDirection)
+        public static List<Curve> SplitCurve(this Curve curve, XYZ point, double tolerance = VectorUtils.Tolerance, bool keepDirection = true)
         {
             XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
             if (point.IsAlmostEqualTo(start, tolerance) || point.IsAlmostEqualTo(end, tolerance))
@@ -128,10 +128,13 @@ namespace WelteRex.Geometry.Extensions
             return curves.IsClosedLoop(tolerance ?? VectorUtils.Tolerance);
         }
 
-        /// <summary>The chain run backwards: in reverse order, each curve reversed with reverseEach.</summary>
-        public static List<Curve> ReverseCurves(this List<Curve> curves, bool reverseEach)
+        /// <summary>
+        /// The chain run backwards: in reverse order, and with makeArcCurveClockwise each curve
+        /// reversed too, so that an arc that turned anticlockwise turns clockwise.
+        /// </summary>
+        public static List<Curve> ReverseCurves(this List<Curve> curves, bool makeArcCurveClockwise)
         {
-            var result = curves.Select(c => reverseEach ? c.CreateReversed() : c).ToList();
+            var result = curves.Select(c => makeArcCurveClockwise ? c.CreateReversed() : c).ToList();
             result.Reverse();
             return result;
         }
@@ -151,7 +154,9 @@ namespace WelteRex.Geometry.Extensions
             }
 
             // Twice the area in the plane of the directions: positive for counterclockwise.
-            var area = chain.Sum(c => c.GetEndPoint(0).DotProduct(xDirection) * c.GetEndPoint(1).DotProduct(yDirection) - c.GetEndPoint(1).DotProduct(xDirection) * c.GetEndPoint(0).DotProduct(yDirection));
+            // An arc counts by its chords through its middle point.
+            var points = chain.SelectMany(c => c is Arc ? new[] { c.GetEndPoint(0), c.MiddlePoint() } : new[] { c.GetEndPoint(0) }).ToList();
+            var area = points.Select((p, i) => p.DotProduct(xDirection) * points[(i + 1) % points.Count].DotProduct(yDirection) - points[(i + 1) % points.Count].DotProduct(xDirection) * p.DotProduct(yDirection)).Sum();
             if (area > 0)
             {
                 chain = chain.ReverseCurves(true);

@@ -55,7 +55,7 @@ namespace WelteRex.Geometry.Extensions
             return (point + other) / 2;
         }
 
-        public static bool ArePointsEqual(this XYZ point, XYZ other, double tolerance)
+        public static bool ArePointsEqual(this XYZ point, XYZ other, double tolerance = VectorUtils.Tolerance)
         {
             return point.IsAlmostEqualTo(other, tolerance);
         }

@@ -23,6 +23,8 @@ public class LayeredHostM : IParsedHost
     public FrameVectors FrameVectors { get; }
     public BoundingPlanes BP { get; }
 
+    public bool ExportFlipped => Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportFlipped;
+
     public int GetRoundingPrecision()
     {
         return Frame.FrameAnalyzerConfig.GetRoundingPrecision();

@@ -76,6 +76,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 info.IsExteriorFromCore = i < core;
                 info.IndexFromCore = layers.Where((l, j) => l.Width >= Tolerance && (i < core ? j > i && j < core : j < i && j > core)).Count();
                 info.PI = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
+                ((ParsedLayer)parsed).ExportFlipped = frame.FrameAnalyzerConfig?.ExportConfig.FrameElementsConfig.ExportFlipped == true;
                 if (parsed is ParsedLayerPaneling paneling)
                 {
                     paneling.LayerMainContour = LayerContourBuilder.Build(paneling.Sheets.Select(sheet => sheet.E).ToList(), fv, info.PI, doc);

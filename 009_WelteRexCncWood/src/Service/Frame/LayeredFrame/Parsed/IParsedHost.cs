@@ -19,5 +19,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
 
         /// <summary>The digits the frame's lengths and angles are rounded to in the machine's data.</summary>
         int GetRoundingPrecision();
+
+        /// <summary>The frame is written flipped, its interior face up.</summary>
+        bool ExportFlipped { get; }
     }
 }

@@ -14,7 +14,6 @@ using WelteRex.Geometry;
 using WelteRex.Geometry.Comparers;
 using WelteRex.Geometry.DataClasses;
 using WelteRex.Geometry.Extensions;
-using WelteRex.Geometry.Models;
 using WelteRex.GeometryAnalyzer.GeometryParsers;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC;
@@ -250,11 +249,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 											sideCutoutOperations.Add(_operationsAnalyzer.CreateStartOperationRef(roundHolesTc.CommandCode, 2));
 											var op = new ComponentOperation();
 											op.OperationType = ComponentOperationType.MP;
-											op.R = ConvertToMillimetersWithRounding(currentArc.Radius, frameAnalyzerConfig.GetRoundingPrecision());
-											var location = RecalculatePointByPlanes(currentArc.Center, frame.BP.Left, frame.BP.Bottom, frame.BP.Back);
-											op.lx = ConvertToMillimetersWithRounding(location.X, frameAnalyzerConfig.GetRoundingPrecision());
-											op.ly = ConvertToMillimetersWithRounding(location.Y, frameAnalyzerConfig.GetRoundingPrecision());
-											op.lz = ConvertToMillimetersWithRounding(location.Z, frameAnalyzerConfig.GetRoundingPrecision());
+											op.R = HelperUtils.ConvertToMillimetersWithRounding(currentArc.Radius, frameAnalyzerConfig.GetRoundingPrecision());
+											var location = ModelParsingUtils.RecalculatePointByPlanes(currentArc.Center, frame.BP.Left, frame.BP.Bottom, frame.BP.Back);
+											op.lx = HelperUtils.ConvertToMillimetersWithRounding(location.X, frameAnalyzerConfig.GetRoundingPrecision());
+											op.ly = HelperUtils.ConvertToMillimetersWithRounding(location.Y, frameAnalyzerConfig.GetRoundingPrecision());
+											op.lz = HelperUtils.ConvertToMillimetersWithRounding(location.Z, frameAnalyzerConfig.GetRoundingPrecision());
 
 											// Outer layers cut toward negative tz. Example: Depth
 											// 0.05 plus offset 0.01 gives tz = -0.06 ft converted
@@ -263,7 +262,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
 											op.ControlIndex = roundHolesTc.ControlCode;
 											var wuPDepth = layerTrimCurves.Depth + cutoutsTc.CutLineDepthOffset;
-											op.tz = ConvertToMillimetersWithRounding(layerCoordModifier * wuPDepth, frameAnalyzerConfig.GetRoundingPrecision());
+											op.tz = HelperUtils.ConvertToMillimetersWithRounding(layerCoordModifier * wuPDepth, frameAnalyzerConfig.GetRoundingPrecision());
 
 											sideCutoutOperations.Add(op);
 										}
@@ -538,14 +537,14 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 								var radius = currentArc.Radius;
 								var op = new ComponentOperation();
 								op.OperationType = roundHolesCommand == RoundOvelappingHolesOperationType.KeepFirstTool ? ComponentOperationType.D : ComponentOperationType.UMR;
-								op.R = ConvertToMillimetersWithRounding(radius, frameAnalyzerConfig.GetRoundingPrecision());
+								op.R = HelperUtils.ConvertToMillimetersWithRounding(radius, frameAnalyzerConfig.GetRoundingPrecision());
 								// D is derived from the already rounded radius. Example: R 12.5 mm
 								// gives D 25 mm.
 								op.D = op.R * 2;
-								var location = RecalculatePointByPlanes(currentArc.Center, frame.BP.Left, frame.BP.Bottom, frame.BP.Back);
-								op.lx = ConvertToMillimetersWithRounding(location.X, frameAnalyzerConfig.GetRoundingPrecision());
-								op.ly = ConvertToMillimetersWithRounding(location.Y, frameAnalyzerConfig.GetRoundingPrecision());
-								op.lz = ConvertToMillimetersWithRounding(location.Z, frameAnalyzerConfig.GetRoundingPrecision());
+								var location = ModelParsingUtils.RecalculatePointByPlanes(currentArc.Center, frame.BP.Left, frame.BP.Bottom, frame.BP.Back);
+								op.lx = HelperUtils.ConvertToMillimetersWithRounding(location.X, frameAnalyzerConfig.GetRoundingPrecision());
+								op.ly = HelperUtils.ConvertToMillimetersWithRounding(location.Y, frameAnalyzerConfig.GetRoundingPrecision());
+								op.lz = HelperUtils.ConvertToMillimetersWithRounding(location.Z, frameAnalyzerConfig.GetRoundingPrecision());
 
 								var layerCoordModifier = sheathingTrimLayer.LayerType == LayerType.Outer ? -1 : 1;
 								// A flipped export reverses the depth sign. Example: an Outer
@@ -558,7 +557,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 								op.ControlIndex = ChangeToolSideIndexByLayerPosition(sheathingTrimLayer, trimmingConfigItem.ControlCode);
 								// Depth is taken from the first trim curve of the centre group.
 								var wuPDepth = trimList[0].GetDepth() + trimmingConfigItem.CutLineDepthOffset;
-								op.tz = ConvertToMillimetersWithRounding(layerCoordModifier * wuPDepth, frameAnalyzerConfig.GetRoundingPrecision());
+								op.tz = HelperUtils.ConvertToMillimetersWithRounding(layerCoordModifier * wuPDepth, frameAnalyzerConfig.GetRoundingPrecision());
 
 								operations.Add(op);
 							}
@@ -611,12 +610,12 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 				}
 				var isClosedLoop = CheckIfLoopIsClosed(curves.Select(c => c).ToList(), null, _tolerance);
 				insertedPoints = new List<XYZ>();
-				var tAngle = ConvertToDecimalDegreesWithRounding(tiltAngle, frameAnalyzerConfig.GetRoundingPrecision());
+				var tAngle = HelperUtils.ConvertToDecimalDegreesWithRounding(tiltAngle, frameAnalyzerConfig.GetRoundingPrecision());
 				foreach (var c in curves)
 				{
 					// The start point is skipped when it matches any earlier point. A chain of
 					// connected curves therefore yields each vertex once.
-					if (!insertedPoints.Any(x => IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 0), _tolerance)))
+					if (!insertedPoints.Any(x => PointUtils.IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 0), _tolerance)))
 					{
 						toolOperations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(_docH.Doc, bp, CurveUtils.GetEndPoint(c, 0), sheathingTrimLayer.LayerPlane, depthMultiplier * depth, depthLayerMultiplier * depth, controlCode, tAngle, frameAnalyzerConfig.GetRoundingPrecision()));
 						insertedPoints.Add(CurveUtils.GetEndPoint(c, 0));
@@ -640,13 +639,13 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 						// The second half is placed at the first curve point that differs from the
 						// last inserted point. That point is then recorded, so the arc's far end
 						// is not emitted again as a PP point.
-						var secondHalfArcMidPoint = c.GetCurvePoints(false, false).Find(x => !IsTwoPointsEqualByDoubleComparison(x, insertedPoints.Last(), _tolerance));
+						var secondHalfArcMidPoint = c.GetCurvePoints(false, false).Find(x => !PointUtils.IsTwoPointsEqualByDoubleComparison(x, insertedPoints.Last(), _tolerance));
 						toolOperations.Add(_operationsAnalyzer.CreateArcOperation(_docH.Doc, bp, arcC, secondHalfArcMidPoint, depthMultiplier * depth, depthLayerMultiplier * depth, controlCode, tAngle, frameAnalyzerConfig.GetRoundingPrecision(), WUPArcType.Invalid));
 						insertedPoints.Add(secondHalfArcMidPoint);
 					}
 					else
 					{
-						if (!insertedPoints.Any(x => IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 1), _tolerance)))
+						if (!insertedPoints.Any(x => PointUtils.IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 1), _tolerance)))
 						{
 							toolOperations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(_docH.Doc, bp, CurveUtils.GetEndPoint(c, 1), sheathingTrimLayer.LayerPlane, depthMultiplier * depth, depthLayerMultiplier * depth, controlCode, tAngle, frameAnalyzerConfig.GetRoundingPrecision()));
 							insertedPoints.Add(CurveUtils.GetEndPoint(c, 1));

@@ -14,6 +14,14 @@ public class AdvancedConfig
     public SecondaryFramingConfig SecondaryFramingConfig { get; set; } = new SecondaryFramingConfig();
 
     public NailersMarkingConfig NailersMarkingSettings { get; set; } = new NailersMarkingConfig();
+
+    public SheathingTrimmingSettings SheathingTrimmingSettings { get; set; } = new SheathingTrimmingSettings();
+
+    public SheathingBlockedAreaConfig SheethingBlockedArea { get; set; } = new SheathingBlockedAreaConfig();
+
+    public SidingTrimmingSettings SidingTrimmingSettings { get; set; } = new SidingTrimmingSettings();
+
+    public SidingBlockedAreaConfig SidingBlockedArea { get; set; } = new SidingBlockedAreaConfig();
 }
 
 public class MainFrameConfig
