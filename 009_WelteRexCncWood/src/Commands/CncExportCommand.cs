@@ -2,6 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame;
+using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.Frame.LayeredFrame;
@@ -62,6 +63,11 @@ namespace WelteRex.CncWood.Commands
                 case CncType.HS9x_G3:
                 case CncType.ESAB26:
                     return new EasyFrameFormat(docH, new FileNameAndFolderCachedProvider(docH), Core.SawType);
+                case CncType.Gannomat111:
+                case CncType.Homag:
+                case CncType.Holzma:
+                case CncType.SCMTaction:
+                    return new WupFormat(docH, new FileNameAndFolderCachedProvider(docH));
                 default:
                     return null;
             }

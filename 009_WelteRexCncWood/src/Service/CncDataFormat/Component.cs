@@ -302,7 +302,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
             }
 
             // BT4 writes the four corners without the centre points. BT6 writes all six.
-            if (TypeOfComponent == ComponentType.BT4)
+            if (TypeOfComponent == ComponentType.BT4 || TypeOfComponent == ComponentType.VerticalBT)
             {
                 return $"{ComponentTypeValue(frameAnalyzerConfig)} "
                               + $"{Length},"
@@ -321,7 +321,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                               + $"{CornerPoints.BottomLeft.Z.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())};";
             }
 
-            if (TypeOfComponent == ComponentType.BT6)
+            if (TypeOfComponent == ComponentType.BT6 || TypeOfComponent == ComponentType.HorizontalBT)
             {
                 return $"{ComponentTypeValue(frameAnalyzerConfig)} "
                               + $"{Length},"
@@ -436,9 +436,11 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                     return Localization.GetString("globalCaptionNotRecognized", "Not recognized");
 
                 case ComponentType.BT4:
+                case ComponentType.VerticalBT:
                     return "BT4";
 
                 case ComponentType.BT6:
+                case ComponentType.HorizontalBT:
                     return "BT6";
 
                 case ComponentType.BTn:

@@ -1,0 +1,184 @@
+using System.IO;
+using Autodesk.Revit.DB;
+using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
+using WelteRex.CncWood.ExporterConfiguration;
+using WelteRex.CncWood.Service.CncDataFormat;
+using WelteRex.CncWood.Service.Frame.LayeredFrame.Configuration;
+using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
+using WelteRex.CncWood.Utils;
+using WelteRex.ElementExtentions;
+using WelteRex.Geometry.Extensions;
+using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
+using WelteRex.Utilities;
+
+namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
+
+/// <summary>
+/// The WUP machines' format: an element (Wup) per frame with a layer per parsed layer, its framing
+/// members and sheets as components with their operations, written as text: the element's line
+/// (ELM length,height,thickness,name;), then each layer's component lines, each followed by its
+/// operation lines, then the layer's own operations. One .wup per frame, or one for all when the
+/// configuration joins them into one file.
+/// </summary>
+public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider fileNameAndFolderCachedProvider) : ICncFormat
+{
+    private const string Extension = ".wup";
+
+    private readonly DocumentContainer _docH = docH;
+    private readonly FileNameAndFolderCachedProvider _fileNameAndFolderCachedProvider = fileNameAndFolderCachedProvider;
+
+    /// <summary>Each entry: the file name, the elements it holds, and the frame whose configuration gives its folder.</summary>
+    public List<Tuple<string, List<Wup>, IParsedHost>> JobsForPersistance { get; } = [];
+
+    /// <summary>A frame that throws or yields no component is left out; true when any file is queued.</summary>
+    public bool FormatDataForPersistance(List<IParsedHost> parsedFrames)
+    {
+        foreach (IParsedHost frame in parsedFrames ?? [])
+        {
+            try
+            {
+                Wup wup = CreateWup(frame);
+                if (wup.FrameLayers.Any(l => l.Components.Count > 0))
+                {
+                    string fileName = _fileNameAndFolderCachedProvider.Provide(frame.Frame.FrameAnalyzerConfig).FileNameProvider.FileExtention(Extension).GenerateFileName(frame);
+                    JobsForPersistance.Add(Tuple.Create(fileName, new List<Wup> { wup }, frame));
+                }
+            }
+            catch (Exception) { }
+        }
+
+        IParsedHost frameMeta = parsedFrames?.Find(x => x.Frame.FrameAnalyzerConfig.ExportConfig.AssemblyStationConfig.JointToOneFile);
+        if (frameMeta != null && JobsForPersistance.Count > 1)
+        {
+            List<Wup> all = JobsForPersistance.SelectMany(j => j.Item2).ToList();
+            JobsForPersistance.Clear();
+            var names = _fileNameAndFolderCachedProvider.Provide(frameMeta.Frame.FrameAnalyzerConfig).FileNameProvider.FileExtention(Extension);
+            names.ClearNames();
+            JobsForPersistance.Add(Tuple.Create(names.GenerateFileName(all.Select(w => w.ParsedHost).ToList()), all, frameMeta));
+        }
+
+        return JobsForPersistance.Any();
+    }
+
+    public bool PersistData()
+    {
+        bool result = false;
+        LoggerByDataTable.Init(false, false, false);
+        foreach (Tuple<string, List<Wup>, IParsedHost> job in JobsForPersistance)
+        {
+            string path = _fileNameAndFolderCachedProvider.Provide(job.Item3.Frame.FrameAnalyzerConfig).FolderCreator.Create();
+            if (!string.IsNullOrWhiteSpace(path) && Directory.Exists(path))
+            {
+                string finalPath = Path.Combine(path, FileNameUtils.FixFileNameValid(job.Item1));
+                if (InputOutputUtilities.CheckFilePathLength(finalPath, true))
+                {
+                    File.WriteAllLines(finalPath, job.Item2.SelectMany(Lines));
+                    if (InputOutputUtilities.FileExists(finalPath))
+                    {
+                        result = true;
+                        LoggerByDataTable.WriteLine(finalPath);
+                    }
+                }
+            }
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// The element of the frame: a layer per parsed layer with a body, indexed by its distance
+    /// from the core (0 the core, 1 the layers next to it); then the member connections and the
+    /// nailers marked where the configuration asks.
+    /// </summary>
+    private Wup CreateWup(IParsedHost frame)
+    {
+        FrameAnalyzerConfiguration config = frame.Frame.FrameAnalyzerConfig;
+        int rounding = frame.GetRoundingPrecision();
+        var analyzer = ComponentOperationsAnalyzer.New(_docH);
+        var creator = ComponentCreator.New(_docH).SetOperationsAnalyzer(analyzer);
+        var wup = new Wup(_docH, frame);
+        int index = 1;
+        foreach (IParsedLayer parsedLayer in frame.ParsedLayers.Where(l => !l.IsVirtual && !l.IsVirtualByCompoundLayerStructureInfo))
+        {
+            bool core = parsedLayer.GetLayerFunction() == MaterialFunctionAssignment.Structure;
+            var layer = new HostLayer
+            {
+                ParsedLayer = parsedLayer,
+                PI = parsedLayer.FirstLayer().PI,
+                IsExteriorFromCore = parsedLayer.IsExteriorFromCore(),
+                LayerTypeFromConfig = parsedLayer.GetLayerTypeFromConfig(),
+                RecalculatedLayerIndex = core ? 0 : parsedLayer.FirstLayer().IndexFromCore + 1
+            };
+
+            IParsedFramingLayer framing = parsedLayer as IParsedFramingLayer ?? (parsedLayer as ParsedLayerCombined)?.Framings;
+            foreach (var beam in framing?.ParsedBeams ?? [])
+            {
+                Add(layer, creator.CreateBeamComponent(frame, framing, beam, ComponentType.UNDEFINED, config), ref index);
+            }
+
+            foreach (var sheet in (parsedLayer as ParsedLayerPaneling)?.Sheets ?? [])
+            {
+                Add(layer, creator.CreateSheathing(parsedLayer, sheet, rounding), ref index);
+            }
+
+            if (layer.Components.Any(c => c.TypeOfComponent.IsNailer()))
+            {
+                layer.LayerType = layer.Components.Count(c => c.TypeOfComponent == ComponentType.VerticalNailer) >= layer.Components.Count(c => c.TypeOfComponent == ComponentType.HorizontalNailer)
+                    ? LayerDesignationType.VerticalNailer
+                    : LayerDesignationType.HorizontalNailer;
+            }
+
+            wup.FrameLayers.Add(layer);
+        }
+
+        var marking = config.MarkingConfig;
+        if (marking.StudsMarkingRules.CommonNamingRule.PrintMembersPositions || marking.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
+        {
+            creator.AnalyzeBeamComponentsForConnectionMarking(frame.BP, frame.Frame.GetFrameVectors(), wup.FrameLayers.SelectMany(l => l.Components).Where(c => c.ParsedBeamI != null).ToList(),
+                marking, config.ExportConfig.FrameElementsConfig.ElementPositionMarking.MarkingControlCode, rounding);
+        }
+
+        if (config.AdvancedConfig.NailersMarkingSettings.ConfigItems.Any(i => i.Perform) || marking.SidingMarkingRules.SidingMarkingOnNailerConfig.DoMarking)
+        {
+            analyzer.CreatePMLOperationForNailers(wup, config);
+        }
+
+        return wup;
+    }
+
+    private static void Add(HostLayer layer, Component component, ref int index)
+    {
+        if (component != null)
+        {
+            component.ParentLayer = layer;
+            component.index = index++;
+            layer.Components.Add(component);
+        }
+    }
+
+    private IEnumerable<string> Lines(Wup wup)
+    {
+        FrameAnalyzerConfiguration config = wup.ParsedHost.Frame.FrameAnalyzerConfig;
+        int rounding = config.GetRoundingPrecision();
+        string name = config.MarkingConfig.FrameMarkingRules.GenerateFrameName(wup.ParsedHost.Frame.GetHostElement(), "0", _docH).Replace(',', '.');
+        double thickness = wup.BP.Back.Origin.DistanceTo(wup.BP.Front, false, 1);
+        yield return FormattableString.Invariant($"ELM {wup.lx.ConvertToMillimetersWithRounding(rounding)},{wup.ly.ConvertToMillimetersWithRounding(rounding)},{thickness.ConvertToMillimetersWithRounding(rounding)},{name};");
+        foreach (HostLayer layer in wup.FrameLayers)
+        {
+            foreach (Component component in layer.Components)
+            {
+                yield return component.ToString(config);
+                foreach (ComponentOperation operation in component.Operations)
+                {
+                    yield return operation.ToString();
+                }
+            }
+
+            foreach (ComponentOperation operation in layer.Operations)
+            {
+                yield return operation.ToString();
+            }
+        }
+    }
+}
