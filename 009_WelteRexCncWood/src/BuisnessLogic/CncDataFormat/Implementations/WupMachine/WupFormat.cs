@@ -1,5 +1,6 @@
 using System.IO;
 using Autodesk.Revit.DB;
+using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine.SheathingTrimming;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
@@ -7,6 +8,7 @@ using WelteRex.CncWood.Service.Frame.LayeredFrame.Configuration;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.CncWood.Utils;
 using WelteRex.ElementExtentions;
+using WelteRex.ElementUtils;
 using WelteRex.Geometry.Extensions;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
@@ -27,6 +29,9 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
 
     private readonly DocumentContainer _docH = docH;
     private readonly FileNameAndFolderCachedProvider _fileNameAndFolderCachedProvider = fileNameAndFolderCachedProvider;
+
+    /// <summary>The sheathing layers' cut curves, collected once per frame for the zones and the trimming.</summary>
+    private readonly SheathingLayersProfileCurvesCollector _sheathingCurves = new(docH);
 
     /// <summary>Each entry: the file name, the elements it holds, and the frame whose configuration gives its folder.</summary>
     public List<Tuple<string, List<Wup>, IParsedHost>> JobsForPersistance { get; } = [];
@@ -132,6 +137,8 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
             wup.FrameLayers.Add(layer);
         }
 
+        CutSheathings(wup, frame, config, analyzer);
+
         var marking = config.MarkingConfig;
         if (marking.StudsMarkingRules.CommonNamingRule.PrintMembersPositions || marking.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
         {
@@ -145,6 +152,34 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
         }
 
         return wup;
+    }
+
+    /// <summary>
+    /// The sheathing layers' no-go zones and trimming cuts, on the machines that offer them: the
+    /// exterior and the interior layers apart, each side from its outer face in.
+    /// </summary>
+    private void CutSheathings(Wup wup, IParsedHost frame, FrameAnalyzerConfiguration config, ComponentOperationsAnalyzer analyzer)
+    {
+        var sheathings = wup.FrameLayers.Where(l => l.ParsedLayer is ParsedLayerPaneling).ToList();
+        var sides = new[]
+        {
+            (LayerType.Sheathing_Outer, sheathings.Where(l => l.IsExteriorFromCore).ToList()),
+            (LayerType.Sheathing_Inner, sheathings.Where(l => !l.IsExteriorFromCore).Reverse().ToList())
+        };
+        foreach (var (side, layers) in sides.Where(s => s.Item2.Count > 0))
+        {
+            if (Core.SawType.BlockedAreaSheathingTabVisible())
+            {
+                BlockedAreaCreator.New(_docH).SetSheatingLayersProfileCurvesCollector(_sheathingCurves).SetOperationsAnalyzer(analyzer)
+                    .CreateBlockedAreasForLayers(config, frame, layers, side);
+            }
+
+            if (Core.SawType.SheetingTrimmingConfigTreeNodeAvailable())
+            {
+                SheetingLayersTrimmer.New(_docH).SetSheathingLayersProfileCurvesCollector(_sheathingCurves).SetOperationsAnalyzer(analyzer)
+                    .TrimLayers(config, frame, layers, side);
+            }
+        }
     }
 
     private static void Add(HostLayer layer, Component component, ref int index)

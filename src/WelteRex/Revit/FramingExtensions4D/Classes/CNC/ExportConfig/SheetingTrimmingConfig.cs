@@ -28,8 +28,8 @@ public class SheetingTrimmingConfig
     /// <summary>Round holes at the sheet's edge are drilled like inner ones.</summary>
     public bool TreatRoundEdgeHolesAsInner { get; set; }
 
-    /// <summary>Sheets at least this long keep their factory sides: those are not cut.</summary>
-    public double NominalSheathingWidth { get; set; }
+    /// <summary>Sheets at least this long (1250 mm to begin with) keep their factory sides: those are not cut.</summary>
+    public double NominalSheathingWidth { get; set; } = 1250 / 304.8;
 
     /// <summary>
     /// A position not configured yet gets an item with the default settings, kept from then on.
