@@ -1,0 +1,107 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using WelteRex.CncWood.Commands;
+using WelteRex.CncWood.ExporterConfiguration;
+using WelteRex.ElementExtentions;
+using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
+using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
+using Xunit;
+
+namespace WelteRex.Tests.CncWood;
+
+/// <summary>
+/// The sheathing trimming and blocked areas of the WUP export (J19), run as the CNC export command
+/// runs them on wup-sheathing.json: a wall whose three sheets have a window opening, a round hole
+/// (diameter 121.92 mm) and a notch at the bottom edge. The file's lx runs from the wall's right end
+/// seen from inside, so the opening lies at lx 399.6-1009.2, ly 914.4-1828.8.
+/// </summary>
+public class WupSheathingTests : IDisposable
+{
+    private const double Mm = 1 / 304.8;
+
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
+    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+    private readonly CncType _previousSaw = Core.SawType;
+
+    public WupSheathingTests()
+    {
+        Directory.CreateDirectory(_folder);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
+        Core.SawType = _previousSaw;
+        Directory.Delete(_folder, true);
+    }
+
+    /// <summary>
+    /// The sheathing layer's cuts and zones as written, one text each: the start line's command
+    /// (PSG, PAF, PSF, D, UMR, MP) and the lx,ly of its point and arc lines, or of the drill.
+    /// </summary>
+    private List<string> Export(Action<ExportConfiguration> change = null, CncType saw = CncType.Gannomat111)
+    {
+        var config = new ExportConfiguration { ConfigurationName = "Test" };
+        change?.Invoke(config);
+        config.Persist();
+        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
+        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+        repository.DefaultConfigInfo.Persist();
+
+        var path = Path.Combine(_folder, "wup-sheathing.json");
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-sheathing.json"), path);
+        var application = new Autodesk.Revit.ApplicationServices.Application();
+        var uiDocument = new UIDocument(application.OpenDocumentFile(path));
+        uiDocument.Selection.SetElementIds(new FilteredElementCollector(uiDocument.Document).OfClass(typeof(Wall)).Select(e => e.Id).ToList());
+        Core.SawType = saw;
+        var message = "";
+        Assert.Equal(Result.Succeeded, new CncExportCommand().Execute(
+            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref message, new ElementSet()));
+
+        var paths = new List<string>();
+        foreach (var line in File.ReadAllLines(Path.Combine(_folder, "W1.wup")).Skip(1).Where(l => !l.StartsWith("PLA")).TakeWhile(l => !l.StartsWith("UG")))
+        {
+            var head = line.Split(' ')[0];
+            var fields = line.Substring(head.Length).Trim(' ', ';').Split(',');
+            var at = head == "MP" ? 1 : 0;
+            var point = fields.Length > at + 1 ? " " + fields[at] + "," + fields[at + 1] : "";
+            if (head == "PP" || head == "KB")
+            {
+                paths[paths.Count - 1] += point;
+            }
+            else
+            {
+                paths.Add(head + (head is "D" or "UMR" or "MP" ? point : ""));
+            }
+        }
+
+        return paths;
+    }
+
+    private const string Opening = "PSG 399.6,914.4 399.6,1828.8 1009.2,1828.8 1009.2,914.4 399.6,914.4";
+
+    [Fact]
+    public void TheSheathingIsCutAlongItsOpeningHoleNotchAndSidesWithZonesAroundTheHoles()
+    {
+        var paths = Export(c =>
+        {
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.OuterLoopCurves).Offsets.Add(10 * Mm);
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.InnerLoopCurves).Offsets.Add(5 * Mm);
+        });
+
+        Assert.Equal(
+        [
+            "PSF 389.6,904.4 389.6,1838.8 1019.2,1838.8 1019.2,904.4 389.6,904.4",
+            "PSF 1735.72,391.24 1735.72,523.16 1867.64,523.16 1867.64,391.24 1735.72,391.24",
+            Opening,
+            "PSG 1740.72,457.2 1801.68,518.16 1862.64,457.2 1801.68,396.24 1740.72,457.2 1740.72,457.2",
+            "PSG 3295.2,0 3295.2,152.4 3142.8,152.4 3142.8,0",
+            "PSG 3600,0 3295.2,0",
+            "PSG 3142.8,0 0,0",
+            "PSG 0,2500 3600,2500",
+            "PSG 0,0 0,2500",
+            "PSG 3600,2500 3600,0"
+        ], paths);
+    }
+}
