@@ -22,6 +22,7 @@ public class WupSheathingTests : IDisposable
     private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
     private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
     private readonly CncType _previousSaw = Core.SawType;
+    private List<string> _lines;
 
     public WupSheathingTests()
     {
@@ -40,7 +41,7 @@ public class WupSheathingTests : IDisposable
     /// The sheathing layer's cuts and zones as written, one text each: the start line's command
     /// (PSG, PAF, PSF, D, UMR, MP) and the lx,ly of its point and arc lines, or of the drill.
     /// </summary>
-    private List<string> Export(Action<ExportConfiguration> change = null, CncType saw = CncType.Gannomat111)
+    private List<string> Export(Action<ExportConfiguration> change = null, string model = "wup-sheathing.json")
     {
         var config = new ExportConfiguration { ConfigurationName = "Test" };
         change?.Invoke(config);
@@ -49,18 +50,19 @@ public class WupSheathingTests : IDisposable
         repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
         repository.DefaultConfigInfo.Persist();
 
-        var path = Path.Combine(_folder, "wup-sheathing.json");
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-sheathing.json"), path);
+        var path = Path.Combine(_folder, model);
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", model), path, true);
         var application = new Autodesk.Revit.ApplicationServices.Application();
         var uiDocument = new UIDocument(application.OpenDocumentFile(path));
         uiDocument.Selection.SetElementIds(new FilteredElementCollector(uiDocument.Document).OfClass(typeof(Wall)).Select(e => e.Id).ToList());
-        Core.SawType = saw;
+        Core.SawType = CncType.Gannomat111;
         var message = "";
         Assert.Equal(Result.Succeeded, new CncExportCommand().Execute(
             new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref message, new ElementSet()));
 
         var paths = new List<string>();
-        foreach (var line in File.ReadAllLines(Path.Combine(_folder, "W1.wup")).Skip(1).Where(l => !l.StartsWith("PLA")).TakeWhile(l => !l.StartsWith("UG")))
+        _lines = File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+        foreach (var line in _lines.Skip(1).Where(l => !l.StartsWith("PLA")).TakeWhile(l => !l.StartsWith("UG")))
         {
             var head = line.Split(' ')[0];
             var fields = line.Substring(head.Length).Trim(' ', ';').Split(',');
@@ -103,5 +105,79 @@ public class WupSheathingTests : IDisposable
             "PSG 0,0 0,2500",
             "PSG 3600,2500 3600,0"
         ], paths);
+    }
+
+    private static SheetingTrimmingConfig Trimming(ExportConfiguration c) =>
+        c.AdvancedConfig.SheathingTrimmingSettings.GetConfigurationByLayerIndex(ElementUtils.LayerType.Sheathing_Outer, 1);
+
+    private const string Hole = "PSG 1740.72,457.2 1801.68,518.16 1862.64,457.2 1801.68,396.24 1740.72,457.2 1740.72,457.2";
+    private const string Notch = "PSG 3295.2,0 3295.2,152.4 3142.8,152.4 3142.8,0";
+
+    [Fact]
+    public void AnOpeningIsCutAsOneLoopUnlessASideIsOffsetThenSideBySide()
+    {
+        var paths = Export(c => Trimming(c).GetConfigItem(SheetingTrimmingPosition.OpeningLeft).CutLineSideOffset = 10 * Mm);
+
+        Assert.Equal(["PSG 389.6,914.4 389.6,1828.8", "PSG 1009.2,1828.8 1009.2,914.4", "PSG 1009.2,914.4 399.6,914.4", "PSG 399.6,1828.8 1009.2,1828.8", Hole, Notch],
+            paths.Take(6));
+    }
+
+    [Fact]
+    public void RoundHolesAreDrilledOrMilledByTheirDiameterAndCutOnceThroughEqualLayers()
+    {
+        Assert.Equal([Opening, "PSG", "D 1801.68,457.2", Notch], Export(c =>
+        {
+            Trimming(c).RoundHolesCommandType = RoundOvelappingHolesOperationType.KeepFirstTool;
+            Trimming(c).LargeRoundHolesDiameter = 200 * Mm;
+        }).Take(4));
+        Assert.Equal([Opening, "UMR 1801.68,457.2", Notch], Export(c =>
+        {
+            Trimming(c).LargeRoundHolesDiameter = 100 * Mm;
+            Trimming(c).LargeRoundHolesCommandType = RoundOvelappingHolesOperationType.KeepLastTool;
+        }).Take(3));
+
+        // Both sheathing layers have the hole: the outer one cuts it through both (30 mm), the inner one not at all.
+        Assert.Equal([Hole, "PSG 3600,0 0,0", "PSG 0,2500 3600,2500", "PSG 3600,0 0,0", "PSG 0,2500 3600,2500"],
+            Export(c => Trimming(c).GetConfigItem(SheetingTrimmingPosition.RoundOut).CombineTrimmingBetweenLayers = true, "wup-two-sheathings.json"));
+        Assert.Contains("PP 1740.72,457.2,-190,-30,0,0;", _lines);
+    }
+
+    [Fact]
+    public void CutoutsAndSidesAreOffsetLengthenedAndTurnedAsSet()
+    {
+        var paths = Export(c =>
+        {
+            Trimming(c).GetConfigItem(SheetingTrimmingPosition.SideCutouts).CutLineSideOffset = 5 * Mm;
+            Trimming(c).GetConfigItem(SheetingTrimmingPosition.Bottom).Direction = TrimmingDirection.Anticlockwise;
+            Trimming(c).GetConfigItem(SheetingTrimmingPosition.Bottom).CutLineStartOffset = 20 * Mm;
+        });
+
+        // An offset notch is cut side by side, pushed out into the sheet; the bottom runs the other way, 20 mm longer at its start.
+        Assert.Equal(["PSG 3300.2,0 3300.2,152.4", "PSG 3295.2,157.4 3142.8,157.4", "PSG 3137.8,152.4 3137.8,0", Opening, Hole, "PSG -20,0 3142.8,0", "PSG 3275.2,0 3600,0"],
+            paths.Take(7));
+    }
+
+    [Fact]
+    public void ZonesAroundACutoutAreOneBoxWhenMergedElseAStripAlongEachSide()
+    {
+        Assert.Equal("PSF 3137.8,-5 3137.8,157.4 3300.2,157.4 3300.2,-5 3137.8,-5", Export(c =>
+        {
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts).Offsets.Add(5 * Mm);
+            c.AdvancedConfig.SheethingBlockedArea.MergeCloseLoopBlockedAreas = true;
+        })[0]);
+        Assert.Equal(
+        [
+            "PSF 3290.2,-5 3290.2,157.4 3300.2,157.4 3300.2,-5 3290.2,-5",
+            "PSF 3300.2,147.4 3137.8,147.4 3137.8,157.4 3300.2,157.4 3300.2,147.4",
+            "PSF 3147.8,157.4 3147.8,-5 3137.8,-5 3137.8,157.4 3147.8,157.4",
+            "PSF 3605,-5 3290.2,-5 3290.2,5 3605,5 3605,-5",
+            "PSF 3147.8,-5 -5,-5 -5,5 3147.8,5 3147.8,-5",
+            "PSF -5,2505 3605,2505 3605,2495 -5,2495 -5,2505",
+            Opening
+        ], Export(c =>
+        {
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts).Offsets.Add(5 * Mm);
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.RightSides).Offsets.Add(5 * Mm);
+        }).Take(7));
     }
 }
