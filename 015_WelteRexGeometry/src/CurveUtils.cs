@@ -25,7 +25,7 @@ namespace WelteRex.Geometry
         }
 
         /// <summary>The curve's ends (its middle between them with withMiddle), from its end back with reversed.</summary>
-        public static List<XYZ> GetCurvePoints(this Curve curve, bool withMiddle, bool reversed)
+        public static List<XYZ> GetCurvePoints(this Curve curve, bool withMiddle = false, bool reversed = false)
         {
             var points = withMiddle
                 ? new List<XYZ> { curve.GetEndPoint(0), curve.MiddlePoint(), curve.GetEndPoint(1) }

@@ -17,6 +17,12 @@ namespace WelteRex.CncWood.ExporterConfiguration
         /// <summary>Merges the exported frames into one file.</summary>
         public bool JointToOneFile { get; set; }
 
+        /// <summary>In a merged file, the top and bottom siding cuts of the frames run on as one line each.</summary>
+        public bool MergeSidingTrimmingLine { get; set; }
+
+        /// <summary>The gap (feet) the station leaves between frames following one another in a merged file.</summary>
+        public double SpacingBetweenFrames { get; set; }
+
         public string SplitBundlesByParameterGuid { get; set; } = FileNamingConfigByParams.NoParameterGuid;
 
         [JsonIgnore]

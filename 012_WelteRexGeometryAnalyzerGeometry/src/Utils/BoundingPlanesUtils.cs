@@ -34,6 +34,12 @@ public static class BoundingPlanesUtils
             new XYZ(frame.Max(p => p.X), frame.Max(p => p.Y), frame.Max(p => p.Z)));
     }
 
+    /// <summary>The box along the frame's axes around all the boxes' corners.</summary>
+    public static BoundingPlanes CreateBoundingPlanes(List<BoundingPlanes> boxes, FrameVectors fv)
+    {
+        return CreateBoundingPlanes(boxes.SelectMany(b => b.GetCornerPointsOfPlanesIntersectingPlane(b.Back).Concat(b.GetCornerPointsOfPlanesIntersectingPlane(b.Front))).ToList(), fv);
+    }
+
     /// <summary>
     /// The corners of the points' box along the frame's axes, on its back face, with their
     /// coordinates in the frame whose planes are given (left null without them).

@@ -191,6 +191,55 @@ public class BoundingPlanes : BoundingPlanesBase
     public bool NotEmpty =>
         (Right.Origin - Left.Origin).DotProduct(Right.Normal) > 1e-6 && (Top.Origin - Bottom.Origin).DotProduct(Top.Normal) > 1e-6;
 
+    /// <summary>
+    /// The parts of the lines inside the box (within 1e-6); an arc stays whole when its ends and
+    /// middle lie inside, else it is left out, as is a line wholly outside.
+    /// </summary>
+    public List<Curve> TrimCurves(List<Curve> curves)
+    {
+        var planes = new[] { Left, Right, Bottom, Top, Back, Front };
+        bool Inside(XYZ p) => planes.All(pl => (p - pl.Origin).DotProduct(pl.Normal) <= 1e-6);
+        var result = new List<Curve>();
+        foreach (var curve in curves)
+        {
+            XYZ start = curve.GetEndPoint(0), way = curve.GetEndPoint(1) - start;
+            if (curve is not Line)
+            {
+                if (Inside(start) && Inside(curve.GetEndPoint(1)) && Inside(curve.MiddlePoint()))
+                {
+                    result.Add(curve);
+                }
+
+                continue;
+            }
+
+            double from = 0, to = 1;
+            foreach (var plane in planes)
+            {
+                double at = (start - plane.Origin).DotProduct(plane.Normal), along = way.DotProduct(plane.Normal);
+                if (System.Math.Abs(along) < 1e-12)
+                {
+                    to = at > 1e-6 ? -1 : to;
+                }
+                else if (along > 0)
+                {
+                    to = System.Math.Min(to, -at / along);
+                }
+                else
+                {
+                    from = System.Math.Max(from, -at / along);
+                }
+            }
+
+            if ((to - from) * way.GetLength() > 1e-6)
+            {
+                result.Add(Line.CreateBound(start + way * from, start + way * to));
+            }
+        }
+
+        return result;
+    }
+
     /// <summary>Whether the curve lies on the left, right, bottom or top plane.</summary>
     public bool LiesOnAnySidePlane(Curve curve)
     {

@@ -118,12 +118,12 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>Whether each curve ends where the next begins, the last where the first begins.</summary>
-        public static bool IsClosedLoop(this List<Curve> curves, double tolerance)
+        public static bool IsClosedLoop(this List<Curve> curves, double tolerance = VectorUtils.Tolerance)
         {
             return curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0), tolerance)).All(b => b);
         }
 
-        public static bool CheckIfLoopIsClosed(this List<Curve> curves, double? tolerance)
+        public static bool CheckIfLoopIsClosed(this List<Curve> curves, double? tolerance = null)
         {
             return curves.IsClosedLoop(tolerance ?? VectorUtils.Tolerance);
         }

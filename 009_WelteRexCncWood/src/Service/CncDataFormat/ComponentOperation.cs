@@ -85,6 +85,12 @@ namespace WelteRex.CncWood.Service.CncDataFormat
             }
         }
 
+        /// <summary>A point reached along an arc.</summary>
+        public bool IsArcPPOperation()
+        {
+            return OperationType == ComponentOperationType.KB;
+        }
+
         private static string Line(string command, params object[] fields)
         {
             return command + " " + string.Join(",", fields.Select(f => Convert.ToString(f, CultureInfo.InvariantCulture))) + ";";

@@ -30,6 +30,17 @@ namespace WelteRex.CncWood.Service.CncDataFormat
 
         public bool IsExteriorFromCore { get; set; }
 
+        /// <summary>The outlines of the layer's blocked areas.</summary>
+        public List<List<Curve>> BlockedAreasLoops { get; set; } = new();
+
+        /// <summary>The siding's top and bottom cuts, kept to be joined with the next frames' in a merged file.</summary>
+        public SidingTrimingOperations SidingsTrimOperations { get; set; } = new();
+
+        public bool IsSidingLayer()
+        {
+            return LayerType == LayerDesignationType.VerticalSiding || LayerType == LayerDesignationType.HorizontalSiding;
+        }
+
         /// <summary>The layer holds panels.</summary>
         public bool IsPanel()
         {

@@ -84,6 +84,10 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 else if ((parsed as ParsedFaramingLayer ?? (parsed as ParsedLayerCombined)?.Framings as ParsedFaramingLayer) is ParsedFaramingLayer framing)
                 {
                     framing.ProfileContour = LayerContourBuilder.Build(framing.ParsedBeams.Select(b => b.ParsedBeam.E).ToList(), fv, info.PI, doc);
+                    if (framing is ParsedSidingLayer siding)
+                    {
+                        siding.SidingTrimming = frame.FrameAnalyzerConfig?.AdvancedConfig.SidingTrimmingSettings;
+                    }
                 }
 
                 parsedLayers.Add(parsed);
@@ -123,7 +127,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 
             if (beams.Count > 0)
             {
-                var framing = new ParsedFaramingLayer(infos, beams);
+                var framing = layer.Function == MaterialFunctionAssignment.Finish1 || layer.Function == MaterialFunctionAssignment.Finish2
+                    ? new ParsedSidingLayer(infos, beams, fv)
+                    : new ParsedFaramingLayer(infos, beams);
                 return parts.Count > 0 ? new ParsedLayerCombined(infos, framing) : framing;
             }
 

@@ -6,10 +6,10 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
 internal class SideProcessingResult
 {
-    public List<ComponentOperation> TrimOperations { get; set; }
+    public List<ComponentOperation> TrimOperations { get; set; } = new();
     /// <summary>
     /// Each inner list is one closed outline of a blocked area, built from Revit curves.
     /// </summary>
-    public List<List<Curve>> BlockedAreasLoops { get; set; }
-    public List<ComponentOperation> BlockedAreaOperations { get; set; }
+    public List<List<Curve>> BlockedAreasLoops { get; set; } = new();
+    public List<ComponentOperation> BlockedAreaOperations { get; set; } = new();
 }

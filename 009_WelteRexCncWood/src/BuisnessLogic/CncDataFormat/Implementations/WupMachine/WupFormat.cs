@@ -10,6 +10,7 @@ using WelteRex.CncWood.Utils;
 using WelteRex.ElementExtentions;
 using WelteRex.ElementUtils;
 using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
 using WelteRex.Utilities;
@@ -61,6 +62,17 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
             var names = _fileNameAndFolderCachedProvider.Provide(frameMeta.Frame.FrameAnalyzerConfig).FileNameProvider.FileExtention(Extension);
             names.ClearNames();
             JobsForPersistance.Add(Tuple.Create(names.GenerateFileName(all.Select(w => w.ParsedHost).ToList()), all, frameMeta));
+        }
+
+        // Sidings' top and bottom cuts held back for one file run on across its frames.
+        foreach (var job in JobsForPersistance)
+        {
+            var stations = job.Item3.Frame.FrameAnalyzerConfig.ExportConfig.AssemblyStationConfig;
+            if (stations.JointToOneFile && stations.MergeSidingTrimmingLine)
+            {
+                SidingLayerTrimmer.New(_docH).SetOperationsAnalyzer(ComponentOperationsAnalyzer.New(_docH))
+                    .ConnectSidingTrimingTopBottomOperations(job.Item2, stations.SpacingBetweenFrames, job.Item3.GetRoundingPrecision());
+            }
         }
 
         return JobsForPersistance.Any();
@@ -119,7 +131,7 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
             IParsedFramingLayer framing = parsedLayer as IParsedFramingLayer ?? (parsedLayer as ParsedLayerCombined)?.Framings;
             foreach (var beam in framing?.ParsedBeams ?? [])
             {
-                Add(layer, creator.CreateBeamComponent(frame, framing, beam, ComponentType.UNDEFINED, config), ref index);
+                Add(layer, creator.CreateBeamComponent(frame, framing, beam, SidingType(framing, beam, frame), config), ref index);
             }
 
             foreach (var sheet in (parsedLayer as ParsedLayerPaneling)?.Sheets ?? [])
@@ -127,7 +139,13 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
                 Add(layer, creator.CreateSheathing(parsedLayer, sheet, rounding), ref index);
             }
 
-            if (layer.Components.Any(c => c.TypeOfComponent.IsNailer()))
+            if (framing is IParsedSidingLayer)
+            {
+                layer.LayerType = layer.Components.Count(c => c.TypeOfComponent == ComponentType.VerticalSiding) > layer.Components.Count(c => c.TypeOfComponent == ComponentType.HorizontalSiding)
+                    ? LayerDesignationType.VerticalSiding
+                    : LayerDesignationType.HorizontalSiding;
+            }
+            else if (layer.Components.Any(c => c.TypeOfComponent.IsNailer()))
             {
                 layer.LayerType = layer.Components.Count(c => c.TypeOfComponent == ComponentType.VerticalNailer) >= layer.Components.Count(c => c.TypeOfComponent == ComponentType.HorizontalNailer)
                     ? LayerDesignationType.VerticalNailer
@@ -138,6 +156,14 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
         }
 
         CutSheathings(wup, frame, config, analyzer);
+        if (Core.SawType.PerformSidingTrimmingByConfiguration())
+        {
+            foreach (var layer in wup.FrameLayers.Where(l => l.ParsedLayer is IParsedSidingLayer))
+            {
+                SidingLayerTrimmer.New(_docH).SetBlockedAreaCreator(BlockedAreaCreator.New(_docH).SetOperationsAnalyzer(analyzer)).SetOperationsAnalyzer(analyzer)
+                    .TrimSidings(frame, layer, (IParsedSidingLayer)layer.ParsedLayer, config);
+            }
+        }
 
         var marking = config.MarkingConfig;
         if (marking.StudsMarkingRules.CommonNamingRule.PrintMembersPositions || marking.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
@@ -180,6 +206,19 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
                     .TrimLayers(config, frame, layers, side);
             }
         }
+    }
+
+    /// <summary>A siding layer's board along the frame is horizontal siding, any other vertical; other members are typed by the creator.</summary>
+    private static ComponentType SidingType(IParsedFramingLayer layer, IParsedBeamWithCuts beam, IParsedHost frame)
+    {
+        if (layer is not IParsedSidingLayer)
+        {
+            return ComponentType.UNDEFINED;
+        }
+
+        return Math.Abs(((IParsedElement)beam.ParsedBeam).LoctionLineDirection().DotProduct(frame.FrameVectors.LeftToRight)) > Math.Sqrt(0.5)
+            ? ComponentType.HorizontalSiding
+            : ComponentType.VerticalSiding;
     }
 
     private static void Add(HostLayer layer, Component component, ref int index)

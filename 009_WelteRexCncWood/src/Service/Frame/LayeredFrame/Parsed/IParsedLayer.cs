@@ -36,6 +36,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
 
         /// <summary>Tells this parsed layer from every other.</summary>
         string Uid { get; }
+
+        /// <summary>The plane the layer's curves are read on: its exterior face.</summary>
+        Plane CurvesParsingPlane { get; }
     }
 
     /// <summary>
@@ -93,5 +96,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public string Uid { get; } = System.Guid.NewGuid().ToString();
+
+        public Plane CurvesParsingPlane => FirstLayer().CurvesParsingPlane;
     }
 }
