@@ -10,12 +10,13 @@ using Xunit;
 namespace WelteRex.Tests.CncWood;
 
 /// <summary>
-/// The sheathing trimming and blocked areas of the WUP export (J19), run as the CNC export command
-/// runs them on wup-sheathing.json: a wall whose three sheets have a window opening, a round hole
-/// (diameter 121.92 mm) and a notch at the bottom edge. The file's lx runs from the wall's right end
-/// seen from inside, so the opening lies at lx 399.6-1009.2, ly 914.4-1828.8.
+/// The sheathing trimming and blocked areas (J19) and the siding trimming (J20) of the WUP export,
+/// run as the CNC export command runs them for a Gannomat111. wup-sheathing.json: a wall whose three
+/// sheets have a window opening (lx 399.6-1009.2, ly 914.4-1828.8), a round hole (diameter
+/// 121.92 mm) and a notch at the bottom edge. wup-siding.json: two walls side by side with
+/// horizontal boards, the first with a window (lx 1219.2-2438.4, ly 914.4-1828.8).
 /// </summary>
-public class WupSheathingTests : IDisposable
+public class WupTrimmingTests : IDisposable
 {
     private const double Mm = 1 / 304.8;
 
@@ -24,7 +25,7 @@ public class WupSheathingTests : IDisposable
     private readonly CncType _previousSaw = Core.SawType;
     private List<string> _lines;
 
-    public WupSheathingTests()
+    public WupTrimmingTests()
     {
         Directory.CreateDirectory(_folder);
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
@@ -41,7 +42,7 @@ public class WupSheathingTests : IDisposable
     /// The sheathing layer's cuts and zones as written, one text each: the start line's command
     /// (PSG, PAF, PSF, D, UMR, MP) and the lx,ly of its point and arc lines, or of the drill.
     /// </summary>
-    private List<string> Export(Action<ExportConfiguration> change = null, string model = "wup-sheathing.json")
+    private List<string> Export(Action<ExportConfiguration> change = null, string model = "wup-sheathing.json", string file = "W1.wup")
     {
         var config = new ExportConfiguration { ConfigurationName = "Test" };
         change?.Invoke(config);
@@ -61,8 +62,8 @@ public class WupSheathingTests : IDisposable
             new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref message, new ElementSet()));
 
         var paths = new List<string>();
-        _lines = File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
-        foreach (var line in _lines.Skip(1).Where(l => !l.StartsWith("PLA")).TakeWhile(l => !l.StartsWith("UG")))
+        _lines = File.ReadAllLines(Path.Combine(_folder, file)).ToList();
+        foreach (var line in _lines.Skip(1).Where(l => !l.StartsWith("PLA") && !l.StartsWith("SLA")).TakeWhile(l => !l.StartsWith("UG")))
         {
             var head = line.Split(' ')[0];
             var fields = line.Substring(head.Length).Trim(' ', ';').Split(',');
@@ -179,5 +180,65 @@ public class WupSheathingTests : IDisposable
             c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts).Offsets.Add(5 * Mm);
             c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.RightSides).Offsets.Add(5 * Mm);
         }).Take(7));
+    }
+
+    private const string SidingOpening = "PSG 1219.2,914.4 1219.2,1828.8|PSG 1219.2,1828.8 2438.4,1828.8|PSG 2438.4,1828.8 2438.4,914.4|PSG 2438.4,914.4 1219.2,914.4";
+
+    private static void OpeningZones(ExportConfiguration c, bool merge)
+    {
+        c.AdvancedConfig.SidingBlockedArea.Perform = true;
+        c.AdvancedConfig.SidingBlockedArea.MergeCloseLoopBlockedAreas = merge;
+        foreach (var type in new[] { SidingTrimmingType.OpeningTrimmingLeft, SidingTrimmingType.OpeningTrimmingRight, SidingTrimmingType.OpeningTrimmingTop, SidingTrimmingType.OpeningTrimmingBottom })
+        {
+            c.AdvancedConfig.SidingBlockedArea.GetConfig(type).BlockedAreaOffset = (type == SidingTrimmingType.OpeningTrimmingTop ? 20 : 10) * Mm;
+        }
+    }
+
+    [Fact]
+    public void TheSidingIsCutRoundItsOpeningSideBySideThenAlongItsOuterSides()
+    {
+        Assert.Equal(SidingOpening + "|PSG 0,2438.4 3657.6,2438.4|PSG 0,0 3657.6,0|PSG 0,0 0,2438.4|PSG 3657.6,2438.4 3657.6,0",
+            string.Join("|", Export(null, "wup-siding.json")));
+    }
+
+    [Fact]
+    public void SidingTopAndBottomCutsRunOnAcrossTheFramesOfOneFile()
+    {
+        var paths = Export(c =>
+        {
+            c.AssemblyStationConfig.JointToOneFile = true;
+            c.AssemblyStationConfig.MergeSidingTrimmingLine = true;
+        }, "wup-siding.json", "W1_W2.wup");
+
+        // The second wall's lines follow on the first's, 3657.6 further; the point where they meet is written once.
+        Assert.Equal(SidingOpening + "|PSG 0,0 0,2438.4|PSG 3657.6,2438.4 3657.6,0|PSG 0,2438.4 3657.6,2438.4 7315.2,2438.4|PSG 0,0 3657.6,0 7315.2,0",
+            string.Join("|", paths));
+        Assert.Equal(["PP 0,0,-180,-20,0,0;", "PP 0,2438.4,-180,-20,0,0;", "PP 3657.6,2438.4,-180,-20,0,0;", "PP 3657.6,0,-180,-20,0,0;"],
+            _lines.SkipWhile(l => !l.StartsWith("ELM 3657.6,2438.4,180,W2")).Where(l => l.StartsWith("PP")));
+    }
+
+    [Fact]
+    public void SidingCutsRunTheirSetWayAndTheirZonesAreOnePerSideOrOneBox()
+    {
+        var paths = Export(c =>
+        {
+            c.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningTrimmingLeft).CutDirection = SidingTrimmingCutDirection.Descending;
+            OpeningZones(c, false);
+        }, "wup-siding.json");
+
+        Assert.Equal(
+        [
+            "PSG 1219.2,1828.8 1219.2,914.4",
+            "PSG 1219.2,1828.8 2438.4,1828.8",
+            "PSG 2438.4,1828.8 2438.4,914.4",
+            "PSG 2438.4,914.4 1219.2,914.4",
+            "PSF 1209.2,904.4 1209.2,1838.8 1229.2,1838.8 1229.2,904.4 1209.2,904.4",
+            "PSF 1199.2,1848.8 2458.4,1848.8 2458.4,1808.8 1199.2,1808.8 1199.2,1848.8",
+            "PSF 2448.4,1838.8 2448.4,904.4 2428.4,904.4 2428.4,1838.8 2448.4,1838.8",
+            "PSF 2448.4,904.4 1209.2,904.4 1209.2,924.4 2448.4,924.4 2448.4,904.4"
+        ], paths.Take(8));
+
+        // Merged, the opening gets one box grown by the largest of its sides' offsets (20 mm at the top).
+        Assert.Equal("PSF 1199.2,894.4 1199.2,1848.8 2458.4,1848.8 2458.4,894.4 1199.2,894.4", Export(c => OpeningZones(c, true), "wup-siding.json")[4]);
     }
 }
