@@ -36,9 +36,10 @@ namespace WelteRex.CncWood.Service.CncDataFormat
 
         /// <summary>
         /// The reference side of a part's face at the position, and the planes its lx and ly are
-        /// measured from: lx from the part's end towards the frame's left (else bottom; else its
-        /// start), ly from the lower side next to the face. The frame's planes, when given, stand
-        /// for its axes. -1 (both planes null) for a position the part has no face at.
+        /// measured from: lx from the part's end towards the frame's left and bottom, ly from the
+        /// lower side next to the face (for an end, from its bottom and back sides). The frame's
+        /// planes, when given, stand for its axes. -1 (both planes null) for a position the part
+        /// has no face at.
         /// </summary>
         public static int DefineReferenceSide(BoundingPlanes frameBP, FrameVectors frameVectors, CutPosition position, BoundingPlanes partBP, out Plane lxPlane, out Plane lyPlane)
         {
@@ -59,7 +60,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                     lyPlane = partBP.Back;
                     return position == CutPosition.END1 ? WUPReferenceType.BackLeft : WUPReferenceType.BackRight;
                 default:
-                    lxPlane = partBP.FindPlaneByNormal(towardsLeft) ?? partBP.FindPlaneByNormal(towardsBottom) ?? partBP.Left;
+                    lxPlane = new[] { partBP.Left, partBP.Right }.OrderByDescending(p => p.Normal.DotProduct(towardsLeft + towardsBottom)).First();
                     Plane other = null;
                     partBP.GetCrossMessPlanes(position, ref lyPlane, ref other);
                     return (int)position;

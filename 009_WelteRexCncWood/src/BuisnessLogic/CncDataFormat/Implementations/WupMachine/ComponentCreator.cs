@@ -741,7 +741,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 co.Length = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BLP.DistanceTo(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BRP), rounding);
                 co.Width = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BLP.DistanceTo(((BoundaryPoints)((IParsedElement)ps).CornerPoints).TLP), rounding);
 
-                co.MaterialIndex = 0;
+                int materialIndex = 0;
                 // The material index comes first from the element's structural material. If that
                 // is missing, the lookup fails, or the value is 0, the layer material's "Material
                 // Index" is used.
@@ -750,7 +750,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     try
                     {
                         Element matRevit = CollectorUtils.GetElement(_docH.Doc, ((IParsedElement)ps).E.GetParameterValueAsElementId(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM));
-                        co.MaterialIndex = matRevit.GetParameterValueAsInteger("Material Index", 0);
+                        materialIndex = matRevit.GetParameterValueAsInteger("Material Index", 0);
                     }
                     catch
                     {
@@ -760,14 +760,16 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                 Material layerMaterial = layer.GetLayerMaterial();
 
-                if (co.MaterialIndex == 0)
+                if (materialIndex == 0)
                 {
                     Parameter par = ParameterUtilsAc.GetParameter(layerMaterial, "Material Index");
                     if (par != null)
                     {
-                        co.MaterialIndex = par.AsInteger();
+                        materialIndex = par.AsInteger();
                     }
                 }
+
+                co.MaterialIndex = materialIndex;
 
                 string label = ((IParsedElement)ps).E.GetFM_SortMark(true);
 

@@ -1631,7 +1631,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         // steps the passes start at 0, 5 and 7 mm.
                         if (i == cuttings - 2)
                         {
-                            addedPath += minGap;
                             double tempGap = minGap + (cI.CutWidth - addedPath);
                             sp = sp + cI.RightSidePlane.Normal * tempGap;
                         }
