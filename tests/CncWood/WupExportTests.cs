@@ -76,18 +76,21 @@ public class WupExportTests : IDisposable
         return new FrameAnalyzerConfiguration(config);
     }
 
+    private List<string> Export(CncType saw)
+    {
+        var doc = Open("wup-wall.json");
+        Core.SawType = saw;
+        string message = "";
+        var result = new CncExportCommand().Execute(
+            new ExternalCommandData(new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) }), ref message, new ElementSet());
+        Assert.Equal(Result.Succeeded, result);
+        return File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+    }
+
     [Fact]
     public void HomagWritesTheWallsMembersSheetsAndCutsToItsWupFile()
     {
-        var doc = Open("wup-wall.json");
-        var application = doc.Application;
-        Core.SawType = CncType.Homag;
-        string message = "";
-        var result = new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) }), ref message, new ElementSet());
-
-        Assert.Equal(Result.Succeeded, result);
-        var lines = File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+        var lines = Export(CncType.Homag);
         Assert.Equal("ELM 3600,2500,175,W1;", lines[0]);
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
         // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
@@ -99,6 +102,22 @@ public class WupExportTests : IDisposable
         Assert.Equal("FRY 1040,100,60,-20;", lines[lines.IndexOf("QS 2380,60,160,1140,60,9,W1S4,0;") + 1]);
         // The brace runs at an angle: a BT4 outlined by its end cuts.
         Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
+    }
+
+    [Fact]
+    public void MembersStandingOnAPlateAreMarkedOnItWhenTheConfigurationAsks()
+    {
+        var config = new ExportConfiguration { ConfigurationName = "Marks" };
+        config.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions = true;
+        config.Persist();
+        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
+        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+        repository.DefaultConfigInfo.Persist();
+
+        var lines = Export(CncType.SCMTaction);
+
+        // The stud at the frame's left end stands 160 to 220 mm along the plate, across its 160 mm.
+        Assert.Equal(new[] { "MPL 160,0,160,160,3,12;", "MPL 220,0,220,160,3,12;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 3).Take(2));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.GeometryAnalyzer.ValueObjects;
+using WelteRex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 {
@@ -23,7 +24,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 
         public FrameVectors GetFrameVectors()
         {
-            return _host is Wall wall ? new FrameVectors(XYZ.BasisZ.CrossProduct(wall.Orientation), XYZ.BasisZ) : null;
+            return new FramingHost(_host).Fv;
         }
     }
 }

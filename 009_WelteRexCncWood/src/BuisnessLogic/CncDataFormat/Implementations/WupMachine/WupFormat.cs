@@ -8,6 +8,7 @@ using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.CncWood.Utils;
 using WelteRex.ElementExtentions;
 using WelteRex.Geometry.Extensions;
+using WelteRex.GeometryAnalyzer.Analyzers;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
 using WelteRex.Utilities;
@@ -135,6 +136,11 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
         var marking = config.MarkingConfig;
         if (marking.StudsMarkingRules.CommonNamingRule.PrintMembersPositions || marking.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
         {
+            foreach (IParsedFramingLayer framing in frame.ParsedLayers.Select(l => l as IParsedFramingLayer ?? (l as ParsedLayerCombined)?.Framings).Where(f => f != null))
+            {
+                MemberConnectionsAnalyzer.CollectMarkings(framing.ParsedBeams.Select(b => b.ParsedBeam).ToList());
+            }
+
             creator.AnalyzeBeamComponentsForConnectionMarking(frame.BP, frame.Frame.GetFrameVectors(), wup.FrameLayers.SelectMany(l => l.Components).Where(c => c.ParsedBeamI != null).ToList(),
                 marking, config.ExportConfig.FrameElementsConfig.ElementPositionMarking.MarkingControlCode, rounding);
         }
