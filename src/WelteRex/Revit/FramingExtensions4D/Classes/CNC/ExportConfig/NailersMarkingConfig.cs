@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 
@@ -8,6 +9,7 @@ namespace WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 /// </summary>
 public class NailersMarkingConfig
 {
+    [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
     public List<NailersMarkingConfigItem> ConfigItems { get; set; } = new List<NailersMarkingConfigItem>
     {
         new NailersMarkingConfigItem { LayerType = MarkingLayerType.General },

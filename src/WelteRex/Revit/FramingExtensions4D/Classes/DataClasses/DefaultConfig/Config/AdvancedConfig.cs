@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 
 namespace WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -71,6 +72,7 @@ public enum TopPlateType
 /// <summary>One configuration per secondary framing layer, counted from the core; the last serves the layers beyond.</summary>
 public class SecondaryFramingConfig
 {
+    [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
     public List<SecondaryFrameConfiguration> Configurations { get; set; } = new List<SecondaryFrameConfiguration>();
 }
 
