@@ -47,11 +47,16 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>
-        /// The pieces of the curve inside the solid or on its faces.
+        /// The line cut where it enters and leaves the solid: its pieces inside (or on the faces)
+        /// and outside, in order along it.
         /// </summary>
         public static List<Curve> ClipBySolid(this Solid solid, Curve curve)
         {
-            return solid.TrimCurveBySolid(curve, SolidCurveIntersectionMode.CurveSegmentsInside, true).ToList();
+            var start = curve.GetEndPoint(0);
+            return solid.TrimCurveBySolid(curve, SolidCurveIntersectionMode.CurveSegmentsInside, true)
+                .Concat(solid.TrimCurveBySolid(curve, SolidCurveIntersectionMode.CurveSegmentsOutside, true))
+                .OrderBy(c => c.GetEndPoint(0).DistanceTo(start))
+                .ToList();
         }
 
         public static BoundingBoxXYZ GetBoundingBox(this Element element)

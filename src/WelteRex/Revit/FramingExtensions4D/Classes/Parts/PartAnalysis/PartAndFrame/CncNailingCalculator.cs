@@ -9,13 +9,14 @@ public static class CncNailingCalculator
 {
     /// <summary>
     /// The part's nailing lines, from the bottom up and then from left to right by their lower
-    /// left end; centre lines take the field spacing, the others the edge spacing.
+    /// left end; lines along the part's edges take the edge spacing, the others (centre lines,
+    /// lines placed on the part) the field spacing.
     /// </summary>
     public static IEnumerable<NailingCurve> GetNailingCurvesSorted(PartNailingInfo partNailingInfo, FrameVectors fv)
     {
         var curves = partNailingInfo?.NailingSources?
             .SelectMany(s => (s.NailingCurves ?? new()).Select(c => new NailingCurve(c, s,
-                s.EdgeInfo?.EdgeType == PartEdgeType.CenterLine ? NailingLineOffsetType.FieldNailingSpacing : NailingLineOffsetType.EdgeNailingSpacing)))
+                s.EdgeInfo == null || s.EdgeInfo.EdgeType == PartEdgeType.CenterLine ? NailingLineOffsetType.FieldNailingSpacing : NailingLineOffsetType.EdgeNailingSpacing)))
             .ToList() ?? new List<NailingCurve>();
         return curves
             .OrderBy(c => Math.Round(Math.Min(c.C.GetEndPoint(0).DotProduct(fv.BottomToTop), c.C.GetEndPoint(1).DotProduct(fv.BottomToTop)), 6))
