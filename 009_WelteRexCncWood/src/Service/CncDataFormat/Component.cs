@@ -2,7 +2,6 @@ using Ac.Mui;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Utils;
 using WelteRex.Geometry.Extensions;
-using WelteRex.Geometry.Models;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Models;
@@ -303,7 +302,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
             }
 
             // BT4 writes the four corners without the centre points. BT6 writes all six.
-            if (TypeOfComponent == ComponentType.BT4)
+            if (TypeOfComponent == ComponentType.BT4 || TypeOfComponent == ComponentType.VerticalBT)
             {
                 return $"{ComponentTypeValue(frameAnalyzerConfig)} "
                               + $"{Length},"
@@ -322,7 +321,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                               + $"{CornerPoints.BottomLeft.Z.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())};";
             }
 
-            if (TypeOfComponent == ComponentType.BT6)
+            if (TypeOfComponent == ComponentType.BT6 || TypeOfComponent == ComponentType.HorizontalBT)
             {
                 return $"{ComponentTypeValue(frameAnalyzerConfig)} "
                               + $"{Length},"
@@ -437,9 +436,11 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                     return Localization.GetString("globalCaptionNotRecognized", "Not recognized");
 
                 case ComponentType.BT4:
+                case ComponentType.VerticalBT:
                     return "BT4";
 
                 case ComponentType.BT6:
+                case ComponentType.HorizontalBT:
                     return "BT6";
 
                 case ComponentType.BTn:
@@ -616,7 +617,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
             bool result = false;
             try
             {
-                if (beamModel.BP.Left.Normal.AreEqualInAnyDirection(boundingPlanes.Top, 0.0001))
+                if (beamModel.BP.Left.Normal.AreEqualInAnyDirection(boundingPlanes.Top.Normal, 0.0001))
                 {
                     (Length, Width) = (Width, Length);
                     result = true;

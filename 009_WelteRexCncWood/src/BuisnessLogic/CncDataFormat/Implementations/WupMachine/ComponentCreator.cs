@@ -1,9 +1,6 @@
-using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine.Interfaces;
-using WelteRex.CncWood.BuisnessLogic.Frame.LayeredFrame.ExtensionMethods;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
-using WelteRex.CncWood.Service.WindowsProcessing;
 using WelteRex.CncWood.Utils;
 using WelteRex.CollectionExtensions;
 using WelteRex.Geometry;
@@ -16,7 +13,6 @@ using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
-using WelteRex.KRema5L.Service.Machining;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -29,9 +25,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using WelteRex.GeometryAnalyzer.GeometryParsers.CornerPoints;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers.Interfaces;
 using WelteRex.ElementExtentions;
 namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
 {
@@ -747,7 +741,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 co.Length = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BLP.DistanceTo(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BRP), rounding);
                 co.Width = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BLP.DistanceTo(((BoundaryPoints)((IParsedElement)ps).CornerPoints).TLP), rounding);
 
-                co.MaterialIndex = 0;
+                int materialIndex = 0;
                 // The material index comes first from the element's structural material. If that
                 // is missing, the lookup fails, or the value is 0, the layer material's "Material
                 // Index" is used.
@@ -756,7 +750,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     try
                     {
                         Element matRevit = CollectorUtils.GetElement(_docH.Doc, ((IParsedElement)ps).E.GetParameterValueAsElementId(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM));
-                        co.MaterialIndex = matRevit.GetParameterValueAsInteger("Material Index", 0);
+                        materialIndex = matRevit.GetParameterValueAsInteger("Material Index", 0);
                     }
                     catch
                     {
@@ -766,14 +760,16 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                 Material layerMaterial = layer.GetLayerMaterial();
 
-                if (co.MaterialIndex == 0)
+                if (materialIndex == 0)
                 {
                     Parameter par = ParameterUtilsAc.GetParameter(layerMaterial, "Material Index");
                     if (par != null)
                     {
-                        co.MaterialIndex = par.AsInteger();
+                        materialIndex = par.AsInteger();
                     }
                 }
+
+                co.MaterialIndex = materialIndex;
 
                 string label = ((IParsedElement)ps).E.GetFM_SortMark(true);
 

@@ -1,7 +1,6 @@
 using WelteRex.CncWood.Enums;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
-using WelteRex.CncWood.Service.Frame.LayeredFrame.Models;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.CncWood.Utils;
 using WelteRex.CollectionExtensions;
@@ -11,7 +10,6 @@ using WelteRex.GeometryAnalyzer.Enums;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing;
-using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CncFactories;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Models;
@@ -19,17 +17,13 @@ using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Geometry;
 using WelteRex.Geometry.Comparers;
 using WelteRex.Geometry.Extensions;
-using WelteRex.Geometry.Models;
 using WelteRex.Revit.Extentions;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using WelteRex.Revit.FramingExtensions4D.Classes.Profile;
-using WelteRex.Revit.FramingExtensions4D.Constants;
-using WelteRex.Revit.FramingExtensions4D.Elements.Models;
 using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
-using WelteRex.Revit.FramingExtensions4D.Frame.Layers;
 using WelteRex.Utilities.Extensions;
 using WelteRex.Utilities;
 using Autodesk.Revit.DB;
@@ -1637,7 +1631,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         // steps the passes start at 0, 5 and 7 mm.
                         if (i == cuttings - 2)
                         {
-                            addedPath += minGap;
                             double tempGap = minGap + (cI.CutWidth - addedPath);
                             sp = sp + cI.RightSidePlane.Normal * tempGap;
                         }
