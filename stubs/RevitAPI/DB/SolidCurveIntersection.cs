@@ -1,7 +1,8 @@
 // Stands in for the Revit API: the pieces of a line inside or outside a solid, and the union of
 // solids. A plain approximation, not a kernel: the line is cut where it crosses the planes and
-// edges of the solid's planar faces, and each piece is kept by whether its middle lies in the solid
-// (a point on a face counts as inside) by counting the faces a ray from it crosses. The union of
+// edges of the solid's planar faces (round faces are not looked at), and each piece is kept by
+// whether its middle lies in the solid (a point on a face counts as inside) by counting the faces
+// a ray from it crosses. The union of
 // two solids holds the faces of both, which is right for solids that do not overlap. A solid is
 // moved face by face.
 namespace Autodesk.Revit.DB;
@@ -152,6 +153,11 @@ public partial class Solid
 public static class SolidUtils
 {
     public static Solid CreateTransformed(Solid solid, Transform transform) =>
-        new Solid(solid.Faces.OfType<PlanarFace>().Select(f => new PlanarFace(transform.OfVector(f.FaceNormal),
-            f.GetEdgesAsCurveLoops().Select(l => CurveLoop.Create(l.Select(c => c.CreateTransformed(transform)).ToList())).ToList())));
+        new Solid(solid.Faces.Select(f =>
+        {
+            var loops = f.GetEdgesAsCurveLoops().Select(l => CurveLoop.Create(l.Select(c => c.CreateTransformed(transform)).ToList())).ToList();
+            return f is CylindricalFace c
+                ? (Face) new CylindricalFace(transform.OfPoint(c.Origin), transform.OfVector(c.Axis), c.get_Radius(0).GetLength(), loops)
+                : new PlanarFace(transform.OfVector(((PlanarFace) f).FaceNormal), loops);
+        }));
 }
