@@ -1,4 +1,6 @@
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using WelteRex.CncWood.Commands;
 using WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis;
 using WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.NailingLines;
 using WelteRex.CncWood.ExporterConfiguration;
@@ -7,6 +9,7 @@ using WelteRex.CncWood.Service.Frame.LayeredFrame.Configuration;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.CncWood.ViewModels.Configurations.CncConfiguration;
 using WelteRex.ElementExtentions;
+using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
 using WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
@@ -17,14 +20,49 @@ using Offset = WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.Cnc
 namespace WelteRex.Tests.CncWood;
 
 /// <summary>
-/// The nailing-line providers on the sheathing of wup-nailing.json (two 4 ft sheets over studs
-/// 2 ft apart, a nailing-line family instance on the second), parsed as the CNC export parses it.
-/// Lines are written as "x0 z0 x1 z1" in millimetres; the frame runs from x 8 ft (left) to 0.
+/// Nailing lines of the sheathing of wup-nailing.json (two 4 ft sheets over studs 2 ft apart, a
+/// nailing-line family instance on the second): written by the CNC export for a WUP machine, and the
+/// providers' rules on the sheathing parsed as the export parses it. Provider lines are written as
+/// "x0 z0 x1 z1" in millimetres; the frame runs from x 8 ft (its left) to 0.
 /// </summary>
-public class NailingLinesTests
+public class NailingLinesTests : IDisposable
 {
-    private readonly Document _doc = new Autodesk.Revit.ApplicationServices.Application()
-        .OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-nailing.json"));
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
+    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+    private readonly CncType _previousSaw = Core.SawType;
+    private readonly Document _doc;
+
+    public NailingLinesTests()
+    {
+        Directory.CreateDirectory(_folder);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
+        var path = Path.Combine(_folder, "wup-nailing.json");
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-nailing.json"), path);
+        _doc = new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path);
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
+        Core.SawType = _previousSaw;
+        Directory.Delete(_folder, true);
+    }
+
+    /// <summary>The lines of the .wup the export writes for Homag with the saved default configuration.</summary>
+    private List<string> ExportedNailing(Action<CncNailingConfiguration> change)
+    {
+        var config = new ExportConfiguration { ConfigurationName = "Test" };
+        change(config.ExteriorSheathingNailing);
+        config.Persist();
+        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
+        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+        repository.DefaultConfigInfo.Persist();
+        Core.SawType = CncType.Homag;
+        var message = "";
+        Assert.Equal(Result.Succeeded, new CncExportCommand().Execute(
+            new ExternalCommandData(new UIApplication(_doc.Application) { ActiveUIDocument = new UIDocument(_doc) }), ref message, new ElementSet()));
+        return File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+    }
 
     private NailingLinesProviderResult Provide(INailingLinesProvider provider, CncNailingConfiguration config)
     {
@@ -54,6 +92,35 @@ public class NailingLinesTests
         .Select(c => string.Join(" ", new[] { c.C.GetEndPoint(0), c.C.GetEndPoint(1) }
             .SelectMany(p => new[] { p.X, p.Z }).Select(v => Math.Round(v * 304.8, 1).ToString(System.Globalization.CultureInfo.InvariantCulture))))
         .ToList();
+
+    [Fact]
+    public void TheExportNailsTheSheathingAlongItsContour()
+    {
+        var lines = ExportedNailing(n => { });
+
+        // The sheathing layer's lines follow its two sheets: each nailing line (x, y, depth from the
+        // frame's left, bottom and back; spacing; tool), then the nail its fixed spacing adds at its end.
+        var nailing = lines.Skip(3).TakeWhile(l => l.StartsWith("NR ")).ToList();
+        Assert.Equal(new[]
+        {
+            "NR 20,10,11.11,1199.2,10,11.11,150,1;", "NR 10,2418.4,11.11,10,20,11.11,150,1;", "NR 609.6,20,11.11,609.6,2418.4,11.11,300,1;",
+            "NR 1209.2,20,11.11,1209.2,2418.4,11.11,150,1;", "NR 1199.2,2428.4,11.11,20,2428.4,11.11,150,1;",
+            "NR 1239.2,10,11.11,2418.4,10,11.11,150,1;", "NR 1229.2,2418.4,11.11,1229.2,20,11.11,150,1;", "NR 1828.8,20,11.11,1828.8,2418.4,11.11,300,1;",
+            "NR 2428.4,20,11.11,2428.4,2418.4,11.11,150,1;", "NR 2418.4,2428.4,11.11,1239.2,2428.4,11.11,150,1;"
+        }, nailing.Where((l, i) => i % 2 == 0));
+        Assert.Equal("NR 1199.2,10,11.11,1199.2,10,11.11,0,1;", nailing[1]);
+        Assert.Equal(20, lines.Count(l => l.StartsWith("NR ")));
+    }
+
+    [Fact]
+    public void TheExportNailsTheSheathingAlongItsNailingLineFamilies()
+    {
+        var lines = ExportedNailing(n => n.LinesSource = NailingLinesSource.ByNailingLineFamilies);
+
+        // The family's own spacing (100) and tool (2), and the end nail it asks for.
+        Assert.Equal(new[] { "NR 1143,1219.2,11.11,76.2,1219.2,11.11,100,2;", "NR 76.2,1219.2,11.11,76.2,1219.2,11.11,0,2;" },
+            lines.Where(l => l.StartsWith("NR ")));
+    }
 
     [Fact]
     public void SheathingContourLinesRunAlongEdgesAtTheirOffsetsAndOnCentreLines()

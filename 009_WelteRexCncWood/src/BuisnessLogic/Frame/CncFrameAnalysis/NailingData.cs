@@ -43,10 +43,7 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis
                 return null;
             }
 
-            // Layers run from the exterior; those before the first framing layer are outside the core.
-            var layers = args.Host.ParsedLayers.ToList();
-            var core = layers.FindIndex(l => l is IParsedFramingLayer || l is ParsedLayerCombined);
-            var outwards = core < 0 || layers.IndexOf(layer) < core ? args.Host.FrameVectors.Normal : args.Host.FrameVectors.Normal.Negate();
+            var outwards = layer.IsExteriorFromCore() ? args.Host.FrameVectors.Normal : args.Host.FrameVectors.Normal.Negate();
             var byDepth = points.OrderBy(p => p.DotProduct(outwards)).ToList();
             return new NailingData
             {

@@ -22,6 +22,9 @@ namespace WelteRex.CncWood.ViewModels.Configurations.CncConfiguration
     /// </summary>
     public class CncNailingConfiguration
     {
+        /// <summary>The sheathing is nailed, on machines that nail it.</summary>
+        public bool PerformNailing { get; set; } = true;
+
         public NailingLinesSource LinesSource { get; set; }
 
         public SheatNailingLayoutType LayoutType { get; set; } = SheatNailingLayoutType.Fixed;

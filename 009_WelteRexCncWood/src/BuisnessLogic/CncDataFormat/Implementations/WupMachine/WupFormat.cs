@@ -89,7 +89,7 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
     /// <summary>
     /// The element of the frame: a layer per parsed layer with a body, indexed by its distance
     /// from the core (0 the core, 1 the layers next to it); then the member connections and the
-    /// nailers marked where the configuration asks.
+    /// nailers marked where the configuration asks, and the sheathing's nailing lines.
     /// </summary>
     private Wup CreateWup(IParsedHost frame)
     {
@@ -143,6 +143,8 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
         {
             analyzer.CreatePMLOperationForNailers(wup, config);
         }
+
+        new SheathingNailingCreator(_docH, analyzer).AddNailingLines(wup, frame);
 
         return wup;
     }
