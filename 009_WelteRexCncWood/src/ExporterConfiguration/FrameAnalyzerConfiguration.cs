@@ -1,3 +1,4 @@
+using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
@@ -26,5 +27,14 @@ public class FrameAnalyzerConfiguration
     public int GetRoundingPrecision()
     {
         return ExportConfig.FrameElementsConfig.RoundingPrecision;
+    }
+
+    /// <summary>
+    /// The configuration a sheathing layer is exported with: its frame's, as nothing sets one for
+    /// a layer alone.
+    /// </summary>
+    public FrameAnalyzerConfiguration GetConfigForLayer(ParsedLayerPaneling layer)
+    {
+        return this;
     }
 }

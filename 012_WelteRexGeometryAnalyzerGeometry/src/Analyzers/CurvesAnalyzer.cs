@@ -31,6 +31,16 @@ public static class CurvesAnalyzer
         return loops.OrderByDescending(loop => Math.Abs(Area(loop, allCurvesPlaneNormal))).FirstOrDefault() ?? new List<Curve>();
     }
 
+    /// <summary>
+    /// The loop's curves chained end to start, turning clockwise as the frame is seen from its
+    /// front, from its lowest left point (or, with keepStart, from its first curve).
+    /// </summary>
+    public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPoint(List<Curve> curves, XYZ leftToRight, XYZ bottomToTop,
+        double tolerance, bool keepStart, Document doc)
+    {
+        return curves.MakeCurvesGoClockwiseByLowestLeftPoint(leftToRight, bottomToTop, tolerance, keepStart, doc);
+    }
+
     private static List<Curve> Walk(Curve start, List<Curve> curves, XYZ normal, bool ignoreOpposite, double mergeDistance, bool turnRight)
     {
         var loop = new List<Curve> { start };

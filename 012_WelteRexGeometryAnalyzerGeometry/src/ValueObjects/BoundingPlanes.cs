@@ -187,6 +187,16 @@ public class BoundingPlanes : BoundingPlanesBase
         return _box.Transform.OfPoint(frame);
     }
 
+    /// <summary>The box spans some width and height; a box round a point or a line does not.</summary>
+    public bool NotEmpty =>
+        (Right.Origin - Left.Origin).DotProduct(Right.Normal) > 1e-6 && (Top.Origin - Bottom.Origin).DotProduct(Top.Normal) > 1e-6;
+
+    /// <summary>Whether the curve lies on the left, right, bottom or top plane.</summary>
+    public bool LiesOnAnySidePlane(Curve curve)
+    {
+        return new[] { Left, Right, Bottom, Top }.Any(p => Lies(curve.GetEndPoint(0), p) && Lies(curve.GetEndPoint(1), p));
+    }
+
     private static bool Lies(XYZ point, Plane plane)
     {
         return point.DistanceTo(plane, false, 1) < 1e-6;
@@ -195,10 +205,10 @@ public class BoundingPlanes : BoundingPlanesBase
 
 public abstract class BoundingPlanesBase
 {
-    public Plane Left { get; protected set; }
-    public Plane Right { get; protected set; }
-    public Plane Top { get; protected set; }
-    public Plane Bottom { get; protected set; }
+    public Plane Left { get; set; }
+    public Plane Right { get; set; }
+    public Plane Top { get; set; }
+    public Plane Bottom { get; set; }
     public Plane Front { get; protected set; }
     public Plane Back { get; protected set; }
 }

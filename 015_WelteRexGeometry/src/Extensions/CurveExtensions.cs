@@ -20,7 +20,8 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>
-        /// The line projected onto the plane; null when it projects to a point.
+        /// The line or arc projected onto the plane (an arc seen edge-on becomes its chord); null
+        /// when it projects to a point.
         /// </summary>
         public static Curve Project(this Plane plane, Curve curve)
         {
@@ -30,6 +31,15 @@ namespace WelteRex.Geometry.Extensions
             }
 
             XYZ start = curve.GetEndPoint(0).ProjectOnto(plane), end = curve.GetEndPoint(1).ProjectOnto(plane);
+            if (curve is Arc && !start.AreEqual(end))
+            {
+                var middle = CurveTrimmingExtensions.PointAt(curve, 0.5).ProjectOnto(plane);
+                if ((middle - start).CrossProduct(end - start).GetLength() > VectorUtils.Tolerance)
+                {
+                    return Arc.Create(start, end, middle);
+                }
+            }
+
             return start.AreEqual(end) ? null : Line.CreateBound(start, end);
         }
 

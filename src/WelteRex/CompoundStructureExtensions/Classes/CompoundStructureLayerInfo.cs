@@ -42,4 +42,10 @@ public class CompoundStructureLayerInfo
     public bool MemberIsBottomPad(Element member) => MemberIsPad(member) && member.DescriptionContains("Bottom");
 
     public bool MemberIsTopPad(Element member) => MemberIsPad(member) && member.DescriptionContains("Top");
+
+    /// <summary>The plane the layer's curves are read on: its exterior face.</summary>
+    public Plane CurvesParsingPlane => PI;
+
+    /// <summary>For a sheathing layer, its place among the sheathing layers on its side of the core, 1 next to the core.</summary>
+    public int SheathinIndexFromCore { get; set; }
 }

@@ -5,6 +5,11 @@ namespace WelteRex.Utilities.Extensions;
 /// </summary>
 public static class DoubleExtensions
 {
+    public static bool IsZero(this double value)
+    {
+        return DoubleUtilities.IsDoublesEqual(value, 0);
+    }
+
     public static bool IsNotZero(this double value)
     {
         return !DoubleUtilities.IsDoublesEqual(value, 0);

@@ -76,8 +76,28 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 info.IsExteriorFromCore = i < core;
                 info.IndexFromCore = layers.Where((l, j) => l.Width >= Tolerance && (i < core ? j > i && j < core : j < i && j > core)).Count();
                 info.PI = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
+                ((ParsedLayer)parsed).ExportFlipped = frame.FrameAnalyzerConfig?.ExportConfig.FrameElementsConfig.ExportFlipped == true;
+                if (parsed is ParsedLayerPaneling paneling)
+                {
+                    paneling.LayerMainContour = LayerContourBuilder.Build(paneling.Sheets.Select(sheet => sheet.E).ToList(), fv, info.PI, doc);
+                }
+                else if ((parsed as ParsedFaramingLayer ?? (parsed as ParsedLayerCombined)?.Framings as ParsedFaramingLayer) is ParsedFaramingLayer framing)
+                {
+                    framing.ProfileContour = LayerContourBuilder.Build(framing.ParsedBeams.Select(b => b.ParsedBeam.E).ToList(), fv, info.PI, doc);
+                }
+
                 parsedLayers.Add(parsed);
                 front = back;
+            }
+
+            for (var i = 0; i < parsedLayers.Count; i++)
+            {
+                if (parsedLayers[i] is ParsedLayerPaneling)
+                {
+                    parsedLayers[i].FirstLayer().SheathinIndexFromCore = parsedLayers
+                        .Where((l, j) => l is ParsedLayerPaneling && (i < core ? j >= i && j < core : j > core && j <= i))
+                        .Count();
+                }
             }
 
             return new LayeredHostM(frame, fv, bp, parsedLayers);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using WelteRex.CncWood.Utils;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.Geometry.DataClasses;
 using WelteRex.ElementUtils.StorageClasses;
 using WelteRex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
@@ -22,6 +23,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         ConfigurationType GetFramesConfigType();
 
         int GetLayerIndexByTypeFromCore();
+
+        /// <summary>The outline its members make together, with the bays between them; null when it has none.</summary>
+        LayerMainContour ProfileContour { get; }
     }
 
     /// <summary>
@@ -53,6 +57,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         {
             return FirstLayer().IndexFromCore;
         }
+
+        public LayerMainContour ProfileContour { get; set; }
     }
 
     /// <summary>

@@ -33,6 +33,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         bool IsExteriorFromCore();
 
         FrameLayerType GetLayerTypeFromConfig();
+
+        /// <summary>Tells this parsed layer from every other.</summary>
+        string Uid { get; }
     }
 
     /// <summary>
@@ -88,5 +91,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         {
             return FirstLayer().LayerTypeFromConfig;
         }
+
+        public string Uid { get; } = System.Guid.NewGuid().ToString();
     }
 }

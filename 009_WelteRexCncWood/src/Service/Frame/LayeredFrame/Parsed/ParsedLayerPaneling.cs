@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using WelteRex.CompoundStructureExtensions.Classes;
+using WelteRex.Geometry.DataClasses;
 using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
@@ -15,6 +16,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         Element E { get; }
 
         BoundingPlanes BP { get; }
+
+        /// <summary>The sheet's length from left to right.</summary>
+        double L_by_Solids_PV { get; }
     }
 
     public class ParsedSheat : ParsedElement, IParsedSheat
@@ -23,6 +27,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
             : base(e, bp, faces, points, fv, frameBP)
         {
         }
+
+        public double L_by_Solids_PV => (BP.Right.Origin - BP.Left.Origin).DotProduct(BP.Right.Normal);
     }
 
     /// <summary>
@@ -37,6 +43,9 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
         }
 
         public List<IParsedSheat> Sheets { get; }
+
+        /// <summary>The outline its sheets make together; null when it has none.</summary>
+        public LayerMainContour LayerMainContour { get; set; }
     }
 
     /// <summary>
