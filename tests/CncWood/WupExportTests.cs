@@ -95,7 +95,8 @@ public class WupExportTests : IDisposable
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
         // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
         // the opening sawn round its outline, the notch milled across the stud.
-        Assert.Equal("BOY 16,450,80,60;", lines[lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1]);
+        // The plate's far end is mitred at 45 degrees across the frame: sawn from its far end.
+        Assert.Equal(new[] { "BOY 16,450,80,60;", "SG 3600,160,0,60,90,45,4,3,0,0;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1).Take(2));
         Assert.Equal("BOY 25,1140,80,-60;", lines[lines.IndexOf("QS 2380,60,160,2940,60,7,W1S2,0;") + 1]);
         Assert.Equal(new[] { "PSG 1;", "PP 840,120,0,-60,211,0;", "PP 940,120,0,-60,211,0;", "PP 940,40,0,-60,211,0;", "PP 840,40,0,-60,211,0;", "PP 840,120,0,-60,211,0;" },
             lines.Skip(lines.IndexOf("QS 2380,60,160,2340,60,8,W1S3,0;") + 1).Take(6));

@@ -73,6 +73,9 @@ public static class CutsParser
             CutFaces = { face },
             InsertionPoint = axisPoint,
             DistanceFromStart1 = axisPoint.DistanceTo(planes.Left, false, 1),
+            // Where the face meets the member's front side, the side opposite its back.
+            DistanceFromStartOnOposideSide = Points(face).Where(p => p.DistanceTo(planes.Front, false, 1) < Tolerance)
+                .DefaultIfEmpty(axisPoint).Min(p => p.DistanceTo(planes.Left, false, 1)),
             DistanceFromEnd1 = axisPoint.DistanceTo(planes.Right, false, 1),
             CutDepth = Extent(Points(face), planes.Top.Normal),
             CutWidth = Extent(Points(face), planes.Front.Normal),
