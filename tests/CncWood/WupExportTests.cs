@@ -76,29 +76,49 @@ public class WupExportTests : IDisposable
         return new FrameAnalyzerConfiguration(config);
     }
 
+    private List<string> Export(CncType saw)
+    {
+        var doc = Open("wup-wall.json");
+        Core.SawType = saw;
+        string message = "";
+        var result = new CncExportCommand().Execute(
+            new ExternalCommandData(new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) }), ref message, new ElementSet());
+        Assert.Equal(Result.Succeeded, result);
+        return File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+    }
+
     [Fact]
     public void HomagWritesTheWallsMembersSheetsAndCutsToItsWupFile()
     {
-        var doc = Open("wup-wall.json");
-        var application = doc.Application;
-        Core.SawType = CncType.Homag;
-        string message = "";
-        var result = new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) }), ref message, new ElementSet());
-
-        Assert.Equal(Result.Succeeded, result);
-        var lines = File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+        var lines = Export(CncType.Homag);
         Assert.Equal("ELM 3600,2500,175,W1;", lines[0]);
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
         // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
         // the opening sawn round its outline, the notch milled across the stud.
-        Assert.Equal("BOY 16,450,80,60;", lines[lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1]);
+        // The plate's far end is mitred at 45 degrees across the frame: sawn from its far end.
+        Assert.Equal(new[] { "BOY 16,450,80,60;", "SG 3600,160,0,60,90,45,4,3,0,0;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1).Take(2));
         Assert.Equal("BOY 25,1140,80,-60;", lines[lines.IndexOf("QS 2380,60,160,2940,60,7,W1S2,0;") + 1]);
         Assert.Equal(new[] { "PSG 1;", "PP 840,120,0,-60,211,0;", "PP 940,120,0,-60,211,0;", "PP 940,40,0,-60,211,0;", "PP 840,40,0,-60,211,0;", "PP 840,120,0,-60,211,0;" },
             lines.Skip(lines.IndexOf("QS 2380,60,160,2340,60,8,W1S3,0;") + 1).Take(6));
         Assert.Equal("FRY 1040,100,60,-20;", lines[lines.IndexOf("QS 2380,60,160,1140,60,9,W1S4,0;") + 1]);
         // The brace runs at an angle: a BT4 outlined by its end cuts.
         Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
+    }
+
+    [Fact]
+    public void MembersStandingOnAPlateAreMarkedOnItWhenTheConfigurationAsks()
+    {
+        var config = new ExportConfiguration { ConfigurationName = "Marks" };
+        config.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions = true;
+        config.Persist();
+        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
+        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+        repository.DefaultConfigInfo.Persist();
+
+        var lines = Export(CncType.SCMTaction);
+
+        // The stud at the frame's left end stands 160 to 220 mm along the plate, across its 160 mm.
+        Assert.Equal(new[] { "MPL 160,0,160,160,3,12;", "MPL 220,0,220,160,3,12;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 3).Take(2));
     }
 
     [Fact]
