@@ -64,9 +64,11 @@ public class NailingLinesTests : IDisposable
         return File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
     }
 
-    private NailingLinesProviderResult Provide(INailingLinesProvider provider, CncNailingConfiguration config)
+    private NailingLinesProviderResult Provide(INailingLinesProvider provider, CncNailingConfiguration config) => Provide(_doc, provider, config);
+
+    private static NailingLinesProviderResult Provide(Document doc, INailingLinesProvider provider, CncNailingConfiguration config)
     {
-        var wall = new FilteredElementCollector(_doc).OfClass(typeof(Wall)).Cast<HostObject>().Single();
+        var wall = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<HostObject>().Single();
         var host = new LayeredFrameParser(new BeamParser(new CutsPrecollectorEmpty()))
             .Parse(new CncFrame(wall, new FrameAnalyzerConfiguration(new ExportConfiguration())));
         return provider.Provide(new NailingLinesProviderArgs
@@ -177,5 +179,20 @@ public class NailingLinesTests : IDisposable
         Assert.Equal(new[] { "W1-OSB1", "W1-OSB2" }, result.NailCurves.Select(c => c.NailingSource.PartInfo.Part.LookupParameter("Mark").AsString()));
         var line = result.NailCurves[1];
         Assert.Equal((true, 100.0, 2, true), (line.IsNailingLineByNailingLineFamily, Math.Round(line.Spacing * 304.8, 1), line.ToolIndex, line.AddNailOnEnd));
+    }
+
+    [Fact]
+    public void AFamilyLineAcrossANotchStaysOnTheSheetWhoseFaceHoldsItsLongestPiece()
+    {
+        // wup-sheathing.json's first sheet has a notch from x 1 to 1.5 ft at its foot.
+        var doc = new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-sheathing.json"));
+        var type = new FamilySymbol(doc);
+        new Parameter(type, "Nail Spacing", 0.5);
+        var line = new FamilyInstance(doc) { Location = new LocationCurve(Line.CreateBound(new XYZ(0.5, 0.28707349, 0.25), new XYZ(3.5, 0.28707349, 0.25))) };
+        line.ChangeTypeId(type.Id);
+
+        var result = Provide(doc, new NailingByNailLinesFamily(new DocumentContainer(doc)), Config(NailingLinePosition.Center));
+
+        Assert.Equal(new[] { "152.4 76.2 1066.8 76.2" }, Lines(result.NailCurves));
     }
 }

@@ -26,15 +26,29 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>
-        /// Whether the curve lies on the face: its ends and middle within the tolerance of the
-        /// face's plane and inside its loops (edges included).
+        /// Whether the line lies on the face: within the tolerance of the face's plane and inside its
+        /// loops (edges included) all along, its ends and each piece between the edges it crosses.
         /// </summary>
         public static bool IsOnFace(this PlanarFace face, Curve curve, double tolerance)
         {
             var loops = face.GetEdgesAsCurveLoops();
-            XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
-            return new[] { start, (start + end) / 2, end }.All(p =>
-                p.DistanceTo(face.GetPlane(), false, 1) <= tolerance && PolygonUtils.IsInside(loops, face.FaceNormal, p, tolerance));
+            XYZ start = curve.GetEndPoint(0), along = curve.GetEndPoint(1) - start;
+            var cuts = new List<double> { 0, 1 };
+            foreach (var edge in loops.SelectMany(l => l))
+            {
+                XYZ from = edge.GetEndPoint(0) - start, direction = edge.GetEndPoint(1) - edge.GetEndPoint(0);
+                var across = along.CrossProduct(direction).DotProduct(face.FaceNormal);
+                var t = from.CrossProduct(direction).DotProduct(face.FaceNormal) / across;
+                var s = from.CrossProduct(along).DotProduct(face.FaceNormal) / across;
+                if (Math.Abs(across) > 1e-12 && t > 0 && t < 1 && s >= 0 && s <= 1)
+                {
+                    cuts.Add(t);
+                }
+            }
+
+            cuts.Sort();
+            var points = cuts.Select(t => start + along * t).Concat(cuts.Skip(1).Select((t, i) => start + along * ((cuts[i] + t) / 2)));
+            return points.All(p => p.DistanceTo(face.GetPlane(), false, 1) <= tolerance && PolygonUtils.IsInside(loops, face.FaceNormal, p, tolerance));
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
             // split 6 on the face and 4 elsewhere is kept; split 3 and 7 it is rejected. Equal
             // lengths are kept.
             var solidClips = partInfo.GetInflatedSolid(partInfo.PartFrontFace.FaceNormal, 0.1).ClipBySolid(c);
-            var onFace = solidClips.Find(clip => partInfo.PartFrontFace.IsOnFace(clip, 0.0001));
+            var onFace = solidClips.Where(clip => partInfo.PartFrontFace.IsOnFace(clip, 0.0001)).OrderByDescending(clip => clip.ApproximateLength).FirstOrDefault();
             if (onFace == null) return false;
             foreach (var element in solidClips)
             {
