@@ -49,7 +49,7 @@ public class NailingLinesTests : IDisposable
     }
 
     /// <summary>The lines of the .wup the export writes for Homag with the saved default configuration.</summary>
-    private List<string> ExportedNailing(Action<CncNailingConfiguration> change)
+    private List<string> ExportedLines(Action<CncNailingConfiguration> change)
     {
         var config = new ExportConfiguration { ConfigurationName = "Test" };
         change(config.ExteriorSheathingNailing);
@@ -98,7 +98,7 @@ public class NailingLinesTests : IDisposable
     [Fact]
     public void TheExportNailsTheSheathingAlongItsContour()
     {
-        var lines = ExportedNailing(n => { });
+        var lines = ExportedLines(n => { });
 
         // The sheathing layer's lines follow its two sheets: each nailing line (x, y, depth from the
         // frame's left, bottom and back; spacing; tool), then the nail its fixed spacing adds at its end.
@@ -117,7 +117,7 @@ public class NailingLinesTests : IDisposable
     [Fact]
     public void TheExportNailsTheSheathingAlongItsNailingLineFamilies()
     {
-        var lines = ExportedNailing(n => n.LinesSource = NailingLinesSource.ByNailingLineFamilies);
+        var lines = ExportedLines(n => n.LinesSource = NailingLinesSource.ByNailingLineFamilies);
 
         // The family's own spacing (100) and tool (2), and the end nail it asks for.
         Assert.Equal(new[] { "NR 1143,1219.2,11.11,76.2,1219.2,11.11,100,2;", "NR 76.2,1219.2,11.11,76.2,1219.2,11.11,0,2;" },
