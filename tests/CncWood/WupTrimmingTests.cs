@@ -63,7 +63,7 @@ public class WupTrimmingTests : IDisposable
 
         var paths = new List<string>();
         _lines = File.ReadAllLines(Path.Combine(_folder, file)).ToList();
-        foreach (var line in _lines.Skip(1).Where(l => !l.StartsWith("PLA") && !l.StartsWith("SLA")).TakeWhile(l => !l.StartsWith("UG")))
+        foreach (var line in _lines.Skip(1).Where(l => !l.StartsWith("PLA") && !l.StartsWith("SLA") && !l.StartsWith("NR ")).TakeWhile(l => !l.StartsWith("UG")))
         {
             var head = line.Split(' ')[0];
             var fields = line.Substring(head.Length).Trim(' ', ';').Split(',');

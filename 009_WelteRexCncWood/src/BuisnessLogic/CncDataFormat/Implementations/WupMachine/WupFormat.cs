@@ -106,8 +106,8 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
 
     /// <summary>
     /// The element of the frame: a layer per parsed layer with a body, indexed by its distance
-    /// from the core (0 the core, 1 the layers next to it); then the member connections and the
-    /// nailers marked where the configuration asks.
+    /// from the core (0 the core, 1 the layers next to it); the sheathing nailed, then cut; then the
+    /// member connections and the nailers marked where the configuration asks.
     /// </summary>
     private Wup CreateWup(IParsedHost frame)
     {
@@ -156,6 +156,8 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
             wup.FrameLayers.Add(layer);
         }
 
+        // The sheets are nailed onto the frame before they are cut.
+        new SheathingNailingCreator(_docH, analyzer).AddNailingLines(wup, frame);
         CutSheathings(wup, frame, config, analyzer);
         if (Core.SawType.PerformSidingTrimmingByConfiguration())
         {
