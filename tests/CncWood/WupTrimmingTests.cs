@@ -241,4 +241,18 @@ public class WupTrimmingTests : IDisposable
         // Merged, the opening gets one box grown by the largest of its sides' offsets (20 mm at the top).
         Assert.Equal("PSF 1199.2,894.4 1199.2,1848.8 2458.4,1848.8 2458.4,894.4 1199.2,894.4", Export(c => OpeningZones(c, true), "wup-siding.json")[4]);
     }
+
+    [Fact]
+    public void OnlyOpeningsWithAllSidesShorterThanTheOverrideSizeTakeItsCommand()
+    {
+        var paths = Export(c =>
+        {
+            Trimming(c).RectangularHoleTrimOverrideSize = 200 * Mm;
+            Trimming(c).RectangularHoleTrimOverrideSizeCommand = TrimmingOperationType.CounterCuttingArea;
+            Trimming(c).GetConfigItem(SheetingTrimmingPosition.OpeningLeft).CutLineSideOffset = 10 * Mm;
+        }, "wup-two-openings.json");
+
+        // A 152.4 mm square opening, then the window: both side by side, only the small one and the notch as counter cuts.
+        Assert.Equal(["PAF", "PAF", "PAF", "PAF", "PSG", "PSG", "PSG", "PSG", "PSG", "PAF", "PSG"], paths.Take(11).Select(p => p.Split(' ')[0]));
+    }
 }

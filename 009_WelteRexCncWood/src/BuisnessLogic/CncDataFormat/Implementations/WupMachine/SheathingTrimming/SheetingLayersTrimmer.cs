@@ -142,7 +142,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 							}
 
 							// This writes the override command onto the four shared opening config
-							// items. Openings after this one see the changed codes.
+							// items for this opening; their own codes are put back after its sides.
+							var commandCodes = new[] { edgesTc.CommandCode, edgesTc2.CommandCode, edgesTc3.CommandCode, edgesTc4.CommandCode };
 							if (opening.AllCurves.All(c => c is Autodesk.Revit.DB.Line && c.ApproximateLength < layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSize))
 							{
 								edgesTc.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
@@ -167,6 +168,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 							{
 								CollectSideTrimmingOperations(frame, edgesTc4, layerTrimCurves, opening.TopCurves);
 							}
+							(edgesTc.CommandCode, edgesTc2.CommandCode, edgesTc3.CommandCode, edgesTc4.CommandCode) = (commandCodes[0], commandCodes[1], commandCodes[2], commandCodes[3]);
 						}
 					}
 
