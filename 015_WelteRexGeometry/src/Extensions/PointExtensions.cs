@@ -40,11 +40,6 @@ namespace WelteRex.Geometry.Extensions
             return point - plane.Normal * (point - plane.Origin).DotProduct(plane.Normal);
         }
 
-        public static XYZ GetOnPlane(this XYZ point, Plane plane)
-        {
-            return point.ProjectOnto(plane);
-        }
-
         /// <summary>The line from the point to the other.</summary>
         public static Curve NewLine(this XYZ point, XYZ other)
         {

@@ -66,6 +66,12 @@ namespace WelteRex.Geometry.Extensions
             return Math.Abs((point - plane.Origin).DotProduct(plane.Normal));
         }
 
+        /// <summary>The point moved onto the plane along its normal.</summary>
+        public static XYZ GetOnPlane(this XYZ point, Plane plane)
+        {
+            return point.GetOnPlane(plane, plane.Normal);
+        }
+
         /// <summary>Where the line from the point along the direction meets the plane.</summary>
         public static XYZ GetOnPlane(this XYZ point, Plane plane, XYZ direction)
         {
