@@ -67,7 +67,7 @@ public class WupTrimmingTests : IDisposable
         {
             var head = line.Split(' ')[0];
             var fields = line.Substring(head.Length).Trim(' ', ';').Split(',');
-            var at = head == "MP" ? 1 : 0;
+            var at = head is "MP" or "D" or "UMR" ? 1 : 0;
             var point = fields.Length > at + 1 ? " " + fields[at] + "," + fields[at + 1] : "";
             if (head == "PP" || head == "KB")
             {
@@ -131,6 +131,7 @@ public class WupTrimmingTests : IDisposable
             Trimming(c).RoundHolesCommandType = RoundOvelappingHolesOperationType.KeepFirstTool;
             Trimming(c).LargeRoundHolesDiameter = 200 * Mm;
         }).Take(4));
+        Assert.Contains("D 121.92,1801.68,457.2,-175,-15,0;", _lines);
         Assert.Equal([Opening, "UMR 1801.68,457.2", Notch], Export(c =>
         {
             Trimming(c).LargeRoundHolesDiameter = 100 * Mm;

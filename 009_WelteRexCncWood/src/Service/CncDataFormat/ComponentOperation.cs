@@ -69,6 +69,10 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                     return Line(OperationType.ToString(), lx, xb, ty, tz);
                 case ComponentOperationType.MP:
                     return Line("MP", R, lx, ly, lz, tz, ControlIndex);
+                case ComponentOperationType.D:
+                    return Line("D", D, lx, ly, lz, tz, ControlIndex);
+                case ComponentOperationType.UMR:
+                    return Line("UMR", R, lx, ly, lz, tz, ControlIndex);
                 case ComponentOperationType.MPL:
                     return Line("MPL", lx, ly, lx1, ly1, ReferenceSide, ControlIndex);
                 case ComponentOperationType.BOX:
