@@ -1,3 +1,4 @@
+using System.Globalization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
@@ -90,7 +91,11 @@ public class WupExportTests : IDisposable
     [Fact]
     public void HomagWritesTheWallsMembersSheetsAndCutsToItsWupFile()
     {
+        // Written under a culture whose decimal separator is a comma, as in Revit on a German system.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         var lines = Export(CncType.Homag);
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal("ELM 3600,2500,175,W1;", lines[0]);
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
         // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
