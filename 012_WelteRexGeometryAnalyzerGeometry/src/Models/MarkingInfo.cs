@@ -27,10 +27,9 @@ public class MarkingInfo
     public List<Curve> PerpedicularCurvesToLcFullWidth { get; set; } = new List<Curve>();
 }
 
-/// <summary>How the other member meets: with its start end, its far end, or along its side.</summary>
+/// <summary>How the other member meets: with its start end or its far end.</summary>
 public enum MarkingInfoType
 {
     BEAM_END1_CONNECTION,
-    BEAM_END2_CONNECTION,
-    BEAM_SIDE_CONNECTION
+    BEAM_END2_CONNECTION
 }

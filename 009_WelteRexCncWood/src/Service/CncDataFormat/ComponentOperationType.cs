@@ -43,14 +43,12 @@ namespace WelteRex.CncWood.Service.CncDataFormat
     }
 
     /// <summary>
-    /// The reference sides of a member in WUP operations: its four long sides (numbered as
+    /// The reference sides of a member in WUP operations: its right and left long sides (numbered as
     /// CutPosition numbers them) and its two ends.
     /// </summary>
     public static class WUPReferenceType
     {
-        public const int Top = 1;
         public const int Right = 2;
-        public const int Bottom = 3;
         public const int Left = 4;
         public const int BackLeft = 5;
         public const int BackRight = 6;
