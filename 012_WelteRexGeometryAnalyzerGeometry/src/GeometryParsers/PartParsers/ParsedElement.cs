@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
@@ -57,6 +57,22 @@ public class ParsedElement : IParsedElement
     public List<MarkingInfo> BeamMarkings()
     {
         return Markings;
+    }
+
+    /// <summary>
+    /// The element's solids, their points and their planar faces; null for an element whose
+    /// solids have no points.
+    /// </summary>
+    public static (List<Solid> Solids, List<XYZ> Points, List<FaceInfo> Faces)? ReadSolids(Element e)
+    {
+        var solids = e.get_Geometry(new Options())?.OfType<Solid>().ToList();
+        var points = solids?.SelectMany(s => s.GetPoints()).ToList();
+        if (points == null || points.Count == 0)
+        {
+            return null;
+        }
+
+        return (solids, points, solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList());
     }
 
     private static double Extent(List<XYZ> points, XYZ direction)

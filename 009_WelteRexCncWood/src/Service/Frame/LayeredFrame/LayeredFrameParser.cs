@@ -8,7 +8,7 @@ using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.FrameElement.T4;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -145,15 +145,12 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 
         private static IParsedSheat Sheet(Element part, FrameVectors fv, BoundingPlanes hostPlanes)
         {
-            var solids = part.get_Geometry(new Options())?.OfType<Solid>().ToList();
-            var points = solids?.SelectMany(s => s.GetPoints()).ToList();
-            if (points == null || points.Count == 0)
+            if (ParsedElement.ReadSolids(part) is not { } geometry)
             {
                 return null;
             }
 
-            var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
-            return new ParsedSheat(part, BoundingPlanesUtils.CreateBoundingPlanes(points, fv), faces, points, fv, hostPlanes);
+            return new ParsedSheat(part, BoundingPlanesUtils.CreateBoundingPlanes(geometry.Points, fv), geometry.Faces, geometry.Points, fv, hostPlanes);
         }
 
         /// <summary>How far behind the host's front plane the middle of the element lies.</summary>

@@ -31,14 +31,12 @@ public class BeamParser
     /// </summary>
     public IParsedBeamWithCuts Parse(Element element, FrameVectors fv, BoundingPlanes frameBP = null)
     {
-        var solids = element.get_Geometry(new Options())?.OfType<Solid>().ToList();
-        var points = solids?.SelectMany(s => s.GetPoints()).ToList();
-        if (points == null || points.Count == 0)
+        if (ParsedElement.ReadSolids(element) is not { } geometry)
         {
             return null;
         }
 
-        var faces = solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList();
+        var (solids, points, faces) = geometry;
         var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction ?? LongestAxis(points, fv);
         // The member's own box: Left at its start end, Right at its far end, Bottom and Top its
         // sides in the frame's plane, Back and Front its faces across it.
