@@ -47,7 +47,16 @@ public static class BoundingPlanesUtils
     public static BoundaryPointsByFrame CreateCornerPoints(List<XYZ> points, FrameVectors fv, BoundingPlanes frameBP)
     {
         var box = CreateBoundingPlanes(points, fv);
-        var corners = box.GetCornerPointsOfPlanesIntersectingPlane(box.Back);
+        return CornerPointsInFrame(box.GetCornerPointsOfPlanesIntersectingPlane(box.Back), frameBP);
+    }
+
+    /// <summary>
+    /// The four corners given (bottom left, top left, top right, bottom right) and the middles of
+    /// the bottom and the top, with their coordinates in the frame whose planes are given (left
+    /// null without them).
+    /// </summary>
+    public static BoundaryPointsByFrame CornerPointsInFrame(List<XYZ> corners, BoundingPlanes frameBP)
+    {
         var result = new BoundaryPointsByFrame { BLP = corners[0], TLP = corners[1], TRP = corners[2], BRP = corners[3] };
         result.BCP = (result.BLP + result.BRP) / 2;
         result.TCP = (result.TLP + result.TRP) / 2;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
-using WelteRex.CncWood.Utils;
-using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.GeometryAnalyzer.Utils;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Revit.FramingExtensions4D.Frame.Enums;
 
@@ -54,16 +53,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
         public static HostLayer CreateLayerWithPanelComponentByBoundingPlanes(Document doc, BoundingPlanes bp, Plane pi, string name, double lengthMm, double widthMm, int materialIndex, double heightMm)
         {
             var layer = new HostLayer { PI = pi };
-            var corners = bp.GetCornerPointsOfPlanesIntersectingPlane(pi);
-            var points = new BoundaryPointsByFrame { BLP = corners[0], TLP = corners[1], TRP = corners[2], BRP = corners[3] };
-            points.BCP = (points.BLP + points.BRP) / 2;
-            points.TCP = (points.TLP + points.TRP) / 2;
-            points.BottomLeft = points.BLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
-            points.BottomCenter = points.BCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
-            points.BottomRight = points.BRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
-            points.TopRight = points.TRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
-            points.TopCenter = points.TCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
-            points.TopLeft = points.TLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back);
+            var points = BoundingPlanesUtils.CornerPointsInFrame(bp.GetCornerPointsOfPlanesIntersectingPlane(pi), bp);
             layer.Components.Add(new Component
             {
                 Doc = doc,
