@@ -174,7 +174,11 @@ namespace WelteRex.Geometry.Extensions
             return chain.Skip(start).Concat(chain.Take(start)).ToList();
         }
 
-        private static List<Curve> Chain(List<Curve> curves, double tolerance)
+        /// <summary>
+        /// The curves (nulls left out) joined end to start from the first, each turned round where it
+        /// meets the chain with its end, until none meets the chain's end.
+        /// </summary>
+        internal static List<Curve> Chain(List<Curve> curves, double tolerance)
         {
             var rest = curves.Where(c => c != null).ToList();
             var chain = new List<Curve>();

@@ -96,7 +96,7 @@ namespace WelteRex.Geometry.Extensions
             }
 
             var first = (Arc)curves[0];
-            var chain = Chain(curves);
+            var chain = CurveLoopExtensions.Chain(curves, VectorUtils.Tolerance);
             return curves.Cast<Arc>().All(a => a.Center.AreEqual(first.Center) && Math.Abs(a.Radius - first.Radius) < VectorUtils.Tolerance)
                    && chain.Count == curves.Count
                    && chain[chain.Count - 1].GetEndPoint(1).AreEqual(chain[0].GetEndPoint(0));
@@ -109,29 +109,9 @@ namespace WelteRex.Geometry.Extensions
         /// </summary>
         public static List<Curve> GetContiguosCurves(this List<Curve> curves, bool joinCollinear)
         {
-            var chain = Chain(curves);
+            var chain = CurveLoopExtensions.Chain(curves, VectorUtils.Tolerance);
             chain.AddRange(curves.Where(c => !chain.Any(l => l.IsOnCurve(c, VectorUtils.Tolerance) && c.IsOnCurve(l, VectorUtils.Tolerance))));
             return joinCollinear ? chain.ConnectConnectedParallelCurves() : chain;
-        }
-
-        private static List<Curve> Chain(List<Curve> curves)
-        {
-            var rest = curves.Skip(1).ToList();
-            var chain = curves.Take(1).ToList();
-            while (rest.Count > 0)
-            {
-                var end = chain[chain.Count - 1].GetEndPoint(1);
-                var next = rest.FirstOrDefault(c => c.GetEndPoint(0).AreEqual(end) || c.GetEndPoint(1).AreEqual(end));
-                if (next == null)
-                {
-                    break;
-                }
-
-                rest.Remove(next);
-                chain.Add(next.GetEndPoint(0).AreEqual(end) ? next : next.CreateReversed());
-            }
-
-            return chain;
         }
 
         /// <summary>The angle an arc sweeps about its normal, up to a full turn.</summary>
