@@ -40,7 +40,7 @@ namespace WelteRex.Geometry
 
         public static double GetArcAngle(Arc arc)
         {
-            return arc.SweepAngle;
+            return CurveTrimmingExtensions.Sweep(arc);
         }
 
         /// <summary>Whether the curves, their collinear neighbours joined, are four lines meeting at right angles in a closed loop.</summary>

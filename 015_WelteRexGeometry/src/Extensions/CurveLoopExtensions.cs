@@ -13,7 +13,7 @@ namespace WelteRex.Geometry.Extensions
         /// <summary>The point halfway along the line or arc.</summary>
         public static XYZ MiddlePoint(this Curve curve)
         {
-            return curve is Arc arc ? ArcPoint(arc, arc.SweepAngle / 2) : (curve.GetEndPoint(0) + curve.GetEndPoint(1)) / 2;
+            return CurveTrimmingExtensions.PointAt(curve, 0.5);
         }
 
         /// <summary>
@@ -32,12 +32,13 @@ namespace WelteRex.Geometry.Extensions
             if (curve is Arc arc)
             {
                 var at = Angle(arc, point);
-                if (Math.Abs(arc.Center.DistanceTo(point) - arc.Radius) > tolerance || at > arc.SweepAngle)
+                var sweep = CurveTrimmingExtensions.Sweep(arc);
+                if (Math.Abs(arc.Center.DistanceTo(point) - arc.Radius) > tolerance || at > sweep)
                 {
                     return new List<Curve> { curve };
                 }
 
-                parts = new List<Curve> { Arc.Create(start, point, ArcPoint(arc, at / 2)), Arc.Create(point, end, ArcPoint(arc, (at + arc.SweepAngle) / 2)) };
+                parts = new List<Curve> { Arc.Create(start, point, ArcPoint(arc, at / 2)), Arc.Create(point, end, ArcPoint(arc, (at + sweep) / 2)) };
             }
             else
             {
@@ -213,16 +214,18 @@ namespace WelteRex.Geometry.Extensions
                    && (line.GetEndPoint(0) + line.Direction * along).IsAlmostEqualTo(point, VectorUtils.Tolerance);
         }
 
+        /// <summary>The angle about the arc's normal from its start to the point, 0 to 2 pi.</summary>
         private static double Angle(Arc arc, XYZ point)
         {
-            var v = point - arc.Center;
-            var angle = Math.Atan2(v.DotProduct(arc.YDirection), v.DotProduct(arc.XDirection));
+            XYZ from = arc.GetEndPoint(0) - arc.Center, v = point - arc.Center;
+            var angle = Math.Atan2(arc.Normal.DotProduct(from.CrossProduct(v)), from.DotProduct(v));
             return angle < 0 ? angle + 2 * Math.PI : angle;
         }
 
-        private static XYZ ArcPoint(Arc arc, double angle)
+        /// <summary>The point of the arc's circle the angle about its normal from its start.</summary>
+        internal static XYZ ArcPoint(Arc arc, double angle)
         {
-            return arc.Center + (arc.XDirection * Math.Cos(angle) + arc.YDirection * Math.Sin(angle)) * arc.Radius;
+            return arc.Center + Transform.CreateRotation(arc.Normal, angle).OfVector(arc.GetEndPoint(0) - arc.Center);
         }
     }
 }

@@ -21,9 +21,7 @@ namespace WelteRex.Geometry.Extensions
             if (curve is Arc arc)
             {
                 double from = -atStart / arc.Radius, to = Sweep(arc) + atEnd / arc.Radius;
-                var radius = start - arc.Center;
-                XYZ At(double angle) => arc.Center + Transform.CreateRotation(arc.Normal, angle).OfVector(radius);
-                return Arc.Create(At(from), At(to), At((from + to) / 2));
+                return Arc.Create(CurveLoopExtensions.ArcPoint(arc, from), CurveLoopExtensions.ArcPoint(arc, to), CurveLoopExtensions.ArcPoint(arc, (from + to) / 2));
             }
 
             var direction = (end - start).Normalize();
@@ -115,7 +113,7 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>The angle an arc sweeps about its normal, up to a full turn.</summary>
-        private static double Sweep(Arc arc)
+        internal static double Sweep(Arc arc)
         {
             XYZ from = arc.GetEndPoint(0) - arc.Center, to = arc.GetEndPoint(1) - arc.Center;
             var angle = Math.Atan2(arc.Normal.DotProduct(from.CrossProduct(to)), from.DotProduct(to));
@@ -126,7 +124,7 @@ namespace WelteRex.Geometry.Extensions
         internal static XYZ PointAt(Curve curve, double fraction)
         {
             return curve is Arc arc
-                ? arc.Center + Transform.CreateRotation(arc.Normal, Sweep(arc) * fraction).OfVector(curve.GetEndPoint(0) - arc.Center)
+                ? CurveLoopExtensions.ArcPoint(arc, Sweep(arc) * fraction)
                 : curve.GetEndPoint(0) + (curve.GetEndPoint(1) - curve.GetEndPoint(0)) * fraction;
         }
 

@@ -78,11 +78,11 @@ public class Arc : Curve
     public XYZ Center { get; }
     public double Radius { get; }
     public XYZ Normal { get; }
-    public XYZ XDirection { get; }
-    public XYZ YDirection { get; }
+    private XYZ XDirection { get; }
+    private XYZ YDirection { get; }
 
     /// <summary>The angle the arc sweeps, 0 to 2 pi.</summary>
-    public double SweepAngle
+    private double SweepAngle
     {
         get
         {
