@@ -215,7 +215,7 @@ namespace WelteRex.Geometry.Extensions
         }
 
         /// <summary>The angle about the arc's normal from its start to the point, 0 to 2 pi.</summary>
-        private static double Angle(Arc arc, XYZ point)
+        internal static double Angle(Arc arc, XYZ point)
         {
             XYZ from = arc.GetEndPoint(0) - arc.Center, v = point - arc.Center;
             var angle = Math.Atan2(arc.Normal.DotProduct(from.CrossProduct(v)), from.DotProduct(v));

@@ -133,14 +133,7 @@ namespace WelteRex.Geometry.Extensions
             if (curve is Arc arc)
             {
                 var inPlane = point - arc.Normal * (point - arc.Center).DotProduct(arc.Normal) - arc.Center;
-                XYZ from = curve.GetEndPoint(0) - arc.Center;
-                var angle = Math.Atan2(arc.Normal.DotProduct(from.CrossProduct(inPlane)), from.DotProduct(inPlane));
-                if (angle < 0)
-                {
-                    angle += 2 * Math.PI;
-                }
-
-                return angle <= Sweep(arc) + VectorUtils.Tolerance && !inPlane.IsZeroLength()
+                return CurveLoopExtensions.Angle(arc, point) <= Sweep(arc) + VectorUtils.Tolerance && !inPlane.IsZeroLength()
                     ? point.DistanceTo(arc.Center + inPlane.Normalize() * arc.Radius)
                     : Math.Min(point.DistanceTo(curve.GetEndPoint(0)), point.DistanceTo(curve.GetEndPoint(1)));
             }
