@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Enums;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
@@ -77,9 +78,9 @@ public static class CutsParser
             DistanceFromStartOnOposideSide = Points(face).Where(p => p.DistanceTo(planes.Front, false, 1) < Tolerance)
                 .DefaultIfEmpty(axisPoint).Min(p => p.DistanceTo(planes.Left, false, 1)),
             DistanceFromEnd1 = axisPoint.DistanceTo(planes.Right, false, 1),
-            CutDepth = Extent(Points(face), planes.Top.Normal),
-            CutWidth = Extent(Points(face), planes.Front.Normal),
-            CutWidthByOppositeSide = Extent(Points(face), planes.Front.Normal)
+            CutDepth = ParsedElement.Extent(Points(face), planes.Top.Normal),
+            CutWidth = ParsedElement.Extent(Points(face), planes.Front.Normal),
+            CutWidthByOppositeSide = ParsedElement.Extent(Points(face), planes.Front.Normal)
         };
     }
 
@@ -124,8 +125,8 @@ public static class CutsParser
             InsertionPoint = corners.Aggregate(XYZ.Zero, (sum, p) => sum + p) / corners.Count,
             DistanceFromStart1 = corners.Min(p => p.DistanceTo(planes.Left, false, 1)),
             CutDepth = cut.Faces.Except(new[] { main }).SelectMany(Points).Max(p => p.DistanceTo(positionPlane, false, 1)),
-            CutWidth = Extent(corners, right.Normal),
-            CutLenght = Extent(corners, planes.Right.Normal)
+            CutWidth = ParsedElement.Extent(corners, right.Normal),
+            CutLenght = ParsedElement.Extent(corners, planes.Right.Normal)
         };
     }
 
@@ -148,9 +149,9 @@ public static class CutsParser
             RightSidePlane = right,
             CutPositionPlane = positionPlane,
             DistanceFromStart1 = points.Min(p => p.DistanceTo(planes.Left, false, 1)),
-            CutWidth = Extent(points, right.Normal),
+            CutWidth = ParsedElement.Extent(points, right.Normal),
             CutDepth = points[0].DistanceTo(positionPlane, false, 1),
-            CutLenght = Extent(points, planes.Right.Normal),
+            CutLenght = ParsedElement.Extent(points, planes.Right.Normal),
             Angle = Math.Asin(Math.Min(1, Math.Abs(cut.Faces.First(f => f != centre).N.DotProduct(planes.Right.Normal)))),
             BottomSideCenterFaceCurve = across.FirstOrDefault(),
             TopSideCenterFaceCurve = across.LastOrDefault(),
@@ -189,12 +190,6 @@ public static class CutsParser
         }
 
         return centre;
-    }
-
-    private static double Extent(IEnumerable<XYZ> points, XYZ direction)
-    {
-        var along = points.Select(p => p.DotProduct(direction)).ToList();
-        return along.Max() - along.Min();
     }
 
     internal static IEnumerable<XYZ> Points(FaceInfo face) => face.F.GetEdgesAsCurves().Select(c => c.GetEndPoint(0));

@@ -75,8 +75,10 @@ public class ParsedElement : IParsedElement
         return (solids, points, solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList());
     }
 
-    private static double Extent(List<XYZ> points, XYZ direction)
+    /// <summary>How far the points reach along the direction.</summary>
+    internal static double Extent(IEnumerable<XYZ> points, XYZ direction)
     {
-        return points.Max(p => p.DotProduct(direction)) - points.Min(p => p.DotProduct(direction));
+        var along = points.Select(p => p.DotProduct(direction)).ToList();
+        return along.Max() - along.Min();
     }
 }

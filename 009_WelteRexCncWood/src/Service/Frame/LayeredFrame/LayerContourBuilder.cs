@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using WelteRex.Geometry.DataClasses;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Analyzers;
+using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame
@@ -138,8 +139,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
         private static double Extent(List<Curve> loop, FrameVectors fv)
         {
             var points = loop.Select(c => c.GetEndPoint(0)).ToList();
-            return (points.Max(p => p.DotProduct(fv.LeftToRight)) - points.Min(p => p.DotProduct(fv.LeftToRight)))
-                   * (points.Max(p => p.DotProduct(fv.BottomToTop)) - points.Min(p => p.DotProduct(fv.BottomToTop)));
+            return ParsedElement.Extent(points, fv.LeftToRight) * ParsedElement.Extent(points, fv.BottomToTop);
         }
 
         /// <summary>

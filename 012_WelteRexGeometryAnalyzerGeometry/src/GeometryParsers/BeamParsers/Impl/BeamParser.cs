@@ -54,7 +54,7 @@ public class BeamParser
     private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)
     {
         return new[] { fv.LeftToRight, fv.BottomToTop, fv.Normal }
-            .OrderByDescending(a => points.Max(p => p.DotProduct(a)) - points.Min(p => p.DotProduct(a)))
+            .OrderByDescending(a => ParsedElement.Extent(points, a))
             .First();
     }
 
