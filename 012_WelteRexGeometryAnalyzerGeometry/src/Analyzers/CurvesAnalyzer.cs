@@ -53,13 +53,13 @@ public static class CurvesAnalyzer
                 return loop;
             }
 
-            var direction = Direction(current);
+            var direction = current.Direction();
             var next = curves
                 .Select(c => c.GetEndPoint(0).DistanceTo(end) <= mergeDistance ? c
                     : c.GetEndPoint(1).DistanceTo(end) <= mergeDistance ? Line.CreateBound(c.GetEndPoint(1), c.GetEndPoint(0)) : null)
                 .Where(c => c != null && !SameLine(c, current, mergeDistance))
-                .Where(c => !ignoreOpposite || !Direction(c).Negate().AreEqual(direction))
-                .OrderBy(c => Turn(direction, Direction(c), normal) * (turnRight ? 1 : -1))
+                .Where(c => !ignoreOpposite || !c.Direction().Negate().AreEqual(direction))
+                .OrderBy(c => Turn(direction, c.Direction(), normal) * (turnRight ? 1 : -1))
                 .FirstOrDefault();
             if (next == null)
             {
@@ -77,11 +77,6 @@ public static class CurvesAnalyzer
     private static double Turn(XYZ from, XYZ to, XYZ normal)
     {
         return Math.Atan2(from.CrossProduct(to).DotProduct(normal), from.DotProduct(to));
-    }
-
-    private static XYZ Direction(Curve curve)
-    {
-        return (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
     }
 
     private static bool SameLine(Curve first, Curve second, double mergeDistance)

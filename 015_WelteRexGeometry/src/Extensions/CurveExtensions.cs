@@ -68,7 +68,7 @@ namespace WelteRex.Geometry.Extensions
                 joined = false;
                 foreach (var (first, second) in result.SelectMany(a => result.Where(b => b != a), (a, b) => (a, b)))
                 {
-                    var point = SharedEndPoint(first, second);
+                    var point = first.GetConnectionPoint(second);
                     if (point != null && IsCollinear(first, second)
                                       && result.Count(c => c.GetEndPoint(0).AreEqual(point) || c.GetEndPoint(1).AreEqual(point)) == 2)
                     {
@@ -117,12 +117,6 @@ namespace WelteRex.Geometry.Extensions
         private static bool IsCollinear(Curve first, Curve second)
         {
             return first is Line a && second is Line b && a.Direction.CrossProduct(b.Direction).GetLength() < VectorUtils.Tolerance;
-        }
-
-        private static XYZ SharedEndPoint(Curve first, Curve second)
-        {
-            return new[] { first.GetEndPoint(0), first.GetEndPoint(1) }
-                .FirstOrDefault(p => p.AreEqual(second.GetEndPoint(0)) || p.AreEqual(second.GetEndPoint(1)));
         }
 
         private static Curve Join(Curve first, Curve second, XYZ shared)
