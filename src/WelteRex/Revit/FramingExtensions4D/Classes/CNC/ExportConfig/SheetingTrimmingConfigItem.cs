@@ -1,3 +1,5 @@
+using WelteRex.Utilities;
+
 namespace WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 
 /// <summary>
@@ -34,12 +36,12 @@ public class SheetingTrimmingConfigItem
 
     public bool AllOffsetsAreZero()
     {
-        return CutLinePositionOffsetsAreZero() && Same(CutLineDepthOffset, 0);
+        return CutLinePositionOffsetsAreZero() && CutLineDepthOffset.IsDoublesEqual(0);
     }
 
     public bool CutLinePositionOffsetsAreZero()
     {
-        return Same(CutLineSideOffset, 0) && Same(CutLineStartOffset, 0) && Same(CutLineEndOffset, 0);
+        return CutLineSideOffset.IsDoublesEqual(0) && CutLineStartOffset.IsDoublesEqual(0) && CutLineEndOffset.IsDoublesEqual(0);
     }
 
     public bool IsOpening()
@@ -52,11 +54,9 @@ public class SheetingTrimmingConfigItem
     public bool AreConfigItemEqual(SheetingTrimmingConfigItem other)
     {
         return other != null && Perform == other.Perform && Direction == other.Direction
-            && Same(CutLineSideOffset, other.CutLineSideOffset) && Same(CutLineStartOffset, other.CutLineStartOffset)
-            && Same(CutLineEndOffset, other.CutLineEndOffset) && Same(CutLineDepthOffset, other.CutLineDepthOffset)
-            && CommandCode == other.CommandCode && ControlCode == other.ControlCode && Same(TiltAngle, other.TiltAngle)
+            && CutLineSideOffset.IsDoublesEqual(other.CutLineSideOffset) && CutLineStartOffset.IsDoublesEqual(other.CutLineStartOffset)
+            && CutLineEndOffset.IsDoublesEqual(other.CutLineEndOffset) && CutLineDepthOffset.IsDoublesEqual(other.CutLineDepthOffset)
+            && CommandCode == other.CommandCode && ControlCode == other.ControlCode && TiltAngle.IsDoublesEqual(other.TiltAngle)
             && CombineTrimmingBetweenLayers == other.CombineTrimmingBetweenLayers;
     }
-
-    private static bool Same(double a, double b) => System.Math.Abs(a - b) < 1e-9;
 }
