@@ -21,9 +21,7 @@ namespace WelteRex.Geometry.Extensions
             if (curve is Arc arc)
             {
                 double from = -atStart / arc.Radius, to = Sweep(arc) + atEnd / arc.Radius;
-                var radius = start - arc.Center;
-                XYZ At(double angle) => arc.Center + Transform.CreateRotation(arc.Normal, angle).OfVector(radius);
-                return Arc.Create(At(from), At(to), At((from + to) / 2));
+                return Arc.Create(CurveLoopExtensions.ArcPoint(arc, from), CurveLoopExtensions.ArcPoint(arc, to), CurveLoopExtensions.ArcPoint(arc, (from + to) / 2));
             }
 
             var direction = (end - start).Normalize();
@@ -96,7 +94,7 @@ namespace WelteRex.Geometry.Extensions
             }
 
             var first = (Arc)curves[0];
-            var chain = Chain(curves);
+            var chain = CurveLoopExtensions.Chain(curves, VectorUtils.Tolerance);
             return curves.Cast<Arc>().All(a => a.Center.AreEqual(first.Center) && Math.Abs(a.Radius - first.Radius) < VectorUtils.Tolerance)
                    && chain.Count == curves.Count
                    && chain[chain.Count - 1].GetEndPoint(1).AreEqual(chain[0].GetEndPoint(0));
@@ -109,33 +107,13 @@ namespace WelteRex.Geometry.Extensions
         /// </summary>
         public static List<Curve> GetContiguosCurves(this List<Curve> curves, bool joinCollinear)
         {
-            var chain = Chain(curves);
+            var chain = CurveLoopExtensions.Chain(curves, VectorUtils.Tolerance);
             chain.AddRange(curves.Where(c => !chain.Any(l => l.IsOnCurve(c, VectorUtils.Tolerance) && c.IsOnCurve(l, VectorUtils.Tolerance))));
             return joinCollinear ? chain.ConnectConnectedParallelCurves() : chain;
         }
 
-        private static List<Curve> Chain(List<Curve> curves)
-        {
-            var rest = curves.Skip(1).ToList();
-            var chain = curves.Take(1).ToList();
-            while (rest.Count > 0)
-            {
-                var end = chain[chain.Count - 1].GetEndPoint(1);
-                var next = rest.FirstOrDefault(c => c.GetEndPoint(0).AreEqual(end) || c.GetEndPoint(1).AreEqual(end));
-                if (next == null)
-                {
-                    break;
-                }
-
-                rest.Remove(next);
-                chain.Add(next.GetEndPoint(0).AreEqual(end) ? next : next.CreateReversed());
-            }
-
-            return chain;
-        }
-
         /// <summary>The angle an arc sweeps about its normal, up to a full turn.</summary>
-        private static double Sweep(Arc arc)
+        internal static double Sweep(Arc arc)
         {
             XYZ from = arc.GetEndPoint(0) - arc.Center, to = arc.GetEndPoint(1) - arc.Center;
             var angle = Math.Atan2(arc.Normal.DotProduct(from.CrossProduct(to)), from.DotProduct(to));
@@ -146,7 +124,7 @@ namespace WelteRex.Geometry.Extensions
         internal static XYZ PointAt(Curve curve, double fraction)
         {
             return curve is Arc arc
-                ? arc.Center + Transform.CreateRotation(arc.Normal, Sweep(arc) * fraction).OfVector(curve.GetEndPoint(0) - arc.Center)
+                ? CurveLoopExtensions.ArcPoint(arc, Sweep(arc) * fraction)
                 : curve.GetEndPoint(0) + (curve.GetEndPoint(1) - curve.GetEndPoint(0)) * fraction;
         }
 
@@ -155,14 +133,7 @@ namespace WelteRex.Geometry.Extensions
             if (curve is Arc arc)
             {
                 var inPlane = point - arc.Normal * (point - arc.Center).DotProduct(arc.Normal) - arc.Center;
-                XYZ from = curve.GetEndPoint(0) - arc.Center;
-                var angle = Math.Atan2(arc.Normal.DotProduct(from.CrossProduct(inPlane)), from.DotProduct(inPlane));
-                if (angle < 0)
-                {
-                    angle += 2 * Math.PI;
-                }
-
-                return angle <= Sweep(arc) + VectorUtils.Tolerance && !inPlane.IsZeroLength()
+                return CurveLoopExtensions.Angle(arc, point) <= Sweep(arc) + VectorUtils.Tolerance && !inPlane.IsZeroLength()
                     ? point.DistanceTo(arc.Center + inPlane.Normalize() * arc.Radius)
                     : Math.Min(point.DistanceTo(curve.GetEndPoint(0)), point.DistanceTo(curve.GetEndPoint(1)));
             }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using WelteRex.GeometryAnalyzer.Models;
+using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.Utils;
@@ -59,8 +59,26 @@ public class ParsedElement : IParsedElement
         return Markings;
     }
 
-    private static double Extent(List<XYZ> points, XYZ direction)
+    /// <summary>
+    /// The element's solids, their points and their planar faces; null for an element whose
+    /// solids have no points.
+    /// </summary>
+    public static (List<Solid> Solids, List<XYZ> Points, List<FaceInfo> Faces)? ReadSolids(Element e)
     {
-        return points.Max(p => p.DotProduct(direction)) - points.Min(p => p.DotProduct(direction));
+        var solids = e.get_Geometry(new Options())?.OfType<Solid>().ToList();
+        var points = solids?.SelectMany(s => s.GetPoints()).ToList();
+        if (points == null || points.Count == 0)
+        {
+            return null;
+        }
+
+        return (solids, points, solids.SelectMany(s => s.GetFaces()).OfType<PlanarFace>().Select(f => new FaceInfo(f, f.GetNormal())).ToList());
+    }
+
+    /// <summary>How far the points reach along the direction.</summary>
+    internal static double Extent(IEnumerable<XYZ> points, XYZ direction)
+    {
+        var along = points.Select(p => p.DotProduct(direction)).ToList();
+        return along.Max() - along.Min();
     }
 }
