@@ -2,9 +2,6 @@ using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using EasyFrameEzf.EasyFrameEzf;
-using WelteRex.CncWood.Commands;
-using WelteRex.CncWood.ExporterConfiguration;
-using WelteRex.ElementExtentions;
 using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using Xunit;
 using Ezx = WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrameEzx.EasyFrameEzx;
@@ -12,52 +9,15 @@ using Ezx = WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFra
 namespace WelteRex.Tests.CncWood;
 
 /// <summary>
-/// The CNC export command on models of the Revit stand-in, with the user's application data in a
-/// temporary folder; the files are written beside the model.
+/// The EasyFrame and WoodStudio exports of the CNC export command.
 /// </summary>
-public class EasyFrameExportTests : IDisposable
+public class EasyFrameExportTests : CncExportTests
 {
-    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
-    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-    private readonly CncType _previousSaw = Core.SawType;
-    private string _message = "";
-
-    public EasyFrameExportTests()
-    {
-        Directory.CreateDirectory(_folder);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
-        Core.SawType = _previousSaw;
-        Directory.Delete(_folder, true);
-    }
-
     private Result Export(string model, CncType saw, params string[] marks)
     {
-        var path = Path.Combine(_folder, model);
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", model), path);
-        var application = new Autodesk.Revit.ApplicationServices.Application();
-        var uiDocument = new UIDocument(application.OpenDocumentFile(path));
-        uiDocument.Selection.SetElementIds(new FilteredElementCollector(uiDocument.Document)
-            .Where(e => marks.Contains(e.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString()))
-            .Select(e => e.Id).ToList());
-
-        Core.SawType = saw;
-        return new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref _message, new ElementSet());
-    }
-
-    private static void SaveDefault(Action<ExportConfiguration> change)
-    {
-        var config = new ExportConfiguration { ConfigurationName = "Test" };
-        change(config);
-        config.Persist();
-        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
-        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-        repository.DefaultConfigInfo.Persist();
+        var doc = Open(model);
+        return Export(doc, saw, new FilteredElementCollector(doc)
+            .Where(e => marks.Contains(e.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString())));
     }
 
     private List<string> Written(string extension) =>
@@ -143,7 +103,6 @@ public class EasyFrameExportTests : IDisposable
         Assert.Equal(new[] { "W1.ezf" }, Directory.GetFiles(custom).Select(Path.GetFileName));
         Assert.Empty(Written(".ezf"));
 
-        File.Delete(Path.Combine(_folder, "two-walls.json"));
         SaveDefault(c => c.ExportPersistanceConfig.UseProjectFileDirectory = false);
         Assert.Equal(Result.Failed, Export("two-walls.json", CncType.Easyframe, "W1"));
 
@@ -162,7 +121,6 @@ public class EasyFrameExportTests : IDisposable
         Assert.Equal(new[] { "W1", "W2", "W3" }, job.Bundles.Select(b => b.BundleName));
 
         File.Delete(Path.Combine(_folder, "W1_W2_W3_W4.ezf"));
-        File.Delete(Path.Combine(_folder, "stations.json"));
         SaveDefault(c =>
         {
             c.AssemblyStationConfig.JointToOneFile = true;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using WelteRex.CncWood.Commands;
 using WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis;
 using WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.NailingLines;
 using WelteRex.CncWood.ExporterConfiguration;
@@ -25,43 +24,21 @@ namespace WelteRex.Tests.CncWood;
 /// providers' rules on the sheathing parsed as the export parses it. Provider lines are written as
 /// "x0 z0 x1 z1" in millimetres; the frame runs from x 8 ft (its left) to 0.
 /// </summary>
-public class NailingLinesTests : IDisposable
+public class NailingLinesTests : CncExportTests
 {
-    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
-    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-    private readonly CncType _previousSaw = Core.SawType;
     private readonly Document _doc;
 
     public NailingLinesTests()
     {
-        Directory.CreateDirectory(_folder);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
-        var path = Path.Combine(_folder, "wup-nailing.json");
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-nailing.json"), path);
-        _doc = new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path);
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
-        Core.SawType = _previousSaw;
-        Directory.Delete(_folder, true);
+        _doc = Open("wup-nailing.json");
     }
 
     /// <summary>The lines of the .wup the export writes for Homag with the saved default configuration.</summary>
     private List<string> ExportedLines(Action<CncNailingConfiguration> change)
     {
-        var config = new ExportConfiguration { ConfigurationName = "Test" };
-        change(config.ExteriorSheathingNailing);
-        config.Persist();
-        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
-        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-        repository.DefaultConfigInfo.Persist();
-        Core.SawType = CncType.Homag;
-        var message = "";
-        Assert.Equal(Result.Succeeded, new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(_doc.Application) { ActiveUIDocument = new UIDocument(_doc) }), ref message, new ElementSet()));
-        return File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+        SaveDefault(c => change(c.ExteriorSheathingNailing));
+        Assert.Equal(Result.Succeeded, Export(_doc, CncType.Homag));
+        return ReadLines("W1.wup");
     }
 
     private NailingLinesProviderResult Provide(INailingLinesProvider provider, CncNailingConfiguration config) => Provide(_doc, provider, config);

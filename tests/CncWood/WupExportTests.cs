@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
-using WelteRex.CncWood.Commands;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
 using WelteRex.CncWood.Service.Frame.LayeredFrame;
@@ -22,33 +21,9 @@ namespace WelteRex.Tests.CncWood;
 /// The WUP export of wup-wall.json through the CNC export command, and the rules it rests on: the
 /// components' lines and codes, their material index, and the operations each kind of cut gives.
 /// </summary>
-public class WupExportTests : IDisposable
+public class WupExportTests : CncExportTests
 {
     private const double Mm = 304.8;
-
-    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
-    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-    private readonly CncType _previousSaw = Core.SawType;
-
-    public WupExportTests()
-    {
-        Directory.CreateDirectory(_folder);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
-        Core.SawType = _previousSaw;
-        Directory.Delete(_folder, true);
-    }
-
-    private Document Open(string model)
-    {
-        var path = Path.Combine(_folder, model);
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", model), path);
-        return new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path);
-    }
 
     private static XYZ P(double x, double y, double z) => new XYZ(x / Mm, y / Mm, z / Mm);
 
@@ -78,13 +53,8 @@ public class WupExportTests : IDisposable
 
     private List<string> Export(CncType saw)
     {
-        var doc = Open("wup-wall.json");
-        Core.SawType = saw;
-        string message = "";
-        var result = new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) }), ref message, new ElementSet());
-        Assert.Equal(Result.Succeeded, result);
-        return File.ReadAllLines(Path.Combine(_folder, "W1.wup")).ToList();
+        Assert.Equal(Result.Succeeded, Export(Open("wup-wall.json"), saw));
+        return ReadLines("W1.wup");
     }
 
     [Fact]
@@ -108,12 +78,7 @@ public class WupExportTests : IDisposable
     [Fact]
     public void MembersStandingOnAPlateAreMarkedOnItWhenTheConfigurationAsks()
     {
-        var config = new ExportConfiguration { ConfigurationName = "Marks" };
-        config.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions = true;
-        config.Persist();
-        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
-        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-        repository.DefaultConfigInfo.Persist();
+        SaveDefault(c => c.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions = true);
 
         var lines = Export(CncType.SCMTaction);
 

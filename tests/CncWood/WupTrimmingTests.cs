@@ -1,8 +1,5 @@
-using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using WelteRex.CncWood.Commands;
 using WelteRex.CncWood.ExporterConfiguration;
-using WelteRex.ElementExtentions;
 using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using Xunit;
@@ -16,27 +13,11 @@ namespace WelteRex.Tests.CncWood;
 /// 121.92 mm) and a notch at the bottom edge. wup-siding.json: two walls side by side with
 /// horizontal boards, the first with a window (lx 1219.2-2438.4, ly 914.4-1828.8).
 /// </summary>
-public class WupTrimmingTests : IDisposable
+public class WupTrimmingTests : CncExportTests
 {
     private const double Mm = 1 / 304.8;
 
-    private readonly string _folder = Path.Combine(Path.GetTempPath(), "welterex-" + Guid.NewGuid().ToString("N"));
-    private readonly string _previousAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-    private readonly CncType _previousSaw = Core.SawType;
     private List<string> _lines;
-
-    public WupTrimmingTests()
-    {
-        Directory.CreateDirectory(_folder);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previousAppData);
-        Core.SawType = _previousSaw;
-        Directory.Delete(_folder, true);
-    }
 
     /// <summary>
     /// The sheathing layer's cuts and zones as written, one text each: the start line's command
@@ -44,25 +25,11 @@ public class WupTrimmingTests : IDisposable
     /// </summary>
     private List<string> Export(Action<ExportConfiguration> change = null, string model = "wup-sheathing.json", string file = "W1.wup")
     {
-        var config = new ExportConfiguration { ConfigurationName = "Test" };
-        change?.Invoke(config);
-        config.Persist();
-        var repository = new ExportConfigRepository(ExportConfigRepository.GetPath());
-        repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-        repository.DefaultConfigInfo.Persist();
-
-        var path = Path.Combine(_folder, model);
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", model), path, true);
-        var application = new Autodesk.Revit.ApplicationServices.Application();
-        var uiDocument = new UIDocument(application.OpenDocumentFile(path));
-        uiDocument.Selection.SetElementIds(new FilteredElementCollector(uiDocument.Document).OfClass(typeof(Wall)).Select(e => e.Id).ToList());
-        Core.SawType = CncType.Gannomat111;
-        var message = "";
-        Assert.Equal(Result.Succeeded, new CncExportCommand().Execute(
-            new ExternalCommandData(new UIApplication(application) { ActiveUIDocument = uiDocument }), ref message, new ElementSet()));
+        SaveDefault(change);
+        Assert.Equal(Result.Succeeded, Export(Open(model), CncType.Gannomat111));
 
         var paths = new List<string>();
-        _lines = File.ReadAllLines(Path.Combine(_folder, file)).ToList();
+        _lines = ReadLines(file);
         foreach (var line in _lines.Skip(1).Where(l => !l.StartsWith("PLA") && !l.StartsWith("SLA") && !l.StartsWith("NR ")).TakeWhile(l => !l.StartsWith("UG")))
         {
             var head = line.Split(' ')[0];
