@@ -56,17 +56,8 @@ public class BoardsMarkingNamesAndPartsTests
         Assert.Equal(new[] { (48.75, 94.5), (48.75, 1.5), (47.25, 1.5), (47.25, 94.5) }, Points(stud.ElevationView));
         Assert.Equal(new[] { (48.75, -0.48), (48.75, -3.98), (47.25, -3.98), (47.25, -0.48) }, Points(stud.BottomView));
         Assert.Equal(new[] { (96.0, 1.5), (96.0, 0.0), (0.0, 0.0), (0.0, 1.5) }, Points(boards[0].ElevationView));
-    }
 
-    [Fact]
-    public void MemberCodesMatchNamesLooselyAndGradesFallBackToTheFirstMaterialOrNone()
-    {
-        var (docH, host) = Parse("framed-parts.json");
-        var layer = host.ParsedLayers.OfType<IParsedFramingLayer>().Single();
-        var provider = new BeamAsIn4HornetSawBoardProvider(docH);
-
-        var boards = layer.ParsedBeams.Select(b => provider.Provide(new BeamAsPartProviderArgs(host, layer, b)).P).ToList();
-
+        // Member codes match names loosely; grades fall back to the first material, or none.
         Assert.Equal(new[] { 1, 3, 10, 2, 19, 5, 0 }, boards.Select(b => b.FamilyMember));
         Assert.Equal(new[] { "No.2", "No.2", "No.2", "No.2", "No.2", "2.0E", "none" }, boards.Select(b => b.Material.Grade));
         Assert.Equal("1.75x3.5", boards[5].Material.Size);
