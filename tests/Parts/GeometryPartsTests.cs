@@ -52,10 +52,11 @@ public class GeometryPartsTests
         var planes = new List<Plane> { Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero), Plane.CreateByNormalAndOrigin(XYZ.BasisY, new XYZ(0, 9, 0)) };
 
         var first = finder.Find(plate.GetLine(), planes, [XYZ.BasisY]);
-        finder.Find(L(0, 5, 1, 5), [], [XYZ.BasisX]);
+        var again = finder.Find(L(0, 5, 1, 5), [], [XYZ.BasisX]);
         finder.FindLight();
 
         Assert.Equal(1, searcher.Searches);
+        Assert.Equal(first, again);
         var (element, _, _, point, moved) = first.Single();
         Assert.Same(stud, element);
         Assert.True(point.IsAlmostEqualTo(new XYZ(2, 0, 0)));
