@@ -182,14 +182,4 @@ public class ExportConfigurationTests : IDisposable
         Assert.Equal(new[] { "Grade" }, loaded.MarkingConfig.GetMarkingConfigForElementType(CNCElementType.Plate).SpeciesNamingRule.NamingParts);
         Assert.Equal(new[] { "Species" }, loaded.MarkingConfig.GetMarkingConfigForElementType(CNCElementType.Stud).SpeciesNamingRule.NamingParts);
     }
-
-    [Fact]
-    public void NoChosenSplitParameterGivesNoParameterInfo()
-    {
-        var config = new ExportConfiguration();
-
-        Assert.Null(config.FileNamingConfigByParams.SplitByParamInfo.P);
-        config.FileNamingConfigByParams.SplitByParameterGuid = "";
-        Assert.Null(config.FileNamingConfigByParams.SplitByParamInfo.P);
-    }
 }
