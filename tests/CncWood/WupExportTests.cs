@@ -1,6 +1,7 @@
 using System.Globalization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Newtonsoft.Json.Linq;
 using WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.CncWood.Service.CncDataFormat;
@@ -70,14 +71,32 @@ public class WupExportTests : CncExportTests
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
         // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
         // the opening sawn round its outline, the notch milled across the stud.
-        // The plate's far end is mitred at 45 degrees across the frame: sawn from its far end.
-        Assert.Equal(new[] { "BOY 16,450,80,60;", "SG 3600,160,0,60,90,45,4,3,0,0;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1).Take(2));
+        // The plate's end at the frame's left is mitred at 45 degrees across the frame; its hole is
+        // measured from that end.
+        Assert.Equal(new[] { "SG 0,160,0,60,90,135,4,3,0,0;", "BOY 16,3150,80,-60;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1).Take(2));
         Assert.Equal("BOY 25,1140,80,-60;", lines[lines.IndexOf("QS 2380,60,160,2940,60,7,W1S2,0;") + 1]);
         Assert.Equal(new[] { "PSG 1;", "PP 840,120,0,-60,211,0;", "PP 940,120,0,-60,211,0;", "PP 940,40,0,-60,211,0;", "PP 840,40,0,-60,211,0;", "PP 840,120,0,-60,211,0;" },
             lines.Skip(lines.IndexOf("QS 2380,60,160,2340,60,8,W1S3,0;") + 1).Take(6));
         Assert.Equal("FRY 1040,100,60,-20;", lines[lines.IndexOf("QS 2380,60,160,1140,60,9,W1S4,0;") + 1]);
         // The brace runs at an angle: a BT4 outlined by its end cuts.
         Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
+    }
+
+    [Fact]
+    public void AMembersOperationsAreMeasuredFromTheEndItIsPlacedByWhicheverWayItWasDrawn()
+    {
+        var lines = Export(CncType.Homag);
+        var path = Path.Combine(_folder, "wup-wall.json");
+        var model = JObject.Parse(File.ReadAllText(path));
+        foreach (var member in model["elements"].Where(e => (string)e["class"] == "FamilyInstance"))
+        {
+            member["line"] = new JArray(member["line"].Reverse());
+        }
+
+        File.WriteAllText(path, model.ToString());
+        Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
+
+        Assert.Equal(lines, ReadLines("W1.wup"));
     }
 
     [Fact]
@@ -88,7 +107,7 @@ public class WupExportTests : CncExportTests
         var lines = Export(CncType.SCMTaction);
 
         // The stud at the frame's left end stands 160 to 220 mm along the plate, across its 160 mm.
-        Assert.Equal(new[] { "MPL 160,0,160,160,3,12;", "MPL 220,0,220,160,3,12;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 3).Take(2));
+        Assert.Equal(new[] { "MPL 160,0,160,160,1,12;", "MPL 220,0,220,160,1,12;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 3).Take(2));
     }
 
     [Fact]

@@ -35,7 +35,7 @@ public class CutParsingTests
     public void HolesOpeningsAndNotchesAreFoundOnTheirMembers()
     {
         var anchor = Assert.IsType<DrillCut>(Assert.Single(_cuts["W1BP"], c => c.Type == CutType.HoleCut));
-        Assert.Equal((16, 450, 60, CutPosition.Top), (Mm(anchor.Diameter), Mm(anchor.DistanceFromStart1), Mm(anchor.Depth), anchor.Position));
+        Assert.Equal((16, 3150, 60, CutPosition.Top), (Mm(anchor.Diameter), Mm(anchor.DistanceFromStart1), Mm(anchor.Depth), anchor.Position));
         var drill = Assert.IsType<DrillCut>(Assert.Single(_cuts["W1S2"]));
         Assert.Equal((25, 1140, 80, CutPosition.Top), (Mm(drill.Diameter), Mm(drill.DistanceFromStart1), Mm(drill.CrossMeas1), drill.Position));
 
@@ -52,8 +52,8 @@ public class CutParsingTests
     public void EndCutsAreFoundOnAngledEndsAndSquareMembersHaveNone()
     {
         var mitre = Assert.IsType<MachineOperation>(Assert.Single(_cuts["W1BP"], c => c is MachineOperation));
-        Assert.Equal((CutType.StudCutPlaneType, CutPosition.END2, 90, 45), (mitre.Type, mitre.Position, Degrees(mitre.Angle), Degrees(mitre.Bevel)));
-        Assert.Equal(3520, Mm(mitre.DistanceFromStart1));
+        Assert.Equal((CutType.StudCutPlaneType, CutPosition.END1, 90, 135), (mitre.Type, mitre.Position, Degrees(mitre.Angle), Degrees(mitre.Bevel)));
+        Assert.Equal(80, Mm(mitre.DistanceFromStart1));
 
         var brace = _cuts["W1B1"].Cast<MachineOperation>().OrderBy(c => c.Position).ToList();
         Assert.Equal((CutPosition.END1, CutPosition.END2), (brace[0].Position, brace[1].Position));

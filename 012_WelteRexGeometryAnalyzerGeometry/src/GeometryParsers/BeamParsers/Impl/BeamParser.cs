@@ -38,6 +38,14 @@ public class BeamParser
 
         var (solids, points, faces) = geometry;
         var axis = ((element.Location as LocationCurve)?.Curve as Line)?.Direction ?? LongestAxis(points, fv);
+        // Its start is the end its component is placed by, whichever way its line was drawn: the
+        // end at the frame's left, else its bottom (for an angled member, the one nearer both).
+        var placing = axis.DotProduct(fv.LeftToRight + fv.BottomToTop);
+        if (placing < -1e-9 || placing <= 1e-9 && axis.DotProduct(fv.BottomToTop) < 0)
+        {
+            axis = axis.Negate();
+        }
+
         // The member's own box: Left at its start end, Right at its far end, Bottom and Top its
         // sides in the frame's plane, Back and Front its faces across it.
         var across = fv.Normal.CrossProduct(axis);
