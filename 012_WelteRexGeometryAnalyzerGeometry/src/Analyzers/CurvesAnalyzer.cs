@@ -28,7 +28,7 @@ public static class CurvesAnalyzer
             .Select(turnRight => Walk(startCurve, curves, allCurvesPlaneNormal, ignoreCurvesOppositeDirection, maxMergeDistance, turnRight))
             .Where(loop => loop != null)
             .ToList();
-        return loops.OrderByDescending(loop => Math.Abs(Area(loop, allCurvesPlaneNormal))).FirstOrDefault() ?? new List<Curve>();
+        return loops.OrderByDescending(loop => Math.Abs(loop.SignedArea(allCurvesPlaneNormal))).FirstOrDefault() ?? new List<Curve>();
     }
 
     /// <summary>
@@ -83,11 +83,5 @@ public static class CurvesAnalyzer
     {
         return first.GetEndPoint(0).DistanceTo(second.GetEndPoint(0)) <= mergeDistance
                && first.GetEndPoint(1).DistanceTo(second.GetEndPoint(1)) <= mergeDistance;
-    }
-
-    private static double Area(List<Curve> loop, XYZ normal)
-    {
-        var origin = loop[0].GetEndPoint(0);
-        return loop.Sum(c => (c.GetEndPoint(0) - origin).CrossProduct(c.GetEndPoint(1) - origin).DotProduct(normal)) / 2;
     }
 }

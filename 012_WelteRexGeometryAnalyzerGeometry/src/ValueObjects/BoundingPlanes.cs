@@ -159,6 +159,9 @@ public class BoundingPlanes : BoundingPlanesBase
 
     private XYZ Middle => (_box.Min + _box.Max) / 2;
 
+    /// <summary>The middle of the box.</summary>
+    public XYZ Centre => ToModel(Middle);
+
     /// <summary>
     /// The longest of the curves lying on the bottom plane, else on the left, top or right one:
     /// a curve of the outer contour to start tracing it from. Null when none lies on these planes.
@@ -246,7 +249,7 @@ public class BoundingPlanes : BoundingPlanesBase
         return new[] { Left, Right, Bottom, Top }.Any(p => Lies(curve.GetEndPoint(0), p) && Lies(curve.GetEndPoint(1), p));
     }
 
-    private static bool Lies(XYZ point, Plane plane)
+    internal static bool Lies(XYZ point, Plane plane)
     {
         return point.DistanceTo(plane, false, 1) < 1e-6;
     }

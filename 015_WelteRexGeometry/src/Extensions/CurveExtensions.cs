@@ -57,7 +57,7 @@ namespace WelteRex.Geometry.Extensions
             var result = new List<Curve>();
             foreach (var curve in curves)
             {
-                if (!result.Any(c => IsSame(c, curve)))
+                if (!result.Any(c => c.AreEqual(curve, VectorUtils.Tolerance)))
                 {
                     result.Add(curve);
                 }
@@ -106,12 +106,6 @@ namespace WelteRex.Geometry.Extensions
             }
 
             return result;
-        }
-
-        private static bool IsSame(Curve first, Curve second)
-        {
-            return (first.GetEndPoint(0).AreEqual(second.GetEndPoint(0)) && first.GetEndPoint(1).AreEqual(second.GetEndPoint(1)))
-                   || (first.GetEndPoint(0).AreEqual(second.GetEndPoint(1)) && first.GetEndPoint(1).AreEqual(second.GetEndPoint(0)));
         }
 
         private static bool IsCollinear(Curve first, Curve second)

@@ -154,11 +154,7 @@ namespace WelteRex.Geometry.Extensions
                 return chain;
             }
 
-            // Twice the area in the plane of the directions: positive for counterclockwise.
-            // An arc counts by its chords through its middle point.
-            var points = chain.SelectMany(c => c is Arc ? new[] { c.GetEndPoint(0), c.MiddlePoint() } : new[] { c.GetEndPoint(0) }).ToList();
-            var area = points.Select((p, i) => p.DotProduct(xDirection) * points[(i + 1) % points.Count].DotProduct(yDirection) - points[(i + 1) % points.Count].DotProduct(xDirection) * p.DotProduct(yDirection)).Sum();
-            if (area > 0)
+            if (chain.SignedArea(xDirection.CrossProduct(yDirection)) > 0)
             {
                 chain = chain.ReverseCurves(true);
             }
@@ -173,6 +169,16 @@ namespace WelteRex.Geometry.Extensions
                 .ThenBy(p => p.Item1.DotProduct(xDirection))
                 .First().i;
             return chain.Skip(start).Concat(chain.Take(start)).ToList();
+        }
+
+        /// <summary>
+        /// The area the chain of curves encloses seen against the normal: positive where it runs
+        /// counterclockwise. An arc counts by its chords through its middle point.
+        /// </summary>
+        public static double SignedArea(this List<Curve> chain, XYZ normal)
+        {
+            var points = chain.SelectMany(c => c is Arc ? new[] { c.GetEndPoint(0), c.MiddlePoint() } : new[] { c.GetEndPoint(0) }).ToList();
+            return points.Select((p, i) => p.CrossProduct(points[(i + 1) % points.Count]).DotProduct(normal)).Sum() / 2;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Enums;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
@@ -63,7 +64,7 @@ public static class CutsParser
         var isStart = face.N.DotProduct(planes.Right.Normal) < 0;
         var along = Math.Abs(face.N.DotProduct(planes.Right.Normal));
         var sign = isStart ? 1 : -1;
-        var centre = Centre(planes);
+        var centre = planes.Centre;
         var axisPoint = centre + planes.Right.Normal * (face.N.DotProduct(plane.Origin - centre) / face.N.DotProduct(planes.Right.Normal));
         return new MachineOperation
         {
@@ -165,7 +166,7 @@ public static class CutsParser
     {
         var lining = cut.Faces.Where(f => f != face).SelectMany(f => f.F.GetEdgesAsCurves()).ToList();
         return face.F.GetEdgesAsCurveLoops()
-            .FirstOrDefault(l => !l.IsCounterclockwise(face.N) && l.Any(c => lining.Any(o => IsSameCurve(c, o))))
+            .FirstOrDefault(l => !l.IsCounterclockwise(face.N) && l.Any(c => lining.Any(o => c.AreEqual(o, VectorUtils.Tolerance))))
             ?.ToList() ?? new List<Curve>();
     }
 
@@ -179,26 +180,5 @@ public static class CutsParser
 
     private static bool IsAlong(XYZ first, XYZ second) => Math.Abs(Math.Abs(first.DotProduct(second)) - 1) < Tolerance;
 
-    /// <summary>The middle of the box the planes bound.</summary>
-    private static XYZ Centre(BoundingPlanes planes)
-    {
-        var centre = planes.Left.Origin;
-        foreach (var (low, high) in new[] { (planes.Left, planes.Right), (planes.Bottom, planes.Top), (planes.Back, planes.Front) })
-        {
-            var middle = (low.Origin.DotProduct(high.Normal) + high.Origin.DotProduct(high.Normal)) / 2;
-            centre += high.Normal * (middle - centre.DotProduct(high.Normal));
-        }
-
-        return centre;
-    }
-
     internal static IEnumerable<XYZ> Points(FaceInfo face) => face.F.GetEdgesAsCurves().Select(c => c.GetEndPoint(0));
-
-    /// <summary>Whether the curves are of one kind between the same end points, either way round.</summary>
-    internal static bool IsSameCurve(Curve first, Curve second)
-    {
-        return first.GetType() == second.GetType()
-               && (first.GetEndPoint(0).AreEqual(second.GetEndPoint(0)) && first.GetEndPoint(1).AreEqual(second.GetEndPoint(1))
-                   || first.GetEndPoint(0).AreEqual(second.GetEndPoint(1)) && first.GetEndPoint(1).AreEqual(second.GetEndPoint(0)));
-    }
 }

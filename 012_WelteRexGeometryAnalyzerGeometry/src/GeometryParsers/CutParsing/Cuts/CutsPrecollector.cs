@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Enums;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
@@ -34,14 +35,14 @@ public class CutsPrecollector : ICutsPrecollector
         var planes = parsedElement.BP;
         var axis = planes.Right.Normal;
         var sides = new[] { planes.Left, planes.Right, planes.Bottom, planes.Top, planes.Back, planes.Front };
-        var outer = allFacesCur.Where(f => f.F is PlanarFace && sides.Any(s => f.N.AreEqual(s.Normal) && Points(f).All(p => Lies(p, s)))).ToList();
+        var outer = allFacesCur.Where(f => f.F is PlanarFace && sides.Any(s => f.N.AreEqual(s.Normal) && Points(f).All(p => BoundingPlanes.Lies(p, s)))).ToList();
         var inner = allFacesCur.Except(outer).ToList();
 
         foreach (var face in outer)
         {
             foreach (var loop in face.F.GetEdgesAsCurveLoops().Where(l => !l.IsCounterclockwise(face.N)))
             {
-                var lining = inner.Where(f => f.F.GetEdgesAsCurves().Any(c => loop.Any(l => IsSameCurve(c, l)))).ToList();
+                var lining = inner.Where(f => f.F.GetEdgesAsCurves().Any(c => loop.Any(l => c.AreEqual(l, VectorUtils.Tolerance)))).ToList();
                 var through = cuts.FirstOrDefault(c => c.Faces.Any(lining.Contains));
                 if (through != null)
                 {
@@ -86,7 +87,7 @@ public class CutsPrecollector : ICutsPrecollector
     /// <summary>Whether the face reaches the end plane and faces out of that end.</summary>
     private static bool IsEndFace(FaceInfo face, Plane end, XYZ outwards)
     {
-        return face.N.DotProduct(outwards) > Tolerance && Points(face).Any(p => Lies(p, end));
+        return face.N.DotProduct(outwards) > Tolerance && Points(face).Any(p => BoundingPlanes.Lies(p, end));
     }
 
     /// <summary>The faces in groups, each face sharing a corner with another of its group.</summary>
@@ -103,6 +104,4 @@ public class CutsPrecollector : ICutsPrecollector
 
         return groups;
     }
-
-    private static bool Lies(XYZ point, Plane plane) => point.DistanceTo(plane, false, 1) < Tolerance;
 }

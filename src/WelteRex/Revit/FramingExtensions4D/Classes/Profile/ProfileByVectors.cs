@@ -37,15 +37,15 @@ public static class ProfileByVectorsAnalyzer
             .Where(c => excluded == null || !excluded.Contains(c))
             .ToList();
         // The same edge of two faces once.
-        rest = rest.Where((c, i) => !rest.Take(i).Any(o => IsSame(o, c, tolerance))).ToList();
+        rest = rest.Where((c, i) => !rest.Take(i).Any(o => o.AreEqual(c, tolerance))).ToList();
 
         List<Curve> best = null;
         double bestArea = 0;
         while (rest.Count > 0)
         {
             var loop = rest.MakeCurvesGoClockwiseByLowestLeftPoint(vectors.LeftToRight, vectors.BottomToTop, tolerance, true, null);
-            rest = rest.Where(c => !loop.Any(l => IsSame(l, c, tolerance))).ToList();
-            var area = Math.Abs(Area(loop, vectors));
+            rest = rest.Where(c => !loop.Any(l => l.AreEqual(c, tolerance))).ToList();
+            var area = Math.Abs(loop.SignedArea(vectors.LeftToRight.CrossProduct(vectors.BottomToTop)));
             if (loop.IsClosedLoop(tolerance) && area > bestArea)
             {
                 best = loop;
@@ -70,20 +70,8 @@ public static class ProfileByVectorsAnalyzer
     /// <summary>Orders the loop's curves end to start, from its lowest left point, keeping its sense.</summary>
     public static void MakeCurvesContiguous(ProfileByVectors profile)
     {
-        var clockwise = Area(profile.ContourLoop, profile.Vectors) <= 0;
+        var clockwise = profile.ContourLoop.SignedArea(profile.Vectors.LeftToRight.CrossProduct(profile.Vectors.BottomToTop)) <= 0;
         var loop = profile.ContourLoop.MakeCurvesGoClockwiseByLowestLeftPoint(profile.Vectors.LeftToRight, profile.Vectors.BottomToTop, VectorUtils.Tolerance, false, null);
         profile.ContourLoop = clockwise ? loop : loop.ReverseCurves(true);
-    }
-
-    private static double Area(List<Curve> loop, FrameVectors vectors)
-    {
-        return loop.Sum(c => c.GetEndPoint(0).DotProduct(vectors.LeftToRight) * c.GetEndPoint(1).DotProduct(vectors.BottomToTop)
-                             - c.GetEndPoint(1).DotProduct(vectors.LeftToRight) * c.GetEndPoint(0).DotProduct(vectors.BottomToTop)) / 2;
-    }
-
-    private static bool IsSame(Curve first, Curve second, double tolerance)
-    {
-        return (first.GetEndPoint(0).IsAlmostEqualTo(second.GetEndPoint(0), tolerance) && first.GetEndPoint(1).IsAlmostEqualTo(second.GetEndPoint(1), tolerance))
-               || (first.GetEndPoint(0).IsAlmostEqualTo(second.GetEndPoint(1), tolerance) && first.GetEndPoint(1).IsAlmostEqualTo(second.GetEndPoint(0), tolerance));
     }
 }

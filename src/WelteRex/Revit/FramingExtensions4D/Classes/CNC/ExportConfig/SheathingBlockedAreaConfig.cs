@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using WelteRex.CollectionExtensions;
 
 namespace WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 
@@ -37,11 +38,6 @@ public class SheathingBlockedAreaConfigItem
 
     public double GetBlockedAreaOffset(int sheathingIndexFromCore)
     {
-        if (Offsets.Count == 0)
-        {
-            return 0;
-        }
-
-        return Offsets[System.Math.Min(System.Math.Max(sheathingIndexFromCore, 1), Offsets.Count) - 1];
+        return Offsets.ForLayerFromCore(sheathingIndexFromCore);
     }
 }

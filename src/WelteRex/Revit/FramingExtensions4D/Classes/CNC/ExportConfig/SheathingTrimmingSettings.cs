@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using WelteRex.CollectionExtensions;
 using WelteRex.ElementUtils;
 
 namespace WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
@@ -21,6 +22,6 @@ public class SheathingTrimmingSettings
             layers.Add(new SheetingTrimmingConfig());
         }
 
-        return layers[System.Math.Min(System.Math.Max(sheathingIndexFromCore, 1), layers.Count) - 1];
+        return layers.ForLayerFromCore(sheathingIndexFromCore);
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using WelteRex.CollectionExtensions;
 
 namespace WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 
@@ -19,6 +20,6 @@ public class CncNailingConfigItem
 
     public double GetValueForLayer(int layerNumber)
     {
-        return Values.Count == 0 ? 0 : Values[Math.Max(0, Math.Min(layerNumber, Values.Count) - 1)];
+        return Values.ForLayerFromCore(layerNumber);
     }
 }
