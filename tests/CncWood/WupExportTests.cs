@@ -82,21 +82,36 @@ public class WupExportTests : CncExportTests
         Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
     }
 
-    [Fact]
-    public void AMembersOperationsAreMeasuredFromTheEndItIsPlacedByWhicheverWayItWasDrawn()
+    /// <summary>wup-wall.json's file for a Homag after the change to each of its members.</summary>
+    private List<string> ExportChanged(Action<JToken> change)
     {
-        var lines = Export(CncType.Homag);
         var path = Path.Combine(_folder, "wup-wall.json");
-        var model = JObject.Parse(File.ReadAllText(path));
+        var model = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-wall.json")));
         foreach (var member in model["elements"].Where(e => (string)e["class"] == "FamilyInstance"))
         {
-            member["line"] = new JArray(member["line"].Reverse());
+            change(member);
         }
 
         File.WriteAllText(path, model.ToString());
         Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
+        return ReadLines("W1.wup");
+    }
 
-        Assert.Equal(lines, ReadLines("W1.wup"));
+    [Fact]
+    public void AMembersOperationsAreMeasuredFromTheEndItIsPlacedByWhicheverWayItWasDrawn()
+    {
+        var lines = Export(CncType.Homag);
+
+        Assert.Equal(lines, ExportChanged(member => member["line"] = new JArray(member["line"].Reverse())));
+    }
+
+    [Fact]
+    public void AHorizontalMemberIsAPlateOnlyWhenItsDescriptionSaysSo()
+    {
+        // The bottom plate described as a blocking, the top plate as a header.
+        var lines = ExportChanged(member => member["parameters"]["Framing Member Description"] = member["parameters"]["Framing Member Description"].ToString().Replace("Bottom Plate", "Blocking").Replace("Top Plate", "Header"));
+
+        Assert.Equal(new[] { "LS 3600,60,160,0,0,4,W1BP,0;", "LS 3600,60,160,0,2440,5,W1TP,0;" }, lines.Where(l => l.Contains("W1BP") || l.Contains("W1TP")));
     }
 
     [Fact]

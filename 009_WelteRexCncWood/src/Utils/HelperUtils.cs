@@ -13,8 +13,9 @@ namespace WelteRex.CncWood.Utils
     {
         /// <summary>
         /// A framing member's kind from its structural role (the one given, else the instance's
-        /// own): columns are studs, beams plates and braces braces. Anything else is Other; no
-        /// element is NotDefined.
+        /// own): columns are studs, beams plates when their description says so and studs
+        /// otherwise (blockings, headers), braces braces. Anything else is Other; no element is
+        /// NotDefined.
         /// </summary>
         public static CNCElementType DefineCncElementType(Element element, StructuralType? structuralType = null)
         {
@@ -28,7 +29,7 @@ namespace WelteRex.CncWood.Utils
                 case StructuralType.Column:
                     return CNCElementType.Stud;
                 case StructuralType.Beam:
-                    return CNCElementType.Plate;
+                    return element.IsPlateByContains() ? CNCElementType.Plate : CNCElementType.Stud;
                 case StructuralType.Brace:
                     return CNCElementType.Brace;
                 default:
