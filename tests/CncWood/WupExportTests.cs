@@ -15,6 +15,7 @@ using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
+using WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using Xunit;
 
 namespace WelteRex.Tests.CncWood;
@@ -82,19 +83,29 @@ public class WupExportTests : CncExportTests
         Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
     }
 
-    /// <summary>wup-wall.json's file for a Homag after the change to each of its members.</summary>
-    private List<string> ExportChanged(Action<JToken> change)
+    /// <summary>wup-wall.json's file for a Homag after the change to its elements.</summary>
+    private List<string> ExportChanged(Action<JToken[]> change)
     {
         var path = Path.Combine(_folder, "wup-wall.json");
         var model = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-wall.json")));
-        foreach (var member in model["elements"].Where(e => (string)e["class"] == "FamilyInstance"))
-        {
-            change(member);
-        }
-
+        change(model["elements"].ToArray());
         File.WriteAllText(path, model.ToString());
         Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
         return ReadLines("W1.wup");
+    }
+
+    private static void Members(JToken[] elements, Action<JToken> change) => elements.Where(e => (string)e["class"] == "FamilyInstance").ToList().ForEach(change);
+
+    [Fact]
+    public void ALayerWithoutPartsTakesNoIndexAndTheSheathingItsNailingValue()
+    {
+        // Edge lines 10 mm in on the sheathing next to the core, 40 mm on the next one out.
+        SaveDefault(c => c.ExteriorSheathingNailing.ConfigItems.Single(i => i.NailingOffsetType == NailingLineOffsetType.SheatEnd).Values = [10 / Mm, 40 / Mm]);
+
+        // A 3 mm insulation layer without parts between the sheathing and the frame.
+        var lines = ExportChanged(elements => elements.Single(e => (string)e["key"] == "wt")["layers"][1] = new JObject { ["width"] = 3 / Mm, ["function"] = "Insulation" });
+
+        Assert.Equal(("PLA1 1200,2500,15,2400,0,100,OSB/3 15,-161.5;", "NR 20,10,15,1180,10,15,150,1;"), (lines[1], lines[4]));
     }
 
     [Fact]
@@ -102,14 +113,14 @@ public class WupExportTests : CncExportTests
     {
         var lines = Export(CncType.Homag);
 
-        Assert.Equal(lines, ExportChanged(member => member["line"] = new JArray(member["line"].Reverse())));
+        Assert.Equal(lines, ExportChanged(elements => Members(elements, member => member["line"] = new JArray(member["line"].Reverse()))));
     }
 
     [Fact]
     public void AHorizontalMemberIsAPlateOnlyWhenItsDescriptionSaysSo()
     {
         // The bottom plate described as a blocking, the top plate as a header.
-        var lines = ExportChanged(member => member["parameters"]["Framing Member Description"] = member["parameters"]["Framing Member Description"].ToString().Replace("Bottom Plate", "Blocking").Replace("Top Plate", "Header"));
+        var lines = ExportChanged(elements => Members(elements, member => member["parameters"]["Framing Member Description"] = member["parameters"]["Framing Member Description"].ToString().Replace("Bottom Plate", "Blocking").Replace("Top Plate", "Header")));
 
         Assert.Equal(new[] { "LS 3600,60,160,0,0,4,W1BP,0;", "LS 3600,60,160,0,2440,5,W1TP,0;" }, lines.Where(l => l.Contains("W1BP") || l.Contains("W1TP")));
     }

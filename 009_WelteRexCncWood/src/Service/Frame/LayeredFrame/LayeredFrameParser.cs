@@ -74,7 +74,6 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 var info = parsed.FirstLayer();
                 info.Material = doc.GetElement(layers[i].MaterialId) as Material;
                 info.IsExteriorFromCore = i < core;
-                info.IndexFromCore = layers.Where((l, j) => l.Width >= Tolerance && (i < core ? j > i && j < core : j < i && j > core)).Count();
                 info.PI = Plane.CreateByNormalAndOrigin(fv.Normal, bp.Front.Origin - fv.Normal * front);
                 ((ParsedLayer)parsed).ExportFlipped = frame.FrameAnalyzerConfig?.ExportConfig.FrameElementsConfig.ExportFlipped == true;
                 if (parsed is ParsedLayerPaneling paneling)
@@ -96,6 +95,10 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 
             for (var i = 0; i < parsedLayers.Count; i++)
             {
+                // Only the layers between it and the core that hold something to export count.
+                parsedLayers[i].FirstLayer().IndexFromCore = parsedLayers
+                    .Where((l, j) => !l.IsVirtual && !l.IsVirtualByCompoundLayerStructureInfo && (i < core ? j > i && j < core : j < i && j > core))
+                    .Count();
                 if (parsedLayers[i] is ParsedLayerPaneling)
                 {
                     parsedLayers[i].FirstLayer().SheathinIndexFromCore = parsedLayers

@@ -41,7 +41,7 @@ public class SheathingNailingCreator(DocumentContainer docH, ComponentOperations
                 Host = frame,
                 Layer = layer.ParsedLayer,
                 Config = setup,
-                CurrentLayerConfig = new CurrentCncNailingConfiguration(setup, layer.RecalculatedLayerIndex)
+                CurrentLayerConfig = new CurrentCncNailingConfiguration(setup, layer.ParsedLayer.FirstLayer().SheathinIndexFromCore)
             });
             foreach (NailingCurve curve in result?.NailCurves ?? [])
             {
