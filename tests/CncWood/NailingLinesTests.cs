@@ -92,6 +92,17 @@ public class NailingLinesTests : CncExportTests
     }
 
     [Fact]
+    public void ANotchInTheSheathingsBorderIsNailedAtThePanelEdgesOffset()
+    {
+        SaveDefault(c => c.ExteriorSheathingNailing.ConfigItems.Single(i => i.NailingOffsetType == Offset.SheatEnd).Values = [25 / 304.8]);
+        Assert.Equal(Result.Succeeded, Export(Open("wup-sheathing.json"), CncType.Homag));
+
+        // wup-sheathing.json's notch in the bottom edge is nailed 25 mm off its sides and top, as
+        // the sheets' outer edges are.
+        Assert.Subset(ReadLines("W1.wup").ToHashSet(), new HashSet<string> { "NR 3117.8,20,15,3117.8,132.4,15,150,1;", "NR 3320.2,132.4,15,3320.2,20,15,150,1;", "NR 3162.8,177.4,15,3275.2,177.4,15,150,1;" });
+    }
+
+    [Fact]
     public void TheExportNailsTheSheathingAlongItsNailingLineFamilies()
     {
         var lines = ExportedLines(n => n.LinesSource = NailingLinesSource.ByNailingLineFamilies);

@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.Geometry;
 using WelteRex.Geometry.DataClasses;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Analyzers;
 using WelteRex.GeometryAnalyzer.GeometryParsers.PartParsers;
 using WelteRex.GeometryAnalyzer.ValueObjects;
+using WelteRex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 
 namespace WelteRex.CncWood.Service.Frame.LayeredFrame
 {
@@ -24,7 +26,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
         {
             var outerLoops = new List<List<Curve>>();
             var holes = new List<List<Curve>>();
-            foreach (var face in parts.Select(p => FrontFace(p, fv)).Where(f => f != null))
+            foreach (var face in parts.Select(p => PartsAnalysisInfoBuilder.FrontFace(SolidUtilities.GetVisibleNotEmptySolids(p, Transform.Identity), fv.Normal)).Where(f => f != null))
             {
                 // The face lies parallel to the layer's plane: moving it along the normal lays it there.
                 var onPlane = Transform.CreateTranslation(layerPlane.Normal * (layerPlane.Origin - face.Origin).DotProduct(layerPlane.Normal));
@@ -33,23 +35,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 holes.AddRange(loops.Skip(1));
             }
 
-            if (outerLoops.Count == 0)
-            {
-                return null;
-            }
-
-            var boundary = new List<Curve>();
-            for (var i = 0; i < outerLoops.Count; i++)
-            {
-                var others = outerLoops.Where((_, j) => j != i).SelectMany(l => l).ToList();
-                boundary.AddRange(outerLoops[i].SelectMany(edge => Uncovered(edge, others)));
-            }
-
-            var loopsLeft = Chain(boundary)
-                .Select(l => CurvesAnalyzer.MakeCurvesGoClockwiseByLowestLeftPoint(l.ConnectConnectedParallelCurves(), fv.LeftToRight, fv.BottomToTop, Tolerance, false, doc))
-                .Where(l => l.Count > 0)
-                .OrderByDescending(l => Extent(l, fv))
-                .ToList();
+            var loopsLeft = BorderLoops(outerLoops, fv, doc);
             if (loopsLeft.Count == 0)
             {
                 return null;
@@ -70,10 +56,29 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             return contour;
         }
 
-        private static PlanarFace FrontFace(Element part, FrameVectors fv)
+        /// <summary>
+        /// The pieces of the sheets' outer loops that no edge of another sheet covers, joined into
+        /// loops: the largest, the panel's outer border, first; then the openings between sheets.
+        /// </summary>
+        public static List<List<Curve>> BorderLoops(List<List<Curve>> outerLoops, FrameVectors fv, Document doc)
         {
-            return part.get_Geometry(new Options())?.OfType<Solid>().SelectMany(s => s.Faces).OfType<PlanarFace>()
-                .FirstOrDefault(f => f.FaceNormal.DotProduct(fv.Normal) > 1 - Tolerance);
+            var boundary = new List<Curve>();
+            for (var i = 0; i < outerLoops.Count; i++)
+            {
+                var others = outerLoops.Where((_, j) => j != i).SelectMany(l => l).ToList();
+                boundary.AddRange(outerLoops[i].SelectMany(edge => Uncovered(edge, others)));
+            }
+
+            // The sheets' loops all turn the same way, so what is left of them does too.
+            var loops = new List<List<Curve>>();
+            while (boundary.Count > 0)
+            {
+                var loop = CurveLoopExtensions.Chain(boundary, Tolerance);
+                boundary = boundary.Where(c => !loop.Any(l => l.AreEqual(c, Tolerance))).ToList();
+                loops.Add(CurvesAnalyzer.MakeCurvesGoClockwiseByLowestLeftPoint(loop.ConnectConnectedParallelCurves(), fv.LeftToRight, fv.BottomToTop, Tolerance, false, doc));
+            }
+
+            return loops.Where(l => l.Count > 0).OrderByDescending(l => Extent(l, fv)).ToList();
         }
 
         /// <summary>
@@ -104,36 +109,6 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
         {
             return other.Direction.CrossProduct(line.Direction).GetLength() < Tolerance
                    && (other.GetEndPoint(0) - line.GetEndPoint(0)).CrossProduct(line.Direction).GetLength() < Tolerance;
-        }
-
-        /// <summary>
-        /// The curves joined end to start into closed loops; the sheets' loops all turn the same
-        /// way, so what is left of them does too.
-        /// </summary>
-        private static List<List<Curve>> Chain(List<Curve> curves)
-        {
-            var rest = curves.ToList();
-            var loops = new List<List<Curve>>();
-            while (rest.Count > 0)
-            {
-                var loop = new List<Curve> { rest[0] };
-                rest.RemoveAt(0);
-                while (!loop[loop.Count - 1].GetEndPoint(1).AreEqual(loop[0].GetEndPoint(0)))
-                {
-                    var next = rest.FirstOrDefault(c => c.GetEndPoint(0).AreEqual(loop[loop.Count - 1].GetEndPoint(1)));
-                    if (next == null)
-                    {
-                        break;
-                    }
-
-                    rest.Remove(next);
-                    loop.Add(next);
-                }
-
-                loops.Add(loop);
-            }
-
-            return loops;
         }
 
         private static double Extent(List<Curve> loop, FrameVectors fv)

@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
+using WelteRex.CncWood.Service.Frame.LayeredFrame;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 using WelteRex.Revit.FramingExtensions4D.Classes.Profile;
 
@@ -36,10 +37,20 @@ public class PartsAnalysisInfoBuilder
         return this;
     }
 
+    /// <summary>The front-most of the solids' planar faces that face along the normal; null when none does.</summary>
+    public static PlanarFace FrontFace(List<Solid> solids, XYZ normal)
+    {
+        return solids.SelectMany(SolidUtilities.GetSolidFaces).OfType<PlanarFace>()
+            .Where(f => VectorUtils.IsVectorsEqual(f.FaceNormal, normal))
+            .OrderByDescending(f => f.Origin.DotProduct(normal))
+            .FirstOrDefault();
+    }
+
     /// <summary>
     /// One info per part that has a planar face facing along the normal (the front-most one).
-    /// With classifyEdgesByParts, edges on the border of all the parts' front faces together are
-    /// panel edges and the others free; otherwise every edge is free.
+    /// With classifyEdgesByParts, edges on the outer border of all the parts' front faces together
+    /// (where no other part meets them) are panel edges and the others free; otherwise every edge
+    /// is free.
     /// </summary>
     public List<PartAnalysisInfo> Build(IEnumerable<Element> parts, bool classifyEdgesByParts)
     {
@@ -47,10 +58,7 @@ public class PartsAnalysisInfoBuilder
         foreach (var part in parts)
         {
             var solids = SolidUtilities.GetVisibleNotEmptySolids(part, Transform.Identity);
-            var face = solids.SelectMany(SolidUtilities.GetSolidFaces).OfType<PlanarFace>()
-                .Where(f => VectorUtils.IsVectorsEqual(f.FaceNormal, _analysisNormal))
-                .OrderByDescending(f => f.Origin.DotProduct(_analysisNormal))
-                .FirstOrDefault();
+            var face = FrontFace(solids, _analysisNormal);
             if (face == null)
             {
                 continue;
@@ -60,10 +68,9 @@ public class PartsAnalysisInfoBuilder
             fronts.Add((part, face, depths.Max() - depths.Min()));
         }
 
-        var corners = fronts.SelectMany(f => f.Face.GetEdgesAsCurves()).Select(c => c.GetEndPoint(0)).ToList();
-        var border = classifyEdgesByParts && corners.Count > 0
-            ? (MinX: corners.Min(X), MaxX: corners.Max(X), MinY: corners.Min(Y), MaxY: corners.Max(Y))
-            : ((double MinX, double MaxX, double MinY, double MaxY)?) null;
+        var border = classifyEdgesByParts
+            ? LayerContourBuilder.BorderLoops(fronts.Select(f => f.Face.GetEdgesAsCurveLoops().First(l => l.IsCounterclockwise(_analysisNormal)).ToList()).ToList(), _frameVectors, null).FirstOrDefault()
+            : null;
 
         return fronts.Select(f =>
         {
@@ -75,7 +82,7 @@ public class PartsAnalysisInfoBuilder
         }).ToList();
     }
 
-    private PartProfileModel CreateModel(CurveLoop loop, bool isHole, (double MinX, double MaxX, double MinY, double MaxY)? border)
+    private PartProfileModel CreateModel(CurveLoop loop, bool isHole, List<Curve> border)
     {
         var edges = new List<PartEdgeInfo>();
         foreach (var curve in loop)
@@ -87,10 +94,9 @@ public class PartsAnalysisInfoBuilder
                 ? (across > 0 ? EdgePosition.Right : EdgePosition.Left)
                 : (up > 0 ? EdgePosition.Top : EdgePosition.Bottom);
             var edge = new PartEdgeInfo(curve, position);
-            if (border is { } b)
+            if (border != null)
             {
-                var onBorder = !isHole && (new[] { b.MinX, b.MaxX }.Any(x => OnLine(curve, X, x))
-                                           || new[] { b.MinY, b.MaxY }.Any(y => OnLine(curve, Y, y)));
+                var onBorder = !isHole && border.Any(b => curve.IsOnCurve(b, BorderTolerance));
                 edge.EdgeType = onBorder ? PartEdgeType.PanelEdge : PartEdgeType.Free;
                 edge.EdgePositionByProfile = onBorder ? PartEdgePosition.External : PartEdgePosition.Internal;
             }
@@ -99,15 +105,5 @@ public class PartsAnalysisInfoBuilder
         }
 
         return new PartProfileModel(loop, _analysisNormal, isHole, edges);
-    }
-
-    private double X(XYZ point) => point.DotProduct(_frameVectors.LeftToRight);
-
-    private double Y(XYZ point) => point.DotProduct(_frameVectors.BottomToTop);
-
-    private static bool OnLine(Curve curve, Func<XYZ, double> coordinate, double value)
-    {
-        return Math.Abs(coordinate(curve.GetEndPoint(0)) - value) < BorderTolerance
-               && Math.Abs(coordinate(curve.GetEndPoint(1)) - value) < BorderTolerance;
     }
 }
