@@ -83,10 +83,6 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
                 else if ((parsed as ParsedFaramingLayer ?? (parsed as ParsedLayerCombined)?.Framings as ParsedFaramingLayer) is ParsedFaramingLayer framing)
                 {
                     framing.ProfileContour = LayerContourBuilder.Build(framing.ParsedBeams.Select(b => b.ParsedBeam.E).ToList(), fv, info.PI, doc);
-                    if (framing is ParsedSidingLayer siding)
-                    {
-                        siding.SidingTrimming = frame.FrameAnalyzerConfig?.AdvancedConfig.SidingTrimmingSettings;
-                    }
                 }
 
                 parsedLayers.Add(parsed);

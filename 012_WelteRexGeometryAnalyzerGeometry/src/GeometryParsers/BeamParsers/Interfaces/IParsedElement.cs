@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using WelteRex.GeometryAnalyzer.Models;
-using WelteRex.GeometryAnalyzer.Models;
 using WelteRex.GeometryAnalyzer.ValueObjects;
 
 namespace WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;

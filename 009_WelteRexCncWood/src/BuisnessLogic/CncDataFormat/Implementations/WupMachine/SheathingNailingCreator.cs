@@ -15,8 +15,17 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 /// Nails the sheathing of a frame on the machines that nail it: each sheathing layer's nailing
 /// lines, from the provider its side's nailing setup picks, become NR lines of the layer.
 /// </summary>
-public class SheathingNailingCreator(DocumentContainer docH, ComponentOperationsAnalyzer analyzer)
+public class SheathingNailingCreator
 {
+    private readonly DocumentContainer _docH;
+    private readonly ComponentOperationsAnalyzer _analyzer;
+
+    public SheathingNailingCreator(DocumentContainer docH, ComponentOperationsAnalyzer analyzer)
+    {
+        _docH = docH;
+        _analyzer = analyzer;
+    }
+
     public void AddNailingLines(Wup wup, IParsedHost frame)
     {
         if (!Core.SawType.PerformNailingForSheathingsByConfiguration())
@@ -34,8 +43,8 @@ public class SheathingNailingCreator(DocumentContainer docH, ComponentOperations
             }
 
             INailingLinesProvider provider = setup.LinesSource == NailingLinesSource.ByNailingLineFamilies
-                ? new NailingByNailLinesFamily(docH)
-                : new NailingBySheatsContourProvider(docH);
+                ? new NailingByNailLinesFamily(_docH)
+                : new NailingBySheatsContourProvider(_docH);
             NailingLinesProviderResult result = provider.Provide(new NailingLinesProviderArgs
             {
                 Host = frame,
@@ -59,7 +68,7 @@ public class SheathingNailingCreator(DocumentContainer docH, ComponentOperations
         int rounding = frame.GetRoundingPrecision();
         if (!curve.IsNailingLineByNailingLineFamily)
         {
-            return analyzer.AddNailLineForSheating(docH.Doc, applied, setup.LayoutType, setup.Rounding, curve, frame.BP, thickness, rounding);
+            return _analyzer.AddNailLineForSheating(_docH.Doc, applied, setup.LayoutType, setup.Rounding, curve, frame.BP, thickness, rounding);
         }
 
         var own = new CncNailingConfiguration
@@ -70,7 +79,7 @@ public class SheathingNailingCreator(DocumentContainer docH, ComponentOperations
                 new CncNailingConfigItem { NailingOffsetType = NailingLineOffsetType.NailNumber, Values = { curve.ToolIndex } }
             ]
         };
-        List<ComponentOperation> operations = analyzer.AddNailLineForSheating(docH.Doc, new CurrentCncNailingConfiguration(own, 1), SheatNailingLayoutType.Fixed, RoundingType.None, curve, frame.BP, thickness, rounding);
+        List<ComponentOperation> operations = _analyzer.AddNailLineForSheating(_docH.Doc, new CurrentCncNailingConfiguration(own, 1), SheatNailingLayoutType.Fixed, RoundingType.None, curve, frame.BP, thickness, rounding);
         return curve.AddNailOnEnd ? operations : operations.Take(1).ToList();
     }
 }

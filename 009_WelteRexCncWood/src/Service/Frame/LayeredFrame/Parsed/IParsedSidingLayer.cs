@@ -35,7 +35,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed
             _fv = fv;
         }
 
-        public SidingTrimmingSettings SidingTrimming { get; set; }
+        public SidingTrimmingSettings SidingTrimming { get; }
 
         public IEnumerable<ProfileCurveModel> GetSidingsTrimWithOffsetProfiles()
         {

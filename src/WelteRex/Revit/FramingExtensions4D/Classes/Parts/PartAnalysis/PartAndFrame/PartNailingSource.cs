@@ -33,8 +33,7 @@ public class PartNailingSource
     /// <summary>The lines given (nulls left out) for the part.</summary>
     public static PartNailingSource Create(List<Curve> nailingCurves, PartAnalysisInfo partInfo, Element element)
     {
-        var curves = nailingCurves.Where(c => c != null).ToList();
-        return new PartNailingSource(partInfo, element) { NailingCurves = curves, NailingCurvesOriginal = curves.ToList() };
+        return new PartNailingSource(partInfo, element) { NailingCurves = nailingCurves.Where(c => c != null).ToList() };
     }
 
     /// <summary>
