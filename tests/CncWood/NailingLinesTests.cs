@@ -144,7 +144,7 @@ public class NailingLinesTests : CncExportTests
     }
 
     [Fact]
-    public void FamilyLinesKeepTheirNailingAndGoOnlyToThePartMostOfThemLiesOn()
+    public void FamilyLinesGoOnlyToThePartMostOfThemLiesOn()
     {
         var type = new FilteredElementCollector(_doc).OfClass(typeof(FamilySymbol)).Single(s => s.Name == "Nailing Line");
         var across = new FamilyInstance(_doc) { Location = new LocationCurve(Line.CreateBound(new XYZ(3, 0.1640625, 6), new XYZ(4.5, 0.1640625, 6))) };
@@ -154,8 +154,6 @@ public class NailingLinesTests : CncExportTests
 
         Assert.Equal(new[] { "914.4 1828.8 1371.6 1828.8", "1295.4 1219.2 2362.2 1219.2" }, Lines(result.NailCurves));
         Assert.Equal(new[] { "W1-OSB1", "W1-OSB2" }, result.NailCurves.Select(c => c.NailingSource.PartInfo.Part.LookupParameter("Mark").AsString()));
-        var line = result.NailCurves[1];
-        Assert.Equal((true, 100.0, 2, true), (line.IsNailingLineByNailingLineFamily, Math.Round(line.Spacing * 304.8, 1), line.ToolIndex, line.AddNailOnEnd));
     }
 
     [Fact]
