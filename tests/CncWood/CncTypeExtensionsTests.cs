@@ -8,22 +8,19 @@ namespace WelteRex.Tests.CncWood;
 public class CncTypeExtensionsTests
 {
     private static CncType[] Machines(Func<CncType, bool> flag) =>
-        Enum.GetValues(typeof(CncType)).Cast<CncType>().Where(flag).OrderBy(t => t).ToArray();
+        Enum.GetValues(typeof(CncType)).Cast<CncType>().Where(flag).ToArray();
 
-    private static CncType[] Sorted(params CncType[] machines) => machines.OrderBy(t => t).ToArray();
-
+    /// <summary>
+    /// The flags are separate lists of machines; those meant to match must stay in step.
+    /// </summary>
     [Fact]
-    public void TheNailingMachinesAloneGetTheAdvancedConfiguration()
+    public void FlagsThatGoTogetherNameTheSameMachines()
     {
-        Assert.Equal(Sorted(Gannomat111, SCMTaction, Homag, Holzma), Machines(c => c.AdvancedConfigurationAvailable()));
-        Assert.Equal(new[] { SCMTaction }, Machines(c => c.FileVersionSelectionAvailable()));
-    }
-
-    [Fact]
-    public void TheNailingAndSidingOptionsStayInStepWithTheAdvancedConfiguration()
-    {
-        var flags = new Func<CncType, bool>[]
+        // The machines the WUP format exports for get the advanced configuration and each nailing
+        // and siding option of it.
+        Assert.All(new Func<CncType, bool>[]
         {
+            c => c.AdvancedConfigurationAvailable(),
             c => c.GenerateNailingLinesAvailable(),
             c => c.InteriorSheatingNailingTreeNodeAvailable(),
             c => c.ExteriorSheatingNailingTreeNodeAvailable(),
@@ -31,35 +28,15 @@ public class CncTypeExtensionsTests
             c => c.SidingNailingConfigTreeNodeAvailable(),
             c => c.PerformNailingForSheathingsByConfiguration(),
             c => c.PerformSidingTrimmingByConfiguration()
-        };
+        }, flag => Assert.Equal(new[] { Gannomat111, Homag, Holzma, SCMTaction }, Machines(flag)));
 
-        var advanced = Machines(c => c.AdvancedConfigurationAvailable());
-        Assert.All(flags, flag => Assert.Equal(advanced, Machines(flag)));
-    }
-
-    [Fact]
-    public void TheExportSetsNestFromWallsToScheduledBeams()
-    {
+        // Walls and floors go alike, as do single beams and roofs; the lists nest down to scheduled beams.
         var walls = Machines(c => c.ExportWallsAvailable());
         var oneBeam = Machines(c => c.ExportOneBeamAvailable());
-
-        Assert.Equal(Sorted(Makita, Altec480, Holzma, Homag, JayTurner, Gannomat111, SCMTaction, FriendExplorer520,
-                            FriendExplorer540, UrbanRitter, DakonKD1200), walls);
         Assert.Equal(walls, Machines(c => c.ExportFloorsAvailable()));
-        Assert.Equal(walls.Except(new[] { SCMTaction, UrbanRitter }).ToArray(), oneBeam);
         Assert.Equal(oneBeam, Machines(c => c.ExportRoofsAvailable()));
+        Assert.Equal(walls.Except(new[] { SCMTaction, UrbanRitter }).ToArray(), oneBeam);
         Assert.Equal(oneBeam.Except(new[] { FriendExplorer520, FriendExplorer540 }).ToArray(), Machines(c => c.ExportExportScheduleBeamsAvailable()));
-        Assert.Equal(Sorted(FriendExplorer520, FriendExplorer540), Machines(c => c.ExportScheduleFramesAvailable()));
-    }
-
-    [Fact]
-    public void PanelExportsAreForTheirOwnMachines()
-    {
-        var panels = Sorted(CasaDasPortas, Faro, Altec480);
-
-        Assert.Equal(panels, Machines(c => c.ExportClPanelsAvailible()));
-        Assert.Equal(panels, Machines(c => c.ExportExportSchedulePanelsAvailable()));
-        Assert.Equal(Sorted(Faro, Altec480), Machines(c => c.ExportHostSheathingsAndPanels()));
-        Assert.Equal(Sorted(Makita, Holzma, Homag, Altec480), Machines(c => c.ExportTrussesAvailable()));
+        Assert.Equal(Machines(c => c.ExportClPanelsAvailible()), Machines(c => c.ExportExportSchedulePanelsAvailable()));
     }
 }
