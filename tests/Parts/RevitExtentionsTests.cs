@@ -43,34 +43,40 @@ public class RevitExtentionsTests
         FailureDefinition.CreateFailureDefinition(warning, FailureSeverity.Warning, "warning");
         FailureDefinition.CreateFailureDefinition(error, FailureSeverity.Error, "error");
 
-        TransactionStatus Commit(FailureDefinitionId failure, out string shown)
+        (TransactionStatus, int, string) Commit(FailureDefinitionId failure)
         {
             var console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
             try
             {
+                var swallower = new CountedSwallower();
                 using var transaction = new Transaction(doc, "Replace");
                 transaction.Start();
-                transaction.SetFailureHandlingOptions(transaction.GetFailureHandlingOptions()
-                    .SetFailuresPreprocessor(new CantReplaceWarningSwallower()));
+                transaction.SetFailureHandlingOptions(transaction.GetFailureHandlingOptions().SetFailuresPreprocessor(swallower));
                 doc.PostFailure(new FailureMessage(failure));
-                return transaction.Commit();
+                return (transaction.Commit(), swallower.Calls, output.ToString());
             }
             finally
             {
                 Console.SetOut(console);
-                shown = output.ToString();
             }
         }
 
-        Assert.Equal(TransactionStatus.Committed, Commit(warning, out var shown));
-        Assert.Equal("", shown);
+        Assert.Equal((TransactionStatus.Committed, 1, ""), Commit(warning));
+        // The error is looked at with 0, 1, 2 and then 3 attempted resolutions, which rolls back.
+        Assert.Equal((TransactionStatus.RolledBack, 4, "[Error] Cannot resolve failures - transaction will be rolled back." + Environment.NewLine), Commit(error));
+        Assert.Equal((TransactionStatus.RolledBack, 1, ""), Commit(BuiltInFailures.FamilyFailures.CannotMakeTypeCB));
+    }
 
-        Assert.Equal(TransactionStatus.RolledBack, Commit(error, out shown));
-        Assert.Contains("Cannot resolve failures", shown);
+    private class CountedSwallower : CantReplaceWarningSwallower, IFailuresPreprocessor
+    {
+        public int Calls { get; private set; }
 
-        Assert.Equal(TransactionStatus.RolledBack, Commit(BuiltInFailures.FamilyFailures.CannotMakeTypeCB, out shown));
-        Assert.Equal("", shown);
+        FailureProcessingResult IFailuresPreprocessor.PreprocessFailures(FailuresAccessor failuresAccessor)
+        {
+            Calls++;
+            return PreprocessFailures(failuresAccessor);
+        }
     }
 }
