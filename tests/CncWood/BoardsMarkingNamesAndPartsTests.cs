@@ -12,6 +12,7 @@ using WelteRex.ElementExtentions;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Impl;
 using WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using WelteRex.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using Xunit;
 using Point = WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.iN4HornetSaw.DTO.Point;
 
@@ -90,6 +91,14 @@ public class BoardsMarkingNamesAndPartsTests
         Assert.Equal("W.btl", btl.GenerateFileName(host));
         Assert.Equal("W_2.btl", btl.GenerateFileName(host));
         Assert.Equal("W.CDT", FileNameProviderCdt4.Create(naming).GenerateFileName(host));
+
+        // A rule joins its parameters' values in order, found by GUID or name on the wall or else
+        // its type, leaving out missing ones.
+        var wall = host.Frame.GetHostElement();
+        var rating = Guid.NewGuid();
+        new Parameter(wall.Document.GetElement(wall.GetTypeId()), "Fire Rating", "EI30", rating);
+        var rule = new NamingRuleByParameter(rating.ToString(), "Comments", "Mark") { Separator = "-" };
+        Assert.Equal("EI30-W.btl", FileNameProviderBtl.Create(rule).GenerateFileName(host));
     }
 
     [Fact]
