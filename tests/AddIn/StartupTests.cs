@@ -9,7 +9,7 @@ namespace WelteRex.Tests.AddIn;
 public class StartupTests
 {
     [Fact]
-    public void StartupReadsTheMachineFromTheShippedSettingsOrTheFileTheEnvironmentNames()
+    public void StartupRegistersTheQuickHidePaneAndReadsTheMachineFromTheShippedSettingsOrTheFileTheEnvironmentNames()
     {
         var file = Path.GetTempFileName();
         var previous = Core.SawType;
@@ -21,8 +21,11 @@ public class StartupTests
             Assert.Equal(CncType.Gannomat111, Core.SawType);
 
             Environment.SetEnvironmentVariable(AddInSettings.PathVariable, null);
-            new WelteRexApplication().OnStartup(new UIControlledApplication());
+            var application = new UIControlledApplication();
+            Assert.Equal(Result.Succeeded, new WelteRexApplication().OnStartup(application));
             Assert.Equal(CncType.Easyframe, Core.SawType);
+            // Setting the pane up (floating 600x420 at (100,100), hidden at first) needs WPF, which Mono lacks.
+            Assert.NotNull(application.DockablePanes[WelteRexApplication.QuickHidePaneId]);
         }
         finally
         {

@@ -17,7 +17,7 @@ public interface IExternalApplication
 
 public class UIControlledApplication
 {
-    internal Dictionary<DockablePaneId, IDockablePaneProvider> DockablePanes { get; } =
+    public Dictionary<DockablePaneId, IDockablePaneProvider> DockablePanes { get; } =
         new Dictionary<DockablePaneId, IDockablePaneProvider>();
 
     public void RegisterDockablePane(DockablePaneId id, string title, IDockablePaneProvider provider)
