@@ -122,7 +122,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void PreloaderCreatesEveryUiType()
+    public void PreloadingTheUiTypesThrowsNothing()
     {
         Assert.Null(Record.Exception(Preloader.Load));
     }
