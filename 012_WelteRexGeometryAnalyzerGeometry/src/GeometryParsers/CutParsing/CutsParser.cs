@@ -24,32 +24,52 @@ public static class CutsParser
     private const double Tolerance = 1e-6;
 
     /// <summary>
-    /// Null for a square end of a member along one of the frame's axes: it needs no cut. An
-    /// angled member keeps its square ends, as its outline is drawn from the cuts at both ends.
+    /// The machines' cuts for a collected one: none for a square end of a member along one of the
+    /// frame's axes, as it needs no cut. An angled member keeps its square ends, as its outline is
+    /// drawn from the cuts at both ends; so a pointed end of it stays two end cuts, and a V notch
+    /// into it is sawn face by face, as a birds mouth.
     /// </summary>
-    public static ICut Parse(CutInfo cut, BoundingPlanes planes, FrameVectors fv)
+    public static IEnumerable<ICut> Parse(CutInfo cut, BoundingPlanes planes, FrameVectors fv)
     {
+        var angled = !IsAlong(planes.Right.Normal, fv.LeftToRight) && !IsAlong(planes.Right.Normal, fv.BottomToTop);
         switch (cut.Type)
         {
             case CutType.MachineOperation:
-                var endCut = EndCut(cut, planes);
-                var angled = !IsAlong(planes.Right.Normal, fv.LeftToRight) && !IsAlong(planes.Right.Normal, fv.BottomToTop);
+                var endCut = EndCut(cut.MainFace, planes);
                 if (angled)
                 {
-                    return endCut;
+                    return [endCut];
                 }
 
                 endCut.Type = CutType.StudCutPlaneType;
                 var square = Math.Abs(endCut.Angle - Math.PI / 2) < Tolerance && Math.Abs(endCut.Bevel - Math.PI / 2) < Tolerance;
-                return square ? null : endCut;
+                return square ? [] : [endCut];
             case CutType.HoleCut:
-                return Drill(cut, planes);
+                return [Drill(cut, planes)];
             case CutType.RectangularOpening:
-                return Opening(cut, planes);
+                return [Opening(cut, planes)];
             case CutType.SeatCut:
-                return Seat(cut, planes);
+                return [Seat(cut, planes)];
+            case CutType.VCut when angled:
+                var pointed = cut.Faces.All(f => f.N.DotProduct(planes.Right.Normal) * cut.MainFace.N.DotProduct(planes.Right.Normal) > 0);
+                return cut.Faces.Select(f => pointed ? EndCut(f, planes) : SideCut(f, SideOf(f, planes, false), planes, CutType.BirdsMouth));
+            case CutType.VCut:
+                return [VCut(cut, planes)];
+            case CutType.AlongSideCut:
+                var along = SideCut(cut.MainFace, SideOf(cut.MainFace, planes, true), planes, cut.Type);
+                // Its blade runs along the axis, tilted by Angle from the side it enters.
+                along.Angle = Tilt(cut.MainFace, planes.GetBoundingPlaneByPosition(along.Position));
+                return [along];
+            case CutType.LongitudinalSaws:
+                return [Rip(cut, planes)];
+            case CutType.RectangularOpeningOnEnd:
+                return [Cutout(cut, planes)];
+            case CutType.SlotCutoutOnEnd:
+                return [EndSlot(cut, planes)];
+            case CutType.Profile:
+                return [Profile(cut, planes)];
             default:
-                return cut;
+                return [cut];
         }
     }
 
@@ -57,20 +77,18 @@ public static class CutsParser
     /// Angle and Bevel are the angles, seen from inside the member, between its axis and the cut
     /// face's trace on a plane across the frame's normal and on one along it.
     /// </summary>
-    private static MachineOperation EndCut(CutInfo cut, BoundingPlanes planes)
+    private static MachineOperation EndCut(FaceInfo face, BoundingPlanes planes)
     {
-        var face = cut.MainFace;
         var plane = Plane.CreateByNormalAndOrigin(face.N, Points(face).First());
         var isStart = face.N.DotProduct(planes.Right.Normal) < 0;
-        var along = Math.Abs(face.N.DotProduct(planes.Right.Normal));
-        var sign = isStart ? 1 : -1;
+        var (angle, bevel) = Angles(face.N, planes);
         var centre = planes.Centre;
         var axisPoint = centre + planes.Right.Normal * (face.N.DotProduct(plane.Origin - centre) / face.N.DotProduct(planes.Right.Normal));
         return new MachineOperation
         {
             Position = isStart ? CutPosition.END1 : CutPosition.END2,
-            Angle = Math.Atan2(along, sign * face.N.DotProduct(planes.Top.Normal)),
-            Bevel = Math.Atan2(along, sign * face.N.DotProduct(planes.Front.Normal)),
+            Angle = angle,
+            Bevel = bevel,
             MainFacePlane = plane,
             CutFaces = { face },
             InsertionPoint = axisPoint,
@@ -82,6 +100,185 @@ public static class CutsParser
             CutDepth = ParsedElement.Extent(Points(face), planes.Top.Normal),
             CutWidth = ParsedElement.Extent(Points(face), planes.Front.Normal),
             CutWidthByOppositeSide = ParsedElement.Extent(Points(face), planes.Front.Normal)
+        };
+    }
+
+    /// <summary>A face's Angle and Bevel as an end cut's.</summary>
+    private static (double Angle, double Bevel) Angles(XYZ normal, BoundingPlanes planes)
+    {
+        var along = normal.DotProduct(planes.Right.Normal);
+        var sign = along < 0 ? 1 : -1;
+        return (Math.Atan2(Math.Abs(along), sign * normal.DotProduct(planes.Top.Normal)), Math.Atan2(Math.Abs(along), sign * normal.DotProduct(planes.Front.Normal)));
+    }
+
+    /// <summary>
+    /// A face sawn from the member's side at the position (Type the kind given): its line on that
+    /// side runs from DistanceFromEnd1 on, InsertionPoint is the line's middle, CrossMeas2 the
+    /// middle's distance from the upper side next to it, DepthV how deep the face reaches from the
+    /// side. Angle and Bevel as an end cut's; Order the group a saw cut from that side is made in,
+    /// as for end cuts: from the bottom first, from the top second, others third.
+    /// </summary>
+    private static MachineOperation SideCut(FaceInfo face, CutPosition position, BoundingPlanes planes, CutType type)
+    {
+        var side = planes.GetBoundingPlaneByPosition(position);
+        var line = Trace(face, side, planes);
+        var middle = (line.First() + line.Last()) / 2;
+        var (angle, bevel) = Angles(face.N, planes);
+        return new MachineOperation
+        {
+            Type = type,
+            Position = position,
+            Angle = angle,
+            Bevel = bevel,
+            MainFacePlane = Plane.CreateByNormalAndOrigin(face.N, middle),
+            CutFaces = { face },
+            InsertionPoint = middle,
+            DistanceFromStart1 = middle.DistanceTo(planes.Left, false, 1),
+            DistanceFromEnd1 = line[0].DistanceTo(planes.Left, false, 1),
+            CrossMeas2 = middle.DistanceTo(SidePlanes(planes, position).Left, false, 1),
+            DepthV = Points(face).Max(p => p.DistanceTo(side, false, 1)),
+            Order = position == CutPosition.Bottom ? 1 : position == CutPosition.Top ? 2 : 3
+        };
+    }
+
+    /// <summary>
+    /// The two faces sawn each from the side it faces most, up to where they meet: the V's centre.
+    /// </summary>
+    private static VCutOperation VCut(CutInfo cut, BoundingPlanes planes)
+    {
+        var saws = cut.Faces.Select(f => SideCut(f, SideOf(f, planes, false), planes, cut.Type)).ToList();
+        return new VCutOperation
+        {
+            CutFaces = cut.Faces,
+            ReferenceSide1 = saws[0].Position,
+            ReferenceSide2 = saws[1].Position,
+            Angle1 = saws[0].Angle,
+            Angle2 = saws[1].Angle,
+            Bevel1 = saws[0].Bevel,
+            Bevel2 = saws[1].Bevel,
+            DistanceFromStart1 = saws[0].DistanceFromStart1,
+            DistanceFromStart2 = saws[1].DistanceFromStart1,
+            CrossMeas1 = saws[0].CrossMeas2,
+            CrossMeas2 = saws[1].CrossMeas2,
+            CutCenterDistanceFromLeftSide = saws[0].DepthV,
+            CutCenterDistanceFromRightSide = saws[1].DepthV
+        };
+    }
+
+    /// <summary>
+    /// A face along the member sawn along its line on the side it stands most upright on, from
+    /// the member's start and its lower side next to that one, Depth deep and tilted by Angle.
+    /// </summary>
+    private static LongitudinalSawingCut Rip(CutInfo cut, BoundingPlanes planes)
+    {
+        var face = cut.MainFace;
+        var position = SideOf(face, planes, true);
+        var side = planes.GetBoundingPlaneByPosition(position);
+        var line = Trace(face, side, planes);
+        return new LongitudinalSawingCut
+        {
+            Position = position,
+            SawLine = Line.CreateBound(line.First(), line.Last()),
+            ReferenceSide_X = planes.Left,
+            ReferenceSide_Y = SidePlanes(planes, position).Right,
+            CutPositionPlane = side,
+            DistanceFromStart1 = line[0].DistanceTo(planes.Left, false, 1),
+            Depth = Points(face).Max(p => p.DistanceTo(side, false, 1)),
+            Angle = Tilt(face, side)
+        };
+    }
+
+    /// <summary>
+    /// A cut-out open to an end (EndCutPosition Top: the start, else the far end), its bottom the
+    /// main face, its walls the faces reaching the end. LeftSidePlane and RightSidePlane are the
+    /// lower and upper of the member's sides across the walls; WidthCurve the cut-out's mouth on
+    /// the end, from the wall nearer the lower side (SlotBoundig.LeftPlane) to the other wall or
+    /// the side it opens to; LfcplToEnd that wall's edge from the bottom to the end. Angle is the
+    /// walls' angle to the end across them, Bevel their angle to the direction they run through
+    /// the member: π/2 both when square.
+    /// </summary>
+    private static EndSlotCut EndSlot(CutInfo cut, BoundingPlanes planes)
+    {
+        var bottom = cut.MainFace;
+        var walls = cut.Faces.Skip(1).ToList();
+        var atStart = bottom.N.DotProduct(planes.Right.Normal) < 0;
+        var end = atStart ? planes.Left : planes.Right;
+        var (lower, upper) = Math.Abs(walls[0].N.DotProduct(planes.Top.Normal)) > Math.Abs(walls[0].N.DotProduct(planes.Front.Normal))
+            ? (planes.Bottom, planes.Top)
+            : (planes.Back, planes.Front);
+        var left = walls.OrderBy(w => Points(w).First(p => BoundingPlanes.Lies(p, end)).DistanceTo(lower, false, 1)).First();
+        var mouth = Points(left).First(p => BoundingPlanes.Lies(p, end));
+        var far = walls.Count == 2
+            ? walls.Except(new[] { left }).Select(w => Plane.CreateByNormalAndOrigin(w.N, Points(w).First())).Single()
+            : left.N.DotProduct(upper.Normal) > 0 ? upper : lower;
+        var inwards = Points(left).Where(p => !BoundingPlanes.Lies(p, end)).OrderBy(p => p.DistanceTo(mouth)).First();
+        var through = upper.Normal.CrossProduct(planes.Right.Normal);
+        return new EndSlotCut
+        {
+            EndCutPosition = atStart ? CutPosition.Top : CutPosition.Bottom,
+            SlotBoundig =
+            {
+                LeftPlane = Plane.CreateByNormalAndOrigin(left.N, mouth),
+                SlotBoundigMainInfo = { ESP = Plane.CreateByNormalAndOrigin(bottom.N, Points(bottom).First()) },
+                FacesPlanesInterectiosnInfo = { LfcplToEnd = Line.CreateBound(inwards, mouth) }
+            },
+            LeftSidePlane = lower,
+            RightSidePlane = upper,
+            WidthCurve = Line.CreateBound(mouth, mouth.GetOnPlane(far, upper.Normal)),
+            DistanceFromStart1 = cut.Faces.SelectMany(Points).Min(p => p.DistanceTo(planes.Left, false, 1)),
+            CutWidth = mouth.DistanceTo(mouth.GetOnPlane(far, upper.Normal)),
+            Angle = Math.Acos((inwards - mouth).Normalize().DotProduct(upper.Normal)),
+            Bevel = Math.Acos(Math.Abs(left.N.DotProduct(through)))
+        };
+    }
+
+    /// <summary>A square cut-out open to an end and a side (an end lap): its passes all CutLenght deep.</summary>
+    private static RectHoleCut Cutout(CutInfo cut, BoundingPlanes planes)
+    {
+        var slot = EndSlot(cut, planes);
+        return new RectHoleCut
+        {
+            Type = cut.Type,
+            EndCutPosition = slot.EndCutPosition,
+            LeftSidePlane = slot.LeftSidePlane,
+            RightSidePlane = slot.RightSidePlane,
+            InsertionPoint = (slot.WidthCurve.GetEndPoint(0) + slot.WidthCurve.GetEndPoint(1)) / 2,
+            DistanceFromStart1 = slot.DistanceFromStart1,
+            CutWidth = slot.CutWidth,
+            CutLenght = slot.WidthCurve.GetEndPoint(0).DistanceTo(slot.SlotBoundig.SlotBoundigMainInfo.ESP),
+            Bevel = slot.Bevel
+        };
+    }
+
+    /// <summary>
+    /// A shaped outline milled from the member's side along the curved face's axis that faces the
+    /// frame's normal, then the member's Top, then its far end most: the faces' edges on that side
+    /// in a chain, CutDepth through the member.
+    /// </summary>
+    private static ProfileContourCut Profile(CutInfo cut, BoundingPlanes planes)
+    {
+        var normal = new[] { cut.MainFace.N, cut.MainFace.N.Negate() }.OrderByDescending(n => Facing(n, planes)).First();
+        var position = planes.FindPositionByNormal(normal);
+        var plane = planes.GetBoundingPlaneByPosition(position);
+        var curves = cut.Faces.SelectMany(f => f.F.GetEdgesAsCurves())
+            .Where(c => BoundingPlanes.Lies(c.GetEndPoint(0), plane) && BoundingPlanes.Lies(c.GetEndPoint(1), plane)).ToList();
+        // An open outline is chained from a curve with an end no other reaches, turned to start there.
+        var ends = curves.SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }).ToList();
+        var free = curves.FindIndex(c => ends.Count(c.GetEndPoint(0).AreEqual) == 1 || ends.Count(c.GetEndPoint(1).AreEqual) == 1);
+        if (free >= 0)
+        {
+            var first = curves[free];
+            curves.RemoveAt(free);
+            curves.Insert(0, ends.Count(first.GetEndPoint(0).AreEqual) == 1 ? first : first.CreateReversed());
+        }
+
+        return new ProfileContourCut
+        {
+            Position = position,
+            ProfileCurves = curves.GetContiguosCurves(false),
+            PositionPlane = plane,
+            DistanceFromStart1 = curves.Min(c => Math.Min(c.GetEndPoint(0).DistanceTo(planes.Left, false, 1), c.GetEndPoint(1).DistanceTo(planes.Left, false, 1))),
+            CutDepth = cut.Faces.SelectMany(Points).Max(p => p.DistanceTo(plane, false, 1))
         };
     }
 
@@ -178,7 +375,35 @@ public static class CutsParser
         return (right, left);
     }
 
-    private static bool IsAlong(XYZ first, XYZ second) => Math.Abs(Math.Abs(first.DotProduct(second)) - 1) < Tolerance;
+    /// <summary>
+    /// The side a face is sawn from, of the member's long sides it has an edge on: along the
+    /// member, the one it stands most upright on; else the one it faces most.
+    /// </summary>
+    private static CutPosition SideOf(FaceInfo face, BoundingPlanes planes, bool along)
+    {
+        return new[] { CutPosition.Right, CutPosition.Left, CutPosition.Top, CutPosition.Bottom }
+            .Select(p => (Position: p, Plane: planes.GetBoundingPlaneByPosition(p)))
+            .Where(s => Points(face).Count(p => BoundingPlanes.Lies(p, s.Plane)) > 1)
+            .OrderBy(s => along ? Math.Round(Math.Abs(face.N.DotProduct(s.Plane.Normal)), 6) : -face.N.DotProduct(s.Plane.Normal))
+            .First().Position;
+    }
+
+    /// <summary>The face's corners on the side, from the member's start.</summary>
+    private static List<XYZ> Trace(FaceInfo face, Plane side, BoundingPlanes planes) =>
+        Points(face).Where(p => BoundingPlanes.Lies(p, side)).OrderBy(p => p.DistanceTo(planes.Left, false, 1)).ToList();
+
+    /// <summary>The angle between the face and the side, π/2 when it stands square on it.</summary>
+    private static double Tilt(FaceInfo face, Plane side) => Math.Acos(Math.Max(-1, Math.Min(1, face.N.DotProduct(side.Normal))));
+
+    /// <summary>How far the direction faces the member's Front, then its Top, then its far end, as one number.</summary>
+    internal static double Facing(XYZ normal, BoundingPlanes planes)
+    {
+        return Math.Round(normal.DotProduct(planes.Front.Normal), 6) * 100
+               + Math.Round(normal.DotProduct(planes.Top.Normal), 6) * 10
+               + Math.Round(normal.DotProduct(planes.Right.Normal), 6);
+    }
+
+    internal static bool IsAlong(XYZ first, XYZ second) => Math.Abs(Math.Abs(first.DotProduct(second)) - 1) < Tolerance;
 
     internal static IEnumerable<XYZ> Points(FaceInfo face) => face.F.GetEdgesAsCurves().Select(c => c.GetEndPoint(0));
 }

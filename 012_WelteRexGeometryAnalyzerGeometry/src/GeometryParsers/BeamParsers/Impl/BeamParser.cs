@@ -56,7 +56,7 @@ public class BeamParser
         var allFaces = faces.Concat(solids.SelectMany(s => s.GetFaces()).OfType<CylindricalFace>().Select(f => new FaceInfo(f, f.Axis))).ToList();
         // A list of its own, as a precollector may hand every element the same one.
         var collected = _cutsPrecollector.CollectPossibleCuts(beam, allFaces) ?? new List<CutInfo>();
-        return new ParsedBeamWithCuts(beam, collected.Select(c => CutsParser.Parse(c, bp, fv)).Where(c => c != null).ToList());
+        return new ParsedBeamWithCuts(beam, collected.SelectMany(c => CutsParser.Parse(c, bp, fv)).ToList());
     }
 
     private static XYZ LongestAxis(List<XYZ> points, FrameVectors fv)

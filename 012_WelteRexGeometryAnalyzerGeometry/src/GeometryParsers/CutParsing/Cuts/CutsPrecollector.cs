@@ -20,10 +20,20 @@ namespace WelteRex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
 ///   arcs, else an opening (RectangularOpening); the outer face comes first, the far one of a
 ///   through hole last, and the main face is the one of the two that faces the frame's normal
 ///   most, then the member's Top, then its far end;
-/// - each face at an end facing out of it, the square end too: an end cut (MachineOperation);
+/// - a curved face with the faces joined to it: a shaped outline (Profile), the curved face main;
+/// - a face reaching both ends: a saw cut along the member, into a side (AlongSideCut) when it
+///   runs along the axis, else along its line (LongitudinalSaws, a taper);
+/// - two faces joined at an end, both facing out of it: a pointed end (VCut);
+/// - a face facing an end without reaching it, joined to two parallel faces reaching it: a slot
+///   open to that end (SlotCutoutOnEnd), its walls square or skew; joined to one face reaching it,
+///   all square: a cut-out open to the end and a side (RectangularOpeningOnEnd, an end lap); the
+///   bottom first and main;
+/// - each other face at an end facing out of it, the square end too: an end cut (MachineOperation);
 /// - three faces joined, one beside the axis between two facing along it: a notch across the
-///   member (SeatCut), its centre face first and main.
-/// Faces of other shapes form no cut.
+///   member (SeatCut), its centre face first and main; two faces joined, one facing along the
+///   axis and one against it: a V notch (VCut).
+/// The two faces of a VCut come the one facing the frame's normal, then the member's Top, then
+/// its far end most first. Faces of other shapes form no cut.
 /// </summary>
 public class CutsPrecollector : ICutsPrecollector
 {
@@ -47,7 +57,7 @@ public class CutsPrecollector : ICutsPrecollector
                 if (through != null)
                 {
                     through.Faces.Add(face);
-                    through.MainFace = new[] { through.MainFace, face }.OrderByDescending(f => Facing(f, planes)).First();
+                    through.MainFace = new[] { through.MainFace, face }.OrderByDescending(f => Facing(f.N, planes)).First();
                 }
                 else if (lining.Count > 0)
                 {
@@ -57,38 +67,72 @@ public class CutsPrecollector : ICutsPrecollector
             }
         }
 
-        var rest = inner.Where(f => f.F is PlanarFace && !cuts.Any(c => c.Faces.Contains(f))).ToList();
-        foreach (var face in outer.Concat(rest).Where(f => IsEndFace(f, planes.Left, axis.Negate()) || IsEndFace(f, planes.Right, axis)).ToList())
+        var rest = inner.Where(f => !cuts.Any(c => c.Faces.Contains(f))).ToList();
+        void Take(CutType type, List<FaceInfo> faces)
         {
-            cuts.Add(new CutInfo { Type = CutType.MachineOperation, Faces = { face }, MainFace = face });
-            rest.Remove(face);
+            cuts.Add(new CutInfo { Type = type, Faces = faces, MainFace = faces[0] });
+            rest.RemoveAll(faces.Contains);
+        }
+
+        foreach (var group in Joined(rest).Where(g => g.Any(f => f.F is not PlanarFace)))
+        {
+            Take(CutType.Profile, group.OrderBy(f => f.F is PlanarFace).ToList());
+        }
+
+        var ends = new[] { (Plane: planes.Left, Outwards: axis.Negate()), (Plane: planes.Right, Outwards: axis) };
+        foreach (var face in rest.Where(f => ends.All(e => Reaches(f, e.Plane))).ToList())
+        {
+            Take(Math.Abs(face.N.DotProduct(axis)) < Tolerance ? CutType.AlongSideCut : CutType.LongitudinalSaws, [face]);
+        }
+
+        foreach (var group in Joined(rest))
+        {
+            foreach (var (end, outwards) in ends)
+            {
+                var walls = group.Where(f => Reaches(f, end)).ToList();
+                var bottom = group.Except(walls).ToList();
+                if (group.Count == 2 && group.All(f => IsEndFace(f, end, outwards)))
+                {
+                    Take(CutType.VCut, group.OrderByDescending(f => Facing(f.N, planes)).ToList());
+                }
+                else if (bottom.Count == 1 && bottom[0].N.DotProduct(outwards) > Tolerance
+                         && (walls.Count == 2 && IsAlong(walls[0].N, walls[1].N)
+                             || walls.Count == 1 && IsAlong(bottom[0].N, axis) && Math.Abs(walls[0].N.DotProduct(axis)) < Tolerance))
+                {
+                    Take(walls.Count == 1 ? CutType.RectangularOpeningOnEnd : CutType.SlotCutoutOnEnd, bottom.Concat(walls).ToList());
+                }
+            }
+        }
+
+        foreach (var face in outer.Concat(rest).Where(f => ends.Any(e => IsEndFace(f, e.Plane, e.Outwards))).ToList())
+        {
+            Take(CutType.MachineOperation, [face]);
         }
 
         foreach (var group in Joined(rest))
         {
             var centre = group.Where(f => Math.Abs(f.N.DotProduct(axis)) < Tolerance).ToList();
-            if (group.Count == 3 && centre.Count == 1 && group.Any(f => f.N.DotProduct(axis) > Tolerance) && group.Any(f => f.N.DotProduct(axis) < -Tolerance))
+            var both = group.Any(f => f.N.DotProduct(axis) > Tolerance) && group.Any(f => f.N.DotProduct(axis) < -Tolerance);
+            if (group.Count == 3 && centre.Count == 1 && both)
             {
-                cuts.Add(new CutInfo { Type = CutType.SeatCut, Faces = centre.Concat(group.Except(centre)).ToList(), MainFace = centre[0] });
+                Take(CutType.SeatCut, centre.Concat(group.Except(centre)).ToList());
+            }
+            else if (group.Count == 2 && both)
+            {
+                Take(CutType.VCut, group.OrderByDescending(f => Facing(f.N, planes)).ToList());
             }
         }
 
         return cuts;
     }
 
-    /// <summary>How far the face faces the member's Front, then its Top, then its far end, as one number.</summary>
-    private static double Facing(FaceInfo face, BoundingPlanes planes)
-    {
-        return Math.Round(face.N.DotProduct(planes.Front.Normal), 6) * 100
-               + Math.Round(face.N.DotProduct(planes.Top.Normal), 6) * 10
-               + Math.Round(face.N.DotProduct(planes.Right.Normal), 6);
-    }
-
     /// <summary>Whether the face reaches the end plane and faces out of that end.</summary>
     private static bool IsEndFace(FaceInfo face, Plane end, XYZ outwards)
     {
-        return face.N.DotProduct(outwards) > Tolerance && Points(face).Any(p => BoundingPlanes.Lies(p, end));
+        return face.N.DotProduct(outwards) > Tolerance && Reaches(face, end);
     }
+
+    private static bool Reaches(FaceInfo face, Plane plane) => Points(face).Any(p => BoundingPlanes.Lies(p, plane));
 
     /// <summary>The faces in groups, each face sharing a corner with another of its group.</summary>
     private static List<List<FaceInfo>> Joined(List<FaceInfo> faces)
