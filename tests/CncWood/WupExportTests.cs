@@ -59,6 +59,10 @@ public class WupExportTests : CncExportTests
         return ReadLines("W1.wup");
     }
 
+    /// <summary>The member's line and its operations' lines, one string.</summary>
+    private static string Member(List<string> lines, string mark) =>
+        string.Join(" ", lines.SkipWhile(l => !l.Contains($",{mark},")).TakeWhile((l, i) => i == 0 || !l.Contains(",W1")));
+
     [Fact]
     public void HomagWritesTheWallsMembersSheetsAndCutsToItsWupFile()
     {
@@ -69,17 +73,26 @@ public class WupExportTests : CncExportTests
         CultureInfo.CurrentCulture = culture;
         Assert.Equal("ELM 3600,2500,175,W1;", lines[0]);
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
-        // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
-        // the opening sawn round its outline, the notch milled across the stud.
-        // The plate's end at the frame's left is mitred at 45 degrees across the frame; its hole is
-        // measured from that end.
-        Assert.Equal(new[] { "SG 0,160,0,60,90,135,4,3,0,0;", "BOY 16,3150,80,-60;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1).Take(2));
-        Assert.Equal("BOY 25,1140,80,-60;", lines[lines.IndexOf("QS 2380,60,160,2940,60,7,W1S2,0;") + 1]);
-        Assert.Equal(new[] { "PSG 1;", "PP 840,120,0,-60,211,0;", "PP 940,120,0,-60,211,0;", "PP 940,40,0,-60,211,0;", "PP 840,40,0,-60,211,0;", "PP 840,120,0,-60,211,0;" },
-            lines.Skip(lines.IndexOf("QS 2380,60,160,2340,60,8,W1S3,0;") + 1).Take(6));
-        Assert.Equal("FRY 1040,100,60,-20;", lines[lines.IndexOf("QS 2380,60,160,1140,60,9,W1S4,0;") + 1]);
-        // The brace runs at an angle: a BT4 outlined by its end cuts.
-        Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
+        // Each member's line, then its operations; square ends give none. The plate's end at the
+        // frame's left is mitred at 45 degrees across the frame; its hole is measured from that end.
+        Assert.Equal("UG 3600,60,160,0,0,4,W1BP,0; SG 0,160,0,60,90,135,4,3,0,0; BOY 16,3150,80,-60;", Member(lines, "W1BP"));
+        // An end lap 100 mm long and 30 deep from the top: sawn into the end in 5 mm passes.
+        Assert.Equal("OG 3600,60,160,0,2440,5,W1TP,0; " + string.Join(" ", new[] { 30, 35, 40, 45, 50, 55 }.Select(z => $"SG 0,0,{z},100,0,90,5,2,0,0;")), Member(lines, "W1TP"));
+        // A V notch 40 mm wide and 20 deep: each face sawn from the stud's side to the V's centre.
+        Assert.Equal("QS 2380,60,160,3540,60,6,W1S1,0; SG 1420,80,0,20,135,90,1,2,0,0; SG 1460,80,0,20,45,90,1,2,0,0;", Member(lines, "W1S1"));
+        // A back tapered by 20 mm over the length: sawn along the taper through the stud; its hole drilled.
+        Assert.Equal("QS 2380,60,160,2940,60,7,W1S2,0; PSG 1; PP 0,0,0,-60,211,90; PP 2380,20,0,-60,211,90; BOY 25,1140,80,-60;", Member(lines, "W1S2"));
+        Assert.Equal("QS 2380,60,160,2340,60,8,W1S3,0; PSG 1; PP 840,120,0,-60,211,0; PP 940,120,0,-60,211,0; PP 940,40,0,-60,211,0; PP 840,40,0,-60,211,0; PP 840,120,0,-60,211,0;", Member(lines, "W1S3"));
+        Assert.Equal("QS 2380,60,160,1140,60,9,W1S4,0; FRY 1040,100,60,-20;", Member(lines, "W1S4"));
+        // A slot 24 mm wide and 100 deep in the top end: 5 mm passes from 68 mm off the back, the last at its far wall.
+        Assert.Equal("QS 2380,60,160,160,60,10,W1S5,0; " + string.Join(" ", new[] { 68, 73, 78, 83, 87 }.Select(z => $"SG 2380,0,{z},100,90,90,6,1,0,1;")), Member(lines, "W1S5"));
+        // The brace runs at an angle: a BT4 outlined by its end cuts; a bird's mouth in its lower
+        // side, a plumb face and a level seat, sawn face by face.
+        Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0; SG 536.53,0,-80,21.84,158.66,90,1,2,0,0; SG 600.94,0,-80,21.84,68.66,90,1,2,0,0;", Member(lines, "W1B1"));
+        // A header arched 30 mm up along its underside: milled along the arc, in the frame's coordinates.
+        Assert.Equal("LS 540,160,160,2400,1981.2,12,W1H1,0; PAF 2; PP 2940,1981.2,0,-160,211,0; KB 2670,2011.2,0,1230,2,0,211,0; KB 2400,1981.2,0,1230,2,0,211,0;", Member(lines, "W1H1"));
+        // A sill's top sloping 20 mm down to its front: sawn along it from the front.
+        Assert.Equal("LS 920,60,160,220,1000,13,W1N1,0; SG 0,20,-160,160,0,82.87,2,3,0,0;", Member(lines, "W1N1"));
     }
 
     [Fact]
