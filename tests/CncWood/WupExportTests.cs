@@ -59,6 +59,30 @@ public class WupExportTests : CncExportTests
         return ReadLines("W1.wup");
     }
 
+    /// <summary>The lines Homag's export writes for wup-wall.json changed as given.</summary>
+    private List<string> Export(Action<JObject> change)
+    {
+        Open("wup-wall.json");
+        var path = Path.Combine(_folder, "wup-wall.json");
+        var model = JObject.Parse(File.ReadAllText(path));
+        change(model);
+        File.WriteAllText(path, model.ToString());
+        Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
+        return ReadLines("W1.wup");
+    }
+
+    /// <summary>Gives the member the profile: its corners in mm, an arc's middle as {"arc": [x, y, z]} between two.</summary>
+    private static void Reshape(JObject model, string mark, string profile)
+    {
+        var corners = JArray.Parse(profile);
+        foreach (var value in corners.Descendants().OfType<JValue>())
+        {
+            value.Value = (double)value / Mm;
+        }
+
+        model["elements"].Single(e => (string)e["parameters"]?["Mark"] == mark)["extrusion"]["profile"] = corners;
+    }
+
     /// <summary>The member's line and its operations' lines, one string.</summary>
     private static string Member(List<string> lines, string mark) =>
         string.Join(" ", lines.SkipWhile(l => !l.Contains($",{mark},")).TakeWhile((l, i) => i == 0 || !l.Contains(",W1")));
@@ -99,17 +123,48 @@ public class WupExportTests : CncExportTests
     public void AMembersOperationsAreMeasuredFromTheEndItIsPlacedByWhicheverWayItWasDrawn()
     {
         var lines = Export(CncType.Homag);
-        var path = Path.Combine(_folder, "wup-wall.json");
-        var model = JObject.Parse(File.ReadAllText(path));
-        foreach (var member in model["elements"].Where(e => (string)e["class"] == "FamilyInstance"))
+
+        Assert.Equal(lines, Export(model =>
         {
-            member["line"] = new JArray(member["line"].Reverse());
-        }
+            foreach (var member in model["elements"].Where(e => (string)e["class"] == "FamilyInstance"))
+            {
+                member["line"] = new JArray(member["line"].Reverse());
+            }
+        }));
+    }
 
-        File.WriteAllText(path, model.ToString());
-        Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
+    [Fact]
+    public void APointedEndIsOneVCutOnAStudButStaysTheEndCutsAnAngledMemberIsOutlinedBy()
+    {
+        var lines = Export(model =>
+        {
+            Reshape(model, "W1S1", "[[0,-87.5,60],[60,-87.5,60],[60,-87.5,2410],[30,-87.5,2440],[0,-87.5,2410]]");
+            Reshape(model, "W1B1", "[[1300,-87.5,60],[1370,-87.5,60],[2300,-87.5,2440],[2265,-87.5,2480],[2230,-87.5,2440]]");
+        });
 
-        Assert.Equal(lines, ReadLines("W1.wup"));
+        // The stud's top pointed 30 mm high: each face sawn from its side, 30 mm in to the point.
+        Assert.Equal("QS 2380,60,160,3540,60,6,W1S1,0; SG 2350,80,0,30,135,90,1,2,0,0; SG 2350,80,0,30,45,90,3,2,0,0;", Member(lines, "W1S1"));
+        // The brace's top pointed: two end cuts its outline is drawn from, no cut of their own.
+        Assert.Matches("^BT4 [^;]*,W1B1,0;$", Member(lines, "W1B1"));
+    }
+
+    [Fact]
+    public void ASkewSlotIsSawnAlongItsWallsNotAsEndCuts()
+    {
+        // The slot's walls lean 10 mm towards the front over its depth.
+        var lines = Export(model => Reshape(model, "W1S5", "[[3380,-87.5,60],[3380,72.5,60],[3380,72.5,2440],[3380,4.5,2440],[3380,14.5,2340],[3380,-9.5,2340],[3380,-19.5,2440],[3380,-87.5,2440]]"));
+
+        // Passes 5 mm apart across the walls, at 84.29 degrees to the end, placed where they reach the bottom.
+        Assert.Equal("QS 2380,60,160,160,60,10,W1S5,0; " + string.Join(" ", new[] { "78", "83.02", "88.05", "93.07", "96.98" }.Select(z => $"SG 2380,0,{z},100,84.29,90,6,2,0,1;")), Member(lines, "W1S5"));
+    }
+
+    [Fact]
+    public void AnArchedEdgeIsMilledWithTheFacesJoiningItFromOneEndOfItsOutline()
+    {
+        // The header's arch springs from steps 20 mm high, 100 mm in from its ends.
+        var lines = Export(model => Reshape(model, "W1H1", """[[660,-87.5,1981.2],[760,-87.5,1981.2],[760,-87.5,2001.2],{"arc":[930,-87.5,2031.2]},[1100,-87.5,2001.2],[1100,-87.5,1981.2],[1200,-87.5,1981.2],[1200,-87.5,2141.2],[660,-87.5,2141.2]]"""));
+
+        Assert.Equal("LS 540,160,160,2400,1981.2,12,W1H1,0; PAF 2; PP 2500,1981.2,0,-160,211,0; PP 2500,2001.2,0,-160,211,0; KB 2670,2031.2,0,496.67,2,0,211,0; KB 2840,2001.2,0,496.67,2,0,211,0; PP 2840,1981.2,0,-160,211,0;", Member(lines, "W1H1"));
     }
 
     [Fact]
