@@ -159,6 +159,15 @@ public class WupExportTests : CncExportTests
     }
 
     [Fact]
+    public void AGrooveAlongAMemberIsSawnAlongItsWallsFromTheSideItOpensOn()
+    {
+        // The sill grooved along its underside, 15 mm wide and 15 deep, its walls 67.5 and 82.5 mm off its back.
+        var lines = Export(model => Reshape(model, "W1N1", "[[2460,-87.5,1000],[2460,-20,1000],[2460,-20,1015],[2460,-5,1015],[2460,-5,1000],[2460,72.5,1000],[2460,72.5,1040],[2460,-87.5,1060]]"));
+
+        Assert.Equal("LS 920,60,160,220,1000,13,W1N1,0; SG 0,92.5,-67.5,15,0,90,3,1,0,0; SG 0,77.5,-82.5,15,0,90,3,1,0,0; SG 0,20,-160,160,0,82.87,2,3,0,0;", Member(lines, "W1N1"));
+    }
+
+    [Fact]
     public void AnArchedEdgeIsMilledWithTheFacesJoiningItFromOneEndOfItsOutline()
     {
         // The header's arch springs from steps 20 mm high, 100 mm in from its ends.

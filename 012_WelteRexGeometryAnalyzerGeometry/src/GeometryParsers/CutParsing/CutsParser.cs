@@ -55,6 +55,9 @@ public static class CutsParser
                 return cut.Faces.Select(f => pointed ? EndCut(f, planes) : SideCut(f, SideOf(f, planes, false), planes, CutType.BirdsMouth));
             case CutType.VCut:
                 return [VCut(cut, planes)];
+            case CutType.AlongSideCut or CutType.LongitudinalSaws when SideOf(cut.MainFace, planes, true) == CutPosition.NONE:
+                // A face along the member on none of its sides, such as a groove's floor, is no saw cut.
+                return [];
             case CutType.AlongSideCut:
                 var along = SideCut(cut.MainFace, SideOf(cut.MainFace, planes, true), planes, cut.Type);
                 // Its blade runs along the axis, tilted by Angle from the side it enters.
@@ -212,6 +215,7 @@ public static class CutsParser
             ? walls.Except(new[] { left }).Select(w => Plane.CreateByNormalAndOrigin(w.N, Points(w).First())).Single()
             : left.N.DotProduct(upper.Normal) > 0 ? upper : lower;
         var inwards = Points(left).Where(p => !BoundingPlanes.Lies(p, end)).OrderBy(p => p.DistanceTo(mouth)).First();
+        var width = Line.CreateBound(mouth, mouth.GetOnPlane(far, upper.Normal));
         var through = upper.Normal.CrossProduct(planes.Right.Normal);
         return new EndSlotCut
         {
@@ -224,9 +228,9 @@ public static class CutsParser
             },
             LeftSidePlane = lower,
             RightSidePlane = upper,
-            WidthCurve = Line.CreateBound(mouth, mouth.GetOnPlane(far, upper.Normal)),
+            WidthCurve = width,
             DistanceFromStart1 = cut.Faces.SelectMany(Points).Min(p => p.DistanceTo(planes.Left, false, 1)),
-            CutWidth = mouth.DistanceTo(mouth.GetOnPlane(far, upper.Normal)),
+            CutWidth = width.Length,
             Angle = Math.Acos((inwards - mouth).Normalize().DotProduct(upper.Normal)),
             Bevel = Math.Acos(Math.Abs(left.N.DotProduct(through)))
         };
@@ -376,8 +380,8 @@ public static class CutsParser
     }
 
     /// <summary>
-    /// The side a face is sawn from, of the member's long sides it has an edge on: along the
-    /// member, the one it stands most upright on; else the one it faces most.
+    /// The side a face is sawn from, of the member's long sides it has an edge on (NONE when it
+    /// has none): along the member, the one it stands most upright on; else the one it faces most.
     /// </summary>
     private static CutPosition SideOf(FaceInfo face, BoundingPlanes planes, bool along)
     {
@@ -385,7 +389,7 @@ public static class CutsParser
             .Select(p => (Position: p, Plane: planes.GetBoundingPlaneByPosition(p)))
             .Where(s => Points(face).Count(p => BoundingPlanes.Lies(p, s.Plane)) > 1)
             .OrderBy(s => along ? Math.Round(Math.Abs(face.N.DotProduct(s.Plane.Normal)), 6) : -face.N.DotProduct(s.Plane.Normal))
-            .First().Position;
+            .FirstOrDefault().Position;
     }
 
     /// <summary>The face's corners on the side, from the member's start.</summary>
