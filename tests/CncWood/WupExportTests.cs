@@ -60,6 +60,34 @@ public class WupExportTests : CncExportTests
         return ReadLines("W1.wup");
     }
 
+    /// <summary>The lines Homag's export writes for wup-wall.json changed as given.</summary>
+    private List<string> Export(Action<JObject> change)
+    {
+        Open("wup-wall.json");
+        var path = Path.Combine(_folder, "wup-wall.json");
+        var model = JObject.Parse(File.ReadAllText(path));
+        change(model);
+        File.WriteAllText(path, model.ToString());
+        Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
+        return ReadLines("W1.wup");
+    }
+
+    /// <summary>Gives the member the profile: its corners in mm, an arc's middle as {"arc": [x, y, z]} between two.</summary>
+    private static void Reshape(JObject model, string mark, string profile)
+    {
+        var corners = JArray.Parse(profile);
+        foreach (var value in corners.Descendants().OfType<JValue>())
+        {
+            value.Value = (double)value / Mm;
+        }
+
+        model["elements"].Single(e => (string)e["parameters"]?["Mark"] == mark)["extrusion"]["profile"] = corners;
+    }
+
+    /// <summary>The member's line and its operations' lines, one string.</summary>
+    private static string Member(List<string> lines, string mark) =>
+        string.Join(" ", lines.SkipWhile(l => !l.Contains($",{mark},")).TakeWhile((l, i) => i == 0 || !l.Contains(",W1")));
+
     [Fact]
     public void HomagWritesTheWallsMembersSheetsAndCutsToItsWupFile()
     {
@@ -70,31 +98,28 @@ public class WupExportTests : CncExportTests
         CultureInfo.CurrentCulture = culture;
         Assert.Equal("ELM 3600,2500,175,W1;", lines[0]);
         Assert.Equal(new[] { "PLA1 1200,2500,15,2400,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,1200,0,100,OSB/3 15,-160;", "PLA1 1200,2500,15,0,0,100,OSB/3 15,-160;" }, lines.Skip(1).Take(3));
-        // A member's line, then its operations: the plate's anchor hole, the stud's drilled hole,
-        // the opening sawn round its outline, the notch milled across the stud.
-        // The plate's end at the frame's left is mitred at 45 degrees across the frame; its hole is
-        // measured from that end.
-        Assert.Equal(new[] { "SG 0,160,0,60,90,135,4,3,0,0;", "BOY 16,3150,80,-60;" }, lines.Skip(lines.IndexOf("UG 3600,60,160,0,0,4,W1BP,0;") + 1).Take(2));
-        Assert.Equal("BOY 25,1140,80,-60;", lines[lines.IndexOf("QS 2380,60,160,2940,60,7,W1S2,0;") + 1]);
-        Assert.Equal(new[] { "PSG 1;", "PP 840,120,0,-60,211,0;", "PP 940,120,0,-60,211,0;", "PP 940,40,0,-60,211,0;", "PP 840,40,0,-60,211,0;", "PP 840,120,0,-60,211,0;" },
-            lines.Skip(lines.IndexOf("QS 2380,60,160,2340,60,8,W1S3,0;") + 1).Take(6));
-        Assert.Equal("FRY 1040,100,60,-20;", lines[lines.IndexOf("QS 2380,60,160,1140,60,9,W1S4,0;") + 1]);
-        // The brace runs at an angle: a BT4 outlined by its end cuts.
-        Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0;", lines.Last());
+        // Each member's line, then its operations; square ends give none. The plate's end at the
+        // frame's left is mitred at 45 degrees across the frame; its hole is measured from that end.
+        Assert.Equal("UG 3600,60,160,0,0,4,W1BP,0; SG 0,160,0,60,90,135,4,3,0,0; BOY 16,3150,80,-60;", Member(lines, "W1BP"));
+        // An end lap 100 mm long and 30 deep from the top: sawn into the end in 5 mm passes.
+        Assert.Equal("OG 3600,60,160,0,2440,5,W1TP,0; " + string.Join(" ", new[] { 30, 35, 40, 45, 50, 55 }.Select(z => $"SG 0,0,{z},100,0,90,5,2,0,0;")), Member(lines, "W1TP"));
+        // A V notch 40 mm wide and 20 deep: each face sawn from the stud's side to the V's centre.
+        Assert.Equal("QS 2380,60,160,3540,60,6,W1S1,0; SG 1420,80,0,20,135,90,1,2,0,0; SG 1460,80,0,20,45,90,1,2,0,0;", Member(lines, "W1S1"));
+        // A back tapered by 20 mm over the length: sawn along the taper through the stud; its hole drilled.
+        Assert.Equal("QS 2380,60,160,2940,60,7,W1S2,0; PSG 1; PP 0,0,0,-60,211,90; PP 2380,20,0,-60,211,90; BOY 25,1140,80,-60;", Member(lines, "W1S2"));
+        Assert.Equal("QS 2380,60,160,2340,60,8,W1S3,0; PSG 1; PP 840,120,0,-60,211,0; PP 940,120,0,-60,211,0; PP 940,40,0,-60,211,0; PP 840,40,0,-60,211,0; PP 840,120,0,-60,211,0;", Member(lines, "W1S3"));
+        Assert.Equal("QS 2380,60,160,1140,60,9,W1S4,0; FRY 1040,100,60,-20;", Member(lines, "W1S4"));
+        // A slot 24 mm wide and 100 deep in the top end: 5 mm passes from 68 mm off the back, the last at its far wall.
+        Assert.Equal("QS 2380,60,160,160,60,10,W1S5,0; " + string.Join(" ", new[] { 68, 73, 78, 83, 87 }.Select(z => $"SG 2380,0,{z},100,90,90,6,1,0,1;")), Member(lines, "W1S5"));
+        // The brace runs at an angle: a BT4 outlined by its end cuts; a bird's mouth in its lower
+        // side, a plumb face and a level seat, sawn face by face.
+        Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0; SG 536.53,0,-80,21.84,158.66,90,1,2,0,0; SG 600.94,0,-80,21.84,68.66,90,1,2,0,0;", Member(lines, "W1B1"));
+        // A header (a beam, but no plate) arched 30 mm up along its underside: milled along the arc,
+        // in the frame's coordinates.
+        Assert.Equal("LS 540,160,160,2400,1981.2,12,W1H1,0; PAF 2; PP 2940,1981.2,0,-160,211,0; KB 2670,2011.2,0,1230,2,0,211,0; KB 2400,1981.2,0,1230,2,0,211,0;", Member(lines, "W1H1"));
+        // A sill's top sloping 20 mm down to its front: sawn along it from the front.
+        Assert.Equal("LS 920,60,160,220,1000,13,W1N1,0; SG 0,20,-160,160,0,82.87,2,3,0,0;", Member(lines, "W1N1"));
     }
-
-    /// <summary>wup-wall.json's file for a Homag after the change to its elements.</summary>
-    private List<string> ExportChanged(Action<JToken[]> change)
-    {
-        var path = Path.Combine(_folder, "wup-wall.json");
-        var model = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "wup-wall.json")));
-        change(model["elements"].ToArray());
-        File.WriteAllText(path, model.ToString());
-        Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
-        return ReadLines("W1.wup");
-    }
-
-    private static void Members(JToken[] elements, Action<JToken> change) => elements.Where(e => (string)e["class"] == "FamilyInstance").ToList().ForEach(change);
 
     [Fact]
     public void ALayerWithoutPartsTakesNoIndexAndTheSheathingItsNailingValue()
@@ -103,7 +128,7 @@ public class WupExportTests : CncExportTests
         SaveDefault(c => c.ExteriorSheathingNailing.ConfigItems.Single(i => i.NailingOffsetType == NailingLineOffsetType.SheatEnd).Values = [10 / Mm, 40 / Mm]);
 
         // A 3 mm insulation layer without parts between the sheathing and the frame.
-        var lines = ExportChanged(elements => elements.Single(e => (string)e["key"] == "wt")["layers"][1] = new JObject { ["width"] = 3 / Mm, ["function"] = "Insulation" });
+        var lines = Export(model => model["elements"].Single(e => (string)e["key"] == "wt")["layers"][1] = new JObject { ["width"] = 3 / Mm, ["function"] = "Insulation" });
 
         Assert.Equal(("PLA1 1200,2500,15,2400,0,100,OSB/3 15,-161.5;", "NR 20,10,15,1180,10,15,150,1;"), (lines[1], lines[4]));
     }
@@ -113,16 +138,56 @@ public class WupExportTests : CncExportTests
     {
         var lines = Export(CncType.Homag);
 
-        Assert.Equal(lines, ExportChanged(elements => Members(elements, member => member["line"] = new JArray(member["line"].Reverse()))));
+        Assert.Equal(lines, Export(model =>
+        {
+            foreach (var member in model["elements"].Where(e => (string)e["class"] == "FamilyInstance"))
+            {
+                member["line"] = new JArray(member["line"].Reverse());
+            }
+        }));
     }
 
     [Fact]
-    public void AHorizontalMemberIsAPlateOnlyWhenItsDescriptionSaysSo()
+    public void APointedEndIsOneVCutOnAStudButStaysTheEndCutsAnAngledMemberIsOutlinedBy()
     {
-        // The bottom plate described as a blocking, the top plate as a header.
-        var lines = ExportChanged(elements => Members(elements, member => member["parameters"]["Framing Member Description"] = member["parameters"]["Framing Member Description"].ToString().Replace("Bottom Plate", "Blocking").Replace("Top Plate", "Header")));
+        var lines = Export(model =>
+        {
+            Reshape(model, "W1S1", "[[0,-87.5,60],[60,-87.5,60],[60,-87.5,2410],[30,-87.5,2440],[0,-87.5,2410]]");
+            Reshape(model, "W1B1", "[[1300,-87.5,60],[1370,-87.5,60],[2300,-87.5,2440],[2265,-87.5,2480],[2230,-87.5,2440]]");
+        });
 
-        Assert.Equal(new[] { "LS 3600,60,160,0,0,4,W1BP,0;", "LS 3600,60,160,0,2440,5,W1TP,0;" }, lines.Where(l => l.Contains("W1BP") || l.Contains("W1TP")));
+        // The stud's top pointed 30 mm high: each face sawn from its side, 30 mm in to the point.
+        Assert.Equal("QS 2380,60,160,3540,60,6,W1S1,0; SG 2350,80,0,30,135,90,1,2,0,0; SG 2350,80,0,30,45,90,3,2,0,0;", Member(lines, "W1S1"));
+        // The brace's top pointed: two end cuts its outline is drawn from, no cut of their own.
+        Assert.Matches("^BT4 [^;]*,W1B1,0;$", Member(lines, "W1B1"));
+    }
+
+    [Fact]
+    public void ASkewSlotIsSawnAlongItsWallsNotAsEndCuts()
+    {
+        // The slot's walls lean 10 mm towards the front over its depth.
+        var lines = Export(model => Reshape(model, "W1S5", "[[3380,-87.5,60],[3380,72.5,60],[3380,72.5,2440],[3380,4.5,2440],[3380,14.5,2340],[3380,-9.5,2340],[3380,-19.5,2440],[3380,-87.5,2440]]"));
+
+        // Passes 5 mm apart across the walls, at 84.29 degrees to the end, placed where they reach the bottom.
+        Assert.Equal("QS 2380,60,160,160,60,10,W1S5,0; " + string.Join(" ", new[] { "78", "83.02", "88.05", "93.07", "96.98" }.Select(z => $"SG 2380,0,{z},100,84.29,90,6,2,0,1;")), Member(lines, "W1S5"));
+    }
+
+    [Fact]
+    public void AGrooveAlongAMemberIsSawnAlongItsWallsFromTheSideItOpensOn()
+    {
+        // The sill grooved along its underside, 15 mm wide and 15 deep, its walls 67.5 and 82.5 mm off its back.
+        var lines = Export(model => Reshape(model, "W1N1", "[[2460,-87.5,1000],[2460,-20,1000],[2460,-20,1015],[2460,-5,1015],[2460,-5,1000],[2460,72.5,1000],[2460,72.5,1040],[2460,-87.5,1060]]"));
+
+        Assert.Equal("LS 920,60,160,220,1000,13,W1N1,0; SG 0,92.5,-67.5,15,0,90,3,1,0,0; SG 0,77.5,-82.5,15,0,90,3,1,0,0; SG 0,20,-160,160,0,82.87,2,3,0,0;", Member(lines, "W1N1"));
+    }
+
+    [Fact]
+    public void AnArchedEdgeIsMilledWithTheFacesJoiningItFromOneEndOfItsOutline()
+    {
+        // The header's arch springs from steps 20 mm high, 100 mm in from its ends.
+        var lines = Export(model => Reshape(model, "W1H1", """[[660,-87.5,1981.2],[760,-87.5,1981.2],[760,-87.5,2001.2],{"arc":[930,-87.5,2031.2]},[1100,-87.5,2001.2],[1100,-87.5,1981.2],[1200,-87.5,1981.2],[1200,-87.5,2141.2],[660,-87.5,2141.2]]"""));
+
+        Assert.Equal("LS 540,160,160,2400,1981.2,12,W1H1,0; PAF 2; PP 2500,1981.2,0,-160,211,0; PP 2500,2001.2,0,-160,211,0; KB 2670,2031.2,0,496.67,2,0,211,0; KB 2840,2001.2,0,496.67,2,0,211,0; PP 2840,1981.2,0,-160,211,0;", Member(lines, "W1H1"));
     }
 
     [Fact]
