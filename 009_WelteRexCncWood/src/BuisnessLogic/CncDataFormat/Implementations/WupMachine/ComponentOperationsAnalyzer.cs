@@ -1604,8 +1604,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     double addedPath = minGap;
 
                     // Number of saw passes needed to cover the width, e.g. a 12 mm cutout with a 5
-                    // mm step gives ceil(2.4) = 3 passes.
-                    int cuttings = (int)Math.Ceiling(cI.CutWidth / minGap);
+                    // mm step gives ceil(2.4) = 3 passes; a width of whole steps, read from the
+                    // model a hair over, takes no pass more.
+                    int cuttings = (int)Math.Ceiling(Math.Round(cI.CutWidth / minGap, 6));
                     for (int i = 0; i < cuttings; i++)
                     {
                         double lz = sp.DistanceTo(ProjectionUtils.PointProjectionOnPlane(cI.LeftSidePlane, sp));
