@@ -109,8 +109,8 @@ public class WupExportTests : CncExportTests
         Assert.Equal("QS 2380,60,160,2940,60,7,W1S2,0; PSG 1; PP 0,0,0,-60,211,90; PP 2380,20,0,-60,211,90; BOY 25,1140,80,-60;", Member(lines, "W1S2"));
         Assert.Equal("QS 2380,60,160,2340,60,8,W1S3,0; PSG 1; PP 840,120,0,-60,211,0; PP 940,120,0,-60,211,0; PP 940,40,0,-60,211,0; PP 840,40,0,-60,211,0; PP 840,120,0,-60,211,0;", Member(lines, "W1S3"));
         Assert.Equal("QS 2380,60,160,1140,60,9,W1S4,0; FRY 1040,100,60,-20;", Member(lines, "W1S4"));
-        // A slot 24 mm wide and 100 deep in the top end: 5 mm passes from 68 mm off the back, the last at its far wall.
-        Assert.Equal("QS 2380,60,160,160,60,10,W1S5,0; " + string.Join(" ", new[] { 68, 73, 78, 83, 87 }.Select(z => $"SG 2380,0,{z},100,90,90,6,1,0,1;")), Member(lines, "W1S5"));
+        // A slot 25 mm wide and 100 deep in the top end: 5 mm passes from 68 mm off the back, the last at its far wall.
+        Assert.Equal("QS 2380,60,160,160,60,10,W1S5,0; " + string.Join(" ", new[] { 68, 73, 78, 83, 88 }.Select(z => $"SG 2380,0,{z},100,90,90,6,1,0,1;")), Member(lines, "W1S5"));
         // The brace runs at an angle: a BT4 outlined by its end cuts; a bird's mouth in its lower
         // side, a plumb face and a level seat, sawn face by face.
         Assert.Equal("BT4 2580.73,65.2,160,2300,60,2230,60,1300,2440,1370,2440,11,W1B1,0; SG 536.53,0,-80,21.84,158.66,90,1,2,0,0; SG 600.94,0,-80,21.84,68.66,90,1,2,0,0;", Member(lines, "W1B1"));

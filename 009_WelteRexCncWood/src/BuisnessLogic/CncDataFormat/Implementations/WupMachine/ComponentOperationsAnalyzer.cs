@@ -1699,7 +1699,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                     double addedPath = minGap;
 
-                    int cuttings = (int)Math.Ceiling(ci.CutWidth / minGap);
+                    int cuttings = (int)Math.Ceiling(Math.Round(ci.CutWidth / minGap, 6));
                     for (int i = 0; i < cuttings; i++)
                     {
                         double lz = insP1.GetOnPlane(ci.SlotBoundig.SlotBoundigMainInfo.ESP, ci.SlotBoundig.FacesPlanesInterectiosnInfo.LfcplToEnd.Direction)
