@@ -1569,6 +1569,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             return null;
         }
 
+        // A width of whole steps, read from the model a hair over, takes no pass more.
+        private static int SawPasses(double width, double step) => (int)Math.Ceiling(Math.Round(width / step, 6));
+
         private List<ComponentOperation> CreateCutoutOnEndCut(IParsedElement parsedItem, RectHoleCut cI)
         {
 
@@ -1604,9 +1607,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     double addedPath = minGap;
 
                     // Number of saw passes needed to cover the width, e.g. a 12 mm cutout with a 5
-                    // mm step gives ceil(2.4) = 3 passes; a width of whole steps, read from the
-                    // model a hair over, takes no pass more.
-                    int cuttings = (int)Math.Ceiling(Math.Round(cI.CutWidth / minGap, 6));
+                    // mm step gives ceil(2.4) = 3 passes.
+                    int cuttings = SawPasses(cI.CutWidth, minGap);
                     for (int i = 0; i < cuttings; i++)
                     {
                         double lz = sp.DistanceTo(ProjectionUtils.PointProjectionOnPlane(cI.LeftSidePlane, sp));
@@ -1699,7 +1701,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                     double addedPath = minGap;
 
-                    int cuttings = (int)Math.Ceiling(Math.Round(ci.CutWidth / minGap, 6));
+                    int cuttings = SawPasses(ci.CutWidth, minGap);
                     for (int i = 0; i < cuttings; i++)
                     {
                         double lz = insP1.GetOnPlane(ci.SlotBoundig.SlotBoundigMainInfo.ESP, ci.SlotBoundig.FacesPlanesInterectiosnInfo.LfcplToEnd.Direction)
