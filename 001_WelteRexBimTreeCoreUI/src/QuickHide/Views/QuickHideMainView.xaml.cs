@@ -36,11 +36,12 @@ namespace WelteRex.BimTreeCore.UI.QuickHide.Views
             if (DataContext is QuickHideRepresenterModel { ParentView: not null })
             {
                 ((ViewModelBase) DataContext).ViewLoaded();
-            }
 
-            // Loaded can fire again when the pane is re-shown; unhooking keeps this a one-time
-            // call.
-            Loaded -= MainView_Loaded;
+                // Loaded can fire again when the pane is re-shown; unhooking once a model has been
+                // told keeps this a one-time call, and a pane loaded before its model tells the
+                // model at its next Loaded.
+                Loaded -= MainView_Loaded;
+            }
         }
 
         private void ViewClosing(object sender, System.ComponentModel.CancelEventArgs e)
