@@ -134,6 +134,7 @@ public class WupTrimmingTests : CncExportTests
             c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts).Offsets.Add(5 * Mm);
             c.AdvancedConfig.SheethingBlockedArea.MergeCloseLoopBlockedAreas = true;
         })[0]);
+        // The top and bottom strips take the TopSideCurves offset (5 mm), the left and right ones the RightSides offset (8 mm).
         Assert.Equal(
         [
             "PSF 3290.2,-5 3290.2,157.4 3300.2,157.4 3300.2,-5 3290.2,-5",
@@ -142,12 +143,15 @@ public class WupTrimmingTests : CncExportTests
             "PSF 3605,-5 3290.2,-5 3290.2,5 3605,5 3605,-5",
             "PSF 3147.8,-5 -5,-5 -5,5 3147.8,5 3147.8,-5",
             "PSF -5,2505 3605,2505 3605,2495 -5,2495 -5,2505",
+            "PSF -8,-8 -8,2508 8,2508 8,-8 -8,-8",
+            "PSF 3608,2508 3608,-8 3592,-8 3592,2508 3608,2508",
             Opening
         ], Export(c =>
         {
             c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts).Offsets.Add(5 * Mm);
-            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.RightSides).Offsets.Add(5 * Mm);
-        }).Take(7));
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.TopSideCurves).Offsets.Add(5 * Mm);
+            c.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.RightSides).Offsets.Add(8 * Mm);
+        }).Take(9));
     }
 
     private const string SidingOpening = "PSG 1219.2,914.4 1219.2,1828.8|PSG 1219.2,1828.8 2438.4,1828.8|PSG 2438.4,1828.8 2438.4,914.4|PSG 2438.4,914.4 1219.2,914.4";

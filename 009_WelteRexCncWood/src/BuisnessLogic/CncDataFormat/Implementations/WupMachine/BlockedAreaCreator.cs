@@ -182,13 +182,13 @@ public partial class BlockedAreaCreator
                 // operations not yet added, and the groups that follow still run.
                 try
                 {
-                    // The offset read under RightSides is applied to both the bottom and the top
+                    // The offset read under TopSideCurves is applied to both the bottom and the top
                     // side curves.
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.BottomSideCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.BottomSideCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.BottomSideCurves.ToCurves(), frame,
-                                right.GetBlockedAreaOffset(frameInverseOrder));
+                                top.GetBlockedAreaOffset(frameInverseOrder));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -196,11 +196,11 @@ public partial class BlockedAreaCreator
                         }
                     }
 
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.TopSideCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.TopSideCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.TopSideCurves.ToCurves(), frame,
-                                right.GetBlockedAreaOffset(frameInverseOrder));
+                                top.GetBlockedAreaOffset(frameInverseOrder));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -215,13 +215,13 @@ public partial class BlockedAreaCreator
 
                 try
                 {
-                    // The offset read under TopSideCurves is applied to both the left and the
-                    // right side curves.
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.LeftSidesCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    // The offset read under RightSides is applied to both the left and the right
+                    // side curves.
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.LeftSidesCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.LeftSidesCurves.ToCurves(), frame,
-                                top.GetBlockedAreaOffset(frameInverseOrder));
+                                right.GetBlockedAreaOffset(frameInverseOrder));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -229,11 +229,11 @@ public partial class BlockedAreaCreator
                         }
                     }
 
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.RightSidesCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.RightSidesCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.RightSidesCurves.ToCurves(), frame,
-                                top.GetBlockedAreaOffset(frameInverseOrder));
+                                right.GetBlockedAreaOffset(frameInverseOrder));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
