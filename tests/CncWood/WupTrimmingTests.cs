@@ -88,6 +88,15 @@ public class WupTrimmingTests : CncExportTests
 
         Assert.Equal(["PSG 389.6,914.4 389.6,1828.8", "PSG 1009.2,1828.8 1009.2,914.4", "PSG 1009.2,914.4 399.6,914.4", "PSG 399.6,1828.8 1009.2,1828.8", Hole, Notch],
             paths.Take(6));
+
+        // With its sides switched off the opening is not cut.
+        Assert.Equal([Hole, Notch], Export(c =>
+        {
+            foreach (var side in new[] { SheetingTrimmingPosition.OpeningLeft, SheetingTrimmingPosition.OpeningRight, SheetingTrimmingPosition.OpeningBottom, SheetingTrimmingPosition.OpeningTop })
+            {
+                Trimming(c).GetConfigItem(side).Perform = false;
+            }
+        }).Take(2));
     }
 
     [Fact]

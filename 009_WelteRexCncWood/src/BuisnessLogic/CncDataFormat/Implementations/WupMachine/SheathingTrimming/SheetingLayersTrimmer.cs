@@ -108,10 +108,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
 						foreach (var opening in layerTrimCurves.Openings)
 						{
-							// When no opening edge has an offset, the whole opening is cut as one
-							// contiguous loop. Otherwise each side is cut separately with its own
-							// config item.
-							if (edgesTc.AllOffsetsAreZero() && edgesTc2.AllOffsetsAreZero() && edgesTc3.AllOffsetsAreZero() && edgesTc4.AllOffsetsAreZero())
+							// When every opening edge is cut and none has an offset, the whole
+							// opening is cut as one contiguous loop. Otherwise each side is cut
+							// separately with its own config item, if that item is performed.
+							if (edgesTc.Perform && edgesTc2.Perform && edgesTc3.Perform && edgesTc4.Perform &&
+								edgesTc.AllOffsetsAreZero() && edgesTc2.AllOffsetsAreZero() && edgesTc3.AllOffsetsAreZero() && edgesTc4.AllOffsetsAreZero())
 							{
 
 								var rowdTc = edgesTc.CommandCode;
