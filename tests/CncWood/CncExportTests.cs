@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Newtonsoft.Json.Linq;
 using WelteRex.CncWood.Commands;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.ElementExtentions;
@@ -35,6 +36,17 @@ public abstract class CncExportTests : IDisposable
     {
         var path = Path.Combine(_folder, model);
         File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", model), path, true);
+        return new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path);
+    }
+
+    /// <summary>The model opened with its JSON changed as given.</summary>
+    protected Document Open(string model, Action<JObject> change)
+    {
+        Open(model);
+        var path = Path.Combine(_folder, model);
+        var json = JObject.Parse(File.ReadAllText(path));
+        change(json);
+        File.WriteAllText(path, json.ToString());
         return new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path);
     }
 

@@ -63,12 +63,7 @@ public class WupExportTests : CncExportTests
     /// <summary>The lines Homag's export writes for wup-wall.json changed as given.</summary>
     private List<string> Export(Action<JObject> change)
     {
-        Open("wup-wall.json");
-        var path = Path.Combine(_folder, "wup-wall.json");
-        var model = JObject.Parse(File.ReadAllText(path));
-        change(model);
-        File.WriteAllText(path, model.ToString());
-        Assert.Equal(Result.Succeeded, Export(new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(path), CncType.Homag));
+        Assert.Equal(Result.Succeeded, Export(Open("wup-wall.json", change), CncType.Homag));
         return ReadLines("W1.wup");
     }
 

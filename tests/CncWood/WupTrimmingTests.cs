@@ -1,4 +1,5 @@
 using Autodesk.Revit.UI;
+using Newtonsoft.Json.Linq;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using WelteRex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
@@ -23,10 +24,10 @@ public class WupTrimmingTests : CncExportTests
     /// The sheathing layer's cuts and zones as written, one text each: the start line's command
     /// (PSG, PAF, PSF, D, UMR, MP) and the lx,ly of its point and arc lines, or of the drill.
     /// </summary>
-    private List<string> Export(Action<ExportConfiguration> change = null, string model = "wup-sheathing.json", string file = "W1.wup")
+    private List<string> Export(Action<ExportConfiguration> change = null, string model = "wup-sheathing.json", string file = "W1.wup", Action<JObject> reshape = null)
     {
         SaveDefault(change);
-        Assert.Equal(Result.Succeeded, Export(Open(model), CncType.Gannomat111));
+        Assert.Equal(Result.Succeeded, Export(reshape == null ? Open(model) : Open(model, reshape), CncType.Gannomat111));
 
         var paths = new List<string>();
         _lines = ReadLines(file);
@@ -196,6 +197,50 @@ public class WupTrimmingTests : CncExportTests
             string.Join("|", paths));
         Assert.Equal(["PP 0,0,-180,-20,0,0;", "PP 0,2438.4,-180,-20,0,0;", "PP 3657.6,2438.4,-180,-20,0,0;", "PP 3657.6,0,-180,-20,0,0;"],
             _lines.SkipWhile(l => !l.StartsWith("ELM 3657.6,2438.4,180,W2")).Where(l => l.StartsWith("PP")));
+    }
+
+    private static void Move(JToken member, double y)
+    {
+        foreach (var point in member["extrusion"]["profile"].Concat(member["line"]))
+        {
+            point[1] = (double)point[1] + y;
+        }
+    }
+
+    [Fact]
+    public void SidingTopAndBottomCutsStayEachFramesWhenTheFramesSidingLayersDiffer()
+    {
+        // W1 also has boards inside, in a third layer that W2 lacks.
+        Export(c =>
+        {
+            c.AssemblyStationConfig.JointToOneFile = true;
+            c.AssemblyStationConfig.MergeSidingTrimmingLine = true;
+        }, "wup-siding.json", "W1_W2.wup", model =>
+        {
+            var elements = (JArray)model["elements"];
+            var type = (JObject)elements.Single(e => (string)e["key"] == "wt").DeepClone();
+            type["key"] = "wt-inside";
+            ((JArray)type["layers"]).Add(type["layers"][0].DeepClone());
+            elements.Insert(elements.IndexOf(elements.Single(e => (string)e["key"] == "W1")), type);
+            elements.Single(e => (string)e["key"] == "W1")["type"] = "wt-inside";
+            // The wall grows 20 mm about its line: its members move 10 mm out, and a copy of each board goes 180 mm in from there.
+            foreach (var member in elements.Where(e => (string)e["host"] == "W1").ToList())
+            {
+                Move(member, 10 * Mm);
+                if (((string)member["parameters"]["Mark"]).StartsWith("W1SD"))
+                {
+                    var inside = member.DeepClone();
+                    inside["parameters"]["Mark"] = "W1IN" + ((string)member["parameters"]["Mark"]).Substring(4);
+                    Move(inside, -180 * Mm);
+                    elements.Add(inside);
+                }
+            }
+        });
+
+        // Each frame's sidings keep their own top and bottom cuts, from 0 to 3657.6: W1's two, then W2's.
+        var runs = _lines.Zip(_lines.Skip(1), (from, to) => string.Join(",", from.Split(',').Take(2)) + " " + string.Join(",", to.Split(',').Take(2))).ToList();
+        Assert.Equal(3, runs.Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"));
+        Assert.Equal(3, runs.Count(r => r == "PP 0,0 PP 3657.6,0"));
     }
 
     [Fact]

@@ -934,9 +934,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             foreach (var frame in analyzedFrames)
             {
-                // The indexer throws if a later element has fewer layers than element 0; the
-                // enclosing catch then ends the whole join and writes nothing.
-                if (!sidingLayersIndexes.All(i => frame.FrameLayers[i].IsSidingLayer()))
+                // A later element with fewer layers than element 0 has no siding at its indexes.
+                if (!sidingLayersIndexes.All(i => i < frame.FrameLayers.Count && frame.FrameLayers[i].IsSidingLayer()))
                 {
                     return false;
                 }
