@@ -186,11 +186,7 @@ public class WupTrimmingTests : CncExportTests
     [Fact]
     public void SidingTopAndBottomCutsRunOnAcrossTheFramesOfOneFile()
     {
-        var paths = Export(c =>
-        {
-            c.AssemblyStationConfig.JointToOneFile = true;
-            c.AssemblyStationConfig.MergeSidingTrimmingLine = true;
-        }, "wup-siding.json", "W1_W2.wup");
+        var paths = Export(OneFile, "wup-siding.json", "W1_W2.wup");
 
         // The second wall's lines follow on the first's, 3657.6 further; the point where they meet is written once.
         Assert.Equal(SidingOpening + "|PSG 0,0 0,2438.4|PSG 3657.6,2438.4 3657.6,0|PSG 0,2438.4 3657.6,2438.4 7315.2,2438.4|PSG 0,0 3657.6,0 7315.2,0",
@@ -199,23 +195,11 @@ public class WupTrimmingTests : CncExportTests
             _lines.SkipWhile(l => !l.StartsWith("ELM 3657.6,2438.4,180,W2")).Where(l => l.StartsWith("PP")));
     }
 
-    private static void Move(JToken member, double y)
-    {
-        foreach (var point in member["extrusion"]["profile"].Concat(member["line"]))
-        {
-            point[1] = (double)point[1] + y;
-        }
-    }
-
     [Fact]
-    public void SidingTopAndBottomCutsStayEachFramesWhenTheFramesSidingLayersDiffer()
+    public void SidingTopAndBottomCutsOfLaterFramesAreKeptWhenTheFirstFramesDiffer()
     {
         // W1 also has boards inside, in a third layer that W2 lacks.
-        Export(c =>
-        {
-            c.AssemblyStationConfig.JointToOneFile = true;
-            c.AssemblyStationConfig.MergeSidingTrimmingLine = true;
-        }, "wup-siding.json", "W1_W2.wup", model =>
+        Export(OneFile, "wup-siding.json", "W1_W2.wup", model =>
         {
             var elements = (JArray)model["elements"];
             var type = (JObject)elements.Single(e => (string)e["key"] == "wt").DeepClone();
@@ -238,10 +222,42 @@ public class WupTrimmingTests : CncExportTests
         });
 
         // Each frame's sidings keep their own top and bottom cuts, from 0 to 3657.6: W1's two, then W2's.
-        var runs = _lines.Zip(_lines.Skip(1), (from, to) => string.Join(",", from.Split(',').Take(2)) + " " + string.Join(",", to.Split(',').Take(2))).ToList();
-        Assert.Equal(3, runs.Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"));
-        Assert.Equal(3, runs.Count(r => r == "PP 0,0 PP 3657.6,0"));
+        Assert.Equal([3, 3], [Runs().Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"), Runs().Count(r => r == "PP 0,0 PP 3657.6,0")]);
+
+        // Nor are W2's lost when W1 has no siding.
+        Export(OneFile, "wup-siding.json", "W1_W2.wup", model => W1Boards(model).ForEach(e => e.Remove()));
+        Assert.Equal([1, 1], [Runs().Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"), Runs().Count(r => r == "PP 0,0 PP 3657.6,0")]);
+
+        // Nor W2's top when W1's boards rise to a steep gable, whose sloping sides are its left and right: W2's starts the top line.
+        Export(OneFile, "wup-siding.json", "W1_W2.wup", model =>
+        {
+            var boards = W1Boards(model);
+            boards.Skip(2).ToList().ForEach(e => e.Remove());
+            var y = (double)boards[1]["extrusion"]["profile"][0][1];
+            boards[1]["extrusion"]["profile"] = JArray.FromObject(new[] { new[] { 0, y, 1 }, [12, y, 1], [12, y, 2], [6, y, 8.5], [0, y, 2] });
+        });
+        Assert.Contains("PP 3657.6,2438.4 PP 7315.2,2438.4", Runs());
     }
+
+    private static void OneFile(ExportConfiguration c)
+    {
+        c.AssemblyStationConfig.JointToOneFile = true;
+        c.AssemblyStationConfig.MergeSidingTrimmingLine = true;
+    }
+
+    private static List<JToken> W1Boards(JObject model) => model["elements"].Where(e => ((string)e["parameters"]?["Mark"])?.StartsWith("W1SD") == true).ToList();
+
+    private static void Move(JToken member, double y)
+    {
+        foreach (var point in member["extrusion"]["profile"].Concat(member["line"]))
+        {
+            point[1] = (double)point[1] + y;
+        }
+    }
+
+    /// <summary>Each two lines that follow one another, by their heads and first two fields.</summary>
+    private List<string> Runs() =>
+        _lines.Zip(_lines.Skip(1), (from, to) => string.Join(",", from.Split(',').Take(2)) + " " + string.Join(",", to.Split(',').Take(2))).ToList();
 
     [Fact]
     public void SidingCutsRunTheirSetWayAndTheirZonesAreOnePerSideOrOneBox()

@@ -698,8 +698,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 var sidingLayersIndexes = GetSidingLayersIndxes(analyzedFrames);
 
+                // Without a siding on element 0 nothing is joined; the later elements write their
+                // own cuts.
                 if (sidingLayersIndexes.IsNullOrEmptyIList())
                 {
+                    AddTrimFromSidingLayerOperations(analyzedFrames);
                     return;
                 }
 
@@ -747,15 +750,20 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         // element's stored data.
                         OffsetTrimmingOperations(sidingLayer, currentOffsetMm);
 
-                        // A side is joined only if element 0 has cuts on it. If element 0 has no
-                        // bottom cut, the bottom cuts of later elements are not added to the
-                        // joined line.
+                        // A side's cuts are joined to the line of the elements before; the first
+                        // element with cuts on a side starts its line, shifted by the spacing as
+                        // joined cuts are.
                         if (!collectionToBuild.Bottom?.Operations.IsNullOrEmptyIList() ?? false)
                         {
                             if (!sidingLayer.SidingsTrimOperations.Bottom?.Operations.IsNullOrEmptyIList() ?? false)
                             {
                                 collectionToBuild.Bottom.Operations = JoinWithNext(collectionToBuild.Bottom.Operations, sidingLayer.SidingsTrimOperations.Bottom.Operations, offsetSpacingMM);
                             }
+                        }
+                        else if (!sidingLayer.SidingsTrimOperations.Bottom?.Operations.IsNullOrEmptyIList() ?? false)
+                        {
+                            OffsetTrimmingOperations(sidingLayer.SidingsTrimOperations.Bottom.Operations, offsetSpacingMM);
+                            collectionToBuild.Bottom = new TrimOperationsWithConfig(sidingLayer.SidingsTrimOperations.Bottom.Config, sidingLayer.SidingsTrimOperations.Bottom.Operations.Select(x => x).ToList());
                         }
 
                         if (!collectionToBuild.Top?.Operations.IsNullOrEmptyIList() ?? false)
@@ -764,6 +772,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             {
                                 collectionToBuild.Top.Operations = JoinWithNext(collectionToBuild.Top.Operations, sidingLayer.SidingsTrimOperations.Top.Operations, offsetSpacingMM);
                             }
+                        }
+                        else if (!sidingLayer.SidingsTrimOperations.Top?.Operations.IsNullOrEmptyIList() ?? false)
+                        {
+                            OffsetTrimmingOperations(sidingLayer.SidingsTrimOperations.Top.Operations, offsetSpacingMM);
+                            collectionToBuild.Top = new TrimOperationsWithConfig(sidingLayer.SidingsTrimOperations.Top.Config, sidingLayer.SidingsTrimOperations.Top.Operations.Select(x => x).ToList());
                         }
 
                         joinedTrimmingCollection[index] = collectionToBuild;
