@@ -641,8 +641,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // closed loops are not, since they have no free end.
                 if (!isClosedLoop)
                 {
-                    // The first and last curves in the caller's list are replaced here, so the
-                    // caller's curves change too.
+                    // The first and last curves are replaced in a copy, so the caller's curves
+                    // stay as they are.
+                    curves = curves.ToList();
                     curves[0] = curves[0].LengthenCurve(startOffset, 0);
                     curves[curves.Count - 1] = curves[curves.Count - 1].LengthenCurve(0, endOffset);
                 }
