@@ -231,9 +231,13 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 }
                 if (!leftTrimOperations.IsNullOrEmptyIList())
                 {
-                    leftTrimOperations = leftTrimOperations.OrderBy(x => x.lx).ToList();
                     // The stable sort by lx runs first, so points with equal ly keep their lx
-                    // order after the cut-direction sort.
+                    // order after the cut-direction sort. A side with an arc keeps its order, as
+                    // the arc's line must follow the point it starts from.
+                    if (leftTrimOperations.All(o => o.OperationType == ComponentOperationType.PP))
+                    {
+                        leftTrimOperations = leftTrimOperations.OrderBy(x => x.lx).ToList();
+                    }
                     leftTrimOperations = OrderPPByCutDirecion(leftTrimOperations, leftTrimConfiguration.CutDirection);
 
                     wL.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(leftTrimConfiguration.CommandCode, sidingStationIndex));
@@ -241,7 +245,10 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 }
                 if (!rightTrimOperations.IsNullOrEmptyIList())
                 {
-                    rightTrimOperations = rightTrimOperations.OrderBy(x => x.lx).ToList();
+                    if (rightTrimOperations.All(o => o.OperationType == ComponentOperationType.PP))
+                    {
+                        rightTrimOperations = rightTrimOperations.OrderBy(x => x.lx).ToList();
+                    }
                     rightTrimOperations = OrderPPByCutDirecion(rightTrimOperations, rightTrimConfiguration.CutDirection);
 
                     wL.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(rightTrimConfiguration.CommandCode, sidingStationIndex));
