@@ -119,6 +119,21 @@ public class WupTrimmingTests : CncExportTests
         Assert.Equal([Hole, "PSG 3600,0 0,0", "PSG 0,2500 3600,2500", "PSG 3600,0 0,0", "PSG 0,2500 3600,2500"],
             Export(c => Trimming(c).GetConfigItem(SheetingTrimmingPosition.RoundOut).CombineTrimmingBetweenLayers = true, "wup-two-sheathings.json"));
         Assert.Contains("PP 1740.72,457.2,-190,-30,0,0;", _lines);
+
+        // Flipped, the round hole is drilled from the other side, and so is a round notch in the edge taken as an inner hole.
+        Export(c =>
+        {
+            Trimming(c).TreatRoundEdgeHolesAsInner = true;
+            Trimming(c).RoundHolesCommandType = RoundOvelappingHolesOperationType.KeepFirstTool;
+            Trimming(c).LargeRoundHolesDiameter = 200 * Mm;
+            c.FrameElementsConfig.ExportFlipped = true;
+        }, reshape: model =>
+        {
+            var profile = model["elements"].Single(e => (string)e["parameters"]?["Mark"] == "W1-OSB1")["extrusion"]["profile"];
+            profile[3].Remove();
+            profile[2] = JObject.Parse("{ \"arc\": [1.25, 0.237860892, 0.25] }");
+        });
+        Assert.Equal(["D 121.92,1801.68,457.2,-175,15,0;", "MP 76.2,3219,0,-175,15,0;"], _lines.Where(l => l.StartsWith("MP ") || l.StartsWith("D ")));
     }
 
     [Fact]

@@ -118,8 +118,8 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
         }
 
         /// <summary>
-        /// Curves on the lines of the contour's bounding box are its sides; each run of the others,
-        /// between two sides, is a cutout.
+        /// Lines on the lines of the contour's bounding box are its sides; each run of the other
+        /// curves (an arc too, though it ends on a side), between two sides, is a cutout.
         /// </summary>
         private static void SplitOuterLoop(LayerMainContour contour, List<Curve> loop, FrameVectors fv)
         {
@@ -127,7 +127,7 @@ namespace WelteRex.CncWood.Service.Frame.LayeredFrame
             double minU = points.Min(p => p.DotProduct(fv.LeftToRight)), maxU = points.Max(p => p.DotProduct(fv.LeftToRight));
             double minV = points.Min(p => p.DotProduct(fv.BottomToTop)), maxV = points.Max(p => p.DotProduct(fv.BottomToTop));
             bool On(Curve c, XYZ axis, double value) =>
-                System.Math.Abs(c.GetEndPoint(0).DotProduct(axis) - value) < Tolerance && System.Math.Abs(c.GetEndPoint(1).DotProduct(axis) - value) < Tolerance;
+                c is Line && System.Math.Abs(c.GetEndPoint(0).DotProduct(axis) - value) < Tolerance && System.Math.Abs(c.GetEndPoint(1).DotProduct(axis) - value) < Tolerance;
             List<Curve> SideOf(Curve c) =>
                 On(c, fv.LeftToRight, minU) ? contour.LeftSideWithoutSidesCutouts
                 : On(c, fv.LeftToRight, maxU) ? contour.RightSideWithoutSidesCutouts

@@ -260,8 +260,13 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
 											// Outer layers cut toward negative tz. Example: Depth
 											// 0.05 plus offset 0.01 gives tz = -0.06 ft converted
-											// to mm for Outer, and +0.06 ft in mm otherwise.
+											// to mm for Outer, and +0.06 ft in mm otherwise; a
+											// flipped export reverses the sign, as for inner holes.
 											var layerCoordModifier = layerTrimCurves.LayerType == LayerType.Outer ? -1 : 1;
+											if (frame.ExportFlipped)
+											{
+												layerCoordModifier *= -1;
+											}
 
 											op.ControlIndex = roundHolesTc.ControlCode;
 											var wuPDepth = layerTrimCurves.Depth + cutoutsTc.CutLineDepthOffset;
