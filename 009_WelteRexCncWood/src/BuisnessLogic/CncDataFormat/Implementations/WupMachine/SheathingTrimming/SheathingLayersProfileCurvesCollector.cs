@@ -420,10 +420,10 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 foreach (var pi in analysis)
                 {
                     // This keeps free straight edges of the part that lie on the sheet's bounding
-                    // plane facing the requested side.
+                    // plane facing the requested side; a side without an edge list has none.
                     var freeVerticalEdges = pi.ProfileModel.GetParticularPartSideInfo(position).Edges?
                         .Where(e => e.EdgeType == PartEdgeType.Free && e.EdgeCurve is Line &&
-                                    PlaneUtils.IsCurveOnPlane(layer.Sheets.FirstOrDefault(s => s.E.Id == pi.Part.Id)?.BP.FindPlaneBySmallestAngleToDir(sideNormal), e.EdgeCurve, 0.017)).ToList();
+                                    PlaneUtils.IsCurveOnPlane(layer.Sheets.FirstOrDefault(s => s.E.Id == pi.Part.Id)?.BP.FindPlaneBySmallestAngleToDir(sideNormal), e.EdgeCurve, 0.017)).ToList() ?? [];
                     // An edge is kept only if it runs along the side, is classified as internal,
                     // and does not lie on any curve already included, on the layer contour or its
                     // openings, or on the main framing contour or its loops.
@@ -555,6 +555,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         }
         private List<Curve> ApplySideOffset(List<Curve> curves, SheetingTrimmingConfigItem trimmingConfigItem, XYZ offsetNormal)
         {
+            // A side that is not cut keeps its curves, as in the other trim steps.
+            if (!trimmingConfigItem.Perform)
+            {
+                return curves;
+            }
             List<Curve> trimCurves = new List<Curve>();
             foreach (var curve in curves)
             {
