@@ -158,7 +158,9 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
                                     // filters out thin strips.
                                     if (line.ApproximateLength > detailToBack)
                                     {
-                                        var movedEdge = CalculateInitialLine(nailingData.Configuration, edge, edgeOnBack, partInfo, model, frameVectors, shortCurveTolerance);
+                                        // An edge split into several segments is placed segment by
+                                        // segment; one in a single piece as the whole edge.
+                                        var movedEdge = CalculateInitialLine(nailingData.Configuration, edge, lines.Count == 1 ? edgeOnBack : line, partInfo, model, frameVectors, shortCurveTolerance);
                                         PartNailingSource partNailingSource = null;
                                         if (movedEdge != null)
                                         {
@@ -166,11 +168,9 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
                                         }
                                         else
                                         {
-                                            // If the whole projected edge is too short after the
-                                            // end offsets, this retries with the trimmed segment
-                                            // inside the joined solid. The first attempt ignores
-                                            // the segment, so every segment that passes the length
-                                            // check tries the same whole edge first.
+                                            // If the line is too short after the end offsets, this
+                                            // retries with the trimmed segment inside the joined
+                                            // solid.
                                             movedEdge = CalculateInitialLine(nailingData.Configuration, edge, line, partInfo, model, frameVectors, shortCurveTolerance);
                                             if (movedEdge != null)
                                             {
