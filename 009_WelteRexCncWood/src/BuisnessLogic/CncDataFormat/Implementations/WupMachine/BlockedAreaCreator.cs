@@ -27,8 +27,7 @@ public partial class BlockedAreaCreator
     }
     /// <summary>
     /// The builder needs both collaborators set through the setters before
-    /// CreateBlockedAreasForLayers is called. Otherwise the first use throws, and that call's
-    /// handler swallows the exception.
+    /// CreateBlockedAreasForLayers is called. Otherwise the first use throws.
     /// </summary>
     public static BlockedAreaCreator New(ElementExtentions.DocumentContainer docH)
     {
@@ -275,7 +274,8 @@ public partial class BlockedAreaCreator
         }
         catch (Exception)
         {
-            // ignored
+            // Passed on, so that a frame is not exported with its remaining layers' zones missing.
+            throw;
         }
     }
 

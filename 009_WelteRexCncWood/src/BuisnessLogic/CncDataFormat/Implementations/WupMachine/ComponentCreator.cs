@@ -233,8 +233,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             }
             catch
             {
+                // Passed on, so that a frame is not exported without the member or its cuts.
+                throw;
             }
-            return null;
         }
         private void AdjustComponentTypeIfNeeded(Component c, IParsedFramingLayer layer, FrameAnalyzerConfiguration frameAnalyzerConfig)
         {

@@ -265,7 +265,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             }
             catch (Exception)
             {
-
+                // A cut that cannot be made fails the member rather than leaving it without its
+                // remaining cuts.
+                throw;
             }
 
             return result;

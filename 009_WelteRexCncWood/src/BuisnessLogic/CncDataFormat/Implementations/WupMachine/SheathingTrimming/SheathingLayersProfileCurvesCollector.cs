@@ -310,6 +310,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             }
             catch (Exception)
             {
+                // Passed on, so that part of the layers is neither returned nor cached.
+                throw;
             }
 
             // The cache is written in its own try, so a failure while caching still returns the

@@ -64,8 +64,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 			return this;
 		}
 		/// <summary>
-		/// Any exception ends trimming for all remaining layers. Operations already added to
-		/// earlier layers are kept.
+		/// Any exception is passed on to the caller, so that a frame is not exported with its
+		/// remaining layers untrimmed.
 		/// </summary>
 		public void TrimLayers(FrameAnalyzerConfiguration frameAnalyzerConfig, IParsedHost frame, List<HostLayer> layers, LayerType layerType)
 		{
@@ -403,7 +403,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 			}
 			catch (Exception )
 			{
-
+				throw;
 			}
 
 		}
