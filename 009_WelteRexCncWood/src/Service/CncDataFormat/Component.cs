@@ -371,15 +371,15 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                             + $"{CornerPoints.BottomLeft.Z.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())};";
             }
 
-            // A hanger is written as a TXT text record led by Name and MarkingLabel, followed by
-            // position and angle. If Width or Height is zero, the size fields are dropped instead
+            // A hanger is written as a TXT text record led by Name and MarkingLabel (its commas
+            // written as points, as they separate the fields), followed by position and angle. If Width or Height is zero, the size fields are dropped instead
             // of being written as zeros.
             if (TypeOfComponent == ComponentType.StructuralConnectionHanger)
             {
                 if (Width.IsDoubleEqual(0) || Height.IsDoubleEqual(0))
                 {
                     return $"TXT {Name}," +
-                           $"{MarkingLabel}," +
+                           $"{MarkingLabel?.Replace(',', '.')}," +
                            $"{CornerPoints.BottomLeft.X.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())}," +
                            $"{CornerPoints.BottomLeft.Y.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())}," +
                            $"{CornerPoints.BottomLeft.Z.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())}," +
@@ -387,7 +387,7 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                 }
 
                 return $"TXT {Name}," +
-                              $"{MarkingLabel}," +
+                              $"{MarkingLabel?.Replace(',', '.')}," +
                               $"{CornerPoints.BottomLeft.X.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())}," +
                               $"{CornerPoints.BottomLeft.Y.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())}," +
                               $"{CornerPoints.BottomLeft.Z.ConvertToMillimetersWithRounding(frameAnalyzerConfig.GetRoundingPrecision())}," +

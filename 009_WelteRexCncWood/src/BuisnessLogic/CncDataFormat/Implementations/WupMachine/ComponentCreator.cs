@@ -351,14 +351,15 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 XYZ normal = ((FrameVectorBase)frameVectors).Normal;
 
                 CutPosition pos = CutPosition.NONE;
-                // The second FindPlaneByNormal call repeats the first call with the same
-                // arguments. If both fail, the bounding plane closest in angle to the frame normal
-                // is used instead. The later dereference of p assumes one of these steps
-                // succeeded, and any exception goes to the catch and returns false.
+                // Without a bounding plane along the frame normal, the face along it is looked up
+                // among the solid faces and mapped back to a bounding plane by its position. If
+                // both fail, the bounding plane closest in angle to the frame normal is used
+                // instead. The later dereference of p assumes one of these steps succeeded, and
+                // any exception goes to the catch and returns false.
                 Plane? p = ((IParsedElement)parsedBeam.ParsedBeam).BP.FindPlaneByNormal(normal, ref pos);
                 if (p == null)
                 {
-                    p = ((IParsedElement)parsedBeam.ParsedBeam).BP.FindPlaneByNormal(normal, ref pos);
+                    p = ((IParsedElement)parsedBeam.ParsedBeam).BF.FindPlaneByNormal(normal, ref pos);
                     if (p != null)
                     {
                         p = ((IParsedElement)parsedBeam.ParsedBeam).BP.GetBoundingPlaneByPosition(pos);
