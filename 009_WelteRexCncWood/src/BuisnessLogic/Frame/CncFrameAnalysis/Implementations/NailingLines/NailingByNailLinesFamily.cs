@@ -23,8 +23,8 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
         }
 
         /// <summary>
-        /// Returns null for missing host, layer or config, for no parts or no lines, and when any
-        /// step throws.
+        /// Returns null for missing host, layer or config, and for no parts or no lines; a step that
+        /// throws is passed on, so that no part's lines go missing unseen.
         /// </summary>
         public NailingLinesProviderResult Provide(NailingLinesProviderArgs item)
         {
@@ -42,8 +42,6 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
                 var data = new List<PartNailingInfo>();
                 foreach (var partInfo in partInfos)
                 {
-                    // A failure on one part drops only that part's lines; the other parts still
-                    // give curves.
                     try
                     {
                         var elementsForNailing = FindNailingLinesForPart(partInfo, nailingData);
@@ -52,6 +50,7 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                 }
 
@@ -86,10 +85,8 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
             }
             catch (Exception)
             {
-
+                throw;
             }
-
-            return null;
         }
 
         private List<PartNailingSource> FindNailingLinesForPart(PartAnalysisInfo partInfo, NailingData nailingData)

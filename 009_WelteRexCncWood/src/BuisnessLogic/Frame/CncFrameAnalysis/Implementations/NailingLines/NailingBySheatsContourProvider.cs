@@ -40,7 +40,8 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
     {
         try
         {
-            // Any missing argument, empty result, or exception yields null, never an empty result.
+            // Any missing argument or empty result yields null, never an empty result; an exception
+            // is passed on.
             if (item?.Host == null || item?.Layer == null || item?.Config == null || item?.CurrentLayerConfig == null)
                 return null;
 
@@ -81,8 +82,8 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
         }
         catch
         {
+            throw;
         }
-        return null;
     }
 
     /// <summary>
@@ -209,13 +210,14 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
             // отсортируем и вернем результат
             if (!result.IsNullOrEmptyIList())
             {
-                // Parts are ordered by their bottom-left point in frame vectors. An empty list or
-                // a failure returns null.
+                // Parts are ordered by their bottom-left point in frame vectors. An empty list
+                // returns null; a failure is passed on, so that no part's lines go missing unseen.
                 return NailingAnalysisEngine.SortByPartBottomLeftPoint(frame.FrameVectors, result);
             }
         }
         catch 
         {
+            throw;
         }
         return null;
     }
