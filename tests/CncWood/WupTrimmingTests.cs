@@ -237,11 +237,11 @@ public class WupTrimmingTests : CncExportTests
         });
 
         // Each frame's sidings keep their own top and bottom cuts, from 0 to 3657.6: W1's two, then W2's.
-        Assert.Equal([3, 3], [Runs().Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"), Runs().Count(r => r == "PP 0,0 PP 3657.6,0")]);
+        Assert.Equal([3, 3], TopAndBottomRuns());
 
         // Nor are W2's lost when W1 has no siding.
         Export(OneFile, "wup-siding.json", "W1_W2.wup", model => W1Boards(model).ForEach(e => e.Remove()));
-        Assert.Equal([1, 1], [Runs().Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"), Runs().Count(r => r == "PP 0,0 PP 3657.6,0")]);
+        Assert.Equal([1, 1], TopAndBottomRuns());
 
         // Nor W2's top when W1's boards rise to a steep gable, whose sloping sides are its left and right: W2's starts the top line.
         Export(OneFile, "wup-siding.json", "W1_W2.wup", model =>
@@ -252,6 +252,12 @@ public class WupTrimmingTests : CncExportTests
             boards[1]["extrusion"]["profile"] = JArray.FromObject(new[] { new[] { 0, y, 1 }, [12, y, 1], [12, y, 2], [6, y, 8.5], [0, y, 2] });
         });
         Assert.Contains("PP 3657.6,2438.4 PP 7315.2,2438.4", Runs());
+
+        int[] TopAndBottomRuns()
+        {
+            var runs = Runs();
+            return [runs.Count(r => r == "PP 0,2438.4 PP 3657.6,2438.4"), runs.Count(r => r == "PP 0,0 PP 3657.6,0")];
+        }
     }
 
     private static void OneFile(ExportConfiguration c)

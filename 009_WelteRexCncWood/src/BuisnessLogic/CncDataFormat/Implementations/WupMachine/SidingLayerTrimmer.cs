@@ -770,8 +770,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         }
                         else if (!sidingLayer.SidingsTrimOperations.Bottom?.Operations.IsNullOrEmptyIList() ?? false)
                         {
-                            OffsetTrimmingOperations(sidingLayer.SidingsTrimOperations.Bottom.Operations, offsetSpacingMM);
-                            collectionToBuild.Bottom = new TrimOperationsWithConfig(sidingLayer.SidingsTrimOperations.Bottom.Config, sidingLayer.SidingsTrimOperations.Bottom.Operations.Select(x => x).ToList());
+                            collectionToBuild.Bottom = StartJoinedLine(sidingLayer.SidingsTrimOperations.Bottom, offsetSpacingMM);
                         }
 
                         if (!collectionToBuild.Top?.Operations.IsNullOrEmptyIList() ?? false)
@@ -783,8 +782,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         }
                         else if (!sidingLayer.SidingsTrimOperations.Top?.Operations.IsNullOrEmptyIList() ?? false)
                         {
-                            OffsetTrimmingOperations(sidingLayer.SidingsTrimOperations.Top.Operations, offsetSpacingMM);
-                            collectionToBuild.Top = new TrimOperationsWithConfig(sidingLayer.SidingsTrimOperations.Top.Config, sidingLayer.SidingsTrimOperations.Top.Operations.Select(x => x).ToList());
+                            collectionToBuild.Top = StartJoinedLine(sidingLayer.SidingsTrimOperations.Top, offsetSpacingMM);
                         }
 
                         joinedTrimmingCollection[index] = collectionToBuild;
@@ -850,6 +848,16 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             mainOperations.AddRange(operations);
 
             return mainOperations;
+        }
+
+        /// <summary>
+        /// A copy of an element's cuts on a side that starts the joined line, shifted by the
+        /// spacing as the cuts joined to a line are.
+        /// </summary>
+        private TrimOperationsWithConfig StartJoinedLine(TrimOperationsWithConfig trimOperations, double offsetSpacingMM)
+        {
+            OffsetTrimmingOperations(trimOperations.Operations, offsetSpacingMM);
+            return new TrimOperationsWithConfig(trimOperations.Config, trimOperations.Operations.Select(x => x).ToList());
         }
 
         private void OffsetTrimmingOperations(HostLayer sidingLayer, double offsetLengthMm)
