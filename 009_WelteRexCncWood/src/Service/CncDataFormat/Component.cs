@@ -372,8 +372,9 @@ namespace WelteRex.CncWood.Service.CncDataFormat
             }
 
             // A hanger is written as a TXT text record led by Name and MarkingLabel (its commas
-            // written as points, as they separate the fields), followed by position and angle. If Width or Height is zero, the size fields are dropped instead
-            // of being written as zeros.
+            // written as points, as they separate the fields), followed by position and angle. If
+            // Width or Height is zero, the size fields are dropped instead of being written as
+            // zeros.
             if (TypeOfComponent == ComponentType.StructuralConnectionHanger)
             {
                 if (Width.IsDoubleEqual(0) || Height.IsDoubleEqual(0))
