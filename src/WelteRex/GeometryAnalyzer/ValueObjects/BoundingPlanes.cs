@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Enums;
 
@@ -192,7 +193,7 @@ public class BoundingPlanes : BoundingPlanesBase
 
     /// <summary>The box spans some width and height; a box round a point or a line does not.</summary>
     public bool NotEmpty =>
-        (Right.Origin - Left.Origin).DotProduct(Right.Normal) > 1e-6 && (Top.Origin - Bottom.Origin).DotProduct(Top.Normal) > 1e-6;
+        (Right.Origin - Left.Origin).DotProduct(Right.Normal) > VectorUtils.Tolerance && (Top.Origin - Bottom.Origin).DotProduct(Top.Normal) > VectorUtils.Tolerance;
 
     /// <summary>
     /// The parts of the lines inside the box (within 1e-6); an arc stays whole when its ends and
@@ -201,7 +202,7 @@ public class BoundingPlanes : BoundingPlanesBase
     public List<Curve> TrimCurves(List<Curve> curves)
     {
         var planes = new[] { Left, Right, Bottom, Top, Back, Front };
-        bool Inside(XYZ p) => planes.All(pl => (p - pl.Origin).DotProduct(pl.Normal) <= 1e-6);
+        bool Inside(XYZ p) => planes.All(pl => (p - pl.Origin).DotProduct(pl.Normal) <= VectorUtils.Tolerance);
         var result = new List<Curve>();
         foreach (var curve in curves)
         {
@@ -222,7 +223,7 @@ public class BoundingPlanes : BoundingPlanesBase
                 double at = (start - plane.Origin).DotProduct(plane.Normal), along = way.DotProduct(plane.Normal);
                 if (System.Math.Abs(along) < 1e-12)
                 {
-                    to = at > 1e-6 ? -1 : to;
+                    to = at > VectorUtils.Tolerance ? -1 : to;
                 }
                 else if (along > 0)
                 {
@@ -234,7 +235,7 @@ public class BoundingPlanes : BoundingPlanesBase
                 }
             }
 
-            if ((to - from) * way.GetLength() > 1e-6)
+            if ((to - from) * way.GetLength() > VectorUtils.Tolerance)
             {
                 result.Add(Line.CreateBound(start + way * from, start + way * to));
             }
@@ -251,7 +252,7 @@ public class BoundingPlanes : BoundingPlanesBase
 
     internal static bool Lies(XYZ point, Plane plane)
     {
-        return point.DistanceTo(plane, false, 1) < 1e-6;
+        return point.DistanceTo(plane, false, 1) < VectorUtils.Tolerance;
     }
 }
 

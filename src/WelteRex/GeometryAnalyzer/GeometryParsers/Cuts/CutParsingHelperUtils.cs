@@ -1,4 +1,5 @@
 using System.Linq;
+using WelteRex.Geometry;
 using WelteRex.Geometry.Extensions;
 using WelteRex.GeometryAnalyzer.Enums;
 using WelteRex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
@@ -26,6 +27,6 @@ public static class CutParsingHelperUtils
 
     private static bool SharePlane(FaceInfo first, FaceInfo second)
     {
-        return first.N.AreEqual(second.N) && first.F.GetPlane().Origin.DistanceTo(second.F.GetPlane(), false, 1) < 1e-6;
+        return first.N.AreEqual(second.N) && first.F.GetPlane().Origin.DistanceTo(second.F.GetPlane(), false, 1) < VectorUtils.Tolerance;
     }
 }
