@@ -48,7 +48,7 @@ namespace WelteRex.Geometry
         {
             var lines = curves.ToList().ConnectConnectedParallelCurves();
             return lines.Count == 4 && lines.All(c => c is Line) && lines.IsClosedLoop(VectorUtils.Tolerance)
-                   && lines.Select((c, i) => Math.Abs(((Line)c).Direction.DotProduct(((Line)lines[(i + 1) % 4]).Direction))).All(d => d < 1e-6);
+                   && lines.Select((c, i) => Math.Abs(((Line)c).Direction.DotProduct(((Line)lines[(i + 1) % 4]).Direction))).All(d => d < VectorUtils.Tolerance);
         }
 }
 }
