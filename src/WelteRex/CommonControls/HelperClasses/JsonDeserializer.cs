@@ -59,11 +59,11 @@ public class JsonDeserializer<T>
     /// <summary>
     /// A null result means serialization threw.
     /// </summary>
-    public static string Serialize(object json)
+    public static string Serialize(object value)
     {
         try
         {
-            return JsonConvert.SerializeObject(json);
+            return JsonConvert.SerializeObject(value);
         }
         catch
         {
