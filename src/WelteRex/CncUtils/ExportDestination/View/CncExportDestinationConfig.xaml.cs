@@ -1,7 +1,3 @@
-using WelteRex.Common;
-using WelteRex.Revit.Extentions;
-using WelteRex.Wpf.Extensions;
-using Autodesk.Revit.UI;
 using System.Windows;
 
 namespace WelteRex.CncUtils.ExportDestination.View;
