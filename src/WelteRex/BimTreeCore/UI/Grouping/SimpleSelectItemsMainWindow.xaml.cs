@@ -39,11 +39,11 @@ namespace WelteRex.BimTreeCore.UI.Grouping
             }
         }
 
-        public void CloseView(bool b)
+        public void CloseView(bool result)
         {
             // WPF only allows setting DialogResult on a window shown with ShowDialog; otherwise it
             // throws.
-            DialogResult = b;
+            DialogResult = result;
 
             ((ViewModelBase) DataContext).Close -= CloseView;
 

@@ -60,7 +60,7 @@ namespace WelteRex.BimTreeCore.UI.QuickHide.Views
             }
         }
 
-        private void CloseView(bool b)
+        private void CloseView(bool result)
         {
             ((QuickHideRepresenterModel) DataContext!).Close -= CloseView;
         }
