@@ -76,8 +76,7 @@ namespace WelteRex.BimTreeCore.UI.QuickHide.Views
 
             // Revit Rectangle takes left, top, right, bottom, so the floating pane is 600 wide by
             // 420 high.
-            var floatingRect = new Rectangle(100, 100, 700, 520);
-            data.InitialState.SetFloatingRectangle(floatingRect);
+            data.InitialState.SetFloatingRectangle(new Rectangle(100, 100, 700, 520));
 
             data.VisibleByDefault = false;
         }
