@@ -1,7 +1,6 @@
 #nullable enable
 
 using Autodesk.Revit.DB;
-using System.Collections.Generic;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Structure;
 
@@ -10,10 +9,7 @@ public class CantReplaceWarningSwallower : IFailuresPreprocessor
 {
     public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
     {
-        var failureResolutionTypes = new List<FailureResolutionType>();
-        var failureMessages = new List<FailureMessageAccessor>();
         var failures = failuresAccessor.GetFailureMessages();
-        var tName = failuresAccessor.GetTransactionName();
         foreach (var fma in failures)
         {
             var attemptedResolutions = failuresAccessor.GetAttemptedResolutionTypes(fma);
