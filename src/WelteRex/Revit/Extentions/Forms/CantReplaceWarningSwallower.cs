@@ -9,8 +9,7 @@ public class CantReplaceWarningSwallower : IFailuresPreprocessor
 {
     public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
     {
-        var failures = failuresAccessor.GetFailureMessages();
-        foreach (var fma in failures)
+        foreach (var fma in failuresAccessor.GetFailureMessages())
         {
             var attemptedResolutions = failuresAccessor.GetAttemptedResolutionTypes(fma);
 
