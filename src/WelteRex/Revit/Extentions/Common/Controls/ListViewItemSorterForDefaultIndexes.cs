@@ -8,9 +8,9 @@ namespace WelteRex.Revit.Extentions.Common.Controls
         /// <summary>
         /// Sorting with this restores the default field order, smallest defaultIndex first.
         /// </summary>
-        public int Compare(ListViewFieldsOrderListClass index1, ListViewFieldsOrderListClass index2)
+        public int Compare(ListViewFieldsOrderListClass x, ListViewFieldsOrderListClass y)
         {
-            return index1.defaultIndex.CompareTo(index2.defaultIndex);
+            return x.defaultIndex.CompareTo(y.defaultIndex);
         }
     }
 }
