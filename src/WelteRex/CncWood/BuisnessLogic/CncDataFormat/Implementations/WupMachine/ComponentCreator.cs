@@ -48,8 +48,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 Component co = new();
                 co.Doc = parsedBeam.ParsedBeam.E.Document;
-                co.Name = ((IParsedElement)parsedBeam.ParsedBeam).BeamCNCPartNameOrId();
-                co.CornerPoints = ((IParsedElement)parsedBeam.ParsedBeam).CornerPoints;
+                co.Name = parsedBeam.ParsedBeam.BeamCNCPartNameOrId();
+                co.CornerPoints = parsedBeam.ParsedBeam.CornerPoints;
 
                 string prMarkName = "";
                 if (parsedBeam.ParsedBeam.E.IsPlateByContains())
@@ -80,11 +80,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     if (frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F5 ||
                         frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F3)
                     {
-                        co.AnnotationReferenceSide = (int)(frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F5 ? 2 : 4);
+                        co.AnnotationReferenceSide = frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F5 ? 2 : 4;
                     }
                     else
                     {
-                        co.AnnotationReferenceSide = (int)(frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F1 ? 1 : 3);
+                        co.AnnotationReferenceSide = frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F1 ? 1 : 3;
                     }
 
                     co.MarkingLabelOffset = HelperUtils.ConvertToMillimetersWithRounding(frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.MarkNamingRule.TextPositioningRule.TextPositionOffset, frameAnalyzerConfig.GetRoundingPrecision());
@@ -96,11 +96,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     if (frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F5 ||
                         frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F3)
                     {
-                        co.AnnotationReferenceSide = (int)(frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F5 ? 2 : 4);
+                        co.AnnotationReferenceSide = frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F5 ? 2 : 4;
                     }
                     else
                     {
-                        co.AnnotationReferenceSide = (int)(frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F1 ? 1 : 3);
+                        co.AnnotationReferenceSide = frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.MarkingSide == LayoutMarkingSideEnum.F1 ? 1 : 3;
                     }
 
                     co.MarkingLabelOffset = HelperUtils.ConvertToMillimetersWithRounding(frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.MarkNamingRule.TextPositioningRule.TextPositionOffset, frameAnalyzerConfig.GetRoundingPrecision());
@@ -108,7 +108,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                 co.MarkingLabel = prLabel;
 
-                co.Length = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)parsedBeam.ParsedBeam).L_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
+                co.Length = HelperUtils.ConvertToMillimetersWithRounding(parsedBeam.ParsedBeam.L_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
                 co.IsExteriorFromCore = layer.IsExteriorFromCore();
                 co.TypeOfComponent = typeOfComponent;
                 AdjustComponentTypeIfNeeded(co, layer, frameAnalyzerConfig);
@@ -146,13 +146,13 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // plate-as-panel options are applied.
                 if (co.TypeOfComponent == ComponentType.BottomPlate || co.TypeOfComponent == ComponentType.TopPlate || co.TypeOfComponent == ComponentType.HorizontalStud)
                 {
-                    if (((IParsedElement)parsedBeam.ParsedBeam).LoctionLineDirection().IsAlmostEqualTo(cncFrame.Frame.GetFrameVectors().BottomToTop))
+                    if (parsedBeam.ParsedBeam.LoctionLineDirection().IsAlmostEqualTo(cncFrame.Frame.GetFrameVectors().BottomToTop))
                     {
                         co.TypeOfComponent = ComponentType.VerticalStud;
                     }
                 }
 
-                if (co.TypeOfComponent == ComponentType.VerticalStud && ((IParsedElement)parsedBeam.ParsedBeam).LoctionLineDirection().IsAlmostEqualTo(cncFrame.Frame.GetFrameVectors().LeftToRight))
+                if (co.TypeOfComponent == ComponentType.VerticalStud && parsedBeam.ParsedBeam.LoctionLineDirection().IsAlmostEqualTo(cncFrame.Frame.GetFrameVectors().LeftToRight))
                 {
                     co.TypeOfComponent = ComponentType.HorizontalStud;
                 }
@@ -169,15 +169,15 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // A horizontal siding whose back face lies in the frame plane has its height and
                 // width swapped. In that case the frame-normal size of the member comes from H
                 // rather than W.
-                if (co.TypeOfComponent == ComponentType.HorizontalSiding && ((IParsedElement)parsedBeam.ParsedBeam).BP.Back.Normal.IsVectorsEqualAnySide(cncFrame.Frame.GetFrameVectors().Normal))
+                if (co.TypeOfComponent == ComponentType.HorizontalSiding && parsedBeam.ParsedBeam.BP.Back.Normal.IsVectorsEqualAnySide(cncFrame.Frame.GetFrameVectors().Normal))
                 {
-                    co.Width = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)parsedBeam.ParsedBeam).H_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
-                    co.Height = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)parsedBeam.ParsedBeam).W_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
+                    co.Width = HelperUtils.ConvertToMillimetersWithRounding(parsedBeam.ParsedBeam.H_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
+                    co.Height = HelperUtils.ConvertToMillimetersWithRounding(parsedBeam.ParsedBeam.W_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
                 }
                 else
                 {
-                    co.Width = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)parsedBeam.ParsedBeam).W_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
-                    co.Height = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)parsedBeam.ParsedBeam).H_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
+                    co.Width = HelperUtils.ConvertToMillimetersWithRounding(parsedBeam.ParsedBeam.W_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
+                    co.Height = HelperUtils.ConvertToMillimetersWithRounding(parsedBeam.ParsedBeam.H_by_Solids, frameAnalyzerConfig.GetRoundingPrecision());
                 }
 
                 bool swapDimmsApplied = false;
@@ -283,8 +283,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         /// </summary>
         private bool CheckForBTComponent(IParsedBeamWithCuts parsedBeam, FrameVectors frameVectors)
         {
-            bool left = ((IParsedElement)parsedBeam.ParsedBeam).BP.Left.Normal.IsVectorsEqualAnySideByPointCompare(frameVectors.LeftToRight, 0.0001);
-            bool bottomTop = ((IParsedElement)parsedBeam.ParsedBeam).BP.Left.Normal.IsVectorsEqualAnySideByPointCompare(frameVectors.BottomToTop, 0.0001);
+            bool left = parsedBeam.ParsedBeam.BP.Left.Normal.IsVectorsEqualAnySideByPointCompare(frameVectors.LeftToRight, 0.0001);
+            bool bottomTop = parsedBeam.ParsedBeam.BP.Left.Normal.IsVectorsEqualAnySideByPointCompare(frameVectors.BottomToTop, 0.0001);
 
             if (!left && !bottomTop)
             {
@@ -348,7 +348,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     pMOPsLc = pMOPLc.Cast<MachineOperation>().ToList();
                 }
 
-                XYZ normal = ((FrameVectorBase)frameVectors).Normal;
+                XYZ normal = frameVectors.Normal;
 
                 CutPosition pos = CutPosition.NONE;
                 // Without a bounding plane along the frame normal, the face along it is looked up
@@ -356,18 +356,18 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // both fail, the bounding plane closest in angle to the frame normal is used
                 // instead. The later dereference of p assumes one of these steps succeeded, and
                 // any exception goes to the catch and returns false.
-                Plane? p = ((IParsedElement)parsedBeam.ParsedBeam).BP.FindPlaneByNormal(normal, ref pos);
+                Plane? p = parsedBeam.ParsedBeam.BP.FindPlaneByNormal(normal, ref pos);
                 if (p == null)
                 {
-                    p = ((IParsedElement)parsedBeam.ParsedBeam).BF.FindPlaneByNormal(normal, ref pos);
+                    p = parsedBeam.ParsedBeam.BF.FindPlaneByNormal(normal, ref pos);
                     if (p != null)
                     {
-                        p = ((IParsedElement)parsedBeam.ParsedBeam).BP.GetBoundingPlaneByPosition(pos);
+                        p = parsedBeam.ParsedBeam.BP.GetBoundingPlaneByPosition(pos);
                     }
                     if (p == null)
                     {
-                        p = ((IParsedElement)parsedBeam.ParsedBeam).BP.FindPlaneBySmallestAngleToDir(normal);
-                        p = ((IParsedElement)parsedBeam.ParsedBeam).BP.FindPlaneByNormal(p.Normal, ref pos);
+                        p = parsedBeam.ParsedBeam.BP.FindPlaneBySmallestAngleToDir(normal);
+                        p = parsedBeam.ParsedBeam.BP.FindPlaneByNormal(p.Normal, ref pos);
                     }
                 }
 
@@ -375,29 +375,29 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // Height is measured between p and the plane facing the opposite way. If that
                 // plane is not among the bounding planes, the opposite face is looked up among the
                 // solid faces and mapped back to a bounding plane by its position.
-                Plane? popp = ((IParsedElement)parsedBeam.ParsedBeam).BP.FindPlaneByNormal(p.Normal.Negate(), ref posPopp);
+                Plane? popp = parsedBeam.ParsedBeam.BP.FindPlaneByNormal(p.Normal.Negate(), ref posPopp);
                 if (popp == null && p != null)
                 {
-                    popp = ((IParsedElement)parsedBeam.ParsedBeam).BF.FindPlaneByNormal(normal.Negate(), ref posPopp);
+                    popp = parsedBeam.ParsedBeam.BF.FindPlaneByNormal(normal.Negate(), ref posPopp);
                     if (popp != null)
                     {
-                        popp = ((IParsedElement)parsedBeam.ParsedBeam).BP.GetBoundingPlaneByPosition(posPopp);
+                        popp = parsedBeam.ParsedBeam.BP.GetBoundingPlaneByPosition(posPopp);
                     }
                 }
 
                 Plane? cm3_plane = null;
                 Plane? cm4_plane = null;
-                ((IParsedElement)parsedBeam.ParsedBeam).BP.GetCrossMessPlanes(pos, ref cm3_plane, ref cm4_plane);
+                parsedBeam.ParsedBeam.BP.GetCrossMessPlanes(pos, ref cm3_plane, ref cm4_plane);
 
                 // Width is the distance between the two cross planes at the start point, and
                 // height is the distance between p and popp. Both are converted to millimetres, so
                 // they replace the values computed earlier from the solids.
                 if (p != null && cm3_plane != null && cm4_plane != null)
                 {
-                    co.Width = cm3_plane.PointProjectionOnPlane(((IParsedElement)parsedBeam.ParsedBeam).Start_P_by_Solids()).DistanceTo(cm4_plane.PointProjectionOnPlane(((IParsedElement)parsedBeam.ParsedBeam).Start_P_by_Solids()));
+                    co.Width = cm3_plane.PointProjectionOnPlane(parsedBeam.ParsedBeam.Start_P_by_Solids()).DistanceTo(cm4_plane.PointProjectionOnPlane(parsedBeam.ParsedBeam.Start_P_by_Solids()));
                     co.Width = HelperUtils.ConvertToMillimetersWithRounding(co.Width, rounding);
 
-                    co.Height = p.PointProjectionOnPlane(((IParsedElement)parsedBeam.ParsedBeam).Start_P_by_Solids()).DistanceTo(popp.PointProjectionOnPlane(((IParsedElement)parsedBeam.ParsedBeam).Start_P_by_Solids()));
+                    co.Height = p.PointProjectionOnPlane(parsedBeam.ParsedBeam.Start_P_by_Solids()).DistanceTo(popp.PointProjectionOnPlane(parsedBeam.ParsedBeam.Start_P_by_Solids()));
                     co.Height = HelperUtils.ConvertToMillimetersWithRounding(co.Height, rounding);
 
                     // When the face toward the frame normal is ANGLE_4 or ANGLE_8, the end cuts
@@ -439,18 +439,18 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         }
 
                         XYZ p1PSeckelar, p2PSeckelar, centerS;
-                        GetEndCutPointsForBT(((IParsedElement)parsedBeam.ParsedBeam).E.Document, ((IParsedElement)parsedBeam.ParsedBeam).LoctionLineDirection(), p, cm3_plane, cm4_plane, grouByAngAngle, out p1PSeckelar, out p2PSeckelar, out centerS);
+                        GetEndCutPointsForBT(parsedBeam.ParsedBeam.E.Document, parsedBeam.ParsedBeam.LoctionLineDirection(), p, cm3_plane, cm4_plane, grouByAngAngle, out p1PSeckelar, out p2PSeckelar, out centerS);
                         List<XYZ> rightSideSeckelar = new() { p1PSeckelar, p2PSeckelar };
-                        rightSideSeckelar = PointUtils.OrderPointsByCentroid(rightSideSeckelar, p.Normal, ((IParsedElement)parsedBeam.ParsedBeam).LoctionLineDirection());
+                        rightSideSeckelar = PointUtils.OrderPointsByCentroid(rightSideSeckelar, p.Normal, parsedBeam.ParsedBeam.LoctionLineDirection());
                         p1PSeckelar = rightSideSeckelar.FirstOrDefault();
                         p2PSeckelar = rightSideSeckelar.LastOrDefault();
 
                         XYZ p1PSeckelarLc, p2PSeckelarLc, centerSLc;
                         // The far end uses the reversed location direction, so the point-picking
                         // step in GetEndCutPointsForBT keeps the outermost points at that end.
-                        GetEndCutPointsForBT(((IParsedElement)parsedBeam.ParsedBeam).E.Document, ((IParsedElement)parsedBeam.ParsedBeam).LoctionLineDirection().Negate(), p, cm3_plane, cm4_plane, grouByAngAngleLc, out p1PSeckelarLc, out p2PSeckelarLc, out centerSLc);
+                        GetEndCutPointsForBT(parsedBeam.ParsedBeam.E.Document, parsedBeam.ParsedBeam.LoctionLineDirection().Negate(), p, cm3_plane, cm4_plane, grouByAngAngleLc, out p1PSeckelarLc, out p2PSeckelarLc, out centerSLc);
                         List<XYZ> rightSideSeckelarLc = new() { p1PSeckelarLc, p2PSeckelarLc };
-                        rightSideSeckelarLc = PointUtils.OrderPointsByCentroid(rightSideSeckelarLc, p.Normal, ((IParsedElement)parsedBeam.ParsedBeam).LoctionLineDirection());
+                        rightSideSeckelarLc = PointUtils.OrderPointsByCentroid(rightSideSeckelarLc, p.Normal, parsedBeam.ParsedBeam.LoctionLineDirection());
                         p1PSeckelarLc = rightSideSeckelarLc.FirstOrDefault();
                         p2PSeckelarLc = rightSideSeckelarLc.LastOrDefault();
 
@@ -465,13 +465,13 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         p1PSeckelarLc = popp.PointProjectionOnPlane(p1PSeckelarLc);
                         centerSLc = popp.PointProjectionOnPlane(centerSLc);
                           
-                        ((BoundaryPoints)co.CornerPoints).BLP = p2PSeckelar;
-                        ((BoundaryPoints)co.CornerPoints).BRP = p1PSeckelar;
-                        ((BoundaryPoints)co.CornerPoints).BCP = centerS;
+                        co.CornerPoints.BLP = p2PSeckelar;
+                        co.CornerPoints.BRP = p1PSeckelar;
+                        co.CornerPoints.BCP = centerS;
 
-                        ((BoundaryPoints)co.CornerPoints).TLP = p2PSeckelarLc;
-                        ((BoundaryPoints)co.CornerPoints).TRP = p1PSeckelarLc;
-                        ((BoundaryPoints)co.CornerPoints).TCP = centerSLc;
+                        co.CornerPoints.TLP = p2PSeckelarLc;
+                        co.CornerPoints.TRP = p1PSeckelarLc;
+                        co.CornerPoints.TCP = centerSLc;
 
                         co.CornerPoints.BottomLeft = p2PSeckelar.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
                         co.CornerPoints.BottomCenter = centerS.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
@@ -483,7 +483,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                         // The polygon order is BL, BC, BR, TR, TC, TL. This walks the outline once
                         // around, and both lists must keep the same order.
-                        co.PolygonPoints = new List<XYZ> { ((BoundaryPoints)co.CornerPoints).BLP, ((BoundaryPoints)co.CornerPoints).BCP, ((BoundaryPoints)co.CornerPoints).BRP, ((BoundaryPoints)co.CornerPoints).TRP, ((BoundaryPoints)co.CornerPoints).TCP, ((BoundaryPoints)co.CornerPoints).TLP };
+                        co.PolygonPoints = new List<XYZ> { co.CornerPoints.BLP, co.CornerPoints.BCP, co.CornerPoints.BRP, co.CornerPoints.TRP, co.CornerPoints.TCP, co.CornerPoints.TLP };
                         co.PolygonPointsCalulated = new List<XYZ> { co.CornerPoints.BottomLeft, co.CornerPoints.BottomCenter, co.CornerPoints.BottomRight, co.CornerPoints.TopRight, co.CornerPoints.TopCenter, co.CornerPoints.TopLeft };
                         return true;
                     }
@@ -504,12 +504,12 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 {
                     Component co = components[i];
                     List<ComponentOperation> copsXList = new();
-                    if (co.ParsedBeamI != null && !((IParsedElement)co.ParsedBeamI.ParsedBeam).BeamMarkings().IsNullOrEmptyIList())
+                    if (co.ParsedBeamI != null && !co.ParsedBeamI.ParsedBeam.BeamMarkings().IsNullOrEmptyIList())
                     {
-                        BoundingPlanes tpBP = ((IParsedElement)co.ParsedBeamI.ParsedBeam).BP;
-                        BoundingFaces tpBF = ((IParsedElement)co.ParsedBeamI.ParsedBeam).BF;
+                        BoundingPlanes tpBP = co.ParsedBeamI.ParsedBeam.BP;
+                        BoundingFaces tpBF = co.ParsedBeamI.ParsedBeam.BF;
 
-                        foreach (MarkingInfo mi in ((IParsedElement)co.ParsedBeamI.ParsedBeam).BeamMarkings())
+                        foreach (MarkingInfo mi in co.ParsedBeamI.ParsedBeam.BeamMarkings())
                         {
                             // Because && binds tighter than ||, this reads as
                             // (stud-or-end-connection and studs print positions) or plates print
@@ -535,7 +535,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                             // The full-width curves are used only when there are
                                             // exactly two of them; otherwise the plain
                                             // perpendicular curves are used.
-                                            List<ComponentOperation>? copsx = _operationsAnalyzer.CreateMPL(((IParsedElement)co.ParsedBeamI.ParsedBeam).E.Document, referencePlane1, vertPlane, referencePlane2, referenceSide, mi.PerpedicularCurvesToLcFullWidth?.Count == 2 ? mi.PerpedicularCurvesToLcFullWidth : mi.PerpedicularCurvesToLc, rounding, markingControlCode);
+                                            List<ComponentOperation>? copsx = _operationsAnalyzer.CreateMPL(co.ParsedBeamI.ParsedBeam.E.Document, referencePlane1, vertPlane, referencePlane2, referenceSide, mi.PerpedicularCurvesToLcFullWidth?.Count == 2 ? mi.PerpedicularCurvesToLcFullWidth : mi.PerpedicularCurvesToLc, rounding, markingControlCode);
                                             if (!copsx.IsNullOrEmptyIList())
                                             {
                                                 copsXList.AddRange(copsx);
@@ -597,10 +597,10 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             try
             {
                 IParsedBeamWithCuts pbwc = co.ParsedBeamI;
-                Document? doc = ((IParsedElement)pbwc.ParsedBeam).Doc;
-                BoundingPlanes beamBP = BoundingPlanesUtils.CreateBoundingPlanes(((BoundaryPoints)((IParsedElement)pbwc.ParsedBeam).CornerPoints).AllPoints, frameVectors);
+                Document? doc = pbwc.ParsedBeam.Doc;
+                BoundingPlanes beamBP = BoundingPlanesUtils.CreateBoundingPlanes(pbwc.ParsedBeam.CornerPoints.AllPoints, frameVectors);
                 Plane beamBPFront = layer.PI;
-                List<FaceInfo>? facesbyPosition = ((IParsedElement)pbwc.ParsedBeam).BF.GetFacesByPosition(((IParsedElement)pbwc.ParsedBeam).BP.FindPositionByNormal(beamBPFront.Normal));
+                List<FaceInfo>? facesbyPosition = pbwc.ParsedBeam.BF.GetFacesByPosition(pbwc.ParsedBeam.BP.FindPositionByNormal(beamBPFront.Normal));
 
                 if (facesbyPosition != null)
                 {
@@ -613,27 +613,27 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     beamBP.BRP = list44[3];
 
                     BoundaryPointsByFrame bpf = new();
-                    ((BoundaryPoints)bpf).BLP = beamBP.BLP;
-                    ((BoundaryPoints)bpf).TLP = beamBP.TLP;
-                    ((BoundaryPoints)bpf).TRP = beamBP.TRP;
-                    ((BoundaryPoints)bpf).BRP = beamBP.BRP;
+                    bpf.BLP = beamBP.BLP;
+                    bpf.TLP = beamBP.TLP;
+                    bpf.TRP = beamBP.TRP;
+                    bpf.BRP = beamBP.BRP;
 
-                    ((BoundaryPoints)bpf).BCP = ((BoundaryPoints)bpf).BLP.GetMiddlePoint(((BoundaryPoints)bpf).BRP);
-                    ((BoundaryPoints)bpf).TCP = ((BoundaryPoints)bpf).TLP.GetMiddlePoint(((BoundaryPoints)bpf).TRP);
+                    bpf.BCP = bpf.BLP.GetMiddlePoint(bpf.BRP);
+                    bpf.TCP = bpf.TLP.GetMiddlePoint(bpf.TRP);
 
-                    bpf.BLPbyFrameBP = ((BoundaryPoints)bpf).BLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
-                    bpf.BRPbyFrameBP = ((BoundaryPoints)bpf).BRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
-                    bpf.BCPbyFrameBP = ((BoundaryPoints)bpf).BCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
-                    bpf.TLPbyFrameBP = ((BoundaryPoints)bpf).TLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
-                    bpf.TRPbyFrameBP = ((BoundaryPoints)bpf).TRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
-                    bpf.TCPbyFrameBP = ((BoundaryPoints)bpf).TCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
+                    bpf.BLPbyFrameBP = bpf.BLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
+                    bpf.BRPbyFrameBP = bpf.BRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
+                    bpf.BCPbyFrameBP = bpf.BCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
+                    bpf.TLPbyFrameBP = bpf.TLP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
+                    bpf.TRPbyFrameBP = bpf.TRP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
+                    bpf.TCPbyFrameBP = bpf.TCP.RecalculatePointByPlanes(bp.Left, bp.Bottom, bp.Back, false);
                     
-                    ((BoundaryPoints)bpf).BLP = new XYZ(((BoundaryPoints)bpf).BLP.X, ((BoundaryPoints)bpf).BLP.Y, ((BoundaryPoints)co.CornerPoints).BLP.Z);
-                    ((BoundaryPoints)bpf).TLP = new XYZ(((BoundaryPoints)bpf).TLP.X, ((BoundaryPoints)bpf).TLP.Y, ((BoundaryPoints)co.CornerPoints).TLP.Z);
-                    ((BoundaryPoints)bpf).TRP = new XYZ(((BoundaryPoints)bpf).TRP.X, ((BoundaryPoints)bpf).TRP.Y, ((BoundaryPoints)co.CornerPoints).TRP.Z);
-                    ((BoundaryPoints)bpf).BRP = new XYZ(((BoundaryPoints)bpf).BRP.X, ((BoundaryPoints)bpf).BRP.Y, ((BoundaryPoints)co.CornerPoints).BRP.Z);
-                    ((BoundaryPoints)bpf).BCP = new XYZ(((BoundaryPoints)bpf).BCP.X, ((BoundaryPoints)bpf).BCP.Y, ((BoundaryPoints)co.CornerPoints).BRP.Z);
-                    ((BoundaryPoints)bpf).TCP = new XYZ(((BoundaryPoints)bpf).TCP.X, ((BoundaryPoints)bpf).TCP.Y, ((BoundaryPoints)co.CornerPoints).TRP.Z);
+                    bpf.BLP = new XYZ(bpf.BLP.X, bpf.BLP.Y, co.CornerPoints.BLP.Z);
+                    bpf.TLP = new XYZ(bpf.TLP.X, bpf.TLP.Y, co.CornerPoints.TLP.Z);
+                    bpf.TRP = new XYZ(bpf.TRP.X, bpf.TRP.Y, co.CornerPoints.TRP.Z);
+                    bpf.BRP = new XYZ(bpf.BRP.X, bpf.BRP.Y, co.CornerPoints.BRP.Z);
+                    bpf.BCP = new XYZ(bpf.BCP.X, bpf.BCP.Y, co.CornerPoints.BRP.Z);
+                    bpf.TCP = new XYZ(bpf.TCP.X, bpf.TCP.Y, co.CornerPoints.TRP.Z);
 
                     bpf.BLPbyFrameBP = new XYZ(bpf.BLPbyFrameBP.X, bpf.BLPbyFrameBP.Y, co.CornerPoints.BLPbyFrameBP.Z);
                     bpf.BRPbyFrameBP = new XYZ(bpf.BRPbyFrameBP.X, bpf.BRPbyFrameBP.Y, co.CornerPoints.BRPbyFrameBP.Z);
@@ -646,8 +646,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                                            
                     // Length runs from BL to BR and width from BL to TL on the new corners,
                     // replacing the solid-based values.
-                    co.Length = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)bpf).BLP.DistanceTo(((BoundaryPoints)bpf).BRP), frameAnalyzerConfig.GetRoundingPrecision());
-                    co.Width = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)bpf).BLP.DistanceTo(((BoundaryPoints)bpf).TLP), frameAnalyzerConfig.GetRoundingPrecision());
+                    co.Length = HelperUtils.ConvertToMillimetersWithRounding(bpf.BLP.DistanceTo(bpf.BRP), frameAnalyzerConfig.GetRoundingPrecision());
+                    co.Width = HelperUtils.ConvertToMillimetersWithRounding(bpf.BLP.DistanceTo(bpf.TLP), frameAnalyzerConfig.GetRoundingPrecision());
 
                     List<Curve> curves = new();
                     facesbyPosition.ForEach(fi =>
@@ -663,8 +663,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         // Contour operations are written when the member is angled to the frame or
                         // its outline is not a rectangle. Plain rectangular members on the frame
                         // axes are given no contour.
-                        if (!VectorExtentions.AreEqualInAnyDirection(((IParsedElement)pbwc.ParsedBeam).BP.Right.Normal, frameVectors.LeftToRight, 0.0001) &&
-                            !VectorExtentions.AreEqualInAnyDirection(((IParsedElement)pbwc.ParsedBeam).BP.Right.Normal, frameVectors.BottomToTop, 0.0001) ||
+                        if (!VectorExtentions.AreEqualInAnyDirection(pbwc.ParsedBeam.BP.Right.Normal, frameVectors.LeftToRight, 0.0001) &&
+                            !VectorExtentions.AreEqualInAnyDirection(pbwc.ParsedBeam.BP.Right.Normal, frameVectors.BottomToTop, 0.0001) ||
                             !CurveUtils.IsRectangular(exteriorProfileUnrotated.ContourLoop))
                         {
                             double thick = layer.GetThickness();
@@ -740,8 +740,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 co.ParsedSheat = ps;
                 co.TypeOfComponent = ComponentType.Panel;
                 co.Part = ((IParsedElement)ps).E;
-                co.Length = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BLP.DistanceTo(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BRP), rounding);
-                co.Width = HelperUtils.ConvertToMillimetersWithRounding(((BoundaryPoints)((IParsedElement)ps).CornerPoints).BLP.DistanceTo(((BoundaryPoints)((IParsedElement)ps).CornerPoints).TLP), rounding);
+                co.Length = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)ps).CornerPoints.BLP.DistanceTo(((IParsedElement)ps).CornerPoints.BRP), rounding);
+                co.Width = HelperUtils.ConvertToMillimetersWithRounding(((IParsedElement)ps).CornerPoints.BLP.DistanceTo(((IParsedElement)ps).CornerPoints.TLP), rounding);
 
                 int materialIndex = 0;
                 // The material index comes first from the element's structural material. If that

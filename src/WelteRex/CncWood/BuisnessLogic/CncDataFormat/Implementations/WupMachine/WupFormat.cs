@@ -237,7 +237,7 @@ public class WupFormat(DocumentContainer docH, FileNameAndFolderCachedProvider f
             return ComponentType.UNDEFINED;
         }
 
-        return Math.Abs(((IParsedElement)beam.ParsedBeam).LoctionLineDirection().DotProduct(frame.FrameVectors.LeftToRight)) > Math.Sqrt(0.5)
+        return Math.Abs(beam.ParsedBeam.LoctionLineDirection().DotProduct(frame.FrameVectors.LeftToRight)) > Math.Sqrt(0.5)
             ? ComponentType.HorizontalSiding
             : ComponentType.VerticalSiding;
     }
