@@ -333,19 +333,19 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             try
             {
-                List<MachineOperation> pMOPs = new();
-                List<MachineOperation> pMOPsLc = new();
+                List<MachineOperation> end1Operations = new();
+                List<MachineOperation> end2Operations = new();
 
-                List<ICut> pMOP = parsedBeam.Cuts.FindAll(x => x.Type == CutType.MachineOperation && ((MachineOperation)x).Position == CutPosition.END1);
-                if (!pMOP.IsNullOrEmptyIList())
+                List<ICut> end1Cuts = parsedBeam.Cuts.FindAll(x => x.Type == CutType.MachineOperation && ((MachineOperation)x).Position == CutPosition.END1);
+                if (!end1Cuts.IsNullOrEmptyIList())
                 {
-                    pMOPs = pMOP.Cast<MachineOperation>().ToList();
+                    end1Operations = end1Cuts.Cast<MachineOperation>().ToList();
                 }
 
-                List<ICut> pMOPLc = parsedBeam.Cuts.FindAll(x => x.Type == CutType.MachineOperation && ((MachineOperation)x).Position == CutPosition.END2);
-                if (!pMOPLc.IsNullOrEmptyIList())
+                List<ICut> end2Cuts = parsedBeam.Cuts.FindAll(x => x.Type == CutType.MachineOperation && ((MachineOperation)x).Position == CutPosition.END2);
+                if (!end2Cuts.IsNullOrEmptyIList())
                 {
-                    pMOPsLc = pMOPLc.Cast<MachineOperation>().ToList();
+                    end2Operations = end2Cuts.Cast<MachineOperation>().ToList();
                 }
 
                 XYZ normal = frameVectors.Normal;
@@ -403,43 +403,43 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     // When the face toward the frame normal is ANGLE_4 or ANGLE_8, the end cuts
                     // are grouped by Angle; otherwise they are grouped by Bevel. One group means a
                     // single slope at that end, and two groups mean a pointed end.
-                    Dictionary<double, List<MachineOperation>> grouByAngAngle;
+                    Dictionary<double, List<MachineOperation>> end1CutGroups;
                     if (pos != CutPosition.ANGLE_8 &&
                         pos != CutPosition.ANGLE_4)
                     {
-                        grouByAngAngle = MachineOperation.GroupEndCutsByBevel(pMOPs);
+                        end1CutGroups = MachineOperation.GroupEndCutsByBevel(end1Operations);
                     }
                     else
                     {
-                        grouByAngAngle = MachineOperation.GroupEndCutsByAngle(pMOPs);
+                        end1CutGroups = MachineOperation.GroupEndCutsByAngle(end1Operations);
                     }
 
-                    Dictionary<double, List<MachineOperation>> grouByAngAngleLc;
+                    Dictionary<double, List<MachineOperation>> end2CutGroups;
                     if (pos != CutPosition.ANGLE_8 &&
                         pos != CutPosition.ANGLE_4)
                     {
-                        grouByAngAngleLc = MachineOperation.GroupEndCutsByBevel(pMOPsLc);
+                        end2CutGroups = MachineOperation.GroupEndCutsByBevel(end2Operations);
                     }
                     else
                     {
-                        grouByAngAngleLc = MachineOperation.GroupEndCutsByAngle(pMOPsLc);
+                        end2CutGroups = MachineOperation.GroupEndCutsByAngle(end2Operations);
                     }
 
                     // Each end may have at most two cut groups. If any grouping is empty,
                     // GetEndCutPointsForBT indexes its first entry, and the catch turns this into
                     // a false return.
-                    if (grouByAngAngle.Count < 3 && grouByAngAngleLc.Count < 3)
+                    if (end1CutGroups.Count < 3 && end2CutGroups.Count < 3)
                     {
                         if (!co.TypeOfComponent.IsNailer() && !co.TypeOfComponent.IsSiding())
                         {
                             // A pointed end on either side makes the member a HorizontalBT;
                             // single-slope ends on both sides make it a VerticalBT. Nailers and
                             // sidings keep their type.
-                            co.TypeOfComponent = grouByAngAngle.Count == 2 || grouByAngAngleLc.Count == 2 ? ComponentType.HorizontalBT : ComponentType.VerticalBT;
+                            co.TypeOfComponent = end1CutGroups.Count == 2 || end2CutGroups.Count == 2 ? ComponentType.HorizontalBT : ComponentType.VerticalBT;
                         }
 
                         XYZ p1PSeckelar, p2PSeckelar, centerS;
-                        GetEndCutPointsForBT(parsedBeam.ParsedBeam.E.Document, parsedBeam.ParsedBeam.LoctionLineDirection(), p, cm3_plane, cm4_plane, grouByAngAngle, out p1PSeckelar, out p2PSeckelar, out centerS);
+                        GetEndCutPointsForBT(parsedBeam.ParsedBeam.E.Document, parsedBeam.ParsedBeam.LoctionLineDirection(), p, cm3_plane, cm4_plane, end1CutGroups, out p1PSeckelar, out p2PSeckelar, out centerS);
                         List<XYZ> rightSideSeckelar = new() { p1PSeckelar, p2PSeckelar };
                         rightSideSeckelar = PointUtils.OrderPointsByCentroid(rightSideSeckelar, p.Normal, parsedBeam.ParsedBeam.LoctionLineDirection());
                         p1PSeckelar = rightSideSeckelar.FirstOrDefault();
@@ -448,7 +448,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         XYZ p1PSeckelarLc, p2PSeckelarLc, centerSLc;
                         // The far end uses the reversed location direction, so the point-picking
                         // step in GetEndCutPointsForBT keeps the outermost points at that end.
-                        GetEndCutPointsForBT(parsedBeam.ParsedBeam.E.Document, parsedBeam.ParsedBeam.LoctionLineDirection().Negate(), p, cm3_plane, cm4_plane, grouByAngAngleLc, out p1PSeckelarLc, out p2PSeckelarLc, out centerSLc);
+                        GetEndCutPointsForBT(parsedBeam.ParsedBeam.E.Document, parsedBeam.ParsedBeam.LoctionLineDirection().Negate(), p, cm3_plane, cm4_plane, end2CutGroups, out p1PSeckelarLc, out p2PSeckelarLc, out centerSLc);
                         List<XYZ> rightSideSeckelarLc = new() { p1PSeckelarLc, p2PSeckelarLc };
                         rightSideSeckelarLc = PointUtils.OrderPointsByCentroid(rightSideSeckelarLc, p.Normal, parsedBeam.ParsedBeam.LoctionLineDirection());
                         p1PSeckelarLc = rightSideSeckelarLc.FirstOrDefault();
@@ -606,11 +606,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 {
                     // The four corners where the beam's bounding planes meet the layer plane are
                     // taken in the order BL, TL, TR, BR.
-                    List<XYZ> list44 = beamBP.GetCornerPointsOfPlanesIntersectingPlane(beamBPFront);
-                    beamBP.BLP = list44[0];
-                    beamBP.TLP = list44[1];
-                    beamBP.TRP = list44[2];
-                    beamBP.BRP = list44[3];
+                    List<XYZ> cornerPoints = beamBP.GetCornerPointsOfPlanesIntersectingPlane(beamBPFront);
+                    beamBP.BLP = cornerPoints[0];
+                    beamBP.TLP = cornerPoints[1];
+                    beamBP.TRP = cornerPoints[2];
+                    beamBP.BRP = cornerPoints[3];
 
                     BoundaryPointsByFrame bpf = new();
                     bpf.BLP = beamBP.BLP;
@@ -668,7 +668,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             !CurveUtils.IsRectangular(exteriorProfileUnrotated.ContourLoop))
                         {
                             double thick = layer.GetThickness();
-                            int rpm = 30;
+                            int controlCode = 30;
                             // flip is +1 only for a flipped, non-exterior layer, and -1 otherwise.
                             // The side sign is -1 for exterior layers and +1 for others, and it is
                             // inverted again when the layer is exported flipped.
@@ -696,21 +696,21 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             {
                                 if (!insertedPoints.Any(x => x.IsTwoPointsEqualByDoubleComparison(c.GetEndPoint(0), 0.0001)))
                                 {
-                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(0), beamBPFront, flip * thick, p_clcDir * thick, rpm, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
+                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(0), beamBPFront, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
                                     insertedPoints.Add(c.GetEndPoint(0));
                                 }
 
-                                if (c is Arc a)
+                                if (c is Arc)
                                 {
                                     List<XYZ> arcS = CurveUtils.GetCurvePoints(c, false, false);
                                     XYZ middle = arcS.Find(x => !x.IsTwoPointsEqualByDoubleComparison(insertedPoints.Last(), 0.0001));
 
-                                    co.Operations.Add(_operationsAnalyzer.CreateArcOperation(doc, bp, c, middle, flip * thick, p_clcDir * thick, rpm, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision(), WUPArcType.Invalid));
+                                    co.Operations.Add(_operationsAnalyzer.CreateArcOperation(doc, bp, c, middle, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision(), WUPArcType.Invalid));
                                     insertedPoints.Add(middle);
                                 }
                                 else if (!insertedPoints.Any(x => x.IsTwoPointsEqualByDoubleComparison(c.GetEndPoint(1), 0.0001)))
                                 {
-                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(1), beamBPFront, flip * thick, p_clcDir * thick, rpm, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
+                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(1), beamBPFront, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
                                     insertedPoints.Add(c.GetEndPoint(1));
                                 }
                             }
@@ -719,7 +719,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             // returns to the start.
                             if (isClosed)
                             {
-                                co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, insertedPoints[0], beamBPFront, flip * thick, p_clcDir * thick, rpm, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
+                                co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, insertedPoints[0], beamBPFront, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
                             }
                         }
                     }                
