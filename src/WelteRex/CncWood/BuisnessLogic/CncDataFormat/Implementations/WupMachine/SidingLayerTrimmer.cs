@@ -62,7 +62,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 var trimmingConfigItem = sidingsLayer.SidingTrimming;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -604,7 +604,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     wL.Operations.AddRange(operations);
                 }
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 
             }
@@ -641,8 +641,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     }
                 }
 
-                // Never read in this method.
-                var checkIsRoundHole = curves.IsRoundHole();
                 isClosedLoop = curves.CheckIfLoopIsClosed();
                 // Open chains are lengthened at both free ends by the start and end offsets;
                 // closed loops are not, since they have no free end.
@@ -805,7 +803,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -907,7 +905,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     joinedTrimmingCollection.Add(index, sidingData);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -952,7 +950,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
