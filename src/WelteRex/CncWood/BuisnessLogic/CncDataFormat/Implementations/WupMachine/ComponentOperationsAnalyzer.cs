@@ -157,11 +157,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                 {
                                     // The PAF path reads layer type through the layer, while the
                                     // fallback below reads it from the first layer.
-                                    operations = this.CreateDrillCutByPAF(cncFrame, co, bp, parsedItem, cut as DrillCut, layer.GetLayerTypeFromConfig());
+                                    operations = this.CreateDrillCutByPAF(cncFrame, co, bp, parsedItem, drilC, layer.GetLayerTypeFromConfig());
                                 }
                                 if (operations == null)
                                 {
-                                    ComponentOperation operation = this.CreateDrillCut(bp, cncFrame.Frame.GetFrameVectors(), co, parsedItem, cut as DrillCut, layer.FirstLayer().LayerTypeFromConfig);
+                                    ComponentOperation operation = this.CreateDrillCut(bp, cncFrame.Frame.GetFrameVectors(), co, parsedItem, drilC, layer.FirstLayer().LayerTypeFromConfig);
 
                                     if (operation != null)
                                     {
@@ -298,32 +298,29 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
         private ComponentOperation CreateStartCutOperation(int referenceSide = WUPReferenceType.Right)
         {
-            ComponentOperation operation = new ComponentOperation
+            return new ComponentOperation
             {
                 OperationType = ComponentOperationType.PSGRef,
                 ReferenceSide = referenceSide
             };
-            return operation;
         }
 
         private ComponentOperation CreateCountersingCutOperation(int referenceSide = WUPReferenceType.Right)
         {
-            ComponentOperation operation = new ComponentOperation
+            return new ComponentOperation
             {
                 OperationType = ComponentOperationType.PAFRef,
                 ReferenceSide = referenceSide
             };
-            return operation;
         }
 
         public ComponentOperation CreateProtectedAreaOperation()
         {
-            ComponentOperation operation = new ComponentOperation
+            return new ComponentOperation
             {
                 OperationType = ComponentOperationType.PSF,
                 ReferenceSide = WUPReferenceType.Right
             };
-            return operation;
         }
 
         public ComponentOperation CalculatePPOperationForPoint(Document doc, BoundingPlanes boundingPlanes, XYZ point, Plane layerPlane, double layerWidth, double cutDepth, int controlCode, double tiltAngle, int rounding)
@@ -640,8 +637,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 List<XYZ> intersectionPoints = new List<XYZ>();
                 foreach (var firstEdge in sidingFaceEdgesAsCurves)
                 {
-                    var intersectResults = firstEdge.GetIntersections(nailerFace.F);
-
                     foreach (var secondEdge in nailerFaceEdgesAsCurves)
                     {
                         if (firstEdge.IsCurvesIntersectingInAnyWay(secondEdge))
@@ -659,10 +654,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // two distinct points, which become the line's ends.
                 if (filteredIntersectionPoints.Count == 2)
                 {
-                    ComponentOperation ppFirstPointOperation = CalculatePPOperationForPoint(wup.DocH.Doc, wup.BP, filteredIntersectionPoints.First(), sidingLayer.PI, 0, 0, controlCode, 0, rounding);
-
                     operations.Add(this.CreatePMLOperation());
-                    operations.Add(ppFirstPointOperation);
+                    operations.Add(this.CalculatePPOperationForPoint(wup.DocH.Doc, wup.BP, filteredIntersectionPoints.First(), sidingLayer.PI, 0, 0, controlCode, 0, rounding));
                     operations.Add(this.CalculatePPOperationForPoint(wup.DocH.Doc, wup.BP, filteredIntersectionPoints.Last(), sidingLayer.PI, 0, 0, controlCode, 0, rounding));
                 }
             }
@@ -722,23 +715,21 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
         private ComponentOperation CreatePMLOperation()
         {
-            ComponentOperation operation = new ComponentOperation
+            return new ComponentOperation
             {
                 OperationType = ComponentOperationType.PML,
                 ReferenceSide = WUPReferenceType.Right
             };
-            return operation;
         }
 
         private ComponentOperation CreateTXTOperation(string comment)
         {
-            ComponentOperation operation = new ComponentOperation
+            return new ComponentOperation
             {
                 Txt = string.Format("TXT {0};", comment),
                 OperationType = ComponentOperationType.TXT
 
             };
-            return operation;
         }
 
         private ComponentOperation CreateCut(FrameVectors frameVectors, IParsedElement parsedItem, MachineOperation cI, bool swaped)
@@ -747,7 +738,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (frameVectors != null && parsedItem != null && cI != null && !CollectionUtils.IsNullOrEmptyIList(cI.CutFaces) && cI.CutFaces.Count == 1)
                 {
-                    Document doc = parsedItem.E.Document;
 
                     ComponentOperation operation = new ComponentOperation();
                     operation.OperationType = ComponentOperationType.SG;
@@ -811,7 +801,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (padsNalingConfig != null && frameVectors != null && parsedItem != null && cI != null)
                 {
-                    Document doc = parsedItem.E.Document;
 
                     ComponentOperation operation = new ComponentOperation();
                     operation.OperationType = ComponentOperationType.NRYA;
@@ -868,7 +857,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (frameVectors != null && parsedItem != null && cI != null && !CollectionUtils.IsNullOrEmptyIList(cI.CutFaces) && cI.CutFaces.Count == 2)
                 {
-                    Document doc = parsedItem.E.Document;
 
                     int referanceSide1 = Wup.DefineReferenceSide(null, frameVectors, cI.ReferenceSide1, parsedItem.BP, out Plane x1, out Plane y1);
                     int referanceSide2 = Wup.DefineReferenceSide(null, frameVectors, cI.ReferenceSide2, parsedItem.BP, out Plane x2, out Plane y2);
@@ -916,7 +904,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             try
             {
-                Document doc = parsedItem.E.Document;
                 if (cI != null && cI.Position != CutPosition.None)
                 {
                     int referanceSide = Wup.DefineReferenceSide(null, frameVectors, cI.Position, parsedItem.BP, out Plane x, out Plane y);
@@ -955,7 +942,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             if (cncFrame?.Frame?.GetFrameVectors() != null && parsedItem != null && cI != null && cI.CenterFace != null)
             {
-                Document doc = parsedItem.E.Document;
 
                 // Only seat cuts whose centre face or left side plane lines up with one of the
                 // three frame axes are handled; skewed ones return null.
@@ -1124,7 +1110,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (frameVectors != null && parsedItem != null && cI != null)
                 {
-                    Document doc = parsedItem.E.Document;
 
                     XYZ cutFaceNormal = cI.CutData.MainFace != null ? cI.CutData.MainFace.N : cI.CutPositionPlane.Normal;
                     if (cutFaceNormal != null)
@@ -1263,12 +1248,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                     if (referanceSide != -1 && x != null && y != null)
                     {
-                        Document doc = parsedItem.E.Document;
 
                         List<ComponentOperation> operations = new List<ComponentOperation>();
-                        var startOperation = this.CreateStartOperationRef(TrimmingOperationType.CounterCuttingArea, referanceSide);
-
-                        operations.Add(startOperation);
+                        operations.Add(this.CreateStartOperationRef(TrimmingOperationType.CounterCuttingArea, referanceSide));
 
                         ComponentOperation ppOperation = new ComponentOperation();
 
@@ -1295,7 +1277,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             // anything else returns null.
                             if (referanceSide == WUPReferenceType.Right || referanceSide == WUPReferenceType.Left)
                             {
-                                (int referanceSidePAFOwerride, Plane xP, Plane yP) = GetXYPlanesForPafDrillCutEBT(parsedItem, cI.Position);
+                                (_, Plane xP, Plane yP) = GetXYPlanesForPafDrillCutEBT(parsedItem, cI.Position);
 
                                 if (xP == null && yP == null)
                                 {
@@ -1546,7 +1528,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             try
             {
-                Document doc = parsedItem.E.Document;
                 if (cI != null && !CollectionUtils.IsNullOrEmptyIList(cI.CutFaces) && cI.CutFaces.Count == 1 && cI.Position != CutPosition.None)
                 {
                     ComponentOperation operation = new ComponentOperation();
@@ -1579,7 +1560,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
             try
             {
-                Document doc = parsedItem.E.Document;
 
                 // 0.0164041994750656 ft is 5 mm in internal feet; each pass advances by this step,
                 // and a cut must be wider than one step or no passes are emitted and null is
@@ -1660,7 +1640,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
             try
             {
-                Document doc = parsedItem.E.Document;
 
                 double minGap = 0.0164041994750656;
 
@@ -2037,16 +2016,16 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     // each carrying the radius and direction of its half.
                     if (curve is Arc arc)
                     {
-                        XYZ arcCenter = arc.MiddlePoint();
+                        XYZ arcMiddle = arc.MiddlePoint();
 
-                        List<Curve> splitCurve = arc.SplitCurve(arcCenter, 0.0025602645572916664, true);
+                        List<Curve> splitCurve = arc.SplitCurve(arcMiddle, 0.0025602645572916664, true);
 
                         if (!CollectionUtils.IsNullOrEmptyIList(splitCurve) && splitCurve.Count > 0)
                         {
                             arc = splitCurve[0] as Arc;
                         }
 
-                        operations.Add(this.InitArcPointOperation(arc, this.CalculatePointByPlanesInUnits(doc, arcCenter, x, y, z), doc));
+                        operations.Add(this.InitArcPointOperation(arc, this.CalculatePointByPlanesInUnits(doc, arcMiddle, x, y, z), doc));
 
                         if (!CollectionUtils.IsNullOrEmptyIList(splitCurve) && splitCurve.Count > 1)
                         {
