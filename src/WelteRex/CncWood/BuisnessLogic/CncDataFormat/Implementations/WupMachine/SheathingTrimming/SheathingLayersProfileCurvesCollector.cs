@@ -429,7 +429,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     // An edge is kept only if it runs along the side, is classified as internal,
                     // and does not lie on any curve already included, on the layer contour or its
                     // openings, or on the main framing contour or its loops.
-                    var intenalInternal_FreeEdges = freeVerticalEdges.Where(e => (e.EdgeCurve as Line).Direction.AreParallel(sideDirection) &&
+                    var internalFreeEdges = freeVerticalEdges.Where(e => (e.EdgeCurve as Line).Direction.AreParallel(sideDirection) &&
                                                                                  !alreadyIncludedCurves.Any(o => e.EdgeCurve.CurveProjectionOnPlane(projectionPlane).IsOnCurve(o.CurveProjectionOnPlane(projectionPlane), 0.001)) &&
                                                                                  !layerProfile.AllProfileCurves.Any(cl => e.EdgeCurve.CurveProjectionOnPlane(projectionPlane).IsOnCurve(cl.CurveProjectionOnPlane(projectionPlane), 0.001)) &&
 
@@ -437,7 +437,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                                                                  !(mainframeProfile != null && mainframeProfile.AllProfileCurves.Any(cl => e.EdgeCurve.CurveProjectionOnPlane(projectionPlane).IsOnCurve(cl.CurveProjectionOnPlane(projectionPlane), 0.001))) &&
                                                                                  !(mainframeProfile != null && mainframeProfile.OtherClosedLoops.SelectMany(l => l).Any(cl => e.EdgeCurve.CurveProjectionOnPlane(projectionPlane).IsOnCurve(cl.CurveProjectionOnPlane(projectionPlane), 0.001)) ) &&
                                                                                  e.EdgePositionByProfile == PartEdgePosition.Internal).ToList();
-                    internalVerticalEdges.AddRange(intenalInternal_FreeEdges.Select(e => e.EdgeCurve));
+                    internalVerticalEdges.AddRange(internalFreeEdges.Select(e => e.EdgeCurve));
                 }
             return internalVerticalEdges;
         }
@@ -706,7 +706,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                     for (int j = i + 1; j < layersWithTrimCurves.Count; j++)
                     {
-                        var allLoopsIncluded = false;
+                        var anyLoopIncluded = false;
                         var layerWithTrimCurvesToCompare = layersWithTrimCurves[j];
                         var compareConfig = layerWithTrimCurvesToCompare.LayerConfiguration.GetConfigItem(SheetingTrimmingPosition.RoundOut);
 
@@ -722,15 +722,15 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         
                         foreach (var loop in currentLayerRoundCurves)
                         {
-                            foreach (var otlhert_lopp in otherLayerRoundCurves)
+                            foreach (var otherLoop in otherLayerRoundCurves)
                             {
                                 // Loops are compared on the current layer's plane. The first equal
                                 // loop in the other layer is the one combined.
-                                if (loop.IsEqual(otlhert_lopp, layerConf.LayerPlane))
+                                if (loop.IsEqual(otherLoop, layerConf.LayerPlane))
                                 {
-                                    allLoopsIncluded = true;
-                                    otherLayerRoundCurves.Remove(otlhert_lopp);
-                                    foreach (var otherTrimCurve in otlhert_lopp)
+                                    anyLoopIncluded = true;
+                                    otherLayerRoundCurves.Remove(otherLoop);
+                                    foreach (var otherTrimCurve in otherLoop)
                                     {
                                         // This picks the first curve of the current loop that
                                         // overlaps the other curve on the layer plane and has not
@@ -752,9 +752,9 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                             }
                         }
-                        // allLoopsIncluded becomes true as soon as any one loop matched. The chain
+                        // anyLoopIncluded becomes true as soon as any one loop matched. The chain
                         // to further layers stops only when no loop of layer i matched in layer j.
-                        if(!allLoopsIncluded)
+                        if(!anyLoopIncluded)
                         {
                             break;
                         }
