@@ -101,29 +101,29 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
 					if (layerTrimCurves.Openings.IsNotEmpty())
 					{
-						var edgesTc = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningLeftEdges);
-						var edgesTc2 = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningRightEdges);
-						var edgesTc3 = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningBottomEdges);
-						var edgesTc4 = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningTopEdges);
+						var leftEdgesTc = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningLeftEdges);
+						var rightEdgesTc = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningRightEdges);
+						var bottomEdgesTc = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningBottomEdges);
+						var topEdgesTc = layerTrimCurves.GetConfigItem(SheetingTrimmingPosition.OpeningTopEdges);
 
 						foreach (var opening in layerTrimCurves.Openings)
 						{
 							// When every opening edge is cut and none has an offset, the whole
 							// opening is cut as one contiguous loop. Otherwise each side is cut
 							// separately with its own config item, if that item is performed.
-							if (edgesTc.Perform && edgesTc2.Perform && edgesTc3.Perform && edgesTc4.Perform &&
-								edgesTc.AllOffsetsAreZero() && edgesTc2.AllOffsetsAreZero() && edgesTc3.AllOffsetsAreZero() && edgesTc4.AllOffsetsAreZero())
+							if (leftEdgesTc.Perform && rightEdgesTc.Perform && bottomEdgesTc.Perform && topEdgesTc.Perform &&
+								leftEdgesTc.AllOffsetsAreZero() && rightEdgesTc.AllOffsetsAreZero() && bottomEdgesTc.AllOffsetsAreZero() && topEdgesTc.AllOffsetsAreZero())
 							{
 
-								var rowdTc = edgesTc.CommandCode;
+								var loopCommandCode = leftEdgesTc.CommandCode;
 								// Openings made only of lines, each shorter than
 								// RectangularHoleTrimOverrideSize, use the override command for
 								// the whole loop.
 								if (opening.AllCurves.All(c => c is Autodesk.Revit.DB.Line && c.ApproximateLength < layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSize))
 								{
-									rowdTc = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
+									loopCommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
 								}
-								var edgeOperations = TrimInnerLoopCurves(frameAnalyzerConfig, frame, layerTrimCurves, opening.AllCurves.GetContiguosCurves(false).ToTrimCurves(layerTrimCurves.PanelingLayer), edgesTc, rowdTc, layerTrimCurves.LayerConfiguration.OvelerlappingRoundHolesCommandType);
+								var edgeOperations = TrimInnerLoopCurves(frameAnalyzerConfig, frame, layerTrimCurves, opening.AllCurves.GetContiguosCurves(false).ToTrimCurves(layerTrimCurves.PanelingLayer), leftEdgesTc, loopCommandCode, layerTrimCurves.LayerConfiguration.OvelerlappingRoundHolesCommandType);
 								if (!edgeOperations.IsNullOrEmptyIList())
 								{
 									// PSF, PSG, PSGRef and PAFRef are left out of the key, so the
@@ -144,32 +144,32 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
 							// This writes the override command onto the four shared opening config
 							// items for this opening; their own codes are put back after its sides.
-							var commandCodes = new[] { edgesTc.CommandCode, edgesTc2.CommandCode, edgesTc3.CommandCode, edgesTc4.CommandCode };
+							var commandCodes = new[] { leftEdgesTc.CommandCode, rightEdgesTc.CommandCode, bottomEdgesTc.CommandCode, topEdgesTc.CommandCode };
 							if (opening.AllCurves.All(c => c is Autodesk.Revit.DB.Line && c.ApproximateLength < layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSize))
 							{
-								edgesTc.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
-								edgesTc2.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
-								edgesTc3.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
-								edgesTc4.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
+								leftEdgesTc.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
+								rightEdgesTc.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
+								bottomEdgesTc.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
+								topEdgesTc.CommandCode = layerTrimCurves.LayerConfiguration.RectangularHoleTrimOverrideSizeCommand;
 							}
 
-							if (edgesTc.Perform && opening.LeftSideCurves.IsNotEmpty())
+							if (leftEdgesTc.Perform && opening.LeftSideCurves.IsNotEmpty())
 							{
-								CollectSideTrimmingOperations(frame, edgesTc, layerTrimCurves, opening.LeftSideCurves);
+								CollectSideTrimmingOperations(frame, leftEdgesTc, layerTrimCurves, opening.LeftSideCurves);
 							}
-							if (edgesTc2.Perform && opening.RightSideCurves.IsNotEmpty())
+							if (rightEdgesTc.Perform && opening.RightSideCurves.IsNotEmpty())
 							{
-								CollectSideTrimmingOperations(frame, edgesTc2, layerTrimCurves, opening.RightSideCurves);
+								CollectSideTrimmingOperations(frame, rightEdgesTc, layerTrimCurves, opening.RightSideCurves);
 							}
-							if (edgesTc3.Perform && opening.BottomCurves.IsNotEmpty())
+							if (bottomEdgesTc.Perform && opening.BottomCurves.IsNotEmpty())
 							{
-								CollectSideTrimmingOperations(frame, edgesTc3, layerTrimCurves, opening.BottomCurves);
+								CollectSideTrimmingOperations(frame, bottomEdgesTc, layerTrimCurves, opening.BottomCurves);
 							}
-							if (edgesTc4.Perform && opening.TopCurves.IsNotEmpty())
+							if (topEdgesTc.Perform && opening.TopCurves.IsNotEmpty())
 							{
-								CollectSideTrimmingOperations(frame, edgesTc4, layerTrimCurves, opening.TopCurves);
+								CollectSideTrimmingOperations(frame, topEdgesTc, layerTrimCurves, opening.TopCurves);
 							}
-							(edgesTc.CommandCode, edgesTc2.CommandCode, edgesTc3.CommandCode, edgesTc4.CommandCode) = (commandCodes[0], commandCodes[1], commandCodes[2], commandCodes[3]);
+							(leftEdgesTc.CommandCode, rightEdgesTc.CommandCode, bottomEdgesTc.CommandCode, topEdgesTc.CommandCode) = (commandCodes[0], commandCodes[1], commandCodes[2], commandCodes[3]);
 						}
 					}
 
@@ -249,7 +249,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 											var currentArc = arcTrims.ToList()[0] as Arc;
 											// Every centre gets its own start reference, with the
 											// round-hole command.
-											sideCutoutOperations.Add(_operationsAnalyzer.CreateStartOperationRef(roundHolesTc.CommandCode, 2));
+											sideCutoutOperations.Add(_operationsAnalyzer.CreateStartOperationRef(roundHolesTc.CommandCode, WUPReferenceType.Right));
 											var op = new ComponentOperation();
 											op.OperationType = ComponentOperationType.MP;
 											op.R = HelperUtils.ConvertToMillimetersWithRounding(currentArc.Radius, frameAnalyzerConfig.GetRoundingPrecision());
@@ -389,7 +389,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 								var trims = TrimByCurves(layerTrimCurves.Configuration, frame.BP, layerTrimCurves, new List<Autodesk.Revit.DB.Curve>() { edge }, leftCsTc.ControlCode, trimmingDepth, leftCsTc.TiltAngle);
 								if (!trims.IsNullOrEmptyIList())
 								{
-									layerTrimCurves.Layer.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(leftCsTc.CommandCode, 2));
+									layerTrimCurves.Layer.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(leftCsTc.CommandCode, WUPReferenceType.Right));
 									layerTrimCurves.Layer.Operations.AddRange(trims);
 								}
 							}
@@ -419,7 +419,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 				var trims = TrimByCurves(sheathingTrimLayer.Configuration, frame.BP, sheathingTrimLayer, curveGroup, trimmingConfigItem.IsOpening() ? ChangeToolSideIndexByLayerPosition(sheathingTrimLayer, trimmingConfigItem.ControlCode) : trimmingConfigItem.ControlCode, sheathingTrimLayer.Depth + trimmingConfigItem.CutLineDepthOffset, trimmingConfigItem.TiltAngle);
 				if (!trims.IsNullOrEmptyIList())
 				{
-					sheathingTrimLayer.Layer.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(trimmingConfigItem.CommandCode, 2));
+					sheathingTrimLayer.Layer.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(trimmingConfigItem.CommandCode, WUPReferenceType.Right));
 					sheathingTrimLayer.Layer.Operations.AddRange(trims);
 				}
 			}
@@ -431,7 +431,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 				var trims = TrimByCurves(sheathingTrimLayer.Configuration, frame.BP, sheathingTrimLayer, new List<Autodesk.Revit.DB.Curve>() { curve }, trimmingConfigItem.ControlCode, sheathingTrimLayer.Depth + trimmingConfigItem.CutLineDepthOffset, trimmingConfigItem.TiltAngle);
 				if (!trims.IsNullOrEmptyIList())
 				{
-					sheathingTrimLayer.Layer.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(trimmingConfigItem.CommandCode, 2));
+					sheathingTrimLayer.Layer.Operations.Add(_operationsAnalyzer.CreateStartOperationRef(trimmingConfigItem.CommandCode, WUPReferenceType.Right));
 					sheathingTrimLayer.Layer.Operations.AddRange(trims);
 				}
 			}
@@ -540,7 +540,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 								// KeepLastTool emits UMR with no start reference.
 								if (roundHolesCommand == RoundOvelappingHolesOperationType.KeepFirstTool)
 								{
-									operations.Add(_operationsAnalyzer.CreateStartOperationRef(commandCode, 2));
+									operations.Add(_operationsAnalyzer.CreateStartOperationRef(commandCode, WUPReferenceType.Right));
 								}
 								var radius = currentArc.Radius;
 								var op = new ComponentOperation();
@@ -582,7 +582,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 			var innerTrims = TrimByCurves(frameAnalyzerConfig, frame.BP, sheathingTrimLayer, curves.ToCurves(), ChangeToolSideIndexByLayerPosition(sheathingTrimLayer, trimmingConfigItem.ControlCode), fullTrimOffset, trimmingConfigItem.TiltAngle);
 			if (!innerTrims.IsNullOrEmptyIList())
 			{
-				operations.Add(_operationsAnalyzer.CreateStartOperationRef(commandCode, 2));
+				operations.Add(_operationsAnalyzer.CreateStartOperationRef(commandCode, WUPReferenceType.Right));
 				operations.AddRange(innerTrims);
 			}
 			return operations;
