@@ -58,25 +58,25 @@ public partial class BlockedAreaCreator
                 return;
             foreach (var trimCurves in layerCurveses)
             {
-                var left = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.OuterLoopCurves);
+                var outerLoop = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.OuterLoopCurves);
                 var right = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.RightSides);
                 var top = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.TopSideCurves);
                 var inner = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.InnerLoopCurves);
-                var bottom = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts);
+                var sideCutouts = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.SideCutouts);
                 var edges = trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.GetConfigItem(SheetingTrimmingPosition.InsideEdges);
                 // Offsets are looked up by the sheathing index of the layer counted from the core,
                 // so each sheathing layer can have its own clearance.
-                var frameInverseOrder = trimCurves.PanelingLayer.FirstLayer().SheathinIndexFromCore;
+                var sheathingIndex = trimCurves.PanelingLayer.FirstLayer().SheathinIndexFromCore;
 
                 // A layer is skipped only when all six configured offsets are zero within
                 // tolerance. Any single non-zero offset lets the layer through, and each curve
                 // group below then checks its own offset.
-                if (DoubleUtilities.IsDoublesEqual(left.GetBlockedAreaOffset(frameInverseOrder), 0) &&
-                    DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) &&
-                    DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) &&
-                    DoubleUtilities.IsDoublesEqual(inner.GetBlockedAreaOffset(frameInverseOrder), 0) &&
-                    DoubleUtilities.IsDoublesEqual(bottom.GetBlockedAreaOffset(frameInverseOrder), 0) &&
-                    DoubleUtilities.IsDoublesEqual(edges.GetBlockedAreaOffset(frameInverseOrder), 0))
+                if (DoubleUtilities.IsDoublesEqual(outerLoop.GetBlockedAreaOffset(sheathingIndex), 0) &&
+                    DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(sheathingIndex), 0) &&
+                    DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(sheathingIndex), 0) &&
+                    DoubleUtilities.IsDoublesEqual(inner.GetBlockedAreaOffset(sheathingIndex), 0) &&
+                    DoubleUtilities.IsDoublesEqual(sideCutouts.GetBlockedAreaOffset(sheathingIndex), 0) &&
+                    DoubleUtilities.IsDoublesEqual(edges.GetBlockedAreaOffset(sheathingIndex), 0))
                     continue;
 
 
@@ -89,10 +89,10 @@ public partial class BlockedAreaCreator
                         // An opening made only of arcs takes the inner offset. If that offset is
                         // zero, the opening falls through to the branch below and uses the
                         // OuterLoopCurves offset instead.
-                        if (curves.All(c => c.C is Arc) && DoubleUtilities.IsDoublesEqual(inner.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                        if (curves.All(c => c.C is Arc) && DoubleUtilities.IsDoublesEqual(inner.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                         {
                             var value = CreateBlockedAreaForInnerLoop(trimCurves, curves.ToCurves(), frame,
-                                inner.GetBlockedAreaOffset(frameInverseOrder));
+                                inner.GetBlockedAreaOffset(sheathingIndex));
                             // Each creator always puts the protected-area header first, so Count >
                             // 1 means at least one corner point followed it. A result that failed
                             // after the header, or produced no corners, is dropped here rather
@@ -103,10 +103,10 @@ public partial class BlockedAreaCreator
                             }
                         }
 
-                        else if (DoubleUtilities.IsDoublesEqual(left.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                        else if (DoubleUtilities.IsDoublesEqual(outerLoop.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                         {
                             var value = CreateBlockedAreaForInnerLoop(trimCurves, curves.ToCurves(), frame,
-                                left.GetBlockedAreaOffset(frameInverseOrder));
+                                outerLoop.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -118,7 +118,7 @@ public partial class BlockedAreaCreator
 
                 // Round loops are handled only when the inner offset is non-zero. Loops whose
                 // pieces do not share a centre get a bounding rectangle instead.
-                if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.RoundLoopsCurves) && DoubleUtilities.IsDoublesEqual(inner.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.RoundLoopsCurves) && DoubleUtilities.IsDoublesEqual(inner.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                 {
                     foreach (var curves in trimCurves.RoundLoopsCurves)
                     {
@@ -130,7 +130,7 @@ public partial class BlockedAreaCreator
                         if (curves.All(arc => (arc.C as Arc).Center.ArePointsEqual(firstArc.Center)))
                         {
                             var value = CreateBlockedAreaForDrillHole(trimCurves, curves[0].C, frame,
-                                inner.GetBlockedAreaOffset(frameInverseOrder));
+                                inner.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -139,7 +139,7 @@ public partial class BlockedAreaCreator
                         else
                         {
                             var value = CreateBlockedAreaForInnerLoop(trimCurves, curves.ToCurves(), frame,
-                                inner.GetBlockedAreaOffset(frameInverseOrder));
+                                inner.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -149,7 +149,7 @@ public partial class BlockedAreaCreator
                 }
 
                 // Side cutouts use the offset read under SideCutouts.
-                if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.SideCutouts) && DoubleUtilities.IsDoublesEqual(bottom.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.SideCutouts) && DoubleUtilities.IsDoublesEqual(sideCutouts.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                 {
                     foreach (var curve in trimCurves.SideCutouts)
                     {
@@ -158,7 +158,7 @@ public partial class BlockedAreaCreator
                         if (trimCurves.Configuration.AdvancedConfig.SheethingBlockedArea.MergeCloseLoopBlockedAreas)
                         {
                             var value = CreateBlockedAreaForInnerLoop(trimCurves, curve.ToCurves(), frame,
-                                bottom.GetBlockedAreaOffset(frameInverseOrder));
+                                sideCutouts.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -167,7 +167,7 @@ public partial class BlockedAreaCreator
                         else
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, curve.ToCurves(), frame,
-                                bottom.GetBlockedAreaOffset(frameInverseOrder));
+                                sideCutouts.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -183,11 +183,11 @@ public partial class BlockedAreaCreator
                 {
                     // The offset read under TopSideCurves is applied to both the bottom and the top
                     // side curves.
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.BottomSideCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.BottomSideCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.BottomSideCurves.ToCurves(), frame,
-                                top.GetBlockedAreaOffset(frameInverseOrder));
+                                top.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -195,11 +195,11 @@ public partial class BlockedAreaCreator
                         }
                     }
 
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.TopSideCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.TopSideCurves) && DoubleUtilities.IsDoublesEqual(top.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.TopSideCurves.ToCurves(), frame,
-                                top.GetBlockedAreaOffset(frameInverseOrder));
+                                top.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -216,11 +216,11 @@ public partial class BlockedAreaCreator
                 {
                     // The offset read under RightSides is applied to both the left and the right
                     // side curves.
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.LeftSidesCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.LeftSidesCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.LeftSidesCurves.ToCurves(), frame,
-                                right.GetBlockedAreaOffset(frameInverseOrder));
+                                right.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -228,11 +228,11 @@ public partial class BlockedAreaCreator
                         }
                     }
 
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.RightSidesCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.RightSidesCurves) && DoubleUtilities.IsDoublesEqual(right.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.RightSidesCurves.ToCurves(), frame,
-                                right.GetBlockedAreaOffset(frameInverseOrder));
+                                right.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
@@ -248,11 +248,11 @@ public partial class BlockedAreaCreator
                 try
                 {
                     // Inner edges each get a strip using the InsideEdges offset.
-                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.InsideEdges) && DoubleUtilities.IsDoublesEqual(edges.GetBlockedAreaOffset(frameInverseOrder), 0) is false)
+                    if (!CollectionUtils.IsNullOrEmptyIList(trimCurves.InsideEdges) && DoubleUtilities.IsDoublesEqual(edges.GetBlockedAreaOffset(sheathingIndex), 0) is false)
                     {
                         {
                             var value = CreateBlockedAreasForSeparateCurves(trimCurves, trimCurves.InsideEdges.ToCurves(), frame,
-                                edges.GetBlockedAreaOffset(frameInverseOrder));
+                                edges.GetBlockedAreaOffset(sheathingIndex));
                             if (!CollectionUtils.IsNullOrEmptyIList(value.operations) && value.operations.Count > 1)
                             {
                                 operations.AddRange(value.operations);
