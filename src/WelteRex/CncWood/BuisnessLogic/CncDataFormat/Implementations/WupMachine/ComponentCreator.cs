@@ -673,16 +673,16 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             // The side sign is -1 for exterior layers and +1 for others, and it is
                             // inverted again when the layer is exported flipped.
                             int flip = (layer.ExportFlipped && !co.IsExteriorFromCore == true) ? 1 : -1;
-                            int p_clcDir = co.IsExteriorFromCore == true ? -1 : 1;
+                            int startDirection = co.IsExteriorFromCore == true ? -1 : 1;
 
                             if (layer.ExportFlipped)
                             {
-                                p_clcDir = p_clcDir * -1;
+                                startDirection = startDirection * -1;
                             }
 
                             bool isClosed = exteriorProfileUnrotated.ContourLoop.CheckIfLoopIsClosed(null);
                             List<XYZ> insertedPoints = new();
-                            double pp_rotation = HelperUtils.ConvertToDecimalDegreesWithRounding(Math.PI, frameAnalyzerConfig.GetRoundingPrecision());
+                            double tiltAngle = HelperUtils.ConvertToDecimalDegreesWithRounding(Math.PI, frameAnalyzerConfig.GetRoundingPrecision());
 
                             if (co.Operations == null)
                             {
@@ -696,7 +696,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             {
                                 if (!insertedPoints.Any(x => x.IsTwoPointsEqualByDoubleComparison(c.GetEndPoint(0), 0.0001)))
                                 {
-                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(0), beamBPFront, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
+                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(0), beamBPFront, flip * thick, startDirection * thick, controlCode, tiltAngle, frameAnalyzerConfig.GetRoundingPrecision()));
                                     insertedPoints.Add(c.GetEndPoint(0));
                                 }
 
@@ -705,12 +705,12 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                     List<XYZ> arcS = CurveUtils.GetCurvePoints(c, false, false);
                                     XYZ middle = arcS.Find(x => !x.IsTwoPointsEqualByDoubleComparison(insertedPoints.Last(), 0.0001));
 
-                                    co.Operations.Add(_operationsAnalyzer.CreateArcOperation(doc, bp, c, middle, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision(), WUPArcType.Invalid));
+                                    co.Operations.Add(_operationsAnalyzer.CreateArcOperation(doc, bp, c, middle, flip * thick, startDirection * thick, controlCode, tiltAngle, frameAnalyzerConfig.GetRoundingPrecision(), WUPArcType.Invalid));
                                     insertedPoints.Add(middle);
                                 }
                                 else if (!insertedPoints.Any(x => x.IsTwoPointsEqualByDoubleComparison(c.GetEndPoint(1), 0.0001)))
                                 {
-                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(1), beamBPFront, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
+                                    co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, c.GetEndPoint(1), beamBPFront, flip * thick, startDirection * thick, controlCode, tiltAngle, frameAnalyzerConfig.GetRoundingPrecision()));
                                     insertedPoints.Add(c.GetEndPoint(1));
                                 }
                             }
@@ -719,7 +719,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             // returns to the start.
                             if (isClosed)
                             {
-                                co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, insertedPoints[0], beamBPFront, flip * thick, p_clcDir * thick, controlCode, pp_rotation, frameAnalyzerConfig.GetRoundingPrecision()));
+                                co.Operations.Add(_operationsAnalyzer.CalculatePPOperationForPoint(doc, bp, insertedPoints[0], beamBPFront, flip * thick, startDirection * thick, controlCode, tiltAngle, frameAnalyzerConfig.GetRoundingPrecision()));
                             }
                         }
                     }                
