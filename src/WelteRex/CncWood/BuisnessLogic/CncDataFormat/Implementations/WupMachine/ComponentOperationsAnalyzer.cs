@@ -451,11 +451,11 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                             // A nailer layer at index 0 gets no marking layer.
                             if (layerInseticIndex > 0)
                             {
-                                HostLayer myLayer = HostLayer.CreateLayerWithPanelComponentByBoundingPlanes(wup.DocH.Doc, wup.BP, wup.FrameLayers[layerInseticIndex].PI, "35", HelperUtils.ConvertToMillimetersWithRounding(wup.lx, frameAnalyzerConfig.GetRoundingPrecision()), HelperUtils.ConvertToMillimetersWithRounding(wup.ly, frameAnalyzerConfig.GetRoundingPrecision()), 180, 0);
-                                myLayer.ParsedLayer = wup.FrameLayers[layerInseticIndex].ParsedLayer;
-                                myLayer.LayerTypeFromConfig = FrameLayerType.SubLayer;
-                                myLayer.LayerType = LayerDesignationType.NailersMarking;
-                                myLayer.RecalculatedLayerIndex = recalc;
+                                HostLayer markingLayer = HostLayer.CreateLayerWithPanelComponentByBoundingPlanes(wup.DocH.Doc, wup.BP, wup.FrameLayers[layerInseticIndex].PI, "35", HelperUtils.ConvertToMillimetersWithRounding(wup.lx, frameAnalyzerConfig.GetRoundingPrecision()), HelperUtils.ConvertToMillimetersWithRounding(wup.ly, frameAnalyzerConfig.GetRoundingPrecision()), 180, 0);
+                                markingLayer.ParsedLayer = wup.FrameLayers[layerInseticIndex].ParsedLayer;
+                                markingLayer.LayerTypeFromConfig = FrameLayerType.SubLayer;
+                                markingLayer.LayerType = LayerDesignationType.NailersMarking;
+                                markingLayer.RecalculatedLayerIndex = recalc;
                                 // General settings mark vertical nailers and separate layer
                                 // settings mark horizontal nailers.
                                 if (generalMarkingSettings.Perform && verticalNailerLayer != null && !CollectionUtils.IsNullOrEmptyIList(verticalNailerLayer.Components))
@@ -463,7 +463,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                     List<ComponentOperation> operations = this.CreateMarkingOperationsByComponents(wup, verticalNailerLayer, generalMarkingSettings, frameAnalyzerConfig.GetRoundingPrecision());
                                     if (!CollectionUtils.IsNullOrEmptyIList(operations))
                                     {
-                                        myLayer.Operations.AddRange(operations);
+                                        markingLayer.Operations.AddRange(operations);
                                     }
                                 }
 
@@ -472,12 +472,12 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                     List<ComponentOperation> operations = this.CreateMarkingOperationsByComponents(wup, horizontalNailerLayer, layerMarkingSettings, frameAnalyzerConfig.GetRoundingPrecision());
                                     if (!CollectionUtils.IsNullOrEmptyIList(operations))
                                     {
-                                        myLayer.Operations.AddRange(operations);
+                                        markingLayer.Operations.AddRange(operations);
                                     }
                                 }
                                 // After insertion, later exterior panel layers are renumbered one
                                 // up so their export indices stay consecutive.
-                                wup.FrameLayers.Insert(layerInseticIndex, myLayer);
+                                wup.FrameLayers.Insert(layerInseticIndex, markingLayer);
                                 for (int i = layerInseticIndex + 1; i < wup.FrameLayers.Count; i++)
                                 {
                                     if (wup.FrameLayers[i].IsExteriorFromCore && wup.FrameLayers[i].IsPanel())
