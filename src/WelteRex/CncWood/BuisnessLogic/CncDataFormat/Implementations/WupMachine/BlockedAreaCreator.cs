@@ -355,7 +355,7 @@ public partial class BlockedAreaCreator
             // The box is fitted to every point of the loop's curves along the frame vectors, so an
             // arc contributes only its sampled points.
             var boundingPlanes = BoundingPlanesUtils.CreateBoundingPlanes(
-                innerLoop.Select(x => x).ToList().GetAllPointsOfCurves(),
+                innerLoop.GetAllPointsOfCurves(),
                 frame.FrameVectors);
             if (boundingPlanes is not null && boundingPlanes.NotEmpty)
             {
