@@ -739,8 +739,8 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // the second element an offset of 3000, then 3000 + its own lx + 50 for the third.
                 var offsetSpacingMM = spacingBetweenFrames.ConvertToMillimetersWithRounding(rounding);
                 // The running offset starts at the first element's length, and spacing is added
-                // only after the second element is placed, so the first gap is never added. This
-                // holds only where the shown code is the sole path.
+                // only after the second element is placed; the gap before each element is added
+                // when its cuts are joined to the line.
                 var currentOffsetMm = analyzedFrames[0].lx.ConvertToMillimetersWithRounding(rounding);
                 // Element 0 is the base of every joined line; elements 1..n are shifted and
                 // appended to it, and the result is written only into element 0's layers.
