@@ -1,7 +1,3 @@
-using WelteRex.Revit.Extentions.VB;
-using System.Runtime.Versioning;
-using System.Windows.Forms;
-
 namespace WelteRex.Revit.Extentions.VB
 {
 /// <summary>
