@@ -36,7 +36,8 @@ namespace WelteRex.Revit.InsertExtensions.Model
         protected override IEnumerable<Tuple<Element, Transform>>
             GetIntersectingElementsLight()
         {
-            // Cached separately from the full results, so filling one never fills the other.
+            // Cached apart from the full results; the base search reads the elements through this
+            // method, so filling the full results fills this list too.
             if (_cachedAroundElementsLight == null)
             {
                 _cachedAroundElementsLight = base.GetIntersectingElementsLight().ToList();
