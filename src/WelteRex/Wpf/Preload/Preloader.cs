@@ -1,7 +1,3 @@
-using WelteRex.Wpf.Extensions;
-using WelteRex.Wpf.Styles;
-using WelteRex.Wpf.Controls;
-using WelteRex.Wpf.Common;
 using Ac.WpfControls;
 using WelteRex.TreeListViewControl.TreeListViewCustom;
 using WelteRex.HelpWindow.ToolTipModlessWindow;
