@@ -588,8 +588,8 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                                                                                                                          val.FileNamingConfigByParams.FolderNamingByParams);
                 // When no split parameter is chosen, this fixed GUID is stored in its place.
                 val.FileNamingConfigByParams.SplitByParameterGuid = val.FileNamingConfigByParams?.SplitByParameterVM?.SelectedItem?.Value.Uid ??
-                    "991A5130-B7CD-4786-A564-9889F85808DD";
-                val.AssemblyStationConfig.SplitBundlesByParameterGuid = val.AssemblyStationConfig?.SplitBundlesByParameterVM?.SelectedItem?.Value.Uid ?? "991A5130-B7CD-4786-A564-9889F85808DD";
+                    FileNamingConfigByParams.NoParameterGuid;
+                val.AssemblyStationConfig.SplitBundlesByParameterGuid = val.AssemblyStationConfig?.SplitBundlesByParameterVM?.SelectedItem?.Value.Uid ?? FileNamingConfigByParams.NoParameterGuid;
 
 
 
