@@ -152,8 +152,8 @@ namespace WelteRex.CncWood.Service.CncDataFormat
 
         public int index { get; set; }
         /// <summary>
-        /// This stays 3 unless CheckAndSwapWidthAndHeight swaps the cross-section, which sets it to
-        /// 2.
+        /// This stays 3 unless the member's marking side sets it, or CheckAndSwapWidthAndHeight
+        /// swaps the cross-section, which sets it to 2.
         /// </summary>
         public int AnnotationReferenceSide = 3;
         public double MarkingLabelOffset = 250;

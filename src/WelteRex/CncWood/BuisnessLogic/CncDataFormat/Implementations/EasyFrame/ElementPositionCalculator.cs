@@ -152,7 +152,7 @@ internal class ElementPositionCalculator
             curves.AddRange(presentLines);
         curves = curves.ConnectAndRemoveRedundantLines();
 
-        // The outer boundary curve, projected onto the same plane, bounds the contour search;
+        // The outer boundary curve, projected onto the same plane, starts the contour search;
         // 0.001 is the tolerance passed to it.
         var projectedBoundary = analysisPlane.Project(boundary.FindOuterCurveByPriority(curves));
         curves = analysisPlane.Project(curves).ToList();

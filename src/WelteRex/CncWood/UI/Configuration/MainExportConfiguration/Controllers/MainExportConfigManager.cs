@@ -511,8 +511,6 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                 var configToRet = CbConfigs.SelectedItem as ExportConfiguration;
                 if (configToRet != null)
                 {
-                    // ManageConfigBySaw may return a different instance than the combo box item.
-                    // Every setting below applies to the returned object.
                     configToRet = ExportConfiguration.ManageConfigBySaw(configToRet);
                     configToRet.FileNamingVm = new FileNamingViewModel(configToRet.FileNamingConfig, new NamePrefixesProviderCnc(), configToRet.FileNamingVmVisible);
                     configToRet.ElementMarkingVM = new ElementMarkingConfigSelectionViewModel(configToRet.DocH, configToRet);
