@@ -227,8 +227,8 @@ public class EasyFrameFormat(DocumentContainer docH, FileNameAndFolderCachedProv
     private void ShiftPlanViewToYZero(List<Part> parts)
     {
         if (parts.IsEmpty()) return;
-        var div = parts.Min(p => p.PlanviewPoints.Min(pvp => pvp.Y));
-        parts.ForEach(p => p.PlanviewPoints.ForEach(pvp => pvp.Y -= div));
+        var minY = parts.Min(p => p.PlanviewPoints.Min(pvp => pvp.Y));
+        parts.ForEach(p => p.PlanviewPoints.ForEach(pvp => pvp.Y -= minY));
     }
     private void SplitAndJoinFrames(List<IParsedHost> parsedFrames)
     {
@@ -256,12 +256,12 @@ public class EasyFrameFormat(DocumentContainer docH, FileNameAndFolderCachedProv
                 // with no value share the "" group, and each group becomes one entry.
                 foreach (IGrouping<string, Tuple<Batch, IParsedHost>> grp in jobsFrames.GroupBy(x => splitParamInfo[x.Item2.Frame.GetHostElement(), false, true, false]?.ToString() ?? ""))
                 {
-                    List<IParsedHost> ip = [.. grp.Select(x => x.Item2)];
-                    string jobName = _fileNameAndFolderCachedProvider.Provide(frameMeta.Frame.FrameAnalyzerConfig).FileNameProvider.GenerateFileName(ip);
+                    List<IParsedHost> groupFrames = [.. grp.Select(x => x.Item2)];
+                    string jobName = _fileNameAndFolderCachedProvider.Provide(frameMeta.Frame.FrameAnalyzerConfig).FileNameProvider.GenerateFileName(groupFrames);
 
                     var batch = new Batch { Jobs = [] };
                     var job = new Job();
-                    job.JobName = GenerateJobName(frameMeta.Frame.FrameAnalyzerConfig.MarkingConfig.FrameMarkingRules.FrameNamingRule, ip);
+                    job.JobName = GenerateJobName(frameMeta.Frame.FrameAnalyzerConfig.MarkingConfig.FrameMarkingRules.FrameNamingRule, groupFrames);
                     job.Bundles = [];
                     foreach (Tuple<Batch, IParsedHost> t in grp)
                     {
@@ -291,7 +291,7 @@ public class EasyFrameFormat(DocumentContainer docH, FileNameAndFolderCachedProv
     {
         try
         {
-            List<Batch> jobsForPersistance = JobsForPersistance.Select(x => x.Item2).ToList();
+            List<Batch> batches = JobsForPersistance.Select(x => x.Item2).ToList();
             // The batches were copied out above, because the list is rebuilt as a single merged
             // entry.
             JobsForPersistance.Clear();
@@ -304,9 +304,9 @@ public class EasyFrameFormat(DocumentContainer docH, FileNameAndFolderCachedProv
             var job = new Job();
             job.JobName = GenerateJobName(frameMeta.Frame.FrameAnalyzerConfig.MarkingConfig.FrameMarkingRules.FrameNamingRule, parsedFrames);
             job.Bundles = [];
-            foreach (Batch jo in jobsForPersistance)
+            foreach (Batch frameBatch in batches)
             {
-                foreach (Job j in jo.Jobs)
+                foreach (Job j in frameBatch.Jobs)
                 {
                     job.Bundles.AddRange(j.Bundles);
                 }
@@ -328,12 +328,12 @@ public class EasyFrameFormat(DocumentContainer docH, FileNameAndFolderCachedProv
             List<Bundle> result = new List<Bundle>();
             foreach (IGrouping<string, Bundle> group in jobBundles.GroupBy(x => x.BundleName))
             {
-                var b = new Bundle { BundleName = group.Key, BuildingComponents = [] };
+                var joinedBundle = new Bundle { BundleName = group.Key, BuildingComponents = [] };
                 foreach (Bundle bundle in group)
                 {
-                    b.BuildingComponents.AddRange(bundle.BuildingComponents);
+                    joinedBundle.BuildingComponents.AddRange(bundle.BuildingComponents);
                 }
-                result.Add(b);
+                result.Add(joinedBundle);
             }
             return result;
         }
