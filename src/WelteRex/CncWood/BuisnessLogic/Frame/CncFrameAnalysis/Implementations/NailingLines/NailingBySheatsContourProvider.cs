@@ -45,7 +45,6 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
             if (item?.Host == null || item?.Layer == null || item?.Config == null || item?.CurrentLayerConfig == null)
                 return null;
 
-            var layerConfig = item.CurrentLayerConfig;
             var nailingData = NailingData.InitNailingForSheathing(item);
             if (nailingData == null)
                 return null;
@@ -76,7 +75,7 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
 
             return new NailingLinesProviderResult()
             {
-                AppliedCncNailingConfiguration = layerConfig,
+                AppliedCncNailingConfiguration = item.CurrentLayerConfig,
                 NailCurves = nailingCurves
             };
         }
@@ -269,8 +268,8 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
                 // is non-zero and strictly shorter than the width centre line. For example, with
                 // CenterW 4.0, an offset of 0.5 qualifies, while 0 or 4.0 qualify only with the
                 // Center position.
-                var fValid = centerLineOffset.IsNotZero() && centerLineOffset.IsLessAndNotEqual(parsedSheat.BP.CenterW.ApproximateLength);
-                if ((centerLinePosition == NailingLinePosition.Center) || fValid)
+                var offsetValid = centerLineOffset.IsNotZero() && centerLineOffset.IsLessAndNotEqual(parsedSheat.BP.CenterW.ApproximateLength);
+                if ((centerLinePosition == NailingLinePosition.Center) || offsetValid)
                 {
                     // Center lines are marked as Top edges; the length line is tagged Tension, the
                     // width line Compression.
@@ -298,8 +297,8 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
 
                 // This mirrors the length check: the width offset is measured against the length
                 // centre line.
-                var fValid = centerWidthOffset.IsNotZero() && centerWidthOffset.IsLessAndNotEqual(parsedSheat.BP.CenterL.ApproximateLength);
-                if ((centerWidthPosition == NailingLinePosition.Center) || fValid)
+                var offsetValid = centerWidthOffset.IsNotZero() && centerWidthOffset.IsLessAndNotEqual(parsedSheat.BP.CenterL.ApproximateLength);
+                if ((centerWidthPosition == NailingLinePosition.Center) || offsetValid)
                 {
                     var partEdge = new PartEdgeInfo(parsedSheat.BP.CenterW, EdgePosition.Top)
                     {
@@ -324,7 +323,7 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
         return result;
     }
 
-    private List<PartNailingSource> CalculateCenterCurve(NailingData nailingData, FrameVectors fv, double nailingSpacing, PartAnalysisInfo partInfo, Solid partsJoinedSolid, PartEdgeInfo partEdge, Curve centerCurve)
+    private List<PartNailingSource> CalculateCenterCurve(NailingData nailingData, FrameVectors fv, double minLineLength, PartAnalysisInfo partInfo, Solid partsJoinedSolid, PartEdgeInfo partEdge, Curve centerCurve)
     {
         var result = new List<PartNailingSource>();
 
@@ -334,7 +333,7 @@ public class NailingBySheatsContourProvider : INailingLinesProvider
 
         foreach (var line in lines)
         {
-            if (line.ApproximateLength > nailingSpacing)
+            if (line.ApproximateLength > minLineLength)
             {
                 // The part's profile model is used here, since center lines do not come from an
                 // outer or inner model.
