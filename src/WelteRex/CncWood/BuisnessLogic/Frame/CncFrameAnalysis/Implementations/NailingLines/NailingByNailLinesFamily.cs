@@ -39,14 +39,14 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
 
                 var partInfos = PartsAnalysisInfoBuilder.Create(item.Host.FrameVectors).SetAnalysisNormal(nailingData.NailToPlane.Normal).Build(nailingData.Parts, true);
                 if (partInfos.IsEmpty()) return null;
-                var data = new List<PartNailingInfo>();
+                var partNailingInfos = new List<PartNailingInfo>();
                 foreach (var partInfo in partInfos)
                 {
                     try
                     {
                         var elementsForNailing = FindNailingLinesForPart(partInfo, nailingData);
                         if (elementsForNailing.IsEmpty()) continue;
-                        data.Add(new PartNailingInfo(partInfo, elementsForNailing));
+                        partNailingInfos.Add(new PartNailingInfo(partInfo, elementsForNailing));
                     }
                     catch (Exception)
                     {
@@ -54,11 +54,11 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
                     }
                 }
 
-                if (data.IsEmpty()) return null;
+                if (partNailingInfos.IsEmpty()) return null;
 
                 var nailCurves = new List<NailingCurve>();
 
-                foreach (var partNailingInfo in data)
+                foreach (var partNailingInfo in partNailingInfos)
                 {
                     // Curves are sorted within each part and appended in part order.
                     nailCurves.AddRange(CncNailingCalculator.GetNailingCurvesSorted(partNailingInfo, item.Host.FrameVectors));
@@ -122,9 +122,9 @@ namespace WelteRex.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.
             var solidClips = partInfo.GetInflatedSolid(partInfo.PartFrontFace.FaceNormal, 0.1).ClipBySolid(c);
             var onFace = solidClips.Where(clip => partInfo.PartFrontFace.IsOnFace(clip, 0.0001)).OrderByDescending(clip => clip.ApproximateLength).FirstOrDefault();
             if (onFace == null) return false;
-            foreach (var element in solidClips)
+            foreach (var clip in solidClips)
             {
-                if (onFace.ApproximateLength.IsLessAndNotEqual(element.ApproximateLength))
+                if (onFace.ApproximateLength.IsLessAndNotEqual(clip.ApproximateLength))
                 {
                     return false;
                 }
