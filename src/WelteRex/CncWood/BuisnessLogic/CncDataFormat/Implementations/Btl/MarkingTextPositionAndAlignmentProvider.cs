@@ -46,23 +46,23 @@ public class MarkingTextPositionAndAlignmentProvider
     {
         // The default equals the True/Center/Right code. It is returned for unknown combinations,
         // and when any exception occurs, including a null txt.
-        int num = 197;
+        int code = 197;
         try
         {
             if (txt.RotatedAsOverllaping)
             {
                 return 1093;
             }
-            string text = $"{txt.TextYesNo}{txt.VerticalPosition}{txt.HorizontalPosition}";
+            string key = $"{txt.TextYesNo}{txt.VerticalPosition}{txt.HorizontalPosition}";
             // An unmatched combination keeps the default.
-            if (_positionBits.ContainsKey(text))
+            if (_positionBits.ContainsKey(key))
             {
-                num = _positionBits[text];
+                code = _positionBits[key];
             }
         }
         catch
         {
         }
-        return num;
+        return code;
     }
 }
