@@ -95,14 +95,14 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                     case ComponentType.VerticalSiding:
                     case ComponentType.HorizontalSiding:
 
-                        string vertivalNailerValue = "SLA";
+                        string valueNailerOrSiding = "SLA";
                         // A bottom-left Z of zero or more, compared with DoubleUtilities
                         // tolerance, selects the inner code (…I). A negative Z keeps the outer
                         // code (…A).
                         if (DoubleUtilities.IsMoreOrEqual(CornerPoints.BottomLeft.Z, 0))
-                            vertivalNailerValue = "SLI";
+                            valueNailerOrSiding = "SLI";
 
-                        return vertivalNailerValue;
+                        return valueNailerOrSiding;
                     case ComponentType.Sheathing:
                     case ComponentType.Panel:
                         string valuePanelFrontSide = "PLA";
@@ -468,28 +468,28 @@ namespace WelteRex.CncWood.Service.CncDataFormat
                     // ExportInverted swaps the inner and outer letters. In PLx mode with
                     // ExportInverted false and bottom-left Z = -10, the code is "PLA". With layer
                     // index 2, that gives "PLA2". Z = 5 under the same settings gives "PLI2".
-                    string valueVertSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
+                    string valueSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
                         ? "SLI" : "SLA";
 
                     // Only PLx turns sidings into panel codes. Under PLxExceptSidings they keep
                     // the SL codes.
                     if(frameAnalyzerConfig?.ExportConfig?.FrameElementsConfig?.ExportAdditionalLayersAs == AdditionalLayersType.PLx)
                     {
-                        valueVertSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
+                        valueSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
                             ? "PLI" : "PLA";
 
                         if (DoubleUtilities.IsMoreOrEqual(CornerPoints.BottomLeft.Z, 0))
-                            valueVertSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
+                            valueSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
                                 ? "PLA" : "PLI";
                     }
                     else
                     {
                         if (DoubleUtilities.IsMoreOrEqual(CornerPoints.BottomLeft.Z, 0))
-                            valueVertSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
+                            valueSiding = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportInverted is true
                                 ? "SLA" : "SLI";
                     }
 
-                    return valueVertSiding + ParentLayer.RecalculatedLayerIndex;
+                    return valueSiding + ParentLayer.RecalculatedLayerIndex;
 
                 case ComponentType.VerticalNailer:
                 case ComponentType.HorizontalNailer:
