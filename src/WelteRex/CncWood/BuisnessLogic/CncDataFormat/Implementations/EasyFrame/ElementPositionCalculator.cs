@@ -78,10 +78,10 @@ internal class ElementPositionCalculator
     private List<EasyFrameEzf.EasyFrameEzf.PlotPoint> CalculateElevationViewPointsForPart(IParsedHost parsedHost,
         WelteRex.GeometryAnalyzer.ValueObjects.BoundingPlanes boundary, List<Face> faces)
     {
-        var intersection = CalculateContourPoints(parsedHost.BP.Back, boundary, faces);
+        var contourPoints = CalculateContourPoints(parsedHost.BP.Back, boundary, faces);
         var points = new List<EasyFrameEzf.EasyFrameEzf.PlotPoint>();
 
-        foreach (var p in intersection)
+        foreach (var p in contourPoints)
         {
             var pPlot = new EasyFrameEzf.EasyFrameEzf.PlotPoint();
 
@@ -102,10 +102,10 @@ internal class ElementPositionCalculator
     private List<EasyFrameEzf.EasyFrameEzf.PlotPoint> CalculateBottomViewPointsForPart(IParsedHost parsedHost,
         WelteRex.GeometryAnalyzer.ValueObjects.BoundingPlanes boundary, List<Face> faces)
     {
-        var intersection = CalculateContourPoints(parsedHost.BP.Bottom, boundary, faces);
+        var contourPoints = CalculateContourPoints(parsedHost.BP.Bottom, boundary, faces);
         var points = new List<EasyFrameEzf.EasyFrameEzf.PlotPoint>();
 
-        foreach (var p in intersection)
+        foreach (var p in contourPoints)
         {
             var pPlot = new EasyFrameEzf.EasyFrameEzf.PlotPoint();
 
@@ -122,10 +122,10 @@ internal class ElementPositionCalculator
     private List<EasyFrameEzf.EasyFrameEzf.PlotPoint> CalculateTopViewPointsForPart(IParsedHost parsedHost,
         WelteRex.GeometryAnalyzer.ValueObjects.BoundingPlanes boundary, List<Face> faces)
     {
-        var intersection = CalculateContourPoints(parsedHost.BP.Top, boundary, faces);
+        var contourPoints = CalculateContourPoints(parsedHost.BP.Top, boundary, faces);
         var points = new List<EasyFrameEzf.EasyFrameEzf.PlotPoint>();
 
-        foreach (var p in intersection)
+        foreach (var p in contourPoints)
         {
             var pPlot = new EasyFrameEzf.EasyFrameEzf.PlotPoint();
 
