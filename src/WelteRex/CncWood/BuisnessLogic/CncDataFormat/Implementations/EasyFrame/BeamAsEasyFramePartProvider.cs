@@ -114,7 +114,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame
                 var distance = beamElement.GetParameterValueInstaceOrTypeDoubleNotNulable("#d_true", ref hTrue);
                 if (hTrue == null)
                 {
-                    hTrue = default;
                     distance = beamElement.GetParameterValueInstaceOrTypeDoubleNotNulable("d_true", ref hTrue);
                 }
                 if (hTrue != null)
