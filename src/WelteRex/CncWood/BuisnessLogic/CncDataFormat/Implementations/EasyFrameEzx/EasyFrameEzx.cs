@@ -58,15 +58,15 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame
                             {
                                 // Parts whose type has no "Hole Radius" parameter get no Diameter
                                 // element.
-                                Parameter? p = ParameterUtilsAc.GetTypeParameter(eframeElem.E, "Hole Radius");
-                                if (p != null)
+                                Parameter? holeRadius = ParameterUtilsAc.GetTypeParameter(eframeElem.E, "Hole Radius");
+                                if (holeRadius != null)
                                 {
                                     // The flag drives ShouldSerializeDiameter. Without it the
                                     // serializer leaves Diameter out, even when a value is set.
                                     optional.SerializeDiameter = true;
                                     // Doubles the radius to a diameter while still in Revit
                                     // internal units.
-                                    optional.Diameter =  ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(p) * 2;
+                                    optional.Diameter =  ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(holeRadius) * 2;
                                     // Converts to decimal inches at 3 places, then rounds to 2. A
                                     // radius of 0.03125 ft gives a diameter of 0.0625 ft, which is
                                     // 0.75 in.
