@@ -280,10 +280,10 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
             try
             {
 
-                ExportConfiguration val = CbConfigs.SelectedItem as ExportConfiguration;
-                if (val != null)
+                ExportConfiguration selected = CbConfigs.SelectedItem as ExportConfiguration;
+                if (selected != null)
                 {
-                    base.DeleteFile(val.ConfigurationName);
+                    base.DeleteFile(selected.ConfigurationName);
                     Reload();
                 }
             }
@@ -399,25 +399,25 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                 if (!configs.IsNullOrEmptyIList())
                 {
                     bool notifiedOnce = false;
-                    foreach (ExportConfiguration v in configs)
+                    foreach (ExportConfiguration c in configs)
                     {
-                        v.DocH = _docH;
-                        v.ProjectInfo.FillAvailableParametersFromProjectInfo(_docH.Doc);
-                        if (!notifiedOnce && v.ProjectInfo.AvailableParameters.IsNullOrEmptyIList())
+                        c.DocH = _docH;
+                        c.ProjectInfo.FillAvailableParametersFromProjectInfo(_docH.Doc);
+                        if (!notifiedOnce && c.ProjectInfo.AvailableParameters.IsNullOrEmptyIList())
                         {
                             MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectInformationNoParameters"),
                                                              System.Windows.Forms.MessageBoxIcon.Warning, true);
                             notifiedOnce = true;
                         }
-                        v.AssemblyStationConfig.Doc = _docH.Doc;
-                        v.AssemblyStationConfig.FillAvailableFramesParameters(_docH.Doc);
+                        c.AssemblyStationConfig.Doc = _docH.Doc;
+                        c.AssemblyStationConfig.FillAvailableFramesParameters(_docH.Doc);
 
-                        v.FrameElementsConfig.Doc = _docH.Doc;
-                        v.FrameElementsConfig.FillAvailableParametersForElementsFileSeparation(_docH.Doc);
+                        c.FrameElementsConfig.Doc = _docH.Doc;
+                        c.FrameElementsConfig.FillAvailableParametersForElementsFileSeparation(_docH.Doc);
 
-                        if (v.DetailsExportSetup.ExportDetailsVisible)
+                        if (c.DetailsExportSetup.ExportDetailsVisible)
                         {
-                            v.DetailsExportSetup.FillExportedDetailMarkParameters(_docH);
+                            c.DetailsExportSetup.FillExportedDetailMarkParameters(_docH);
                         }
                     }
                 }
@@ -576,29 +576,29 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
         /// </summary>
         private ExportConfiguration GetSelectedConfigAndSetFilters()
         {
-            ExportConfiguration val = CbConfigs.SelectedItem as ExportConfiguration;
-            if (val != null)
+            ExportConfiguration selected = CbConfigs.SelectedItem as ExportConfiguration;
+            if (selected != null)
             {
-                val.FileNamingConfigByParams.FileNamingByParams =
-                    NamingRuleByParameter.FillNamingPartsFromSelectedVm(val.FileNamingConfigByParams.FileNamingByParamsVM,
-                                                                        val.FileNamingConfigByParams.FileNamingByParams);
-                val.FileNamingConfigByParams.FolderNamingByParams = NamingRuleByParameter.FillNamingPartsFromSelectedVm(val.FileNamingConfigByParams.FolderNamingByParamsVM,
-                                                                                                                         val.FileNamingConfigByParams.FolderNamingByParams);
+                selected.FileNamingConfigByParams.FileNamingByParams =
+                    NamingRuleByParameter.FillNamingPartsFromSelectedVm(selected.FileNamingConfigByParams.FileNamingByParamsVM,
+                                                                        selected.FileNamingConfigByParams.FileNamingByParams);
+                selected.FileNamingConfigByParams.FolderNamingByParams = NamingRuleByParameter.FillNamingPartsFromSelectedVm(selected.FileNamingConfigByParams.FolderNamingByParamsVM,
+                                                                                                                              selected.FileNamingConfigByParams.FolderNamingByParams);
                 // When no split parameter is chosen, this fixed GUID is stored in its place.
-                val.FileNamingConfigByParams.SplitByParameterGuid = val.FileNamingConfigByParams?.SplitByParameterVM?.SelectedItem?.Value.Uid ??
+                selected.FileNamingConfigByParams.SplitByParameterGuid = selected.FileNamingConfigByParams?.SplitByParameterVM?.SelectedItem?.Value.Uid ??
                     FileNamingConfigByParams.NoParameterGuid;
-                val.AssemblyStationConfig.SplitBundlesByParameterGuid = val.AssemblyStationConfig?.SplitBundlesByParameterVM?.SelectedItem?.Value.Uid ?? FileNamingConfigByParams.NoParameterGuid;
+                selected.AssemblyStationConfig.SplitBundlesByParameterGuid = selected.AssemblyStationConfig?.SplitBundlesByParameterVM?.SelectedItem?.Value.Uid ?? FileNamingConfigByParams.NoParameterGuid;
 
 
 
-                if (val.FileVersionVm != null) 
+                if (selected.FileVersionVm != null) 
                 {
                     // When a file version view model exists, this expects a selected item to be
                     // present.
-                    val.ExportedCncFileVersion = val.FileVersionVm.SelectedItem.Value;
+                    selected.ExportedCncFileVersion = selected.FileVersionVm.SelectedItem.Value;
                 }
             }
-            return val;
+            return selected;
         }
         /// <summary>
         /// Saves the current configuration and marks it as the default. It always returns true,
