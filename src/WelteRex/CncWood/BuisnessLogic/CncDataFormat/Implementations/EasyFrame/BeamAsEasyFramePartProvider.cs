@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using EasyFrameEzf.EasyFrameEzf;
 
-using ACCncUtil = WelteRex.CncWood.Utils;
+using WelteRex.CncWood.Utils;
 using WelteRex.CncWood.ExporterConfiguration;
 using WelteRex.ElementUtils.StorageClasses;
 using WelteRex.CncWood.Service.Frame.LayeredFrame.Parsed;
@@ -44,7 +44,7 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame
 
                 // Members that classify as Other are not exported, so null means "skip this
                 // member".
-                CNCElementType type = ACCncUtil.HelperUtils.DefineCncElementType(analyzedBeam.ParsedBeam.E, null);
+                CNCElementType type = HelperUtils.DefineCncElementType(analyzedBeam.ParsedBeam.E, null);
                 if (type == CNCElementType.Other)
                     return null;
 
