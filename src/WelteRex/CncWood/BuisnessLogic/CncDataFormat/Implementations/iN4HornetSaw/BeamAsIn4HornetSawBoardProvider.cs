@@ -124,13 +124,13 @@ public class BeamAsIn4HornetSawBoardProvider : IBeamAsPartProvider<In4HornetSawF
             var rb = unprojectedPoints.FindPoint(parsedHost.BP.Right.Normal, parsedHost.BP.Back.Normal);
             var lb = unprojectedPoints.FindPoint(parsedHost.BP.Left.Normal, parsedHost.BP.Back.Normal);
 
-            var list = new List<XYZ>();
-            list.Add(rf);
-            list.Add(rb);
-            list.Add(lb);
-            list.Add(lf);
+            var corners = new List<XYZ>();
+            corners.Add(rf);
+            corners.Add(rb);
+            corners.Add(lb);
+            corners.Add(lf);
 
-            foreach (var p in list)
+            foreach (var p in corners)
             {
                 var pPlot = new WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.iN4HornetSaw.DTO.Point();
 
@@ -169,13 +169,13 @@ public class BeamAsIn4HornetSawBoardProvider : IBeamAsPartProvider<In4HornetSawF
             var rb = unprojectedPoints.FindPoint(parsedHost.BP.Right.Normal, parsedHost.BP.Bottom.Normal);
             var lb = unprojectedPoints.FindPoint(parsedHost.BP.Left.Normal, parsedHost.BP.Bottom.Normal);
 
-            var list = new List<XYZ>();
-            list.Add(rt);
-            list.Add(rb);
-            list.Add(lb);
-            list.Add(lt);
+            var corners = new List<XYZ>();
+            corners.Add(rt);
+            corners.Add(rb);
+            corners.Add(lb);
+            corners.Add(lt);
 
-            foreach (var p in list)
+            foreach (var p in corners)
             {
                 var pPlot = new WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.iN4HornetSaw.DTO.Point();
 
