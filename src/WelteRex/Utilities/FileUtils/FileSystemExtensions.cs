@@ -16,7 +16,7 @@ public static class FileSystemExtensions
         var valid = !string.IsNullOrWhiteSpace(name) && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
         if (!valid && showMessage)
         {
-            MessageBoxUtilities.ShowMessage1(Localization.GetString("messageInvalidFileName"), MessageBoxIcon.Warning, true);
+            MessageBoxUtilities.ShowMessage(Localization.GetString("messageInvalidFileName"), MessageBoxIcon.Warning, true);
         }
 
         return valid;

@@ -9,7 +9,7 @@ namespace WelteRex.Revit.Extentions.Utilities
         /// <summary>
         /// Shows the message with an OK button; topMost puts it in front of every window.
         /// </summary>
-        public static void ShowMessage1(string message, MessageBoxIcon icon, bool topMost)
+        public static void ShowMessage(string message, MessageBoxIcon icon, bool topMost)
         {
             MessageBox.Show(message, Caption, MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1,
                             topMost ? MessageBoxOptions.DefaultDesktopOnly : 0);

@@ -120,7 +120,7 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     c.ProjectInfo.FillAvailableParametersFromProjectInfo(docH.Doc);
                     if (!notifiedOnce && c.ProjectInfo.AvailableParameters.IsNullOrEmptyIList())
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectInformationNoParameters"),
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectInformationNoParameters"),
                                                          System.Windows.Forms.MessageBoxIcon.Warning, true);
                         notifiedOnce = true;
                     }
@@ -405,7 +405,7 @@ namespace WelteRex.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                         c.ProjectInfo.FillAvailableParametersFromProjectInfo(_docH.Doc);
                         if (!notifiedOnce && c.ProjectInfo.AvailableParameters.IsNullOrEmptyIList())
                         {
-                            MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectInformationNoParameters"),
+                            MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectInformationNoParameters"),
                                                              System.Windows.Forms.MessageBoxIcon.Warning, true);
                             notifiedOnce = true;
                         }
