@@ -738,7 +738,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (frameVectors != null && parsedItem != null && cI != null && !CollectionUtils.IsNullOrEmptyIList(cI.CutFaces) && cI.CutFaces.Count == 1)
                 {
-
                     ComponentOperation operation = new ComponentOperation();
                     operation.OperationType = ComponentOperationType.SG;
                     operation.AlphaAngle = HelperUtils.ConvertToDecimalDegreesWithRounding(cI.Angle, this._rounding);
@@ -801,7 +800,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (padsNalingConfig != null && frameVectors != null && parsedItem != null && cI != null)
                 {
-
                     ComponentOperation operation = new ComponentOperation();
                     operation.OperationType = ComponentOperationType.NRYA;
                     XYZ p = ModelParsingUtils.RecalculatePointByPlanes(cI.StartP, bp.Left, bp.Bottom, bp.Back);
@@ -857,7 +855,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (frameVectors != null && parsedItem != null && cI != null && !CollectionUtils.IsNullOrEmptyIList(cI.CutFaces) && cI.CutFaces.Count == 2)
                 {
-
                     int referanceSide1 = Wup.DefineReferenceSide(null, frameVectors, cI.ReferenceSide1, parsedItem.BP, out Plane x1, out Plane y1);
                     int referanceSide2 = Wup.DefineReferenceSide(null, frameVectors, cI.ReferenceSide2, parsedItem.BP, out Plane x2, out Plane y2);
 
@@ -942,7 +939,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             if (cncFrame?.Frame?.GetFrameVectors() != null && parsedItem != null && cI != null && cI.CenterFace != null)
             {
-
                 // Only seat cuts whose centre face or left side plane lines up with one of the
                 // three frame axes are handled; skewed ones return null.
                 if (cI.CenterFace.N.IsVectorsEqualAnySideByPointCompare(cncFrame.Frame.GetFrameVectors().Normal) ||
@@ -1110,7 +1106,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             {
                 if (frameVectors != null && parsedItem != null && cI != null)
                 {
-
                     XYZ cutFaceNormal = cI.CutData.MainFace != null ? cI.CutData.MainFace.N : cI.CutPositionPlane.Normal;
                     if (cutFaceNormal != null)
                     {
@@ -1248,7 +1243,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                     if (referanceSide != -1 && x != null && y != null)
                     {
-
                         List<ComponentOperation> operations = new List<ComponentOperation>();
                         operations.Add(this.CreateStartOperationRef(TrimmingOperationType.CounterCuttingArea, referanceSide));
 
@@ -1560,7 +1554,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
             try
             {
-
                 // 0.0164041994750656 ft is 5 mm in internal feet; each pass advances by this step,
                 // and a cut must be wider than one step or no passes are emitted and null is
                 // returned.
@@ -1640,7 +1633,6 @@ namespace WelteRex.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
             try
             {
-
                 double minGap = 0.0164041994750656;
 
                 // The 5 mm step is re-measured along the right side normal between the slot's left
